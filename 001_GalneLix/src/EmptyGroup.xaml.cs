@@ -1,0 +1,37 @@
+using GalneLix.HelperClasses;
+using System.Windows;
+using System.Windows.Controls;
+using Seltefen;
+using GalneLix;
+using GalneLix.Properties;
+using static Seltefen.Priv.Dispaccio;
+using Seltefen.Priv;
+using System.Collections.Concurrent;
+using System.IO.Ports;
+using System.Windows.Threading;
+using System.Security.Policy;
+using System.Runtime.Remoting.Messaging;
+using static Seltefen.SeltefenEvents;
+using static GalneLix.gcBase;
+using System.Management;
+using System.Reflection.Emit;
+using GalneLix.ViewModel;
+using System.Windows.Controls.Primitives;
+using System.Media;
+
+namespace GalneLix
+{
+    /// <summary>
+    /// Interaction logic for EmptyGroup.xaml
+    /// </summary>
+    public partial class EmptyGroup : gcBase
+    {
+        /// <summary>
+        /// The XAML declares no content, so this panel holds only what gcBase provides.
+        /// </summary>
+        public EmptyGroup() : base()
+        {
+            InitializeComponent();
+        }
+    }
+}

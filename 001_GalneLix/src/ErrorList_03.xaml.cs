@@ -1,0 +1,24 @@
+using System.Windows;
+using System.Windows.Controls;
+using SentinelManager;
+using Seltefen.Priv;
+using Instruments;
+
+namespace GalneLix
+{
+    /// <summary>
+    /// Logica di interazione per ErrorList_03.xaml
+    /// </summary>
+    public partial class ErrorList_03 : ViewBase
+    {
+        
+
+        /// <summary>
+        /// Error list view; everything lives in the XAML.
+        /// </summary>
+        public ErrorList_03()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Seltefen;
+using Seltefen.Common;
+using GalneLix;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace GalneLix
+{
+    public partial class FileManager_04 : ViewBase
+    {
+        /// <summary>
+        /// Page with an empty main grid; its contents are supplied at runtime.
+        /// </summary>
+        public FileManager_04()
+        {
+            InitializeComponent();
+        }
+
+    }
+}

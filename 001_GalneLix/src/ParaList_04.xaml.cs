@@ -1,0 +1,21 @@
+using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Interop;
+using Seltefen;
+using static Seltefen.ViewModel;
+using Seltefen.Priv;
+
+namespace GalneLix
+{
+    /// <summary>
+    /// ParaList_04.xaml 的交互逻辑
+    /// </summary>
+    public partial class ParaList_04
+    {
+        public ParaList_04()
+        {
+            // The view has no code-behind logic; its content and bindings come from its XAML.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Interop;
+using Seltefen;
+using static Seltefen.ViewModel;
+using Seltefen.Priv;
+
+namespace GalneLix
+{
+    /// <summary>
+    /// ParaTabOri.xaml 的交互逻辑
+    /// </summary>
+    public partial class ParaTabOri 
+    {
+        public ParaTabOri()
+        {
+            // The view has no code-behind logic; its content and bindings come from its XAML.
+            InitializeComponent();
+            
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace GalneLix {
+    public partial class SensorList_01 : ViewBase {
+        /// <summary>
+        /// View with an empty GrdMain grid; the constructor only loads the markup.
+        /// </summary>
+        public SensorList_01() {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace GalneLix
+{
+    /// <summary>
+    /// Logica di interazione per InjectorList_02.xaml
+    /// </summary>
+    public partial class InjectorList_02 : ViewBase
+    {
+        /// <summary>
+        /// Builds the fixed layout declared in the XAML; the code-behind adds no behaviour of its
+        /// own.
+        /// </summary>
+        public InjectorList_02()
+        {
+            InitializeComponent();
+        }
+    }
+}

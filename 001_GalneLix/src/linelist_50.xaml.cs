@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace GalneLix
+{
+    /// <summary>
+    /// Logica di interazione per LineList_50.xaml
+    /// </summary>
+    public partial class LineList_50 : ViewBase
+    {
+        /// <summary>
+        /// Builds the MyLine and moltiplico controls declared in the XAML; no logic is added here.
+        /// </summary>
+        public LineList_50()
+        {
+            InitializeComponent();
+        }
+    }
+}

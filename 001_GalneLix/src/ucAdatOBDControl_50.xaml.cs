@@ -1,0 +1,48 @@
+#pragma warning disable IDE0051, CA1822
+
+using Seltefen;
+using Seltefen.Priv;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace GalneLix
+{
+    /// <summary>
+    /// Interaction logic for ucAdatOBDControl_50.xaml
+    /// </summary>
+    public partial class ucAdatOBDControl_50 : UserControl
+    {
+        /// <summary>
+        /// Builds the XAML controls; the visibility handler below is wired from the markup.
+        /// </summary>
+        public ucAdatOBDControl_50()
+        {
+            InitializeComponent();
+        }
+
+
+        /// <summary>
+        /// Turns live adaptation reading on while the panel is shown and off when it is hidden, so
+        /// reading stops once the panel leaves view.
+        /// </summary>
+        private void ViewBase_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            // Skip in the designer, where the shared view model must not be touched.
+            if (DesignerProperties.GetIsInDesignMode(this))
+            {
+                return;
+            }
+
+            if ((bool)e.NewValue)
+            {
+                Dispaccio.Instance.ViewModelOneInstance.AdaptOBDRis.ActivateByRequest(true);
+            }
+            else
+            {
+                Dispaccio.Instance.ViewModelOneInstance.AdaptOBDRis.ActivateByRequest(false);
+
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Seltefen
+{
+    /// <summary>
+    /// Serial and USB share value 0, so this type cannot tell them apart.
+    /// </summary>
+    public enum EnumComunicationType
+    {
+        SerialOrUSB = 0,
+        Bluetooth = 1,
+    }
+}

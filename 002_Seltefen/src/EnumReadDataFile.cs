@@ -1,0 +1,12 @@
+namespace Seltefen {
+    public enum EnumReadDataFile {
+        /// <summary>
+        /// FileNotFound is 0, so an unset result reads as FileNotFound. Completed is 3, not 0.
+        /// </summary>
+        FileNotFound = 0,
+        ErrorReadingFile = 1,
+        FileNotAllowed = 2,
+        Completed = 3,
+        MessageInside = 4,
+    }
+}
