@@ -1,5 +1,4 @@
 using Seltefen.Priv;
-using GalneLix.Extensions;
 using System.Windows;
 using System.Windows.Controls;
 using System;

@@ -1,3 +1,4 @@
+using Seltefen.Priv;
 namespace GalneLix
 {
     public partial class AdaptivityOBDAdvList_02 : ViewBase

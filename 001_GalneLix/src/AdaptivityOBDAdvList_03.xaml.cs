@@ -1,6 +1,5 @@
 using Seltefen.Common;
 using Seltefen.Priv;
-using Seltefen.Common.Utils;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using Seltefen;
 using Seltefen.Priv;
-using GalneLix.DialogsCs;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;

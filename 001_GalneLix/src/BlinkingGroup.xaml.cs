@@ -1,4 +1,3 @@
-using GalneLix.HelperClasses;
 using System;
 using System.Text;
 using System.Windows;
@@ -8,19 +7,13 @@ using GalneLix;
 using System.ComponentModel;
 using System.Threading;
 using System.Windows.Media;
-using GalneLix.Properties;
 using static Seltefen.Priv.Dispaccio;
 using Seltefen.Priv;
 using System.Collections.Concurrent;
-using System.IO.Ports;
 using System.Windows.Threading;
 using System.Security.Policy;
-using System.Runtime.Remoting.Messaging;
-using static Seltefen.SeltefenEvents;
 using static GalneLix.gcBase;
-using System.Management;
 using System.Reflection.Emit;
-using GalneLix.ViewModel;
 using System.Windows.Controls.Primitives;
 using System.Media;
 

@@ -1,5 +1,4 @@
 using Seltefen;
-using GalneLix.DialogsCs;
 using System.Windows.Controls;
 
 namespace GalneLix

@@ -1,7 +1,6 @@
 #pragma warning disable IDE0051, CA1822
 
 using Seltefen;
-using GalneLix.DialogsCs;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,3 @@
-using GalneLix.Extensions;
 using Seltefen.Priv;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

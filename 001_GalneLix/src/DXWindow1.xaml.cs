@@ -1,9 +1,7 @@
 using Seltefen;
 using Seltefen.Common;
-using Seltefen.Controls;
 using Seltefen.Models;
 using Seltefen.Priv;
-using Semver;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -52,7 +50,7 @@ namespace GalneLix
             firmwareList.Clear();
             // Only firmware with file data and a hardware reference is listed. The Name format
             // below dereferences Hardware, so the null filter has to stay ahead of it.
-            foreach (var item in Dispaccio.Instance.FirmwarerList.Where(x => !string.IsNullOrWhiteSpace(x.FileData) && x.Hardware != null).OrderBy(x => x.Hardware.CodHardware).ThenBy(x => x.Date))
+            foreach (var item in Dispaccio.Instance.FirmwarerList.Where(x => !string.IsNullOrWhiteSpace(x.RawFile) && x.Hardware != null).OrderBy(x => x.Hardware.CodHardware).ThenBy(x => x.Date))
             {
                 firmwareList.Add(new FirmwareItem()
                 {
@@ -142,7 +140,7 @@ namespace GalneLix
 
             if (dlg.ShowDialog() == true)
             {
-                var firmware = sh.FrmwFromString(dlg.FileName);
+                var firmware = sh.FrmwFromString(dlg.FileName, Execution.Ver);
                 if (firmware != null)
                 {
                     string s = "Dati del file: " + Environment.NewLine + "Firmware : " + firmware.Description + Environment.NewLine +
@@ -152,7 +150,7 @@ namespace GalneLix
 
                     if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(s))
                     {
-                        Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail.FileData = firmware.FileData;
+                        Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail.RawFile = firmware.RawFile;
 
                         Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=OpenFirmwareUpdate");
                     }
@@ -569,7 +567,7 @@ namespace GalneLix
 
                 if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(s))
                 {
-                    Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail.FileData = firmware.FileData;
+                    Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail.RawFile = firmware.RawFile;
 
                     Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=OpenFirmwareUpdate");
                 }

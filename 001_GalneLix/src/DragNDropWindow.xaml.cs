@@ -7,7 +7,6 @@ using System.Data;
 using Microsoft.Win32;
 using System.ComponentModel;
 using System.Windows.Threading;
-using System.Management;
 using System.Security.Principal;
 
 using Seltefen;
@@ -15,7 +14,6 @@ using Seltefen.Common;
 using Seltefen.Priv;
 using Seltefen.Models;
 using System.Runtime.InteropServices.ComTypes;
-using Seltefen.NativeSupport;
 
 namespace GalneLix
 {
@@ -50,7 +48,7 @@ namespace GalneLix
                 {
                     // A null result means the file could not be read as firmware; that case shows
                     // an error box instead of the confirmation.
-                    Firmware fmw = new Shared().FrmwFromStringBis(f.FullName, Execution.Ver);
+                    Firmware fmw = new Shared().FrmwFromString(f.FullName, Execution.Ver);
                     if (fmw != null)
                     {
                         string msg = "Dati del file: " + Environment.NewLine +
@@ -63,7 +61,7 @@ namespace GalneLix
                         // place.
                         if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(msg, 1) == true)
                         {
-                            Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail.FileData = fmw.FileData;
+                            Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail.RawFile = fmw.RawFile;
                             Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=OpenFirmwareUpdate");
                         }
                     }

@@ -1,21 +1,14 @@
-using GalneLix.HelperClasses;
 using System.Windows;
 using System.Windows.Controls;
 using Seltefen;
 using GalneLix;
-using GalneLix.Properties;
 using static Seltefen.Priv.Dispaccio;
 using Seltefen.Priv;
 using System.Collections.Concurrent;
-using System.IO.Ports;
 using System.Windows.Threading;
 using System.Security.Policy;
-using System.Runtime.Remoting.Messaging;
-using static Seltefen.SeltefenEvents;
 using static GalneLix.gcBase;
-using System.Management;
 using System.Reflection.Emit;
-using GalneLix.ViewModel;
 using System.Windows.Controls.Primitives;
 using System.Media;
 

@@ -1,7 +1,6 @@
 using Seltefen.Priv;
 using System.Windows;
 using System.Windows.Controls;
-using GalneLix.Resources;
 namespace GalneLix
 {
     /// <summary>

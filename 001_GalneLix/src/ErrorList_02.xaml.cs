@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using SentinelManager;
 using Seltefen.Priv;
-using Instruments;
 
 namespace GalneLix
 {

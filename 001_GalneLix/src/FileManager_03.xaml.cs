@@ -1,7 +1,6 @@
 using Seltefen;
 using Seltefen.Common;
 using GalneLix;
-using GalneLix.Views.FileManager;
 using System.Windows;
 using System.Windows.Controls;
 

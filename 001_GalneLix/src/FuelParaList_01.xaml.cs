@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 using Seltefen.Common;
 using Seltefen.Priv;
-using Seltefen.ViewModels;
 
 namespace GalneLix
 {

@@ -6,7 +6,6 @@ using System.Windows.Media;
 
 using Seltefen;
 using Seltefen.Priv;
-using Seltefen.Strumenti;
 
 namespace GalneLix
 {

@@ -1,7 +1,5 @@
 using Seltefen;
 using Seltefen.Priv;
-using LiveCharts;
-using LiveCharts.Configurations;
 using System.Windows;
 using System.Windows.Controls;
 

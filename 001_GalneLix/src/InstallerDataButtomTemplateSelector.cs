@@ -7,8 +7,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System;
 using Seltefen.Priv;
-using Seltefen.Priv.MachineInfo;
-using ITCommon;
 using System.Timers;
 
 namespace GalneLix

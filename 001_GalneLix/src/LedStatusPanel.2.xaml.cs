@@ -1,8 +1,6 @@
 namespace GalneLix {
-    using GalneLix.gcGlobo;
-    using GalneLix.GlobalObjects;
-    using GalneLix.Models;
-    using Automation;
+    using Seltefen;
+    using Priv = Seltefen.Priv;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -132,7 +130,7 @@ namespace GalneLix {
         }
 
         private void LED_OnChange(object sender, EventArgs e) {
-            var par = (Automation.Parametro)sender;
+            var par = (Seltefen.Parametro)sender;
 
             if (par.ParameterName != string.Empty) {
                 if (Priv.Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool) {

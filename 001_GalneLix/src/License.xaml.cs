@@ -10,7 +10,6 @@ using System.Windows.Media;
 using Seltefen;
 using Seltefen.Common;
 using Seltefen.Priv;
-using LiveCharts;
 
 namespace GalneLix
 {

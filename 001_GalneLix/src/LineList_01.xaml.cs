@@ -1,4 +1,3 @@
-using Seltefen.Manager;
 using Seltefen.Priv;
 using System.Windows;
 using System.Windows.Controls;

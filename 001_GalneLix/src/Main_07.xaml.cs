@@ -1,5 +1,4 @@
 using Seltefen;
-using Seltefen.Manager;
 using Seltefen.Priv;
 using System;
 using System.ComponentModel;

@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Interop;
 using Seltefen;
-using static Seltefen.ViewModel;
 using Seltefen.Priv;
 
 namespace GalneLix

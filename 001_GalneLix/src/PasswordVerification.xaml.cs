@@ -1,5 +1,4 @@
 using Seltefen;
-using Seltefen.ClassiDati;
 using Seltefen.Priv;
 using System;
 using System.Linq;

@@ -1,7 +1,6 @@
 using Seltefen;
 using Seltefen.Common;
 using Seltefen.Priv;
-using Semver;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -11,9 +11,6 @@ using System.Windows.Media;
 
 using Seltefen;
 using Seltefen.Priv;
-using Seltefen.UI.Roundswitch;
-using Seltefen.UI.Views;
-using Seltefen.UI;
 
 namespace GalneLix
 {

@@ -11,17 +11,12 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Seltefen;
 using Seltefen.Priv;
-using controls_lib.Classes;
-using LiveCharts;
-using LiveCharts.Wpf;
-using LiveCharts.Wpf.Charts.Base;
 using Dispaccio = Seltefen.Priv.Dispaccio;
 using Application = System.Windows.Application;
 using MessageBox = System.Windows.MessageBox;
 using Button = System.Windows.Controls.Button;
 using ContextMenu = System.Windows.Controls.ContextMenu;
 using MenuItem = System.Windows.Controls.MenuItem;
-using GalneLix.Models;
 
 
 namespace GalneLix

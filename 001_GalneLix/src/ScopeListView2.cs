@@ -15,13 +15,6 @@ using System.Windows.Media;
 using Seltefen;
 using Seltefen.Models;
 using Seltefen.Priv;
-using Seltefen.Stato;
-using Seltefen.Utils;
-using LiveCharts;
-using LiveCharts.Configurations;
-using LiveCharts.Helpers;
-using LiveCharts.Wpf;
-using LiveCharts.Wpf.Charts.Base;
 
 namespace GalneLix
 {

@@ -10,11 +10,7 @@ using Seltefen;
 using Seltefen.Priv;
 using System.Data;
 using System.Windows.Media;
-using LiveCharts.Charts;
-using LiveCharts.Wpf;
-using LiveCharts;
 using System.Text;
-using LiveCharts.Helpers;
 
 namespace GalneLix
 {

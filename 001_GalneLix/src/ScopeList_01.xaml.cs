@@ -1,5 +1,4 @@
 using Seltefen;
-using LiveCharts.Wpf;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -11,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Seltefen.Priv;
-using LiveCharts;
 
 namespace GalneLix
 {

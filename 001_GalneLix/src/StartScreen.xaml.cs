@@ -1,7 +1,6 @@
 using Seltefen;
 using Seltefen.Common;
 using Seltefen.Priv;
-using Seltefen.Resources;
 using Sentry;
 using System;
 using System.ComponentModel;

@@ -1,6 +1,3 @@
-using GalneLix.Logging;
-using LiveCharts;
-using LiveCharts.Wpf;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Data;
-using LiveCharts;
 using LiveCharts.Wpf;
-using GalneLix.Logging;
 
 namespace GalneLix
 {

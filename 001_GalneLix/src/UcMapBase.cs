@@ -8,7 +8,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using Seltefen;
 using Seltefen.Priv;
-using Seltefen.ViewModels;
 using System.Linq;
 using Seltefen.Common;
 using Seltefen.Models;

@@ -1,4 +1,5 @@
 using Seltefen;
+using Priv = Seltefen.Priv;
 using Seltefen.Priv;
 using GalneLix;
 using System;

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Seltefen;
 using Seltefen.Priv;
-using LiveCharts;
-using LiveCharts.Wpf;
 
 namespace GalneLix
 {

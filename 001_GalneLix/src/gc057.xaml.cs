@@ -5,7 +5,6 @@ using Seltefen.Priv;
 
 using System.Windows.Threading;
 using Seltefen.Models;
-using Seltefen.UsercontrolsCs;
 
 namespace GalneLix
 {

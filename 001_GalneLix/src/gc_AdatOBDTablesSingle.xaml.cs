@@ -1,4 +1,3 @@
-using Com.Progetti.LoggerDataCanale.ControlForToolBox;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -8,12 +7,6 @@ using Seltefen.Common;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Windows.Automation.Peers;
-using LiveCharts.Wpf.Charts.Base;
-using static SqlContainers.SqlCont;
-using VirtualFunctionTranslator;
-using VFT;
-using static GalneLix.SupportedCalibrationLib;
-using ItemCheckedEventArgs = WinUIDemo.ItemCheckedEventArgs;
 using MouseButtons = System.Windows.Forms.MouseButtons;
 
 namespace GalneLix

@@ -1,7 +1,6 @@
 using Seltefen;
 using Seltefen.Common;
 using Seltefen.Priv;
-using LiveCharts;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

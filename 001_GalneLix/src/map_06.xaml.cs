@@ -1,7 +1,6 @@
 using System.Windows;
 using Seltefen;
 using Seltefen.Priv;
-using LiveCharts.Wpf;
 
 namespace GalneLix
 {

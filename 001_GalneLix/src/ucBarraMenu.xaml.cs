@@ -2,7 +2,6 @@ using Seltefen;
 using Seltefen.Common;
 using Seltefen.Models;
 using Seltefen.Priv;
-using Seltefen.WinCont;
 using System;
 using System.ComponentModel;
 using System.Linq;

@@ -1,4 +1,3 @@
-using System.Management;
 using System.Printing;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using Seltefen.Priv;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.IO.Ports;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;

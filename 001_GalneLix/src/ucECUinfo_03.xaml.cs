@@ -1,5 +1,4 @@
 using Seltefen;
-using Seltefen.DBManager;
 using Seltefen.Priv;
 using System;
 using System.IO;

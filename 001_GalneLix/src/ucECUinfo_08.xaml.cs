@@ -1,5 +1,4 @@
 using Seltefen;
-using Seltefen.Common.Utils;
 using Seltefen.Priv;
 using System;
 using System.Windows;

@@ -1,9 +1,7 @@
 using Seltefen.Priv;
-using LiveCharts.Definitions.Series;
 using System;
 using System.ComponentModel;
 using System.Linq;
-using System.Management;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

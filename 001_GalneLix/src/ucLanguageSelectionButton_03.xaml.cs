@@ -1,6 +1,5 @@
 using Seltefen;
 using Seltefen.Common;
-using Seltefen.Common.Utils;
 using Seltefen.Priv;
 using System;
 using System.ComponentModel;

@@ -6,8 +6,6 @@ using Seltefen.Priv;
 using Seltefen;
 using Seltefen.Common;
 using Seltefen.Models;
-using Seltefen.Services;
-using Seltefen.ViewModels;
 using System.ComponentModel;
 
 namespace GalneLix

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Forms;
 using Seltefen;
 using Seltefen.Priv;
-using static Seltefen.ViewModel;
 
 namespace GalneLix
 {

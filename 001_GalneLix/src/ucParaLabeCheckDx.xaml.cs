@@ -2,6 +2,7 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Data;
 using Seltefen;
+using Priv = Seltefen.Priv;
 using GalneLix;
 using System;
 using System.ComponentModel;

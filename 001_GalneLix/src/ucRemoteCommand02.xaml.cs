@@ -7,8 +7,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Automation;
-using Automation.Priv;
+using Seltefen;
+using Seltefen.Priv;
 using System.Windows.Shapes;
 
 namespace GalneLix

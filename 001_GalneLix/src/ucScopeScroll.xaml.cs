@@ -2,7 +2,6 @@ using LiveCharts;
 using LiveCharts.Configurations;
 using LiveCharts.Definitions.Series;
 using LiveCharts.Wpf;
-using LiveCharts.Wpf.Charts.Base;
 using System;
 using System.ComponentModel;
 using System.Data;

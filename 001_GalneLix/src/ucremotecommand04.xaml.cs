@@ -5,8 +5,8 @@ using System.Windows.Controls;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Automation;
-using Automation.Priv;
+using Seltefen;
+using Seltefen.Priv;
 using System.Windows.Input;
 using System.ComponentModel;
 

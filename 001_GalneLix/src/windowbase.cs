@@ -1,8 +1,6 @@
 using Seltefen;
 using Seltefen.Common;
-using Seltefen.Common.Declarations;
 using Seltefen.Priv;
-using Seltefen.Priv.Com.Losers;
 using GalneLix.Devices;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Seltefen.Priv;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using Seltefen.Priv.Parameters;
 using Seltefen.Common;
 
 namespace Seltefen

@@ -1,7 +1,6 @@
 using Seltefen.Common;
 using Seltefen.Models;
 using Seltefen.Priv;
-using Seltefen.ViewModels;
 using System;
 using System.ComponentModel;
 using System.Data;

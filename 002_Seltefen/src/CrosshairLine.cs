@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Media;
 using Seltefen.Common;
 using Seltefen.Priv;
-using Seltefen.Priv.Parameters;
 
 namespace Seltefen
 {

@@ -1,4 +1,3 @@
-using Sentry;
 using System;
 
 namespace Seltefen

@@ -1,3 +1,4 @@
+using Jalvevia = Seltefen.Priv;
 using Seltefen.Common;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using Seltefen.Common;
-using Seltefen.Legacy;
 using Seltefen.Models;
 using Seltefen.Priv;
 

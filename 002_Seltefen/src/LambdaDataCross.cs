@@ -2,17 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
-using System.Data.OleDb;
-using System.Data.SqlClient;
 
 using Seltefen.Common;
-using Seltefen.ViewModels;
-using Seltefen.Common.FtManager;
-using Seltefen.Common.Struct;
 using Seltefen.Models;
 using Seltefen.Priv;
 
-using Seltefen.Common.Context;
 
 namespace Seltefen
 {

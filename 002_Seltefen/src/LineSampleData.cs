@@ -8,7 +8,6 @@ using Seltefen.Models;
 using Seltefen.Priv;
 using Curves;
 
-using Sentry;
 
 namespace Seltefen
 {

@@ -1,5 +1,4 @@
 using Seltefen.Common;
-using Seltefen.Models.Parametri;
 using Seltefen.Priv;
 using System;
 using System.Collections.Generic;

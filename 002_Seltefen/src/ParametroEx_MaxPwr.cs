@@ -1,6 +1,5 @@
 using Seltefen.Common;
 using Seltefen.Priv;
-using Seltefen.Utility;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,10 +3,6 @@ namespace Seltefen
 #pragma warning disable IDE1006 // Stili di denominazione
 #pragma warning disable CA1304 // Specificare CultureInfo
     using System.ComponentModel;
-    using System.Data.Entity;
-    using System.Data.SqlClient;
-    using static Seltefen.config;
-    using static Seltefen.main;
     using static Seltefen.ViewModelOne;
 
     public partial class ViewModelOne : INotifyPropertyChanged

@@ -3,22 +3,12 @@ using System.Windows.Media.Media3D;
 using System.ComponentModel;
 using Seltefen.Models;
 using System.ComponentModel.DataAnnotations;
-using Seltefen.Werner;
-using System.Data.Entity.Core;
 using System.Windows;
-using Seltefen.GenericHelper;
 using Seltefen.Models.Rt;
-using static Seltefen.Models.rtProgress;
-using Semver;
-using Seltefen.OscGraph;
 using static Seltefen.Models.Rt.rtFirmwareManager;
-using System.Web.UI;
-using Seltefen.Graph;
 using System.Windows.Controls;
-using Parametro = Seltefen.Models.Parametro;
 using Seltefen.Properties;
 using System.Resources;
-using static Seltefen.Models.Rt.rtFirmwareDownload;
 using Seltefen.Priv;
 
 namespace Seltefen {

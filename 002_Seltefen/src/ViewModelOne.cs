@@ -1,9 +1,7 @@
-using Seltefen.Models.Csa;
 using Seltefen.Models.Rt;
 using Seltefen.Properties;
 using System.ComponentModel;
 using System.Windows.Input;
-using System.Management;
 using System.Windows;
 
 namespace Seltefen

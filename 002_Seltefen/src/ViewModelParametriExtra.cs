@@ -13,11 +13,7 @@ using System.Threading;
 using System.Windows;
 using Seltefen.Priv;
 using System.Text;
-using Seltefen.Exceptions;
-using Seltefen.Files;
 using Seltefen.Models;
-using Seltefen.Models.File_Readers;
-using Seltefen.Models.Version_Info;
 using Brush = System.Windows.Media.Brush;
 
 namespace Seltefen

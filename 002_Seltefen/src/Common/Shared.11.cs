@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using Seltefen.Models.Rt;
 using Seltefen.Models;
-using Seltefen.Models.Enums;
 using Seltefen.Priv;
 #region using directives the needs to be customized
 
@@ -18,7 +17,6 @@ using Seltefen.W31.View.ContentFrames;
 using Seltefen.W31.View.IndividualContent;
 using Seltefen.W31.View;
 #else
-using Seltefen.Models.Lt;
 #endif
 #endregion
 

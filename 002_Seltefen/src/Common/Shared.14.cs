@@ -16,8 +16,6 @@ using System.Text.RegularExpressions;
 using Microsoft.Win32;
 using Seltefen.Priv;
 using System.Runtime.CompilerServices;
-using WebDav;
-using Sentry;
 
 namespace Seltefen.Common
 {
@@ -934,7 +932,7 @@ namespace Seltefen.Common
                         if (Enumerable.SequenceEqual(mymac, mac))
                         {
                             string result = Convert.ToBase64String(licensedata);
-                            Environment.SetEnvironmentVariable("Melnetor:License:Code", result, EnvironmentVariableTarget.Process);
+                            Environment.SetEnvironmentVariable("Autr:License:Code", result, EnvironmentVariableTarget.Process);
                             macok = true;
                         }
                         else

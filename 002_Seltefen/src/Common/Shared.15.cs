@@ -11,7 +11,6 @@ namespace Seltefen.Common
     using System.Globalization;
     using System.IO;
     using System.Linq;
-    using System.Management;
     using System.Numerics;
     using System.Text;
     using System.Text.RegularExpressions;

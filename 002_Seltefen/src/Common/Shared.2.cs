@@ -1,22 +1,14 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Management;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
-using Seltefen.Common.Interface;
-using Seltefen.Common.Support;
-using Seltefen.Converters;
 using Seltefen.Models;
-using Seltefen.Models.Static;
 using Seltefen.Priv;
-using Seltefen.Views;
-using Seltefen.Views.Cmd;
-using Seltefen.Views.Controller;
 namespace Seltefen.Common
 {
     public partial class Shared

@@ -4,7 +4,6 @@ using System.Threading;
 using Seltefen.Models;
 using Seltefen.Properties;
 using Seltefen.Priv;
-using Seltefen.Utils;
 
 namespace Seltefen.Common
 {

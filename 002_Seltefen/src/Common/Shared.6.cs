@@ -1,7 +1,5 @@
-using Seltefen.Common.ViewModel;
 using Seltefen.Models;
 using Seltefen.Models.Rt;
-using Seltefen.Models.Stru;
 using Seltefen.Priv;
 using Sentry;
 using System;

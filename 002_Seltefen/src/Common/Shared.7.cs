@@ -1,7 +1,5 @@
 using Seltefen.Common;
-using Seltefen.CustomUserControls;
 using Seltefen.Models;
-using Seltefen.MVVM.ViewModels;
 using Microsoft.Win32;
 using System;
 using System.Collections;
@@ -13,7 +11,6 @@ using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Windows;
-using WebDav;
 
 namespace Seltefen.Common
 {

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using System.Data.SqlClient;
 using System.Data;
-using System.Management;
 using Seltefen.Models;
 using Seltefen.Priv;
 using System.Windows;
@@ -296,7 +294,7 @@ namespace Seltefen.Common
                                         // ("{0:00}" pads to two digits). A missing slot is
                                         // skipped. The blocks below write the number into a slot
                                         // to enable it, or 0 to disable it.
-                                        Seltefen.Models.Parametro par = Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(string.Format("OBD_PID{0:00}_ABIL", j));
+                                        Seltefen.Parametro par = Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(string.Format("OBD_PID{0:00}_ABIL", j));
                                         if (par != null)
                                         {
                                             par.MessageParameterValueFromPC = 0;

@@ -1,4 +1,3 @@
-using Seltefen.Helper;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace GalneLix
+{
+    /// <summary>
+    /// The program's start: opens StartScreen, which builds the main window on its worker thread;
+    /// the program ends when its last window closes.
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+}
