@@ -1,0 +1,90 @@
+// Stand-in for LiveCharts 0.9 (LiveCharts plus LiveCharts.Wpf), which no package registry serves:
+// only the members GalneLix calls. The charts keep their values, axes and sections; they draw nothing.
+using System.Collections;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Windows.Controls;
+using LiveCharts.Charts;
+
+namespace LiveCharts.Wpf.Charts.Base
+{
+    /// <summary>
+    /// A chart: its series and its X axes. Nothing is drawn.
+    /// </summary>
+    public abstract class Chart : Control, IChartView
+    {
+        private readonly LogicalChildren children;
+        private SeriesCollection series;
+        private AxesCollection axisX;
+
+        protected Chart()
+        {
+            Core = new ChartCore(this);
+            children = new LogicalChildren(
+                x => { AddLogicalChild(x); if (x is Series s) s.Model.Chart = Core; },
+                x => { RemoveLogicalChild(x); if (x is Series s) s.Model.Chart = null; });
+            Series = new SeriesCollection();
+            AxisX = new AxesCollection();
+        }
+
+        internal ChartCore Core { get; }
+
+        public SeriesCollection Series
+        {
+            get { return series; }
+            set
+            {
+                if (series != null)
+                    series.CollectionChanged -= OnHeldChanged;
+                series = value;
+                if (series != null)
+                    series.CollectionChanged += OnHeldChanged;
+                UpdateChildren();
+            }
+        }
+
+        public AxesCollection AxisX
+        {
+            get { return axisX; }
+            set
+            {
+                if (axisX != null)
+                    axisX.CollectionChanged -= OnHeldChanged;
+                axisX = value;
+                if (axisX != null)
+                    axisX.CollectionChanged += OnHeldChanged;
+                UpdateChildren();
+            }
+        }
+
+        public bool DisableAnimations { get; set; }
+
+        public bool Hoverable { get; set; }
+
+        public object DataTooltip { get; set; }
+
+        public ZoomingOptions Zoom { get; set; }
+
+        /// <summary>
+        /// Takes a drawn element off the chart: nothing is drawn, so there is nothing to take off.
+        /// </summary>
+        public void RemoveFromView(object element)
+        {
+        }
+
+        protected override IEnumerator LogicalChildren
+        {
+            get { return children.GetEnumerator(); }
+        }
+
+        private void OnHeldChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            UpdateChildren();
+        }
+
+        private void UpdateChildren()
+        {
+            children.Update((series ?? Enumerable.Empty<object>()).Cast<object>().Concat((axisX ?? Enumerable.Empty<object>()).Cast<object>()));
+        }
+    }
+}
