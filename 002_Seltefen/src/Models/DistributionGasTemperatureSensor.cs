@@ -1,0 +1,29 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Xml.Serialization;
+
+namespace Seltefen.Models
+{
+    /// <summary>
+    /// Riga di associazione tra una distribuzione e un TemperatureSensor; la chiave e' la coppia di codici.
+    /// </summary>
+    public class DistributionGasTemperatureSensor
+    {
+        [Key]
+        [Column(Order = 0)]
+        [ForeignKey("Distribution")]
+        [Required]
+        public string CodDistribution { get; set; }
+
+        [Key]
+        [Column(Order = 1)]
+        [ForeignKey("TemperatureSensor")]
+        [Required]
+        public string CodSensor { get; set; }
+
+        [XmlIgnore]
+        public virtual Distribution Distribution { get; set; }
+        [XmlIgnore]
+        public virtual TemperatureSensor TemperatureSensor { get; set; }
+    }
+}
