@@ -39,7 +39,7 @@ namespace Seltefen.Models
         [NotMapped]
         [XmlIgnore]
         [Display(Name = "File del Logo (meglio se .png 450x150)")]
-        public HttpPostedFileBase LogoFile { get; set; }
+        public object LogoFile { get; set; }
 
         /// <summary>
         /// Form state only; it is never stored or exported.

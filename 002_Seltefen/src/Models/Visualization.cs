@@ -40,7 +40,7 @@ namespace Seltefen.Models
         [NotMapped]
         [XmlIgnore]
         [Display(Name = "File del Logo (meglio se .png)")]
-        public HttpPostedFileBase ScreenShotFile { get; set; }
+        public object ScreenShotFile { get; set; }
 
         [NotMapped]
         [XmlIgnore]
