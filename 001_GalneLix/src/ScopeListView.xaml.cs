@@ -99,7 +99,7 @@ namespace GalneLix
 
                 if (sender.ToString() != "Start")
                 {
-                    if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), DialogType.Information))
+                    if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), (int)DialogType.Information))
                     {
                         ScopeHolder.RemoveEvents();
 
@@ -148,7 +148,7 @@ namespace GalneLix
 
                 if (sender.ToString() != "Start")
                 {
-                    if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), DialogType.Information))
+                    if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), (int)DialogType.Information))
                     {
                         ScopeHolder.RemoveEvents();
                         ScopeHolder.Clear();
@@ -246,7 +246,7 @@ namespace GalneLix
         {
             if (!Dispaccio.Instance.ViewModelOneInstance.Scope.IsRunning)
             {
-                if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_638"), DialogType.Information))
+                if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_638"), (int)DialogType.Information))
                 {
                     ChildControls ch = new ChildControls();
                     var charts = ch.GetChildren(this, 1).OfType<ucScopeControl>();

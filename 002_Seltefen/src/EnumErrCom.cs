@@ -1,9 +1,9 @@
 namespace Seltefen
 {
     /// <summary>
-    /// The enum is backed by byte, so every code must fit in 0 to 255.
+    /// The enum is backed by int: ERR999 does not fit in a byte.
     /// </summary>
-    public enum EnumErrCom : byte
+    public enum EnumErrCom : int
     {
         #region CodeErrorInterno
 
@@ -71,10 +71,31 @@ namespace Seltefen
         NO_FUNCTIONS                = 252,
         FIRMWARE_NOT_SUPPORTED      = 253,
         ECU_NOT_SUPPORTED           = 254,
-        GENERIC_ERROR               = 255
+        GENERIC_ERROR               = 255,
 
 
 
+
+        #endregion
+
+        #region Nomi usati dai chiamanti
+
+        /// <summary>
+        /// ERRnnn is code nnn. The connection search treats ERR248 as a timeout reply and ERR252
+        /// as a wrong password (comm.md 2.5); ERR999 is "no connection".
+        /// </summary>
+        PortaNonAperta              = PORT_ERROR,
+        ERR19                       = TIMEOUT_SEND,
+        ERR20                       = TIMEOUT_RECEIVE,
+        ERR247                      = 247,
+        ERR248                      = 248,
+        ERR249                      = 249,
+        ERR250                      = 250,
+        ERR251                      = 251,
+        ERR252                      = 252,
+        ERR253                      = 253,
+        ERR254                      = 254,
+        ERR999                      = 999,
 
         #endregion
     }

@@ -19,6 +19,21 @@ namespace Seltefen
         ESITO_ST_ALIM_ERR               = 252,
         ESITO_KEYERR                    = 253,
         ESITO_GENERR                    = 254,
-        ESITO_CKSUM                     = 255
+        ESITO_CKSUM                     = 255,
+
+        /// <summary>
+        /// Names the callers use: every success name is ESITO_OK (0); a reply that never came is
+        /// ES_SW_NO_COM; not done is ESITO_NO.
+        /// </summary>
+        NONE                            = ESITO_OK,
+        OK                              = ESITO_OK,
+        NoError                         = ESITO_OK,
+        CMD_NO_ERROR                    = ESITO_OK,
+        Eseguito                        = ESITO_OK,
+        EseguitaOK                      = ESITO_OK,
+        Transsmited                     = ESITO_OK,
+        NonEseguito                     = ESITO_NO,
+        TimeExpired                     = ES_SW_NO_COM,
+        TransmitTimeout                 = ES_SW_NO_COM,
     }
 }

@@ -7,5 +7,7 @@ namespace Seltefen
     {
         First = 1,
         Second = 2,
+        RJ11_MYSQL = First,
+        RJ45_MQTT = Second,
     }
 }

@@ -118,7 +118,7 @@ namespace Seltefen
 
                             // Only in Default mode is the new value applied here. In other modes
                             // the message codes are collected for the requests below.
-                            if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == enumSoftwareStatus.Default)
+                            if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumWorkingMode.Default)
                             {
                                 itemMessageToChange.ImpostaNuovoValore();
                             }
@@ -130,7 +130,7 @@ namespace Seltefen
                             }
                         }
                     }
-                    if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != enumSoftwareStatus.Default)
+                    if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Default)
                     {
                         // Cleared before the requests go out; it is cleared again at the end.
                         Priv.Dispaccio.Instance.Plist.Clear();

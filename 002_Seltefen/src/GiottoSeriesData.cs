@@ -29,7 +29,7 @@ namespace Seltefen
             }
             set
             {
-                enumUserLevel userLevel = Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel;
+                EnumUserLevel userLevel = Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel;
                 string newColor = string.Empty;
                 switch (value)
                 {

@@ -385,7 +385,7 @@ namespace Seltefen
             DataCampGasCalc = null;
 
             CampCorrCalc.Clear();
-            decimal KConv = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == MapType.ENUM_RETTA).KConv;
+            decimal KConv = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MapType.ENUM_RETTA).KConv;
             if (Dispaccio.Instance.ViewModelOneInstance.Line.DataXGrid != null)
             {
                 // The snapshot is refreshed only while correction points are hidden. While they

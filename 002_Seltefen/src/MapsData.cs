@@ -125,7 +125,7 @@ namespace Seltefen
 					this.MPIBase.dataToShow = this.MPIBase.dataToUse.Copy();
 				}
 				else if (Dispaccio.Instance.ViewModelOneInstance.
-					ApplicationStatus.SwWorkingMode == (int)EnumWorkingMode.WBank)
+					ApplicationStatus.SwWorkingMode == EnumWorkingMode.WBank)
 				{
 					this.MPIBase.dataToShow = null;
 					this.MPIBase.dataToShow = this.MPIBase.dataToUse.Copy();
@@ -280,7 +280,7 @@ namespace Seltefen
 				{
 					// In bank mode, a dataToShow with no columns is rebuilt on read.
 					if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
-						(int)EnumWorkingMode.WBank)
+						EnumWorkingMode.WBank)
 					{
 						if (((DataTable)this.MPIBase.dataToShow).Columns.Count == 0)
 						{
@@ -512,7 +512,7 @@ namespace Seltefen
 		public void ReadMap()
 		{
 			if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
-					(int)EnumWorkingMode.WBank)
+					EnumWorkingMode.WBank)
 			{
 				if (this.MPIBase != null)
 				{
@@ -544,7 +544,7 @@ namespace Seltefen
 		public void WriteMap(bool WriteAll)
 		{
 			if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
-					(int)EnumWorkingMode.WBank)
+					EnumWorkingMode.WBank)
 			{
 				// The undo copy must be taken before the saved state is overwritten two lines
 				// below.
@@ -575,7 +575,7 @@ namespace Seltefen
 				}
 
 				if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
-					(int)EnumWorkingMode.WBank)
+					EnumWorkingMode.WBank)
 				{
 					this.MPIBase.SetAllCells(0);
 					this.MPIBase.DoVisuChangeEvent();
@@ -610,7 +610,7 @@ namespace Seltefen
 			{
 				this.MPIBase.dataToUse = this.MPIBase.dataUndo.Copy();
 				if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
-					(int)EnumWorkingMode.WBank)
+					EnumWorkingMode.WBank)
 				{
 					this.MPIBase.RecalcMap();
 					this.MPIBase.dataOriginalFromEcu = this.MPIBase.dataToUse.Copy();
@@ -629,7 +629,7 @@ namespace Seltefen
 		public void RestoreMapAndAxis()
 		{
 			if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
-					(int)EnumWorkingMode.WBank)
+					EnumWorkingMode.WBank)
 			{
 				this.MPIBase.RecalcMap();
 				this.MPIBase.dataOriginalFromEcu = this.MPIBase.dataToUse.Copy();
@@ -1173,7 +1173,7 @@ namespace Seltefen
 		public void RestoreAxis()
 		{
 			if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
-					(int)EnumWorkingMode.WBank)
+					EnumWorkingMode.WBank)
 			{
 				this.MPIBase.RecalcMap();
 				this.MPIBase.dataOriginalFromEcu = this.MPIBase.dataToUse.Copy();
@@ -1422,7 +1422,7 @@ namespace Seltefen
 			// Axis conversion is recalculated before either mode writes or redisplays.
 			this.MPIBase.RecalcAxisConversion();
 			if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
-					(int)EnumWorkingMode.WBank)
+					EnumWorkingMode.WBank)
 			{
 				this.UpdateMapsToUseAndShow(false);
 			}

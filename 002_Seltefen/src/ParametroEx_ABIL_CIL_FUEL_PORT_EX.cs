@@ -29,7 +29,7 @@ namespace Seltefen
             Shared shared = new Shared();
             // This is the same gate as monofuel: VK_MASK on with the software running refuses the
             // change.
-            if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumSwWorkingMode.Stop)
+            if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Stop)
             {
                 Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"), true);
                 System.Threading.Thread Thfinestra = new System.Threading.Thread(new System.Threading.ThreadStart(ResetValue));

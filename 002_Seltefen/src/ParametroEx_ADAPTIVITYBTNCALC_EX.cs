@@ -43,8 +43,8 @@ namespace Seltefen
                 if ((SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.ADAPTIVITYMAPSTAUS_EX.Value) == (int)MAPSTATUS.ACQ)
                     && (!Dispaccio.Instance.ViewModelOneInstance.CLIENT_TUNE_MASK.ValueBool))
                 {
-                    var m4 = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MAPTYPE.MAFDATA);
-                    var m3 = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MAPTYPE.MAPDATA);
+                    var m4 = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MapType.MAFDATA);
+                    var m3 = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MapType.MAPDATA);
 
                     int sumBenz = 0;
                     int sumGas = 0;

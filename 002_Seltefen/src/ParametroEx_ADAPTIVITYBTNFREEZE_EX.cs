@@ -74,8 +74,8 @@ namespace Seltefen
                         result = false;
                         break;
                     case (int)MAPSTATUS.ACQ:
-                        var m4 = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MAPTYPE.MAFDATA);
-                        var m3 = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MAPTYPE.MAPDATA);
+                        var m4 = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MapType.MAFDATA);
+                        var m3 = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MapType.MAPDATA);
 
                         bool iOK1 = false;
                         bool iOK2 = false;

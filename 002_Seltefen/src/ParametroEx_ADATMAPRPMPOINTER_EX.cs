@@ -18,7 +18,7 @@ namespace Seltefen
         {
             ParaNameList.Add("PERIOD_GM");
 
-            var mapRedu = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == MapsType.REDU);
+            var mapRedu = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MapsType.REDU);
             if (mapRedu != null)
                 this.mapCol = mapRedu.xAxisLength;
 

@@ -21,7 +21,7 @@ namespace Seltefen
             ParaNameList.Add("PTRLOADVALVETR_MASK");
             ParaNameList.Add("OBD_MASK");
 
-            var mapRedu = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == MapsType.REDU);
+            var mapRedu = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MapsType.REDU);
             if (mapRedu != null)
                 this.mapRow = mapRedu.yAxisLength;
 

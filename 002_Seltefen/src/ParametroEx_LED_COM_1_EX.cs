@@ -60,7 +60,7 @@ namespace Seltefen
             string newValue = _realcolor.Remove(0, 1);
             // Above INSTALLER30, or off-palette, sends the high nibbles of R, G, B: "#FF12AB34"
             // gives 01A3 = 419. The string needs eight characters after '#'.
-            if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > enumUserLevel.INSTALLER30 || Priv.Dispaccio.Instance.ViewModelOneInstance.Giotto.ColorDataList.FirstOrDefault(x => x.Color == _realcolor) == null)
+            if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > EnumUserLevel.INSTALLER30 || Priv.Dispaccio.Instance.ViewModelOneInstance.Giotto.ColorDataList.FirstOrDefault(x => x.Color == _realcolor) == null)
             {
                 string a = _realcolor.Remove(0, 1);
                 var a1 = a.Substring(0, 1);

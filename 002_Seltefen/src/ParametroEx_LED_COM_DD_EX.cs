@@ -71,7 +71,7 @@ namespace Seltefen
             // Above INSTALLER30, or for a colour not in the palette, the raw value is used. It is
             // the high nibble of R, G and B from "#AARRGGBB", so "#FF12AB34" gives "01A3" = 419.
             // Alpha is ignored, and the string needs at least eight characters after '#'.
-            if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > enumUserLevel.INSTALLER30 || Priv.Dispaccio.Instance.ViewModelOneInstance.Giotto.ColorDataList.FirstOrDefault(x => x.Color == _realcolor) == null)
+            if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > EnumUserLevel.INSTALLER30 || Priv.Dispaccio.Instance.ViewModelOneInstance.Giotto.ColorDataList.FirstOrDefault(x => x.Color == _realcolor) == null)
             {
                 string a = _realcolor.Remove(0, 1);
                 var a1 = a.Substring(0, 1);

@@ -39,7 +39,7 @@ namespace Seltefen
             {
                 // Same rule as the threshold: MAX3000 or at least INSTALLER30.
                 return Common.SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.MaxPwr_EX.Value) == (int)enumMaxPWR.MAX3000 ||
-                     !(Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < enumUserLevel.INSTALLER30);
+                     !(Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.INSTALLER30);
             }
         }
     }

@@ -43,7 +43,7 @@ namespace Seltefen
             {
                 // Shown when MaxPwr is MAX3000 or the user level is at least INSTALLER30.
                 return Common.SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.MaxPwr_EX.Value) == (int)enumMaxPWR.MAX3000 ||
-                     !(Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < enumUserLevel.INSTALLER30);
+                     !(Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.INSTALLER30);
             }
         }
     }

@@ -28,7 +28,7 @@ namespace Seltefen
             Shared shared = new Shared();
             // With VK_MASK on and the software not stopped, the change is refused and the checkbox
             // is restored.
-            if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumSwWorkingMode.Stop)
+            if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Stop)
             {
                 Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"), true);
                 // The restore runs on its own background thread after a 500 ms sleep, so SetValore

@@ -6,7 +6,7 @@ namespace Seltefen
         {
             ParaNameList.Add(ParametersNameList.TICK_BAD_2.ToString());
 
-            CheckEnabledUserLevelDB("TICK_BAD_2_EX", enumUserLevel.STANDARD);
+            CheckEnabledUserLevelDB("TICK_BAD_2_EX", EnumUserLevel.STANDARD);
 
             Init();
         }

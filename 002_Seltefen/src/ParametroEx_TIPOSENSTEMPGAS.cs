@@ -85,7 +85,7 @@ namespace Seltefen
             if (Dispaccio.Instance.ViewModelOneInstance.SELRPMTEMP1.Exist)
             {
                 // With VK_MASK set, the sensor can change only while the working mode is OFF.
-                if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumSwWorkingMode.OFF)
+                if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.OFF)
                 {
                     error = false;
                     Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"), true);

@@ -71,7 +71,7 @@ namespace Seltefen
             // These are the same checks as the gas temperature sensor, seen from the probe side.
             if (Dispaccio.Instance.ViewModelOneInstance.SELRPMTEMP1.Exist)
             {
-                if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumSwWorkingMode.OFF)
+                if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.OFF)
                 {
                     error = false;
                     Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"), true);

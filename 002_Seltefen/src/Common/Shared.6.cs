@@ -227,7 +227,7 @@ namespace Seltefen.Common
                         Dispaccio.Instance.ClearLists();
                         bool OldConfigFileLoaded = false;
 
-                        if(Dispaccio.Instance.MotoreComunicazione.ComunicationStart() == EnumErrEsitoCmd.Transsmited)
+                        if(Dispaccio.Instance.MotoreComunicazione.ComunicationStart() == EnumErrCom.OK)
                         {
                             Dispaccio.Instance.ViewModelOneInstance.FirmManager.ProgressTradCode = "txt_244";
                             Thread.Sleep(100);

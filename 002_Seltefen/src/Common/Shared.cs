@@ -129,7 +129,7 @@ namespace Seltefen.Common
         {
             // While a key-origin level is active, software-driven changes are ignored unless
             // Execution.Ver is set.
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyUserLevel != EnumChangeUserLevelKeyOrigin.Off && !Execution.Ver)
+            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyUserLevel != (int)EnumChangeUserLevelKeyOrigin.Off && !Execution.Ver)
             {
                 return;
             }
@@ -375,7 +375,7 @@ namespace Seltefen.Common
         }
         public void SwitchAlim(int NewStato)
         {
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumSwWorkingMode.OffLine)
+            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumWorkingMode.OffLine)
             {
                 SwitchAlimOffLine();
             }
