@@ -1,0 +1,9 @@
+namespace Seltefen.Common
+{
+    /// <summary>
+    /// Named by "using static" lines only; no member is used.
+    /// </summary>
+    public static class XtraInfo
+    {
+    }
+}
