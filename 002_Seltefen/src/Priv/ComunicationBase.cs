@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Seltefen.Priv
 {
@@ -40,6 +41,16 @@ namespace Seltefen.Priv
         public EnumComunicationType ComunicationType { get; set; }
 
         public int ReconnectTryCounter { get; set; }
+
+        /// <summary>
+        /// Orologio usato per misurare i tempi della comunicazione.
+        /// </summary>
+        public TimerApi TimerApi { get; set; }
+
+        /// <summary>
+        /// Operazioni (mappe, flash) in attesa di esecuzione.
+        /// </summary>
+        public List<Operation> OperationsToDo { get; } = new List<Operation>();
 
         /// <summary>
         /// Timeout adattivo in discesa.
