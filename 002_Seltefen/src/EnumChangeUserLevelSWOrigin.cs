@@ -7,5 +7,7 @@ namespace Seltefen
     {
         ButtonCockpit = 0,
         KeyboardCombination = 1,
+        BUTTON = ButtonCockpit,
+        F3togglemodeButtonClick = KeyboardCombination,
     }
 }

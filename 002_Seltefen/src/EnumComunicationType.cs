@@ -7,5 +7,10 @@ namespace Seltefen
     {
         SerialOrUSB = 0,
         Bluetooth = 1,
+        /// <summary>
+        /// Names the callers use for the serial link.
+        /// </summary>
+        UART = SerialOrUSB,
+        ON_LINE = SerialOrUSB,
     }
 }

@@ -15,5 +15,14 @@ namespace Seltefen {
         /// </summary>
         K_BLOCCOECU_M1 = 85,
         K_BLOCCOECU_M2 = 170,
+        /// <summary>
+        /// Names the callers use: the markers around the ECU password (85 and 170), and the
+        /// three names of the same "values from the loaded file" refresh.
+        /// </summary>
+        FIRST = K_BLOCCOECU_M1,
+        LAST = K_BLOCCOECU_M2,
+        MessageFromEEBlockCnfxx = UseValueFromLoadedFile,
+        AllAvailable = UseValueFromLoadedFile,
+        ConstApplicationParameters = UseValueFromLoadedFile,
     }
 }

@@ -9,6 +9,10 @@ namespace Seltefen
         Autotune = 1,
         ECU_PW_Lock = 2,
         Before_Init = 3,
-        Free = 0xFF
+        Free = 0xFF,
+        /// <summary>
+        /// Written after an ECU password is set.
+        /// </summary>
+        WRITE = ECU_PW_Lock
     }
 }

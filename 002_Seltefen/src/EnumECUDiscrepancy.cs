@@ -10,6 +10,7 @@ namespace Seltefen {
         None   = 0x00,
         Mask   = 0x01,
         FWVers = 0x02,
-        UID    = 0x04
+        UID    = 0x04,
+        NONE   = None
     }
 }
