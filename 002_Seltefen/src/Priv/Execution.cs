@@ -13,7 +13,7 @@ namespace Seltefen.Priv
 
         public static readonly bool Talneto = false;
 
-        public static readonly DateTime Scadenza = new DateTime(2026, 12, 13, 0, 0, 0, DateTimeKind.Utc);
+        public static readonly DateTime Scadenza = new DateTime(2027, 12, 13, 0, 0, 0, DateTimeKind.Utc);
 
         /// <summary>
         /// The offline verdict: true (expired) once the system date has reached Scadenza.
