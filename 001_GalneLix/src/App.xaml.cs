@@ -1,5 +1,8 @@
 using System.Windows;
 
+// Default styles (ViewBase's) are in Themes/Generic.xaml of this assembly.
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
+
 namespace GalneLix
 {
     /// <summary>
