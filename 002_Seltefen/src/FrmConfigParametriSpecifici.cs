@@ -667,6 +667,15 @@ namespace Seltefen
             if (par.Exist()) par.DoChangeEvent(true);
         }
 
+        /// <summary>
+        /// Tells the views bound to ShowRpm and ShowTInjGas that the rows to show may have changed.
+        /// </summary>
+        private void UpdateShowInjRows()
+        {
+            PropertyChangedCustom("ShowRpm");
+            PropertyChangedCustom("ShowTInjGas");
+        }
+
         public override bool Enabled
         {
             get

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using Seltefen.Priv;
+
+namespace Seltefen
+{
+    /// <summary>
+    /// Impostazione: suono del commutatore.
+    /// Il valore (EnumSwitchSound: 1 disabilitato, 2 abilitato) va nel profilo utente solo con WriteVal.
+    /// </summary>
+    public class ParametroEx_SettingsSwitchSound : ParametroEx
+    {
+        public ParametroEx_SettingsSwitchSound()
+        {
+            Description = "txt_666";
+            Init();
+            SetOptions();
+        }
+
+        /// <summary>
+        /// Ricarica il valore dal profilo e scarta la scelta non ancora scritta.
+        /// </summary>
+        public void ResetVal()
+        {
+            ValueInternal = Dispaccio.Instance.UserProfileSettingsInUse.SoundSwitchEnabled;
+        }
+
+        public void WriteVal()
+        {
+            Dispaccio.Instance.UserProfileSettingsInUse.SoundSwitchEnabled = (int)(ValueInternal);
+        }
+
+        public override void SetOptions()
+        {
+            if (Options == null)
+                Options = new Dictionary<object, ComboboxItemDefinition>();
+            Options.Clear();
+            Options.Add((int)EnumSwitchSound.Disable, new ComboboxItemDefinition(Dispaccio.Instance.GetTranslation("txt_670")));
+            Options.Add((int)EnumSwitchSound.Enable, new ComboboxItemDefinition(Dispaccio.Instance.GetTranslation("txt_671")));
+        }
+
+        protected override void Calculate()
+        {
+            ValueInternal = Dispaccio.Instance.UserProfileSettingsInUse.SoundSwitchEnabled;
+        }
+
+        public override void SetValore(object Key)
+        {
+            // Key must be a boxed Int32 matching one of the Options keys 1-2.
+            ValueInternal = (Int32)(Key);
+        }
+
+        public override bool Enabled
+        {
+            get
+            {
+                return true;//Always enabled
+            }
+        }
+
+        public override bool Visible
+        {
+            get
+            {
+                return Enabled;
+            }
+        }
+    }
+}
