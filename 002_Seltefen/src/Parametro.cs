@@ -1,6 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using Seltefen.Common;
+using Seltefen.Models;
+using Seltefen.Priv;
 
 namespace Seltefen
 {
@@ -8,12 +14,28 @@ namespace Seltefen
     /// Un parametro della centralina, legato per nome (ParameterName) al suo MessageParameter.
     /// ViewModelOne ne ha una proprieta' per parametro, con lo stesso nome. Value e' il valore
     /// grezzo; ValueBool, ValueDouble e ValueMeasure lo presentano; UpdateValue lo scrive.
+    /// Osserva il suo MessageParameter: a ogni cambio notifica le viste, OnChange e i suoi
+    /// osservatori (i ParametroEx iscritti).
     /// </summary>
-    public class Parametro : INotifyPropertyChanged, ISubject
+    public class Parametro : INotifyPropertyChanged, ISubject, IObserver
     {
+        /// <summary>
+        /// Attesa dopo l'ultima modifica prima della scrittura, con DelayWriteIntoECU.
+        /// </summary>
+        private const int RitardoScritturaMs = 500;
+
+        private readonly MessageParameter messageParameter;
+        private readonly Parameter parameter;
+        private Timer timerScrittura;
+        private object valoreInAttesa;
+
         public Parametro(string parameterName)
         {
             ParameterName = parameterName;
+            messageParameter = Dispaccio.Instance.GetMessageParameter(parameterName);
+            parameter = messageParameter?.Parameter ?? Dispaccio.Instance.ParameterList.FirstOrDefault(x => x.Name == parameterName);
+            messageParameter?.Subscribe(this);
+            SetOptions();
         }
 
         #region Identita'
@@ -25,17 +47,17 @@ namespace Seltefen
 
         public string CodParameter
         {
-            get { throw new NotImplementedException(); }
+            get { return parameter?.CodParameter; }
         }
 
         public string CodTranslation
         {
-            get { throw new NotImplementedException(); }
+            get { return parameter?.CodTranslation; }
         }
 
         public string CodMessage
         {
-            get { throw new NotImplementedException(); }
+            get { return messageParameter?.CodMessage; }
         }
 
         /// <summary>
@@ -43,7 +65,12 @@ namespace Seltefen
         /// </summary>
         public string Description
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                if (!string.IsNullOrEmpty(CodTranslation))
+                    return Dispaccio.Instance.GetTranslation(CodTranslation);
+                return parameter?.Description ?? ParameterName;
+            }
         }
 
         /// <summary>
@@ -51,17 +78,17 @@ namespace Seltefen
         /// </summary>
         public bool Exist
         {
-            get { throw new NotImplementedException(); }
+            get { return messageParameter.Exist(); }
         }
 
         public bool Enabled
         {
-            get { throw new NotImplementedException(); }
+            get { return Exist; }
         }
 
         public bool Visible
         {
-            get { throw new NotImplementedException(); }
+            get { return Exist; }
         }
 
         #endregion
@@ -73,53 +100,103 @@ namespace Seltefen
         /// </summary>
         public object Value
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get
+            {
+                object valore = messageParameter?.Valore;
+                if (valore != null && messageParameter.Length == 1 && !(valore is byte))
+                {
+                    // One-byte parameters are unboxed as (byte)p.Value by their callers.
+                    return (byte)SELTEFENConvert.ToInt32(valore);
+                }
+                return valore;
+            }
+            set { UpdateValue(value); }
         }
 
         public bool ValueBool
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return Numero(Value) != 0; }
+            set { UpdateValue(value); }
         }
 
         public double ValueDouble
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return Numero(Value); }
+            set
+            {
+                if (DelayWriteIntoECU)
+                    ScriviDopo(value);
+                else
+                    UpdateValue(value);
+            }
         }
 
         /// <summary>
-        /// Valore formattato con la sua unita' di misura.
+        /// Valore formattato con la sua unita' di misura: il testo dell'opzione se il parametro ha
+        /// una lista di valori, altrimenti il valore convertito nel formato della misura.
         /// </summary>
         public string ValueMeasure
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                object valore = Value;
+                if (valore == null)
+                    return string.Empty;
+                if (Options != null && Options.Count > 0)
+                {
+                    var opzione = Options.FirstOrDefault(x => x.Key.ToString() == valore.ToString());
+                    if (opzione.Key != null)
+                        return opzione.Value.Value;
+                }
+                Measure misura = Misura;
+                if (misura == null || !EUnNumero(valore))
+                    return valore.ToString();
+                return SELTEFENConvert.ToDouble(ValueConverted).ToString(string.IsNullOrEmpty(misura.Format) ? "0.##" : misura.Format);
+            }
         }
 
+        /// <summary>
+        /// Valore grezzo per la conversione della misura (UmsConversion).
+        /// </summary>
         public object ValueConverted
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                object valore = Value;
+                if (!EUnNumero(valore))
+                    return valore;
+                return Numero(valore) * UmsConversion;
+            }
         }
 
         public string DefaultValue
         {
-            get { throw new NotImplementedException(); }
+            get { return parameter?.Default; }
         }
 
+        /// <summary>
+        /// Default del kit in uso (caricato in ValoreFromDefaultFile), altrimenti del database.
+        /// </summary>
         public object DefaultCurrentKitValue
         {
-            get { throw new NotImplementedException(); }
+            get { return messageParameter?.ValoreFromDefaultFile ?? DefaultValue; }
         }
 
         public string ConversionModel
         {
-            get { throw new NotImplementedException(); }
+            get { return parameter?.ConversionModel; }
         }
 
+        /// <summary>
+        /// Fattore da valore grezzo a unita' mostrata (Measure.Conversion); 1 senza misura.
+        /// </summary>
         public double UmsConversion
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                Measure misura = Misura;
+                return (misura == null || misura.Conversion == 0) ? 1 : misura.Conversion;
+            }
         }
 
         /// <summary>
@@ -127,8 +204,12 @@ namespace Seltefen
         /// </summary>
         public object MessageParameterValueFromPC
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return messageParameter?.paraValueFromPC; }
+            set
+            {
+                if (messageParameter != null)
+                    messageParameter.paraValueFromPC = value;
+            }
         }
 
         /// <summary>
@@ -136,19 +217,42 @@ namespace Seltefen
         /// </summary>
         public bool DelayWriteIntoECU { get; set; }
 
+        /// <summary>
+        /// Scrive v nella centralina: in offline lo applica al MessageParameter e avvisa gli
+        /// osservatori, in linea lo invia subito (fuori dalla coda Plist). v puo' essere un numero,
+        /// un bool o il testo scritto dall'utente.
+        /// </summary>
         public void UpdateValue(object v)
         {
-            throw new NotImplementedException();
+            if (messageParameter == null)
+                return;
+            if (v is bool b)
+                v = b ? 1 : 0;
+
+            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumWorkingMode.Offline)
+            {
+                messageParameter.paraValueFromPC = v;
+                messageParameter.ImpostaNuovoValore();
+                messageParameter.DoChangeEvent(true);
+            }
+            else
+            {
+                Dispaccio.Instance.MotoreComunicazione.RichiestaAggiornamentoParametro(v, ParameterName);
+            }
         }
 
+        /// <summary>
+        /// Invia il valore gia' preparato in paraValueFromPC.
+        /// </summary>
         public void UpdateMessage()
         {
-            throw new NotImplementedException();
+            if (messageParameter != null)
+                UpdateValue(messageParameter.paraValueFromPC);
         }
 
         public void ForceVisualUpdate()
         {
-            throw new NotImplementedException();
+            NotificaValore();
         }
 
         #endregion
@@ -159,18 +263,41 @@ namespace Seltefen
 
         public KeyValuePair<object, ComboboxItemDefinition> SelectedValue
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get
+            {
+                object valore = Value;
+                if (Options == null || valore == null)
+                    return default(KeyValuePair<object, ComboboxItemDefinition>);
+                return Options.FirstOrDefault(x => x.Key.ToString() == valore.ToString());
+            }
+            set { UpdateValue(value.Key); }
         }
 
+        /// <summary>
+        /// Opzioni dalla lista dei valori del parametro (Dispaccio.ParameterValuesList), in ordine
+        /// di SortOrder: la chiave e' il valore, il testo e' il valore stesso.
+        /// </summary>
         public void SetOptions()
         {
-            throw new NotImplementedException();
+            if (Options == null)
+                Options = new Dictionary<object, ComboboxItemDefinition>();
+            Options.Clear();
+            foreach (ParameterValue pv in Dispaccio.Instance.ParameterValuesList.Where(x => x.ParameterName == ParameterName).OrderBy(x => x.SortOrder))
+            {
+                if (!Options.Keys.Any(k => k.ToString() == pv.Value))
+                    Options.Add(pv.Value, new ComboboxItemDefinition(pv.Value));
+            }
         }
 
+        /// <summary>
+        /// Come SetOptions, piu' currentValue se la lista non lo contiene, cosi' la scelta
+        /// corrente si vede sempre.
+        /// </summary>
         public void SetOptions(object currentValue)
         {
-            throw new NotImplementedException();
+            SetOptions();
+            if (currentValue != null && !Options.Keys.Any(k => k.ToString() == currentValue.ToString()))
+                Options.Add(currentValue, new ComboboxItemDefinition(currentValue.ToString()));
         }
 
         #endregion
@@ -196,6 +323,74 @@ namespace Seltefen
         public void Notify()
         {
             foreach (IObserver o in observers.ToArray()) o.ForceUPropertyChangedEvent();
+        }
+
+        /// <summary>
+        /// Richiamato dal MessageParameter a ogni cambio di valore: aggiorna le viste, solleva
+        /// OnChange (sender = this) e avvisa gli osservatori.
+        /// </summary>
+        public void ForceUPropertyChangedEvent()
+        {
+            NotificaValore();
+            OnChange?.Invoke(this, EventArgs.Empty);
+            Notify();
+        }
+
+        private void NotificaValore()
+        {
+            foreach (string nome in new[] { "Value", "ValueBool", "ValueDouble", "ValueMeasure", "ValueConverted", "SelectedValue", "Exist", "Enabled", "Visible" })
+            {
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nome));
+            }
+        }
+
+        #endregion
+
+        #region Supporto
+
+        /// <summary>
+        /// Misura del parametro per la distribuzione in uso, o null.
+        /// </summary>
+        private Measure Misura
+        {
+            get
+            {
+                string codDistribution = Dispaccio.Instance.DistributionInUse?.CodDistribution;
+                ParameterDistributionMeasure pdm = parameter?.ParameterDistributionMeasures?.FirstOrDefault(x => x.CodDistribution == codDistribution);
+                if (pdm == null)
+                    return null;
+                return pdm.Measure ?? Dispaccio.Instance.MeasureList.FirstOrDefault(x => x.CodMeasure == pdm.CodMeasure);
+            }
+        }
+
+        private void ScriviDopo(object valore)
+        {
+            valoreInAttesa = valore;
+            if (timerScrittura == null)
+                timerScrittura = new Timer(x => UpdateValue(valoreInAttesa), null, RitardoScritturaMs, Timeout.Infinite);
+            else
+                timerScrittura.Change(RitardoScritturaMs, Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// Il valore come numero; 0 se nullo o non numerico (per esempio "---").
+        /// </summary>
+        internal static double Numero(object valore)
+        {
+            if (valore is string s)
+            {
+                return double.TryParse(s, NumberStyles.Any, CultureInfo.CurrentCulture, out double d) ? d : 0;
+            }
+            return SELTEFENConvert.ToDouble(valore);
+        }
+
+        internal static bool EUnNumero(object valore)
+        {
+            if (valore == null)
+                return false;
+            if (valore is string s)
+                return double.TryParse(s, NumberStyles.Any, CultureInfo.CurrentCulture, out double d);
+            return valore is IConvertible && !(valore is bool);
         }
 
         #endregion

@@ -1,11 +1,15 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
+using Seltefen.Models;
+using Seltefen.Priv;
 
 namespace Seltefen
 {
     /// <summary>
-    /// Punto i dell'asse X della mappa di carburazione, legato per nome (AxisTinj0..12, Da, A)
-    /// alle viste; ForceUPropertyChangedEvent ne aggiorna i binding dopo un ricalcolo della mappa.
+    /// Punto dell'asse X della mappa di carburazione (giri motore), legato per nome
+    /// (AxisRpm0..12, Da, A) alle viste; ForceUPropertyChangedEvent ne aggiorna i binding dopo un
+    /// ricalcolo della mappa.
     /// </summary>
     public class ParametroAxis_X : IObserver, INotifyPropertyChanged
     {
@@ -19,36 +23,72 @@ namespace Seltefen
         /// </summary>
         public string Label { get; }
 
+        /// <summary>
+        /// Chiave in xAxisMapped: "Da" la prima, "A" l'ultima, "i" l'i-esimo punto visibile nella
+        /// vista ridotta della mappa; -1 se il punto non c'e'.
+        /// </summary>
+        private int Chiave
+        {
+            get
+            {
+                Map map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.Carburation);
+                if (map == null || map.xAxisMapped.Count == 0)
+                    return -1;
+                if (Label == "Da")
+                    return map.xAxisMapped.Keys.Min();
+                if (Label == "A")
+                    return map.xAxisMapped.Keys.Max();
+                MapsData carburation = Dispaccio.Instance.ViewModelOneInstance.Carburation;
+                if (carburation == null || !int.TryParse(Label, out int numero))
+                    return -1;
+                int chiave = carburation.GetRealColSmallMap(numero) - 1;
+                return map.xAxisMapped.ContainsKey(chiave) ? chiave : -1;
+            }
+        }
+
         public object Value
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                int chiave = Chiave;
+                if (chiave < 0)
+                    return null;
+                return Dispaccio.Instance.Maps.First(x => x.Type == (int)EnumMapType.Carburation).xAxisMapped[chiave];
+            }
         }
 
         public string ValueMeasure
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                object valore = Value;
+                return valore == null ? string.Empty : valore.ToString();
+            }
         }
 
         public string Description
         {
-            get { throw new NotImplementedException(); }
+            get { return Label; }
         }
 
         public bool Visible
         {
-            get { throw new NotImplementedException(); }
+            get { return Chiave >= 0; }
         }
 
         public bool Enabled
         {
-            get { throw new NotImplementedException(); }
+            get { return Chiave >= 0; }
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
 
         public void ForceUPropertyChangedEvent()
         {
-            throw new NotImplementedException();
+            foreach (string nome in new[] { "Value", "ValueMeasure", "Visible", "Enabled" })
+            {
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nome));
+            }
         }
     }
 }

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
+using System.Threading;
+using Seltefen.Models;
+using Seltefen.Priv;
 
 namespace Seltefen
 {
@@ -22,7 +26,20 @@ namespace Seltefen
         /// </summary>
         public List<string> ParaNameList { get; set; } = new List<string>();
 
-        protected object ValueInternal { get; set; }
+        private object valueInternal;
+
+        /// <summary>
+        /// Valore calcolato; ogni assegnazione aggiorna le viste legate al valore.
+        /// </summary>
+        protected object ValueInternal
+        {
+            get { return valueInternal; }
+            set
+            {
+                valueInternal = value;
+                NotificaValore();
+            }
+        }
 
         public string ConversionModel { get; set; }
 
@@ -46,7 +63,11 @@ namespace Seltefen
         /// </summary>
         protected void CheckVisibleUserLevelDB(string codComponent, EnumUserLevel dflt)
         {
-            throw new NotImplementedException();
+            DistributionComponentUI dcui = Dispaccio.Instance.DistributionComponentUIList.FirstOrDefault(x => x.CodComponent == codComponent);
+            if (dcui != null && dcui.VisibleUserLevel > 0)
+                VisibleUserLevel = (EnumUserLevel)dcui.VisibleUserLevel;
+            else
+                VisibleUserLevel = dflt;
         }
 
         /// <summary>
@@ -54,31 +75,65 @@ namespace Seltefen
         /// </summary>
         protected void CheckEnabledUserLevelDB(string codComponent, EnumUserLevel dflt)
         {
-            throw new NotImplementedException();
+            DistributionComponentUI dcui = Dispaccio.Instance.DistributionComponentUIList.FirstOrDefault(x => x.CodComponent == codComponent);
+            if (dcui != null && dcui.EnabledUserLevel > 0)
+                EnabledUserLevel = (EnumUserLevel)dcui.EnabledUserLevel;
+            else
+                EnabledUserLevel = dflt;
         }
 
         #endregion
 
         #region Membri ridefiniti dalle sottoclassi
 
+        /// <summary>
+        /// Si iscrive a ogni Parametro di ParaNameList, cosi' un loro cambio lo ricalcola, e
+        /// calcola il valore.
+        /// </summary>
         public virtual void Init()
         {
-            throw new NotImplementedException();
+            foreach (string nome in ParaNameList)
+            {
+                Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(nome)?.Subscribe(this);
+            }
+            Calculate();
         }
 
+        /// <summary>
+        /// Di default il valore e' quello del primo Parametro di ParaNameList.
+        /// </summary>
         protected virtual void Calculate()
         {
-            throw new NotImplementedException();
+            if (ParaNameList.Count > 0)
+                ValueInternal = Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(ParaNameList[0])?.Value;
         }
 
+        /// <summary>
+        /// Di default scrive Key nel primo Parametro di ParaNameList; senza parametri il valore
+        /// resta locale.
+        /// </summary>
         public virtual void SetValore(object Key)
         {
-            throw new NotImplementedException();
+            if (ParaNameList.Count > 0)
+                Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(ParaNameList[0])?.UpdateValue(Key);
+            else
+                ValueInternal = Key;
         }
 
+        /// <summary>
+        /// Di default le opzioni sono quelle del primo Parametro di ParaNameList.
+        /// </summary>
         public virtual void SetOptions()
         {
-            throw new NotImplementedException();
+            if (ParaNameList.Count > 0)
+            {
+                Parametro p = Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(ParaNameList[0]);
+                if (p != null)
+                {
+                    p.SetOptions();
+                    Options = p.Options;
+                }
+            }
         }
 
         private string description;
@@ -88,60 +143,115 @@ namespace Seltefen
         /// </summary>
         public virtual string Description
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                if (description != null)
+                    return Dispaccio.Instance.GetTranslation(description);
+                if (ParaNameList.Count > 0)
+                    return Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(ParaNameList[0])?.Description ?? string.Empty;
+                return string.Empty;
+            }
             set { description = value; }
         }
 
+        /// <summary>
+        /// Il valore calcolato; una scrittura (anche dal binding TwoWay) passa da SetValore.
+        /// </summary>
         public virtual object Value
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return ValueInternal; }
+            set { SetValore(value); }
         }
 
         public virtual bool ValueBool
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return Parametro.Numero(Value) != 0; }
+            set { SetValore(value); }
         }
 
+        /// <summary>
+        /// Il valore come numero (0 se non numerico, per esempio "---"). Con DelayWriteIntoECU la
+        /// scrittura parte solo a trascinamento fermo.
+        /// </summary>
         public virtual double ValueDouble
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return Parametro.Numero(Value); }
+            set
+            {
+                if (DelayWriteIntoECU)
+                    ScriviDopo(value);
+                else
+                    SetValore(value);
+            }
         }
 
+        /// <summary>
+        /// Il valore come testo; i modelli "milli-intero2" e "mBar-Bar" lo mostrano in millesimi
+        /// con due decimali (3500 diventa "3.50").
+        /// </summary>
         public virtual string ValueMeasure
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                object valore = Value;
+                if (valore == null)
+                    return string.Empty;
+                if ((ConversionModel == "milli-intero2" || ConversionModel == "mBar-Bar") && Parametro.EUnNumero(valore))
+                    return (Parametro.Numero(valore) / 1000).ToString("0.00");
+                return valore.ToString();
+            }
         }
 
         public virtual KeyValuePair<object, ComboboxItemDefinition> SelectedValue
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get
+            {
+                object valore = Value;
+                if (Options == null || valore == null)
+                    return default(KeyValuePair<object, ComboboxItemDefinition>);
+                return Options.FirstOrDefault(x => x.Key.ToString() == valore.ToString());
+            }
+            set { SetValore(value.Key); }
         }
 
+        /// <summary>
+        /// Di default esiste se la centralina ha il primo Parametro di ParaNameList.
+        /// </summary>
         public virtual bool Exist
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                if (ParaNameList.Count == 0)
+                    return true;
+                Parametro p = Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(ParaNameList[0]);
+                return p != null && p.Exist;
+            }
         }
 
         public virtual bool Enabled
         {
-            get { throw new NotImplementedException(); }
+            get { return Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= EnabledUserLevel; }
         }
 
         public virtual bool Visible
         {
-            get { throw new NotImplementedException(); }
+            get { return Exist && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= VisibleUserLevel; }
         }
 
         /// <summary>
-        /// Richiamato dai Parametro osservati: ricalcola e notifica.
+        /// Richiamato dai Parametro osservati: ricalcola, aggiorna le viste, solleva OnChange e
+        /// avvisa i propri osservatori.
         /// </summary>
         public virtual void ForceUPropertyChangedEvent()
         {
-            throw new NotImplementedException();
+            Calculate();
+            NotificaValore();
+            foreach (string nome in new[] { "Description", "Enabled", "Visible" })
+            {
+                PropertyChangedCustom(nome);
+            }
+            OnChange?.Invoke(this, EventArgs.Empty);
+            Notify();
         }
 
         #endregion
@@ -157,14 +267,45 @@ namespace Seltefen
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
 
+        /// <summary>
+        /// Le viste rileggono le opzioni e la scelta corrente.
+        /// </summary>
         protected void ForceUpdateOptions()
         {
-            throw new NotImplementedException();
+            PropertyChangedCustom("Options");
+            PropertyChangedCustom("SelectedValue");
         }
 
+        /// <summary>
+        /// Le viste rileggono il colore (Brush, dichiarato dalle sottoclassi).
+        /// </summary>
         protected void ForceUpdateColors()
         {
-            throw new NotImplementedException();
+            PropertyChangedCustom("Brush");
+        }
+
+        private void NotificaValore()
+        {
+            foreach (string nome in new[] { "Value", "ValueBool", "ValueDouble", "ValueMeasure", "SelectedValue" })
+            {
+                PropertyChangedCustom(nome);
+            }
+        }
+
+        /// <summary>
+        /// Attesa dopo l'ultima modifica prima della scrittura, con DelayWriteIntoECU.
+        /// </summary>
+        private const int RitardoScritturaMs = 500;
+        private Timer timerScrittura;
+        private object valoreInAttesa;
+
+        private void ScriviDopo(object valore)
+        {
+            valoreInAttesa = valore;
+            if (timerScrittura == null)
+                timerScrittura = new Timer(x => SetValore(valoreInAttesa), null, RitardoScritturaMs, Timeout.Infinite);
+            else
+                timerScrittura.Change(RitardoScritturaMs, Timeout.Infinite);
         }
 
         private readonly List<IObserver> observers = new List<IObserver>();

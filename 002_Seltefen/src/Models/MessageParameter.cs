@@ -89,15 +89,25 @@ namespace Seltefen.Models
         /// </summary>
         public void DoChangeEvent(bool force)
         {
-            throw new NotImplementedException();
+            object valore = Valore;
+            if (force || !Equals(valore, valoreNotificato))
+            {
+                valoreNotificato = valore;
+                Notify();
+            }
         }
+
+        /// <summary>
+        /// Ultimo valore di cui gli osservatori sono stati avvisati.
+        /// </summary>
+        private object valoreNotificato;
 
         /// <summary>
         /// Applica paraValueFromPC come valore corrente (modo offline).
         /// </summary>
         public void ImpostaNuovoValore()
         {
-            throw new NotImplementedException();
+            Valore = paraValueFromPC;
         }
     }
 }
