@@ -241,6 +241,7 @@ namespace Seltefen
         /// </summary>
         private void Campiona(object stato)
         {
+            Dictionary<ChartSeriesData, double> valori = new Dictionary<ChartSeriesData, double>();
             lock (ObLock)
             {
                 if (!IsRunning)
@@ -262,11 +263,14 @@ namespace Seltefen
                     {
                     }
                     riga[cs.ParameterName] = valore;
-                    cs.SetRange(valore);
+                    valori[cs] = valore;
                 }
                 ScopeData.Rows.Add(riga);
                 CounterTick++;
             }
+            // Fuori dal lock: SetRange avvisa chi guarda la scala.
+            foreach (KeyValuePair<ChartSeriesData, double> v in valori)
+                v.Key.SetRange(v.Value);
             Notify();
         }
 
