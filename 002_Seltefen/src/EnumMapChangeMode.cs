@@ -9,6 +9,19 @@ namespace Seltefen
         Assoluto,
         Lineare,
         Percentuale,
-        
+
+        /// <summary>
+        /// The names the map views use: setting a value is Assoluto, adding an increment or an
+        /// offset is Lineare, adding a percentage is Percentuale, and no mode chosen is None.
+        /// </summary>
+        NONE = None,
+        Unknow = None,
+        Absolute = Assoluto,
+        Set = Assoluto,
+        SetOnly = Assoluto,
+        Increment = Lineare,
+        Offset = Lineare,
+        Percent = Percentuale,
+        Percentual = Percentuale,
     }
 }

@@ -8,5 +8,16 @@ namespace Seltefen {
         FileNotAllowed = 2,
         Completed = 3,
         MessageInside = 4,
+
+        /// <summary>
+        /// The names the load screens use: a loaded file is Completed; a cancelled load, which
+        /// gets no further alert, is MessageInside.
+        /// </summary>
+        ConfigCorrectlyLoaded = Completed,
+        NewFormat = Completed,
+        DataFileLoaded = Completed,
+        ConfigFailWithUserCancel = MessageInside,
+        Cancelled = MessageInside,
+        DataFileNotLoaded = MessageInside,
     }
 }

@@ -26,6 +26,7 @@ namespace Seltefen
         /// InConnection, Offline and ReqUpdFirmware; the menu pairs (Connected/FileInput,
         /// MonoLane/NOTSET, Production_work/Dev_work, vediDaProgRunning/modificaEXT) are Online/Offline;
         /// the txt_595 firmware label (EmulationMode, preCre, Boot, MASTER_ERASE_FIRM) is ReqUpdFirmware.
+        /// With VK_MASK set, the settings that allow edits only offline name it Stop, OFF or DASH.
         /// </summary>
         OffLine = Offline,
         OFF_LINE = Offline,
@@ -37,6 +38,7 @@ namespace Seltefen
         NoConnect = Offline,
         FakeBlind = Offline,
         FileInput = Offline,
+        DASH = Offline,
         Idle = Offline,
         ALIVE = Offline,
         WBank = Offline,

@@ -1,5 +1,6 @@
 using Seltefen;
 using Seltefen.Priv;
+using Seltefen.Common;
 
 namespace Seltefen
 {

@@ -2,6 +2,7 @@ using Seltefen;
 using Seltefen.Priv;
 using System;
 using System.Linq;
+using Seltefen.Common;
 
 namespace Seltefen
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using Seltefen.Priv;
 using System.Threading;
 using Seltefen.Models;
+using Seltefen.Common;
 
 namespace Seltefen
 {

@@ -185,7 +185,7 @@ namespace Seltefen
 
                             // Queues the combined bit mask after the individual flag values have
                             // been added.
-                            sd.AccodaMascheraBitMAP();
+                            sd.AccodaMascheraBitMAP(false);
 
                             // All four adaptive maps are erased before learning restarts. Only the
                             // Isto map is read back afterwards.
@@ -277,7 +277,7 @@ namespace Seltefen
                                 Priv.Dispaccio.Instance.Plist.Add(ParametersNameList.FORCE_SWIT_MASK.ToString(), 1);
                             }
 
-                            sd.AccodaMascheraBitMAP();
+                            sd.AccodaMascheraBitMAP(false);
 
                             Priv.Dispaccio.Instance.ViewModelOneInstance.AdaptMapBenz.EraseMap();
                             Priv.Dispaccio.Instance.ViewModelOneInstance.AdaptMapGas.EraseMap();

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using Seltefen.Models;
 using Seltefen.Priv;
+using Seltefen.Common;
 namespace Seltefen
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using Seltefen.Priv;
 using System;
 using System.Threading;
+using Seltefen.Common;
 
 namespace Seltefen
 {

@@ -1,6 +1,7 @@
 using Seltefen.Priv;
 using System.Collections.Generic;
 using System.Linq;
+using Seltefen.Common;
 
 namespace Seltefen
 {

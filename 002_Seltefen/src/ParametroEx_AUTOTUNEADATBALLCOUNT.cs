@@ -1,3 +1,4 @@
+using Seltefen.Common;
 namespace Seltefen
 {
     /// <summary>

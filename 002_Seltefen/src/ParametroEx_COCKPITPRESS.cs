@@ -29,7 +29,7 @@ namespace Seltefen
                 output = Dispaccio.Instance.ViewModelOneInstance.PRESS_1.ValueMeasure;
                 // Adds a second line with the absolute gas pressure, rounded to two decimals at
                 // most; for example 1013.256 shows as 1013.26.
-                if (Dispaccio.Instance.ViewModelOneInstance.USE_ABSOLUTE_PRESSURE_COMP.ValueBool) output += $"{global::System.Environment.NewLine}{global::System.Convert.ToDouble(Dispaccio.Instance.ViewModelOneInstance.PRESS_GAS_ABS.ValueMeasure):0.##}";
+                if (Dispaccio.Instance.ViewModelOneInstance.USE_ABSOLUTE_PRESSURE_COMP.ValueBool) output += $"{System.Environment.NewLine}{System.Convert.ToDouble(Dispaccio.Instance.ViewModelOneInstance.PRESS_GAS_ABS.ValueMeasure):0.##}";
             }
 
             ValueInternal = output;

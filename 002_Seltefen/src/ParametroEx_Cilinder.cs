@@ -1,5 +1,6 @@
 using Seltefen.Common;
 using Seltefen.Priv;
+using Seltefen.Models;
 using System.Collections.Generic;
 using System.Threading;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Seltefen.Common;
 
 namespace Seltefen
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Seltefen.Priv;
+using Seltefen.Common;
 namespace Seltefen
 {
     /// <summary>

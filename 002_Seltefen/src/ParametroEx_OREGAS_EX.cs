@@ -1,4 +1,5 @@
 using System;
+using Seltefen.Common;
 
 namespace Seltefen
 {

@@ -1,3 +1,4 @@
+using Seltefen.Common;
 namespace Seltefen
 {
     public class ParametroEx_PREAVVISOBLOCCO_EX : ParametroEx

@@ -1,4 +1,5 @@
 using Seltefen.Priv;
+using Seltefen.Common;
 
 namespace Seltefen
 {

@@ -35,7 +35,7 @@ namespace Seltefen
             bool bansver = true;
             if (Dispaccio.Instance.ViewModelOneInstance.SELRPMTEMP1.Exist)
             {
-                if ((Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool) && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != SwWorkingMode.DASH)
+                if ((Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool) && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.DASH)
                 {
                     bansver = false;
                     Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"), true);

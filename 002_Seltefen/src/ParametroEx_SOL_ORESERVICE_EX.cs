@@ -1,4 +1,5 @@
 using System.Threading;
+using Seltefen.Common;
 
 namespace Seltefen
 {

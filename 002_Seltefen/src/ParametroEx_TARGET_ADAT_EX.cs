@@ -1,6 +1,7 @@
 using Seltefen;
 using Seltefen.Priv;
 using System.Linq;
+using Seltefen.Common;
 
 namespace Seltefen
 {

@@ -1,5 +1,6 @@
 using System;
 using Seltefen.Priv;
+using Seltefen.Common;
 
 namespace Seltefen
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Seltefen.Priv;
+using Seltefen.Common;
 
 namespace Seltefen
 {

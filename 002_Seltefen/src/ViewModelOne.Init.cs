@@ -9,6 +9,7 @@ namespace Seltefen {
     using System.Xml.Serialization;
 
     using Seltefen.Models;
+    using Seltefen.Models.Rt;
 
     /// <summary>
     /// Classe che rappresenta il View Model con tutta la logica necessaria per il

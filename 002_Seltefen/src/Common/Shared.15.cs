@@ -16,7 +16,7 @@ namespace Seltefen.Common
     using System.Text.RegularExpressions;
     using System.Threading;
     using System.Threading.Tasks;
-    using System.Web.Script.Serialization;
+    using System.Text.Json;
     using System.Windows;
 
     /// <summary>
@@ -271,8 +271,8 @@ namespace Seltefen.Common
 
                 content = task.Result;
 
-                var jss1 = new JavaScriptSerializer();
-                var ipInfo = jss1.Deserialize<IpInfo>(content);
+                var jss1 = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
+                var ipInfo = JsonSerializer.Deserialize<IpInfo>(content, jss1);
                 result = new RegionInfo(ipInfo.Country);
             }
             catch

@@ -102,14 +102,14 @@ namespace Seltefen.Common
             Dispaccio.Instance.CommonUseIntance.MessageProgressShow(Title, false, 5);
             // The offsets are backed up before any write, so the rollback below can restore them.
             // All eight are saved whatever N_CIL is.
-            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N0_BK = (int)SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N0.Value);
-            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N1_BK = (int)SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N1.Value);
-            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N2_BK = (int)SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N2.Value);
-            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N3_BK = (int)SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N3.Value);
-            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N4_BK = (int)SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N4.Value);
-            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N5_BK = (int)SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N5.Value);
-            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N6_BK = (int)SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N6.Value);
-            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N7_BK = (int)SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N7.Value);
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N0_BK = SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N0.Value);
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N1_BK = SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N1.Value);
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N2_BK = SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N2.Value);
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N3_BK = SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N3.Value);
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N4_BK = SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N4.Value);
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N5_BK = SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N5.Value);
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N6_BK = SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N6.Value);
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N7_BK = SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N7.Value);
             // This is the baseline reading taken before any correction. The final reading is
             // judged against it.
             double tbaval = (double)Dispaccio.Instance.ViewModelOneInstance.AVARAGETINJBPERC_EX.ValueDouble; // Valore al tempo 0;

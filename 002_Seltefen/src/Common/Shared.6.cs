@@ -627,7 +627,7 @@ namespace Seltefen.Common
             Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("COMP_PRESS_GAS_VAL_0").UpdateMessage();
             Thread.Sleep(300);
             Dispaccio.Instance.ViewModelOneInstance.GetCompDataByName("COMP_PRESS_GAS").UpdateData();
-            Create_Tmorto(-1, true);
+            Create_Tmorto(-1, true, EnumConstByte.None);
 
             Dispaccio.Instance.Plist.Execute();
             Dispaccio.Instance.CommonUseIntance.UpdateMSGClose();
@@ -637,14 +637,14 @@ namespace Seltefen.Common
         {
             bool Result = true;
 
-            Map mp = Dispaccio.Instance.Maps.FirstOrDefault(X => X.Type == EnumMapType.FarfallaAdattativaH);
+            Map mp = Dispaccio.Instance.Maps.FirstOrDefault(X => X.Type == (int)EnumMapType.FarfallaAdattativaH);
             // The extremes are read before holes are filled. Filling only happens between existing
             // non-zero cells, so the bounds do not change.
             List<int> extremes = PescaEstremi(mp);
 
             LinearizzaBuchi(mp);
 
-            Result = OttieniRettangoloMedie(mp);
+            Result = OttieniRettangoloMedie(mp, 0);
 
             if (Result)
             {
@@ -654,16 +654,16 @@ namespace Seltefen.Common
 
                 if (full)
                 {
-                    Map mp2 = Dispaccio.Instance.Maps.FirstOrDefault(X => X.Type == EnumMapType.FarfallaAdattativaL);
+                    Map mp2 = Dispaccio.Instance.Maps.FirstOrDefault(X => X.Type == (int)EnumMapType.FarfallaAdattativaL);
                     LinearizzaBuchi(mp2);
 
-                    Map mp3 = Dispaccio.Instance.Maps.FirstOrDefault(X => X.Type == EnumMapType.FarfallaAdattativaRMi);
+                    Map mp3 = Dispaccio.Instance.Maps.FirstOrDefault(X => X.Type == (int)EnumMapType.FarfallaAdattativaRMi);
                     JoinaLeGriglie(mp, mp2, mp3, 0, SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.MAX_VAL_CORR_H.Value));
-                    Result = AppianaMappa(mp3, 1, 10, 0, true, light: 0);
+                    Result = AppianaMappa(mp3, 1, 10, 0, true, 0, false);
 
                     if (Result)
                     {
-                        Result = AppianaMappa(mp3, 2, 20, 0, true, light: 0);
+                        Result = AppianaMappa(mp3, 2, 20, 0, true, 0, false);
                     }
 
                     if (Result)

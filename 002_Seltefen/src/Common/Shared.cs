@@ -69,18 +69,19 @@ namespace Seltefen.Common
         }
 
         /// <summary>
-        /// T must be an enum whose underlying type is int, because the unboxing cast needs it. Two
-        /// names sharing one value make Add throw on the duplicate key. A non-enum T returns null.
+        /// T must be an enum whose underlying type is int, because the unboxing cast needs it. Of
+        /// names sharing one value, the first declared names it (ToString picks any of them). A
+        /// non-enum T returns null.
         /// </summary>
         public IQueryable<KeyValuePair<int, String>> GetEnumAsDictionary<T>()
         {
             Dictionary<int, String> enumValsAndDefinitions = new Dictionary<int, String>();
             if (typeof(T).IsEnum)
             {
-                foreach (T value in Enum.GetValues(typeof(T)).Cast<T>())
+                foreach (var field in typeof(T).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
                 {
-                    var tmp = (object)value;
-                    enumValsAndDefinitions.Add((int)tmp, tmp.ToString());
+                    var tmp = field.GetValue(null);
+                    enumValsAndDefinitions.TryAdd((int)tmp, field.Name);
                 }
                 return enumValsAndDefinitions.AsQueryable<KeyValuePair<int, String>>();
             }
