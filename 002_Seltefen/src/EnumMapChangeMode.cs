@@ -11,10 +11,11 @@ namespace Seltefen
         Percentuale,
 
         /// <summary>
-        /// The names the map views use: setting a value is Assoluto, adding an increment or an
-        /// offset is Lineare, adding a percentage is Percentuale, and no mode chosen is None.
+        /// The names the map views use: setting a value, also as it is (NONE), is Assoluto; adding
+        /// an increment or an offset is Lineare, adding a percentage is Percentuale, and no mode
+        /// chosen is None.
         /// </summary>
-        NONE = None,
+        NONE = Assoluto,
         Unknow = None,
         Absolute = Assoluto,
         Set = Assoluto,
