@@ -712,7 +712,7 @@ namespace Seltefen.Common
         }
 
         /// <summary>
-        /// Interroga time.nist.gov (porta 13) con un socket TCP e restituisce la data UTC
+        /// Interroga il server dell'ora delle impostazioni (TimeServerAddress, time.nist.gov; porta 13) con un socket TCP e restituisce la data UTC
         /// null se la risposta non è ben formata o in caso di errore
         /// </summary>
         /// <returns></returns>
@@ -725,7 +725,7 @@ namespace Seltefen.Common
 
             try
             {
-                using (client = new TcpClient("time.nist.gov", 13))
+                using (client = new TcpClient(Dispaccio.Instance.UserProfileSettingsInUse.TimeServerAddress, 13))
                 {
                     client.ReceiveTimeout = 1000;
                     client.SendTimeout = 1000;
@@ -956,7 +956,7 @@ namespace Seltefen.Common
         }
 
         /// <summary>
-        /// Tentativo di ping 1.1.1.1
+        /// Tentativo di ping dell'indirizzo delle impostazioni (PingAddress, 1.1.1.1)
         /// </summary>
         /// <returns></returns>
         public bool PING()
@@ -966,7 +966,7 @@ namespace Seltefen.Common
 
                 Ping pingSender = new Ping(); 
 
-                string host = "1.1.1.1";
+                string host = Dispaccio.Instance.UserProfileSettingsInUse.PingAddress;
 
                 byte[] buffer = new byte[32];
                 int timeout = 1000;

@@ -1,4 +1,4 @@
-using System;
+using System.IO;
 
 namespace Seltefen.Priv
 {
@@ -8,11 +8,36 @@ namespace Seltefen.Priv
     public class Folders
     {
         /// <summary>
-        /// Costruisce i percorsi sotto la cartella di lavoro indicata.
+        /// Costruisce i percorsi sotto la cartella di lavoro indicata e crea le cartelle che
+        /// mancano.
         /// </summary>
         public Folders(string workFolder)
         {
-            throw new NotImplementedException();
+            FolderRuntime = Path.Combine(workFolder, "Runtime");
+            FolderCache = Path.Combine(workFolder, "Cache");
+            FolderConfiguration = Path.Combine(workFolder, "Configuration");
+            FolderConfigurationGiotto = Path.Combine(workFolder, "ConfigurationGiotto");
+            FolderTune = Path.Combine(workFolder, "Tune");
+            FolderLogger = Path.Combine(workFolder, "Logger");
+            FolderDownload = Path.Combine(workFolder, "Download");
+
+            FileTuneLog = Path.Combine(FolderTune, "TuneLog.txt");
+            FileTuneSave = Path.Combine(FolderTune, "TuneSave" + SELTEFENFileExtension.ConfigurationExt);
+            FileSecurityCheck = Path.Combine(FolderRuntime, "SecurityCheck.dat");
+            FileLog = Path.Combine(FolderRuntime, "rxtx.txt");
+            LineToMapSavingFile = Path.Combine(FolderRuntime, "LineToMap" + SELTEFENFileExtension.ConfigurationExt);
+            MapToLineSavingFile = Path.Combine(FolderRuntime, "MapToLine" + SELTEFENFileExtension.ConfigurationExt);
+            FileUpdateFWSave = Path.Combine(FolderRuntime, "UpdateFW" + SELTEFENFileExtension.ConfigurationExt);
+            TempCfgFile = Path.Combine(FolderRuntime, "Temp" + SELTEFENFileExtension.ConfigurationExt);
+            LoggerSettingsFile = Path.Combine(FolderLogger, "LoggerSettings" + SELTEFENFileExtension.LoggerSettingsExt);
+            FileEnableExternalDictionary = Path.Combine(FolderRuntime, "ExternalDictionary.dat");
+            LoggerFileTemp = Path.Combine(FolderRuntime, "Logger.xml");
+            UserSettingsFile = Path.Combine(workFolder, "UserSettings" + SELTEFENFileExtension.UserSettingsExt);
+
+            foreach (string f in new[] { FolderRuntime, FolderCache, FolderConfiguration, FolderConfigurationGiotto, FolderTune, FolderLogger, FolderDownload })
+            {
+                Directory.CreateDirectory(f);
+            }
         }
 
         public string FolderRuntime { get; private set; }
@@ -37,5 +62,9 @@ namespace Seltefen.Priv
         public string LoggerSettingsFile { get; private set; }
         public string FileEnableExternalDictionary { get; private set; }
         public string LoggerFileTemp { get; private set; }
+        /// <summary>
+        /// Impostazioni dell'utente (.aus).
+        /// </summary>
+        public string UserSettingsFile { get; private set; }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Windows.Media;
+using System.Xml.Serialization;
 
 namespace Seltefen.Priv
 {
@@ -11,6 +14,14 @@ namespace Seltefen.Priv
     /// </summary>
     public class UserProfileSettings
     {
+        private static readonly XmlSerializer serializer = new XmlSerializer(typeof(UserProfileSettings));
+
+        /// <summary>
+        /// File da cui sono state lette e in cui Save() le scrive.
+        /// </summary>
+        [XmlIgnore]
+        public string FileName { get; private set; }
+
         /// <summary>
         /// Ultima porta usata; "BT" indica Bluetooth.
         /// </summary>
@@ -35,11 +46,100 @@ namespace Seltefen.Priv
         public int StartingWindowState { get; set; }
         public int SettingsSWTheme { get; set; }
 
-        public List<Color> GiottoSwitchColorSWList { get; set; } = new List<Color>();
+        /// <summary>
+        /// Dizionario scelto (LANGUAGE=#=cod); null = inglese.
+        /// </summary>
+        public string CodDictionar { get; set; }
+
+        /// <summary>
+        /// Indirizzo che Shared.PING interroga per sapere se si e' in rete. Non e' salvato nel file.
+        /// </summary>
+        [XmlIgnore]
+        public string PingAddress { get; set; } = "1.1.1.1";
+
+        /// <summary>
+        /// Server dell'ora (porta 13) letto da Shared.GetOnlineDate. Non e' salvato nel file.
+        /// </summary>
+        [XmlIgnore]
+        public string TimeServerAddress { get; set; } = "time.nist.gov";
+
+        /// <summary>
+        /// Colori dei led del commutatore (BEN, DIAG, RIS, 1/4, 2/4, 3/4, 4/4, BACK) come #AARRGGBB;
+        /// e' la forma salvata di GiottoSwitchColorSWList. Null = colori di partenza.
+        /// </summary>
+        public List<string> GiottoSwitchColorSW { get; set; }
+
+        private static readonly string[] coloriPartenza =
+        {
+            "#FFFF0000", "#FFFFA500", "#FFFFFF00", "#FF00FF00", "#FF00FF00", "#FF00FF00", "#FF00FF00", "#FFFFFFFF"
+        };
+
+        private List<Color> giottoSwitchColorSWList;
+        private bool coloriInUso;
+
+        /// <summary>
+        /// Colori dei led del commutatore; creati da GiottoSwitchColorSW al primo uso.
+        /// </summary>
+        [XmlIgnore]
+        public List<Color> GiottoSwitchColorSWList
+        {
+            get
+            {
+                if (giottoSwitchColorSWList == null)
+                {
+                    giottoSwitchColorSWList = (GiottoSwitchColorSW ?? coloriPartenza.ToList()).Select(x => (Color)ColorConverter.ConvertFromString(x)).ToList();
+                    coloriInUso = true;
+                }
+                return giottoSwitchColorSWList;
+            }
+            set
+            {
+                giottoSwitchColorSWList = value;
+                coloriInUso = value != null;
+            }
+        }
+
+        /// <summary>
+        /// Legge le impostazioni dal file; se manca o non si legge, quelle di partenza.
+        /// </summary>
+        public static UserProfileSettings Load(string fileName)
+        {
+            UserProfileSettings ups = null;
+            try
+            {
+                if (File.Exists(fileName))
+                {
+                    using (FileStream fs = File.OpenRead(fileName))
+                    {
+                        ups = (UserProfileSettings)serializer.Deserialize(fs);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // Un file illeggibile lascia le impostazioni di partenza.
+                DebugHelp.AppendTextDebug("Lettura impostazioni utente fallita: " + ex.Message);
+            }
+            ups = ups ?? new UserProfileSettings();
+            ups.FileName = fileName;
+            return ups;
+        }
 
         public void Save()
         {
-            throw new NotImplementedException();
+            if (coloriInUso)
+            {
+                SalvaColori();
+            }
+            using (FileStream fs = File.Create(FileName))
+            {
+                serializer.Serialize(fs, this);
+            }
+        }
+
+        private void SalvaColori()
+        {
+            GiottoSwitchColorSW = giottoSwitchColorSWList.Select(x => x.ToString()).ToList();
         }
     }
 }
