@@ -1,6 +1,8 @@
 using Seltefen.Common;
 using Seltefen.Models;
+using System;
 using System.Data;
+using System.Linq;
 using System.Drawing;
 
 namespace Seltefen.Priv
@@ -50,6 +52,34 @@ namespace Seltefen.Priv
         public virtual void AlertMSGShow(string text, bool closeButton)
         {
 
+        }
+
+        /// <summary>
+        /// Visualizza messaggio a schermo non bloccante, con il pulsante di chiusura
+        /// </summary>
+        public virtual void AlertMSGShow(string text)
+        {
+            AlertMSGShow(text, true);
+        }
+
+        /// <summary>
+        /// Funzione della distribuzione in uso per il menu o la funzione indicata, nella versione
+        /// valida per il firmware in uso: la riga del firmware piu' recente non successivo a quello
+        /// in uso (senza firmware in uso, la prima). Null se la distribuzione non la prevede.
+        /// </summary>
+        public virtual DistributionFunction FindDistributionFunction(string menuOrFunc)
+        {
+            Dispaccio d = Dispaccio.Instance;
+            Firmware inUse = d.ViewModelOneInstance?.FirmManager?.FirmwareInUse;
+            var rows = d.Rep.Data.DistributionFunctions
+                .Where(x => x.CodDistribution == d.DistributionInUse.CodDistribution && x.CodFunction == menuOrFunc)
+                .OrderBy(x => x.Firmware?.Date ?? DateTime.MinValue)
+                .ToList();
+            if (inUse == null)
+            {
+                return rows.FirstOrDefault();
+            }
+            return rows.LastOrDefault(x => x.Firmware == null || x.CodFirmware == inUse.CodFirmware || x.Firmware.Date <= inUse.Date);
         }
 
 

@@ -1,6 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
+using Seltefen.Common;
 using Seltefen.Models;
+using Seltefen.Repo;
 
 namespace Seltefen.Priv
 {
@@ -10,7 +19,7 @@ namespace Seltefen.Priv
     /// impostazioni utente, cartelle di lavoro e stato di licenza. E' creato al primo accesso,
     /// anche da un thread in background.
     /// </summary>
-    public class Dispaccio
+    public class Dispaccio : IDisposable
     {
         private static readonly Lazy<Dispaccio> instance = new Lazy<Dispaccio>(() => new Dispaccio());
 
@@ -24,8 +33,60 @@ namespace Seltefen.Priv
         /// </summary>
         public static string OSFriendlyVersion { get; set; }
 
+        /// <summary>
+        /// Al primo accesso: dati della distribuzione, cartelle, impostazioni utente, versioni,
+        /// dizionari e traduzioni, liste della distribuzione e identita' del PC.
+        /// </summary>
         private Dispaccio()
         {
+            OSFriendlyVersion = RuntimeInformation.OSDescription;
+
+            Rep = new Repository();
+            DataExport data = Rep.Data;
+            // L'esportazione e' quella della distribuzione installata; se ne porta piu' d'una
+            // vale quella di riserva.
+            DistributionInUse = data.Distributions.Count == 1
+                ? data.Distributions[0]
+                : data.Distributions.FirstOrDefault(x => x.CodDistribution == AdministratorEnum.DistributionFallback) ?? data.Distributions.FirstOrDefault();
+
+            string folderData = string.IsNullOrWhiteSpace(DistributionInUse.FolderData) ? DistributionInUse.Name : DistributionInUse.FolderData;
+            Folders = new Folders(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), folderData));
+            UserProfileSettingsInUse = UserProfileSettings.Load(Folders.UserSettingsFile);
+            Nextcloud = new Nextcloud();
+
+            VersionAutrDll.SemVer = GitVersionInformation.SemVer;
+            VersionAutrDll.MajorMinorPatch = GitVersionInformation.MajorMinorPatch;
+            VersionAutrDll.CommitDate = GitVersionInformation.CommitDate;
+            VersionAutrDll.CommitSha = GitVersionInformation.Sha;
+
+            DictionarList = data.Dictionars.ToList();
+            CaricaTraduzioni(UserProfileSettingsInUse.CodDictionar ?? AdministratorEnum.Dictionar);
+
+            string cod = DistributionInUse.CodDistribution;
+            DistributionComponentUIList = data.DistributionComponentUIs.Where(x => x.CodDistribution == cod).ToList();
+            PressureSensorList = data.PressureSensors.ToList();
+            GasLevelSensorList = data.GasLevelSensors.ToList();
+            LambdaSensorList = data.LambdaSensors.ToList();
+            GasTemperatureSensorList = data.TemperatureSensors.Where(t => data.DistributionGasTemperatureSensors.Any(x => x.CodDistribution == cod && x.CodSensor == t.CodSensor)).ToList();
+            WaterTemperatureSensorList = data.TemperatureSensors.Where(t => data.DistributionWaterTemperatureSensors.Any(x => x.CodDistribution == cod && x.CodSensor == t.CodSensor)).ToList();
+            InjectorList = data.Injectors.ToList();
+            KitList = data.Kits.ToList();
+            MaskingList = data.Maskings.ToList();
+            FirmwarerList = data.Firmwares.ToList();
+            ParameterValuesList = data.ParameterValues.ToList();
+            InjectorKitTuneProfileList = data.InjectorKitTuneProfiles.ToList();
+            PidParameterList = data.PidParameters.ToList();
+            PidParameterResultsList = data.PidParameterResults.ToList();
+            MeasureList = data.Measures.ToList();
+            ExtraInfoList = data.ExtraInfos.ToList();
+            TuneParameterConfigValuesList = Rep.GetAllTuneParameterConfigValues().Where(x => x.CodTuneConfig == DistributionInUse.CodTuneConfigGPL).ToList();
+
+            using (MD5 md5 = MD5.Create())
+            {
+                UID_PC = string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName)).Select(x => x.ToString("X2")));
+            }
+            Country = RegionInfo.CurrentRegion.TwoLetterISORegionName;
+            IsPCFentalia = string.Equals(Environment.UserDomainName, "FENTALIA", StringComparison.OrdinalIgnoreCase);
         }
 
         #region Oggetti principali
@@ -165,20 +226,52 @@ namespace Seltefen.Priv
 
         #region Metodi
 
+        private Dictionary<string, string> traduzioni = new Dictionary<string, string>();
+        private Dictionary<string, string> traduzioniInglese = new Dictionary<string, string>();
+
         /// <summary>
-        /// Testo tradotto del codice nel dizionario in uso; mai null.
+        /// Testo tradotto del codice nel dizionario in uso; se manca, il testo inglese; se manca
+        /// anche quello, il codice stesso. Mai null.
         /// </summary>
         public string GetTranslation(string code)
         {
-            throw new NotImplementedException();
+            if (code == null)
+            {
+                return string.Empty;
+            }
+            if (traduzioni.TryGetValue(code, out string text) || traduzioniInglese.TryGetValue(code, out text))
+            {
+                return text ?? code;
+            }
+            return code;
         }
 
         /// <summary>
-        /// MessageParameter del parametro con questo nome, o null.
+        /// Indice per nome di MessageParameterList, rifatto quando la lista cambia.
+        /// </summary>
+        private Tuple<List<MessageParameter>, int, Dictionary<string, MessageParameter>> indiceParametri;
+
+        /// <summary>
+        /// MessageParameter del parametro con questo nome (il primo della lista), o null.
         /// </summary>
         public MessageParameter GetMessageParameter(string parameterName)
         {
-            throw new NotImplementedException();
+            List<MessageParameter> list = MessageParameterList;
+            var indice = indiceParametri;
+            if (indice == null || !ReferenceEquals(indice.Item1, list) || indice.Item2 != list.Count)
+            {
+                Dictionary<string, MessageParameter> d = new Dictionary<string, MessageParameter>();
+                foreach (MessageParameter mp in list.ToList())
+                {
+                    if (mp.Parameter != null && !d.ContainsKey(mp.Parameter.Name))
+                    {
+                        d.Add(mp.Parameter.Name, mp);
+                    }
+                }
+                indice = Tuple.Create(list, list.Count, d);
+                indiceParametri = indice;
+            }
+            return parameterName != null && indice.Item3.TryGetValue(parameterName, out MessageParameter found) ? found : null;
         }
 
         /// <summary>
@@ -186,73 +279,265 @@ namespace Seltefen.Priv
         /// </summary>
         public void WriteErr(string message)
         {
-            throw new NotImplementedException();
+            try
+            {
+                DebugHelp.AppendTextDebug("ERR " + message);
+            }
+            catch
+            {
+            }
         }
 
         /// <summary>
-        /// (Ri)carica i dati che dipendono da firmware e mascheratura in uso.
+        /// (Ri)carica i dati che dipendono da firmware e mascheratura in uso: oggetti nuovi letti
+        /// dai dati, per il firmware in uso (senza, il piu' recente). Lo stato dell'applicazione
+        /// resta com'e'.
         /// </summary>
         public void Init()
         {
-            throw new NotImplementedException();
+            DataExport data = Rep.ReadExport();
+            string codFirmware = ViewModelOneInstance?.FirmManager?.FirmwareInUse?.CodFirmware;
+            Firmware fw = data.Firmwares.FirstOrDefault(x => x.CodFirmware == codFirmware)
+                ?? data.Firmwares.OrderByDescending(x => x.Date).FirstOrDefault();
+            List<Message> messages = fw == null
+                ? new List<Message>()
+                : fw.FirmwaresMessages.Select(x => x.Message).Where(x => x != null).ToList();
+            messages.ForEach(x => x.LastRead = new byte[128]);
+
+            CommandList = data.Commands.ToList();
+            MessageList = messages;
+            MessageParameterList = messages.SelectMany(x => x.MessageParameters).ToList();
+            ParameterList = MessageParameterList.Select(x => x.Parameter).Where(x => x != null).Distinct().ToList();
+            // Le mappe partono dai dati predefiniti; il motore le rilegge dalla centralina.
+            Maps = data.Maps.ToList();
+            Maps.ForEach(x => x.Init());
+            Comps = data.CompInfoBases.ToList();
+            PidSupportedList = new List<string>();
         }
 
         /// <summary>
-        /// Crea i Parametro di ViewModelOne, li lega ai MessageParameter e avvia InitEx;
-        /// filter vuoto = tutti.
+        /// Dà un Parametro a ogni proprieta' Parametro di ViewModelOne che non ne ha (filter vuoto
+        /// = tutte, altrimenti quelle che iniziano con filter); ognuno trova il suo
+        /// MessageParameter per nome. Poi avvia InitEx. Crea ViewModelOne se manca.
         /// </summary>
         public void InizializzaParametri(string filter)
         {
-            throw new NotImplementedException();
+            if (ViewModelOneInstance == null)
+            {
+                ViewModelOneInstance = new ViewModelOne();
+            }
+            foreach (PropertyInfo pi in typeof(ViewModelOne).GetProperties().Where(x => IsParametro(x) && x.CanWrite))
+            {
+                if ((string.IsNullOrEmpty(filter) || pi.Name.StartsWith(filter)) && pi.GetValue(ViewModelOneInstance) == null)
+                {
+                    pi.SetValue(ViewModelOneInstance, new Parametro(pi.Name));
+                }
+            }
+            ViewModelOneInstance.InitEx();
+        }
+
+        private static bool IsParametro(PropertyInfo pi)
+        {
+            try
+            {
+                return pi.PropertyType == typeof(Parametro);
+            }
+            catch (FileNotFoundException)
+            {
+                // Un tipo che non si carica (WPF fuori da Windows) non e' Parametro.
+                return false;
+            }
         }
 
         /// <summary>
-        /// Svuota le liste che dipendono dalla centralina e la coda Plist.
+        /// Svuota le liste che dipendono dalla centralina, la coda Plist e l'identita' della
+        /// centralina, che il motore rileva di nuovo. Distribuzione, dizionario e impostazioni
+        /// restano.
         /// </summary>
         public void ClearLists()
         {
-            throw new NotImplementedException();
-        }
-
-        public void LoadTranslations(string codDictionar)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool PasswordECUVerifyAccess(string password)
-        {
-            throw new NotImplementedException();
+            Plist.Clear();
+            CommandList = new List<Command>();
+            MessageList = new List<Message>();
+            MessageParameterList = new List<MessageParameter>();
+            ParameterList = new List<Parameter>();
+            Maps = new List<Map>();
+            Comps = new List<CompInfoBase>();
+            PidSupportedList = new List<string>();
+            MCUFWVers = new byte[0];
+            MCUID = new byte[0];
         }
 
         /// <summary>
-        /// Memorizza la risposta di versione come riferimento della centralina collegata.
+        /// Passa al dizionario indicato (LANGUAGE=#=cod) e ricorda la scelta nelle impostazioni.
+        /// </summary>
+        public void LoadTranslations(string codDictionar)
+        {
+            CaricaTraduzioni(codDictionar);
+            UserProfileSettingsInUse.CodDictionar = DictionarInUse?.CodDictionar;
+            UserProfileSettingsInUse.Save();
+        }
+
+        private void CaricaTraduzioni(string codDictionar)
+        {
+            List<Translation> all = Rep.Data.Translations;
+            DictionarInUse = DictionarList.FirstOrDefault(x => x.CodDictionar == codDictionar)
+                ?? DictionarList.FirstOrDefault(x => x.CodDictionar == AdministratorEnum.Dictionar);
+            string cod = DictionarInUse?.CodDictionar;
+            TranslationList = all.Where(x => x.CodDictionar == cod).ToList();
+            traduzioniInglese = Indice(all.Where(x => x.CodDictionar == AdministratorEnum.Dictionar));
+            traduzioni = Indice(TranslationList);
+        }
+
+        private static Dictionary<string, string> Indice(IEnumerable<Translation> rows)
+        {
+            Dictionary<string, string> d = new Dictionary<string, string>();
+            foreach (Translation t in rows)
+            {
+                d[t.CodTranslation] = t.Text;
+            }
+            return d;
+        }
+
+        /// <summary>
+        /// Verifica la password d'accesso della centralina: invia CMD_PSW_ACCESS con i primi 8
+        /// byte della password (come sono scritti in PWDBLOCCOECU_P0..7) in un frame diretto
+        /// 41 02 NB CMD dati XOR; vera se la centralina risponde con esito OK.
+        /// </summary>
+        public bool PasswordECUVerifyAccess(string password)
+        {
+            byte[] pw = SELTEFENConvert.StringToByteArray(password ?? string.Empty);
+            Command cmd = Rep.Data.Commands.FirstOrDefault(x => x.Name == "CMD_PSW_ACCESS");
+            if (MotoreComunicazione == null || cmd == null || pw.Length < 8)
+            {
+                return false;
+            }
+            List<byte> frame = new List<byte> { 0x41, 0x02, 0, Convert.ToByte(cmd.CommandCode, 16) };
+            frame.AddRange(pw.Take(8));
+            // NB = lunghezza del frame (XOR compreso) - 2
+            frame[2] = (byte)(frame.Count + 1 - 2);
+            frame.Add(frame.ToArray().MakeCkSumXor());
+            return MotoreComunicazione.DirecSendToECU(frame.ToArray()) == EnumErrEsitoCmd.ESITO_OK;
+        }
+
+        /// <summary>
+        /// Memorizza la risposta di versione come riferimento della centralina collegata, con
+        /// l'UID letto finora (MCU_UID_00..), che CheckSameECU confronta con le letture seguenti.
         /// </summary>
         public void StoreMessagge(byte[] msg)
         {
-            throw new NotImplementedException();
-        }
-
-        public void PopulatePidSupportedList()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void UpdatePidParameterListMonitored()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void GetECUSelectedPID()
-        {
-            throw new NotImplementedException();
+            MCUFWVers = msg == null ? new byte[0] : (byte[])msg.Clone();
+            List<byte> uid = new List<byte>();
+            Parametro p;
+            while ((p = ViewModelOneInstance?.GetParametroByName("MCU_UID_" + uid.Count.ToString("00"))) != null && p.Exist)
+            {
+                uid.Add(Convert.ToByte(p.Value));
+            }
+            MCUID = uid.ToArray();
         }
 
         /// <summary>
-        /// Aggiorna il pannello indicato (-1, -1 = nessuna dimensione); vero se aggiornato.
+        /// PID supportati dal veicolo, dalle maschere VAL_PID_00, _20 .. _E0: il bit piu' alto di
+        /// ogni maschera e' il PID base+1.
+        /// </summary>
+        public void PopulatePidSupportedList()
+        {
+            List<string> list = new List<string>();
+            for (int pidBase = 0; pidBase < 0x100; pidBase += 0x20)
+            {
+                Parametro p = ViewModelOneInstance?.GetParametroByName("VAL_PID_" + pidBase.ToString("X2"));
+                if (p == null || !p.Exist)
+                {
+                    continue;
+                }
+                uint mask = unchecked((uint)Convert.ToInt64(p.Value));
+                for (int bit = 0; bit < 32; bit++)
+                {
+                    if ((mask & (0x80000000u >> bit)) != 0)
+                    {
+                        list.Add((pidBase + 1 + bit).ToString("X2"));
+                    }
+                }
+            }
+            PidSupportedList = list;
+        }
+
+        /// <summary>
+        /// I PID supportati sono monitorati; gli altri restano fuori e non si possono scegliere.
+        /// </summary>
+        public void UpdatePidParameterListMonitored()
+        {
+            foreach (PidParameter pp in PidParameterList)
+            {
+                pp.IsSelected = PidSupportedList.Contains(pp.PID);
+                pp.FixedSelection = !pp.IsSelected;
+            }
+        }
+
+        /// <summary>
+        /// PID scelti nella centralina, dai byte OBDT_PIDxx_A..D (una maschera di 32 PID ogni 0x20,
+        /// bit piu' alto del byte A = PID xx+1): segna IsSelected in PidParameterList.
+        /// </summary>
+        public void GetECUSelectedPID()
+        {
+            List<string> selected = new List<string>();
+            for (int pidBase = 0; pidBase < 0x100; pidBase += 0x20)
+            {
+                for (int b = 0; b < 4; b++)
+                {
+                    Parametro p = ViewModelOneInstance?.GetParametroByName("OBDT_PID" + pidBase.ToString("X2") + "_" + (char)('A' + b));
+                    if (p == null || !p.Exist)
+                    {
+                        continue;
+                    }
+                    int value = SELTEFENConvert.ToInt32(p.Value);
+                    for (int bit = 0; bit < 8; bit++)
+                    {
+                        if ((value & (0x80 >> bit)) != 0)
+                        {
+                            selected.Add((pidBase + 1 + b * 8 + bit).ToString("X2"));
+                        }
+                    }
+                }
+            }
+            foreach (PidParameter pp in PidParameterList)
+            {
+                pp.IsSelected = selected.Contains(pp.PID);
+            }
+        }
+
+        private readonly Dictionary<string, KeyValuePair<double, double>> dimensioniPannelli = new Dictionary<string, KeyValuePair<double, double>>();
+
+        /// <summary>
+        /// Aggiorna il pannello indicato (-1, -1 = nessuna dimensione); vero se aggiornato:
+        /// quando e' forzato, nuovo o di dimensioni diverse dall'ultima volta. La chiamata con
+        /// -1, -1 fa si' che la successiva con le dimensioni vere aggiorni.
         /// </summary>
         public bool PanelToRefresh(string panelName, double height, double width, bool forced)
         {
-            throw new NotImplementedException();
+            lock (dimensioniPannelli)
+            {
+                KeyValuePair<double, double> size = new KeyValuePair<double, double>(height, width);
+                bool refresh = forced || !dimensioniPannelli.TryGetValue(panelName, out KeyValuePair<double, double> last) || !last.Equals(size);
+                dimensioniPannelli[panelName] = size;
+                return refresh;
+            }
+        }
+
+        /// <summary>
+        /// Chiusura del programma: IsDisposing, fermo del motore di comunicazione, salvataggio
+        /// delle impostazioni utente.
+        /// </summary>
+        public void Dispose()
+        {
+            IsDisposing = true;
+            if (MotoreComunicazione != null)
+            {
+                MotoreComunicazione.ComunicationStop(true);
+                MotoreComunicazione.Dispose();
+                MotoreComunicazione = null;
+            }
+            UserProfileSettingsInUse.Save();
         }
 
         /// <summary>

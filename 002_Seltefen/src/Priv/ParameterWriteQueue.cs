@@ -1,5 +1,8 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Seltefen.Common;
+using Seltefen.Models;
 
 namespace Seltefen.Priv
 {
@@ -39,11 +42,96 @@ namespace Seltefen.Priv
         }
 
         /// <summary>
-        /// Invia le scritture in coda e svuota la coda.
+        /// Invia le scritture in coda e svuota la coda, come Giotto.Execute: ogni nome diventa il
+        /// suo MessageParameter (i valori EnumConstByte.UseValueFromDefaultFile/LoadedFile prendono
+        /// il valore da file); in offline (Default) il valore e' applicato subito, altrimenti
+        /// parte una richiesta di aggiornamento per ogni CodMessage. Senza skipDelay attende che
+        /// il motore abbia scritto. virginreset non e' letto.
         /// </summary>
         public void Execute(bool showWaitMessage = true, bool skipDelay = false, bool virginreset = false)
         {
-            throw new NotImplementedException();
+            Dispaccio d = Dispaccio.Instance;
+            lock (thisLock)
+            {
+                if (PList.Count == 0)
+                {
+                    return;
+                }
+                if (showWaitMessage)
+                {
+                    d.CommonUseIntance.UpdateMSGShow();
+                }
+
+                bool offline = d.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumWorkingMode.Default;
+                List<string> codMessages = new List<string>();
+                foreach (var item in PList)
+                {
+                    MessageParameter mp = d.GetMessageParameter(item.Key);
+                    if (!mp.Exist())
+                    {
+                        continue;
+                    }
+                    // Un valore uguale a un marcatore vale come marcatore.
+                    int marker = SELTEFENConvert.ToInt32(item.Value);
+                    if (marker == (int)EnumConstByte.UseValueFromDefaultFile)
+                    {
+                        mp.paraValueFromPC = mp.ValoreFromDefaultFile;
+                    }
+                    else if (marker == (int)EnumConstByte.UseValueFromLoadedFile)
+                    {
+                        // Senza file caricato vale il file di default.
+                        mp.paraValueFromPC = mp.ValoreFromLoadedFile ?? mp.ValoreFromDefaultFile;
+                    }
+                    else
+                    {
+                        mp.paraValueFromPC = item.Value;
+                    }
+                    if (offline)
+                    {
+                        mp.ImpostaNuovoValore();
+                    }
+                    if (!codMessages.Contains(mp.CodMessage))
+                    {
+                        codMessages.Add(mp.CodMessage);
+                    }
+                }
+
+                if (offline)
+                {
+                    // Su una copia: gli eventi di cambio possono accodare altre scritture.
+                    foreach (var item in PList.ToList())
+                    {
+                        MessageParameter mp = d.GetMessageParameter(item.Key);
+                        if (mp.Exist())
+                        {
+                            mp.DoChangeEvent(true);
+                            new Shared().TestInstallerData(mp);
+                        }
+                    }
+                }
+                else if (d.MotoreComunicazione != null)
+                {
+                    foreach (string codMessage in codMessages)
+                    {
+                        d.MotoreComunicazione.RichiestaAggiornamentoMessaggio(codMessage, true);
+                    }
+                    if (!skipDelay)
+                    {
+                        Thread.Sleep(RitardoScrittura);
+                    }
+                }
+                PList.Clear();
+                if (showWaitMessage)
+                {
+                    d.CommonUseIntance.UpdateMSGClose();
+                }
+            }
         }
+
+        /// <summary>
+        /// Attesa dopo le richieste di scrittura, salvo skipDelay (ms).
+        /// </summary>
+        private const int RitardoScrittura = 200;
+
     }
 }
