@@ -29,7 +29,7 @@ namespace GalneLix
         private void btnLock_OnBtnClick(object sender, EventArgs e)
         {
 
-            MapDataOne _mapDataOne = Dispaccio.Instance.ViewModelOneInstance.GetMapsDataByName(mapGrid.MapName);
+            Seltefen.MapsData _mapDataOne = Dispaccio.Instance.ViewModelOneInstance.GetMapsDataByName(mapGrid.MapName);
             // The selection is read from the grid at click time, so only the cells selected at
             // that moment change.
             _mapDataOne.LockAdatMapCells(mapGrid.cellIndexes);
@@ -44,7 +44,7 @@ namespace GalneLix
         private void btnUnlock_OnBtnClick(object sender, EventArgs e)
         {
 
-            MapDataOne _mapDataOne = Dispaccio.Instance.ViewModelOneInstance.GetMapsDataByName(mapGrid.MapName);
+            Seltefen.MapsData _mapDataOne = Dispaccio.Instance.ViewModelOneInstance.GetMapsDataByName(mapGrid.MapName);
             _mapDataOne.UnLockAdatMapCells(mapGrid.cellIndexes);
             mapGrid.Refresh();
             new Shared().RefreshAdatBoxOBD();
