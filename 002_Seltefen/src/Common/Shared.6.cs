@@ -227,7 +227,7 @@ namespace Seltefen.Common
                         Dispaccio.Instance.ClearLists();
                         bool OldConfigFileLoaded = false;
 
-                        if(Dispaccio.Instance.MotoreComunicazione.ComunicationStart() == EnumErrEsitoCmd.Transsmited)
+                        if(Dispaccio.Instance.MotoreComunicazione.ComunicationStart() == EnumErrCom.OK)
                         {
                             Dispaccio.Instance.ViewModelOneInstance.FirmManager.ProgressTradCode = "txt_244";
                             Thread.Sleep(100);
@@ -398,7 +398,7 @@ namespace Seltefen.Common
             double[] ALLPOINTSONXBENZ = new double[43], ALLPOINTSONXGAS = new double[43];
             double X = 0;
             double[] SOMMAX = new double[196], SOMMADELTA = new double[196];
-            double KConvLine = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == EnumMapType.LineCorrection).KConv;
+            double KConvLine = (double)Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.LineCorrection).KConv;
             for (int i = 1; i < 99; i++)
             {
                 for (int j = 0; j < 43; j++)
