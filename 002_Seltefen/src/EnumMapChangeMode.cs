@@ -9,6 +9,20 @@ namespace Seltefen
         Assoluto,
         Lineare,
         Percentuale,
-        
+
+        /// <summary>
+        /// The names the map views use: setting a value, also as it is (NONE), is Assoluto; adding
+        /// an increment or an offset is Lineare, adding a percentage is Percentuale, and no mode
+        /// chosen is None.
+        /// </summary>
+        NONE = Assoluto,
+        Unknow = None,
+        Absolute = Assoluto,
+        Set = Assoluto,
+        SetOnly = Assoluto,
+        Increment = Lineare,
+        Offset = Lineare,
+        Percent = Percentuale,
+        Percentual = Percentuale,
     }
 }
