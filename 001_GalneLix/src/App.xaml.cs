@@ -7,7 +7,7 @@ namespace GalneLix
 {
     /// <summary>
     /// The program's start: opens StartScreen, which builds the main window on its worker thread;
-    /// the program ends when its last window closes.
+    /// the program ends when the main window (MainW, once it exists) closes.
     /// </summary>
     public partial class App : Application
     {

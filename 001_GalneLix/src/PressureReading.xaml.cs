@@ -1,4 +1,5 @@
 using Seltefen;
+using Seltefen.Common;
 using Seltefen.Priv;
 using System;
 using System.Windows;

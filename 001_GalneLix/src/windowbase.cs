@@ -528,7 +528,7 @@ namespace GalneLix
             // dispatcher work, once the DataContext is set.
             Dispatcher.BeginInvoke(new Action(sy));
 
-            Assembly.LoadFrom("Seltefen.dll");
+            Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Seltefen.dll"));
         }
         void sy()
         {
