@@ -52,7 +52,7 @@ namespace GalneLix
         #region Menu
 
         /// <summary>
-        /// Shows the view the distribution gives to the function: the class named by
+        /// Shows a new view of the kind the distribution gives to the function: the class named by
         /// CodVisualization, in the panelGroup DockPanel named after the function (the others are
         /// hidden), or on its own when it is a window.
         /// </summary>
@@ -84,12 +84,8 @@ namespace GalneLix
                 {
                     return;
                 }
-                // The view in place is kept when it is the same visualization.
-                if (panel.Children.Count == 0 || panel.Children[0].GetType() != tipo)
-                {
-                    panel.Children.Clear();
-                    panel.Children.Add((UIElement)Activator.CreateInstance(tipo));
-                }
+                panel.Children.Clear();
+                panel.Children.Add((UIElement)Activator.CreateInstance(tipo));
                 foreach (DockPanel d in StaticInfo.MainWin.panelGroup.Children.OfType<DockPanel>())
                 {
                     d.Visibility = d == panel ? Visibility.Visible : Visibility.Collapsed;
@@ -343,7 +339,10 @@ namespace GalneLix
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                msgAlert?.Close();
+                if (msgAlert != null && msgAlert.IsVisible)
+                {
+                    msgAlert.Close();
+                }
                 msgAlert = null;
             }));
         }
@@ -355,9 +354,11 @@ namespace GalneLix
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
+                // One window, hidden and shown again; a new one once the user has closed it.
                 if (StaticInfo.MsgUpdateWin == null)
                 {
                     StaticInfo.MsgUpdateWin = new MsgUpdate();
+                    StaticInfo.MsgUpdateWin.Closed += (s, e) => StaticInfo.MsgUpdateWin = null;
                 }
                 StaticInfo.MsgUpdateWin.TextToShow = Dispaccio.Instance.GetTranslation("txt_update_wait");
                 StaticInfo.MsgUpdateWin.IsOffline = SwOffline;
