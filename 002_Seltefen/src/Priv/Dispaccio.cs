@@ -400,24 +400,12 @@ namespace Seltefen.Priv
         }
 
         /// <summary>
-        /// Verifica la password d'accesso della centralina: invia CMD_PSW_ACCESS con i primi 8
-        /// byte della password (come sono scritti in PWDBLOCCOECU_P0..7) in un frame diretto
-        /// 41 02 NB CMD dati XOR; vera se la centralina risponde con esito OK.
+        /// Verifica la password d'accesso della centralina (ERR250 alla connessione): vera se la
+        /// centralina l'accetta (ComunicationBase.VerificaPassword, CMD_PSW_ACCESS).
         /// </summary>
         public bool PasswordECUVerifyAccess(string password)
         {
-            byte[] pw = SELTEFENConvert.StringToByteArray(password ?? string.Empty);
-            Command cmd = Rep.Data.Commands.FirstOrDefault(x => x.Name == "CMD_PSW_ACCESS");
-            if (MotoreComunicazione == null || cmd == null || pw.Length < 8)
-            {
-                return false;
-            }
-            List<byte> frame = new List<byte> { 0x41, 0x02, 0, Convert.ToByte(cmd.CommandCode, 16) };
-            frame.AddRange(pw.Take(8));
-            // NB = lunghezza del frame (XOR compreso) - 2
-            frame[2] = (byte)(frame.Count + 1 - 2);
-            frame.Add(frame.ToArray().MakeCkSumXor());
-            return MotoreComunicazione.DirecSendToECU(frame.ToArray()) == EnumErrEsitoCmd.ESITO_OK;
+            return MotoreComunicazione != null && MotoreComunicazione.VerificaPassword(password) == EnumErrCom.OK;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Seltefen.Common;
 using Seltefen.Models;
 
@@ -45,8 +44,8 @@ namespace Seltefen.Priv
         /// Invia le scritture in coda e svuota la coda, come Giotto.Execute: ogni nome diventa il
         /// suo MessageParameter (i valori EnumConstByte.UseValueFromDefaultFile/LoadedFile prendono
         /// il valore da file); in offline (Default) il valore e' applicato subito, altrimenti
-        /// parte una richiesta di aggiornamento per ogni CodMessage. Senza skipDelay attende che
-        /// il motore abbia scritto. virginreset non e' letto.
+        /// parte una richiesta di aggiornamento per ogni CodMessage, che il motore scrive e rilegge
+        /// subito. skipDelay e virginreset non sono letti.
         /// </summary>
         public void Execute(bool showWaitMessage = true, bool skipDelay = false, bool virginreset = false)
         {
@@ -115,10 +114,6 @@ namespace Seltefen.Priv
                     {
                         d.MotoreComunicazione.RichiestaAggiornamentoMessaggio(codMessage, true);
                     }
-                    if (!skipDelay)
-                    {
-                        Thread.Sleep(RitardoScrittura);
-                    }
                 }
                 PList.Clear();
                 if (showWaitMessage)
@@ -127,11 +122,6 @@ namespace Seltefen.Priv
                 }
             }
         }
-
-        /// <summary>
-        /// Attesa dopo le richieste di scrittura, salvo skipDelay (ms).
-        /// </summary>
-        private const int RitardoScrittura = 200;
 
     }
 }
