@@ -869,7 +869,8 @@ namespace Seltefen.Priv
         /// <summary>
         /// Un frame e la sua risposta, sotto lineaLock: svuota l'ingresso, invia, attende la
         /// risposta entro tUGlb (tBGlb su Bluetooth) riunendo i pezzi in cui arriva, ne controlla
-        /// lunghezza, XOR e comando. Ripete fino a nErrTout timeout o nErrCK checksum errati.
+        /// lunghezza, XOR e comando. Ripete fino a nErrTout timeout (di invio o di risposta) o
+        /// nErrCK checksum errati.
         /// </summary>
         private EnumErrCom Scambio(byte[] frame, Superset ss, out byte[] risposta)
         {
@@ -893,7 +894,16 @@ namespace Seltefen.Priv
                 EnumErrCom err = SendByte(frame, ss.tiB ?? 0, ref errMsg);
                 if (err != EnumErrCom.OK)
                 {
-                    return err;
+                    // Un invio non riuscito a porta aperta (scaduto) conta come un timeout.
+                    if (!PortOpen())
+                    {
+                        return err;
+                    }
+                    if (++erroriTimeout < (ss.nErrTout ?? SupersetBase.nErrTout))
+                    {
+                        continue;
+                    }
+                    return EnumErrCom.TIMEOUT_SEND;
                 }
                 if (fineInvio > 0)
                 {

@@ -1,0 +1,263 @@
+extern alias standin;
+
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GalneLix;
+using Seltefen.Common;
+using Seltefen.Models;
+using Seltefen.Priv;
+using Xunit;
+using EcuUnit = standin::EcuStandIn.EcuUnit;
+
+namespace Seltefen.Tests
+{
+    /// <summary>
+    /// The communication engine over the real serial transport (SerialComunication), on a socat
+    /// pseudo-terminal pair whose other end is the unit's stand-in (stubs/EcuStandIn), both fed by
+    /// the shipped data export.
+    /// </summary>
+    [Collection("Dispaccio")]
+    public class ComunicationBaseTests
+    {
+        private static readonly string DataExport = Path.Combine(AppContext.BaseDirectory, "Data", "DataExport.xml");
+
+        /// <summary>
+        /// A pty pair (socat), the stand-in on one end unless told otherwise, the engine opened on
+        /// the other; the view model is the one without WPF.
+        /// </summary>
+        private sealed class Line : IDisposable
+        {
+            private readonly Process socat;
+            private readonly string folder = Path.Combine(Path.GetTempPath(), "ecu-" + Guid.NewGuid().ToString("N"));
+            public readonly string Pc, Ecu;
+            public readonly EcuUnit Unit;
+            public readonly SerialComunication Engine = new SerialComunication();
+
+            public Line(string password = null, bool withUnit = true)
+            {
+                ViewModelOneWithoutWpf.Install();
+                Directory.CreateDirectory(folder);
+                Pc = Path.Combine(folder, "pc");
+                Ecu = Path.Combine(folder, "ecu");
+                socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={Pc} pty,raw,echo=0,link={Ecu}") { RedirectStandardError = true });
+                for (int i = 0; i < 100 && !(File.Exists(Pc) && File.Exists(Ecu)); i++)
+                {
+                    Thread.Sleep(20);
+                }
+                if (withUnit)
+                {
+                    Unit = new EcuUnit(DataExport, password);
+                    Unit.Start(Ecu);
+                }
+                Assert.Equal(EnumErrCom.OK, Engine.ApriPorta(Pc));
+                Dispaccio.Instance.MotoreComunicazione = Engine;
+            }
+
+            public void Dispose()
+            {
+                Engine.Dispose();
+                Unit?.Stop();
+                socat.Kill();
+                socat.WaitForExit();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static int Value(string parameterName)
+        {
+            return SELTEFENConvert.ToInt32(Dispaccio.Instance.GetMessageParameter(parameterName).Valore);
+        }
+
+        private static void WaitOperations(ComunicationBase engine)
+        {
+            for (int i = 0; i < 500 && engine.OperationsToDo.Count > 0; i++)
+            {
+                Thread.Sleep(10);
+            }
+            Assert.Empty(engine.OperationsToDo);
+        }
+
+        [Fact]
+        public void ConnectingIdentifiesTheUnitAndReadsItsValues()
+        {
+            using (Line line = new Line())
+            {
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+
+                // The unit runs the oldest firmware of its hardware and reports it with its mask.
+                Firmware running = Dispaccio.Instance.FirmwarerList.OrderBy(x => x.Date).First();
+                Assert.Equal(running.CodFirmware, Dispaccio.Instance.MCUFWVers.Take(46).ToArray().ByteArrayToSingleLineString());
+                Assert.Equal(Dispaccio.Instance.MaskingList.Single().TextCode, SELTEFENConvert.ByteArrayToString(Dispaccio.Instance.MCUFWVers.Skip(46).ToArray()));
+                Assert.NotEmpty(Dispaccio.Instance.MCUID);
+                Assert.Equal(1, Value("ECU_VERGINE"));
+            }
+        }
+
+        [Fact]
+        public void PollingRefreshesTheValuesAndReportsAUnitGoneSilent()
+        {
+            using (Line line = new Line())
+            {
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+                MessageParameter vergine = Dispaccio.Instance.GetMessageParameter("ECU_VERGINE");
+                vergine.Valore = null;
+                for (int i = 0; i < 300 && vergine.Valore == null; i++)
+                {
+                    Thread.Sleep(10);
+                }
+                Assert.Equal(1, Value("ECU_VERGINE"));
+
+                EnumErrCom reported = EnumErrCom.OK;
+                EventHandler<enumErrorComEvent> handler = (s, e) => reported = e.enumErrCom;
+                Dispaccio.Instance.OnComunicatioError += handler;
+                line.Unit.Stop();
+                for (int i = 0; i < 300 && reported == EnumErrCom.OK; i++)
+                {
+                    Thread.Sleep(10);
+                }
+                Dispaccio.Instance.OnComunicatioError -= handler;
+                Assert.Equal(EnumErrCom.ERR20, reported);
+            }
+        }
+
+        [Fact]
+        public void AWrittenParameterIsWhatTheUnitGivesBack()
+        {
+            using (Line line = new Line())
+            {
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+                line.Engine.StopPollingProcess();
+
+                line.Engine.RichiestaAggiornamentoParametro(6, "N_CIL");
+                line.Engine.RichiestaAggiornamentoParametro(1234, "SCALA_VAC_01");
+                MessageParameter nCil = Dispaccio.Instance.GetMessageParameter("N_CIL");
+                nCil.Valore = null;
+                Assert.Equal(EnumErrEsitoCmd.OK, line.Engine.ExecuteLockingMessage(nCil.CodMessage));
+                Assert.Equal(EnumErrEsitoCmd.OK, line.Engine.ExecuteLockingMessage(Dispaccio.Instance.GetMessageParameter("SCALA_VAC_01").CodMessage));
+
+                Assert.Equal(6, Value("N_CIL"));
+                Assert.Equal(1234, Value("SCALA_VAC_01"));
+            }
+        }
+
+        [Fact]
+        public void AMapWrittenInPortionsIsReadBack()
+        {
+            using (Line line = new Line())
+            {
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+                Map map = Dispaccio.Instance.Maps.First(x => x.CodMap == "MAP_CARB");
+                line.Engine.ReadMapAndAxis(map.CodMap);
+                WaitOperations(line.Engine);
+                Assert.Equal(100, SELTEFENConvert.ToInt32(map.dataOriginalFromEcu.Rows[0][1]));
+                Assert.Equal(500, map.xAxisConversion[0]);
+
+                // The last cell of a 16 x 16 map sits in its fourth 128-byte portion.
+                map.dataToUse = map.dataOriginalFromEcu.Copy();
+                map.dataToUse.Rows[15][16] = 77;
+                line.Engine.WriteMapLocking(map.CodMap, false);
+                map.dataOriginalFromEcu.Rows[15][16] = 0;
+                line.Engine.ReadMap(map.CodMap);
+                WaitOperations(line.Engine);
+
+                Assert.Equal(77, SELTEFENConvert.ToInt32(map.dataOriginalFromEcu.Rows[15][16]));
+            }
+        }
+
+        [Fact]
+        public void AFlashedImageIsTheFirmwareTheUnitRunsAfterItsRestart()
+        {
+            using (Line line = new Line())
+            {
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+                Firmware newer = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail;
+                Assert.Equal(Dispaccio.Instance.FirmwarerList.Max(x => x.Date), newer.Date);
+                byte[] image = SELTEFENConvert.StringHexToArrByte(newer.RawFile);
+                int start = int.Parse(newer.MemoryToWrite.Substring(0, newer.MemoryToWrite.IndexOf("-")).Replace("H", string.Empty), NumberStyles.HexNumber);
+
+                // The steps of Shared.WriteFirmware (whose configuration restore afterwards needs
+                // the WPF view model): programming mode, erase, 128-byte frames, end of write, the
+                // unit's restart, identification again.
+                line.Engine.StopPollingProcess();
+                Assert.Equal(EnumErrEsitoCmd.Transsmited, line.Engine.ExecuteLockingMessage("CMD_ECUM_PRO"));
+                Assert.Equal(EnumErrEsitoCmd.Transsmited, line.Engine.ExecuteLockingMessage("CMD_ECUM_ERS"));
+                for (int i = 0; i < image.Length; i += 128)
+                {
+                    byte[] address = BitConverter.GetBytes(start + i);
+                    byte[] frame = new byte[] { 0x41, 0x02, 135, 0x08, 0x00, address[2], address[1], address[0] }.Concat(image.Skip(i).Take(128)).ToArray();
+                    Assert.Equal(EnumErrEsitoCmd.Transsmited, line.Engine.DirecSendToECU(frame.Concat(new[] { frame.MakeCkSumXor() }).ToArray()));
+                }
+                Assert.Equal(EnumErrEsitoCmd.Transsmited, line.Engine.ExecuteLockingMessage("CMD_ENDW_FLH"));
+                Thread.Sleep(2000);
+                Dispaccio.Instance.ClearLists();
+
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+                Assert.Equal(newer.CodFirmware, Dispaccio.Instance.MCUFWVers.Take(46).ToArray().ByteArrayToSingleLineString());
+                Assert.Same(newer, Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse);
+            }
+        }
+
+        [Fact]
+        public void ALockedUnitWantsItsPassword()
+        {
+            using (Line line = new Line("GLX12345"))
+            {
+                Assert.Equal(EnumErrCom.ERR250, line.Engine.ComunicationStart());
+                Assert.Equal(EnumErrCom.ERR252, line.Engine.VerificaPassword("WRONG123"));
+                Assert.Equal(EnumErrCom.OK, line.Engine.VerificaPassword("GLX12345"));
+                Assert.Equal(1, Value("ECU_VERGINE"));
+            }
+        }
+
+        [Fact]
+        public void SilenceIsATimeout()
+        {
+            using (Line line = new Line(withUnit: false))
+            {
+                Assert.Equal(EnumErrCom.ERR20, line.Engine.ComunicationStart());
+            }
+        }
+
+        [Fact]
+        public void AReplyWithAWrongChecksumIsRefused()
+        {
+            using (Line line = new Line(withUnit: false))
+            using (System.IO.Ports.SerialPort unit = new System.IO.Ports.SerialPort(line.Ecu, 38400) { ReadTimeout = 50 })
+            {
+                unit.Open();
+                bool answering = true;
+                Thread fake = new Thread(() =>
+                {
+                    // Every request gets a well-formed reply whose last byte is not the XOR.
+                    byte[] buffer = new byte[256];
+                    while (answering)
+                    {
+                        try
+                        {
+                            byte[] request = MessageCipher.DecriptMsg(buffer.Take(unit.Read(buffer, 0, buffer.Length)).ToArray());
+                            if (request.Length < 4)
+                            {
+                                continue;
+                            }
+                            byte[] reply = { 0x42, 0x02, 0x04, request[3], 0x00, 0x00 };
+                            reply[5] = (byte)(reply.Take(5).ToArray().MakeCkSumXor() ^ 0x5A);
+                            unit.Write(MessageCipher.CriptMsg(reply), 0, reply.Length);
+                        }
+                        catch (TimeoutException)
+                        {
+                        }
+                    }
+                });
+                fake.Start();
+
+                Assert.Equal(EnumErrCom.CHECKSUM_RECEIVE, line.Engine.ComunicationStart());
+                answering = false;
+                fake.Join();
+            }
+        }
+    }
+}
