@@ -214,6 +214,21 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void TheDemoLoadsTheChosenUnitWithoutOne()
+        {
+            ViewModelOneWithoutWpf vm = ViewModelOneWithoutWpf.Install();
+            using (SerialComunication engine = new SerialComunication())
+            {
+                engine.GoDemo("24|R");
+
+                Firmware newest = Dispaccio.Instance.FirmwarerList.Where(x => x.Hardware.HWType == (int)Models.HW.eHWDemo.SELTEFEN24EVO).OrderBy(x => x.Date).Last();
+                Assert.Same(newest, vm.FirmManager.FirmwareInUse);
+                Assert.Equal(EnumWorkingMode.DEMO_MODE, vm.ApplicationStatus.SwWorkingMode);
+                Assert.Equal(1, Value("MAT_RETTA_MASK"));
+            }
+        }
+
+        [Fact]
         public void SilenceIsATimeout()
         {
             using (Line line = new Line(withUnit: false))
