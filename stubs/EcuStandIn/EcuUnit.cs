@@ -143,29 +143,30 @@ namespace EcuStandIn
             byte[] piece = new byte[512];
             while (running)
             {
-                int n;
                 try
                 {
-                    n = port.Read(piece, 0, piece.Length);
+                    int n = port.Read(piece, 0, piece.Length);
+                    if (DateTime.UtcNow < silentUntil)
+                    {
+                        continue;   // rebooting after a flash: what arrives is lost
+                    }
+                    buffer.AddRange(MessageCipher.DecriptMsg(piece.Take(n).ToArray()));
+                    while (buffer.Count > 0 && buffer[0] != PcToEcu) buffer.RemoveAt(0);
+                    while (buffer.Count >= 3 && buffer.Count >= buffer[2] + 2)
+                    {
+                        byte[] frame = buffer.Take(buffer[2] + 2).ToArray();
+                        buffer.RemoveRange(0, frame.Length);
+                        byte[] wire = MessageCipher.CriptMsg(Answer(frame));
+                        port.Write(wire, 0, wire.Length);
+                        while (buffer.Count > 0 && buffer[0] != PcToEcu) buffer.RemoveAt(0);
+                    }
                 }
                 catch (TimeoutException)
                 {
-                    continue;
                 }
-                if (DateTime.UtcNow < silentUntil)
+                catch (System.IO.IOException)
                 {
-                    continue;   // rebooting after a flash: what arrives is lost
-                }
-                buffer.AddRange(MessageCipher.DecriptMsg(piece.Take(n).ToArray()));
-                while (buffer.Count > 0 && buffer[0] != PcToEcu) buffer.RemoveAt(0);
-                while (buffer.Count >= 3 && buffer.Count >= buffer[2] + 2)
-                {
-                    byte[] frame = buffer.Take(buffer[2] + 2).ToArray();
-                    buffer.RemoveRange(0, frame.Length);
-                    byte[] reply = Answer(frame);
-                    byte[] wire = MessageCipher.CriptMsg(reply);
-                    port.Write(wire, 0, wire.Length);
-                    while (buffer.Count > 0 && buffer[0] != PcToEcu) buffer.RemoveAt(0);
+                    break;   // the line is gone (the other end of the pty pair closed)
                 }
             }
         }
