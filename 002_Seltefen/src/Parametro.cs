@@ -279,9 +279,8 @@ namespace Seltefen
         /// </summary>
         public void SetOptions()
         {
-            if (Options == null)
-                Options = new Dictionary<object, ComboboxItemDefinition>();
-            Options.Clear();
+            // A new dictionary each time: the ParametroEx that took the previous one keep it.
+            Options = new Dictionary<object, ComboboxItemDefinition>();
             foreach (ParameterValue pv in Dispaccio.Instance.ParameterValuesList.Where(x => x.ParameterName == ParameterName).OrderBy(x => x.SortOrder))
             {
                 if (!Options.Keys.Any(k => k.ToString() == pv.Value))
