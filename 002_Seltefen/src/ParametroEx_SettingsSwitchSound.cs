@@ -35,8 +35,8 @@ namespace Seltefen
             if (Options == null)
                 Options = new Dictionary<object, ComboboxItemDefinition>();
             Options.Clear();
-            Options.Add((int)EnumSwitchSound.Disable, new ComboboxItemDefinition(Dispaccio.Instance.GetTranslation("txt_670")));
-            Options.Add((int)EnumSwitchSound.Enable, new ComboboxItemDefinition(Dispaccio.Instance.GetTranslation("txt_671")));
+            Options.Add((int)EnumSwitchSound.Disable, new ComboboxItemDefinition(Dispaccio.Instance.GetTranslation("txt_121")));
+            Options.Add((int)EnumSwitchSound.Enable, new ComboboxItemDefinition(Dispaccio.Instance.GetTranslation("txt_163")));
         }
 
         protected override void Calculate()
