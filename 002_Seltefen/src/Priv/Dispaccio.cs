@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -85,7 +84,7 @@ namespace Seltefen.Priv
             {
                 UID_PC = string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName)).Select(x => x.ToString("X2")));
             }
-            Country = RegionInfo.CurrentRegion.TwoLetterISORegionName;
+            Country = new Shared().GetCountryBySettings()?.TwoLetterISORegionName;
             IsPCFentalia = string.Equals(Environment.UserDomainName, "FENTALIA", StringComparison.OrdinalIgnoreCase);
         }
 
