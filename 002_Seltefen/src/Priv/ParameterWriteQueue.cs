@@ -110,6 +110,8 @@ namespace Seltefen.Priv
                 }
                 else if (d.MotoreComunicazione != null)
                 {
+                    // Svuotata prima delle richieste, come in Giotto.Execute.
+                    PList.Clear();
                     foreach (string codMessage in codMessages)
                     {
                         d.MotoreComunicazione.RichiestaAggiornamentoMessaggio(codMessage, true);
