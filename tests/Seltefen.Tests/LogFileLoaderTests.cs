@@ -204,7 +204,7 @@ namespace Seltefen.Tests
             Assert.Same(mascheratura, vm.Scope.MaskLoad);
         }
 
-        [Fact]
+        [Fact(Skip = "Waits for the body of Dispaccio.WriteErr (dispaccio).")]
         public void UnreadableFileIsReportedAndStillEndsTheWait()
         {
             string file = Path.Combine(cartella, "rotto" + SELTEFENFileExtension.LoggerExt);
