@@ -51,7 +51,7 @@ namespace Seltefen.Tests
         private static string Immagine()
         {
             byte[] info = new byte[16];
-            new byte[] { 0x01, 0x09, 0x15, 0x06, 0x20, 0x24 }.CopyTo(info, 0);
+            new byte[] { 0x01, 0x20, 0x15, 0x06, 0x20, 0x24 }.CopyTo(info, 0);
             Encoding.ASCII.GetBytes("TEST FW").CopyTo(info, 6);
             return string.Join("\r\n",
                 "S00600004844521B",
@@ -68,12 +68,13 @@ namespace Seltefen.Tests
 
             Firmware firmware = new Shared().FrmwFromString(file, true, HardwareId);
 
-            Assert.Equal("01.09", firmware.Version);
+            // The version bytes are packed decimal: 0x01 0x20 is version 1.20.
+            Assert.Equal("01.20", firmware.Version);
             Assert.Equal(new DateTime(2024, 6, 15), firmware.Date);
             Assert.Equal("TEST FW", firmware.Description);
             // 0xFFE000-0xFFE01F: the 16 info bytes, the 8 zero bytes, then 8 bytes no record
             // covers (0xFF); the record at 0xFF0000 lies outside and is left out.
-            Assert.Equal("01091506202454455354204657000000" + "0000000000000000" + "FFFFFFFFFFFFFFFF", firmware.RawFile);
+            Assert.Equal("01201506202454455354204657000000" + "0000000000000000" + "FFFFFFFFFFFFFFFF", firmware.RawFile);
             Assert.Equal(HardwareId, firmware.HardwareId);
         }
 

@@ -290,8 +290,8 @@ namespace Seltefen.Common
                         // RawFile is cut from the same text with the template's maps, separately
                         // from the parsed FirmwareFile.
                         firm.RawFile = SELTEFENConvert.ByteArrayToSingleLineString(FrmwByteFromString(FwModel.MemoryToExclude, FwModel.MemoryToWrite, content));
-                        // Each part is two hex digits, e.g. major 1, minor 10 gives "01.0A".
-                        firm.Version = string.Format("{0:X2}.{1:X2}", fliJ.Version.Major, fliJ.Version.Minor);
+                        // Each part is two decimal digits, e.g. major 1, minor 20 gives "01.20".
+                        firm.Version = string.Format("{0:D2}.{1:D2}", fliJ.Version.Major, fliJ.Version.Minor);
                         firm.Date = fliJ.Date;
                         firm.Description = fliJ.Desc;
                         firm.MemoryToExclude = FwModel.MemoryToExclude;
