@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -85,7 +84,7 @@ namespace Seltefen.Priv
             {
                 UID_PC = string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName)).Select(x => x.ToString("X2")));
             }
-            Country = RegionInfo.CurrentRegion.TwoLetterISORegionName;
+            Country = new Shared().GetCountryBySettings()?.TwoLetterISORegionName;
             IsPCFentalia = string.Equals(Environment.UserDomainName, "FENTALIA", StringComparison.OrdinalIgnoreCase);
         }
 
@@ -96,7 +95,7 @@ namespace Seltefen.Priv
         /// <summary>
         /// Agganci all'interfaccia; l'applicazione vi mette la propria classe derivata all'avvio.
         /// </summary>
-        public CommonUse CommonUseIntance { get; set; }
+        public CommonUse CommonUseIntance { get; set; } = new CommonUse();
 
         /// <summary>
         /// Motore di comunicazione in uso (seriale o Bluetooth); null se non creato.
@@ -247,31 +246,11 @@ namespace Seltefen.Priv
         }
 
         /// <summary>
-        /// Indice per nome di MessageParameterList, rifatto quando la lista cambia.
-        /// </summary>
-        private Tuple<List<MessageParameter>, int, Dictionary<string, MessageParameter>> indiceParametri;
-
-        /// <summary>
         /// MessageParameter del parametro con questo nome (il primo della lista), o null.
         /// </summary>
         public MessageParameter GetMessageParameter(string parameterName)
         {
-            List<MessageParameter> list = MessageParameterList;
-            var indice = indiceParametri;
-            if (indice == null || !ReferenceEquals(indice.Item1, list) || indice.Item2 != list.Count)
-            {
-                Dictionary<string, MessageParameter> d = new Dictionary<string, MessageParameter>();
-                foreach (MessageParameter mp in list.ToList())
-                {
-                    if (mp.Parameter != null && !d.ContainsKey(mp.Parameter.Name))
-                    {
-                        d.Add(mp.Parameter.Name, mp);
-                    }
-                }
-                indice = Tuple.Create(list, list.Count, d);
-                indiceParametri = indice;
-            }
-            return parameterName != null && indice.Item3.TryGetValue(parameterName, out MessageParameter found) ? found : null;
+            return MessageParameterList.FirstOrDefault(x => x.Parameter?.Name == parameterName);
         }
 
         /// <summary>
@@ -316,9 +295,9 @@ namespace Seltefen.Priv
         }
 
         /// <summary>
-        /// Dà un Parametro a ogni proprieta' Parametro di ViewModelOne che non ne ha (filter vuoto
-        /// = tutte, altrimenti quelle che iniziano con filter); ognuno trova il suo
-        /// MessageParameter per nome. Poi avvia InitEx. Crea ViewModelOne se manca.
+        /// Dà un Parametro nuovo a ogni proprieta' Parametro di ViewModelOne (filter vuoto = tutte,
+        /// altrimenti quelle che iniziano con filter): ognuno si lega al MessageParameter del suo
+        /// nome nelle liste caricate da Init. Poi avvia InitEx. Crea ViewModelOne se manca.
         /// </summary>
         public void InizializzaParametri(string filter)
         {
@@ -328,7 +307,7 @@ namespace Seltefen.Priv
             }
             foreach (PropertyInfo pi in typeof(ViewModelOne).GetProperties().Where(x => IsParametro(x) && x.CanWrite))
             {
-                if ((string.IsNullOrEmpty(filter) || pi.Name.StartsWith(filter)) && pi.GetValue(ViewModelOneInstance) == null)
+                if (string.IsNullOrEmpty(filter) || pi.Name.StartsWith(filter))
                 {
                     pi.SetValue(ViewModelOneInstance, new Parametro(pi.Name));
                 }
@@ -400,24 +379,12 @@ namespace Seltefen.Priv
         }
 
         /// <summary>
-        /// Verifica la password d'accesso della centralina: invia CMD_PSW_ACCESS con i primi 8
-        /// byte della password (come sono scritti in PWDBLOCCOECU_P0..7) in un frame diretto
-        /// 41 02 NB CMD dati XOR; vera se la centralina risponde con esito OK.
+        /// Verifica la password d'accesso della centralina (ERR250 alla connessione): vera se la
+        /// centralina l'accetta (ComunicationBase.VerificaPassword, CMD_PSW_ACCESS).
         /// </summary>
         public bool PasswordECUVerifyAccess(string password)
         {
-            byte[] pw = SELTEFENConvert.StringToByteArray(password ?? string.Empty);
-            Command cmd = Rep.Data.Commands.FirstOrDefault(x => x.Name == "CMD_PSW_ACCESS");
-            if (MotoreComunicazione == null || cmd == null || pw.Length < 8)
-            {
-                return false;
-            }
-            List<byte> frame = new List<byte> { 0x41, 0x02, 0, Convert.ToByte(cmd.CommandCode, 16) };
-            frame.AddRange(pw.Take(8));
-            // NB = lunghezza del frame (XOR compreso) - 2
-            frame[2] = (byte)(frame.Count + 1 - 2);
-            frame.Add(frame.ToArray().MakeCkSumXor());
-            return MotoreComunicazione.DirecSendToECU(frame.ToArray()) == EnumErrEsitoCmd.ESITO_OK;
+            return MotoreComunicazione != null && MotoreComunicazione.VerificaPassword(password) == EnumErrCom.OK;
         }
 
         /// <summary>
