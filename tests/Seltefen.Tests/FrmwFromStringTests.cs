@@ -23,6 +23,9 @@ namespace Seltefen.Tests
         private const int HardwareId = 1;
         private readonly string file = Path.Combine(Path.GetTempPath(), "SeltefenFw_" + Guid.NewGuid().ToString("N") + ".mhx");
 
+        private readonly Repository rep = Dispaccio.Instance.Rep;
+        private readonly List<Firmware> listaFirmware = Dispaccio.Instance.FirmwarerList;
+
         public FrmwFromStringTests()
         {
             Dispaccio.Instance.Rep = new Repository();
@@ -34,6 +37,8 @@ namespace Seltefen.Tests
 
         public void Dispose()
         {
+            Dispaccio.Instance.Rep = rep;
+            Dispaccio.Instance.FirmwarerList = listaFirmware;
             File.Delete(file);
         }
 

@@ -42,6 +42,10 @@ namespace Seltefen.Tests
         private readonly string cartella = Path.Combine(Path.GetTempPath(), "SeltefenLogger_" + Guid.NewGuid().ToString("N"));
         private readonly AvvisiCommonUse commonUse = new AvvisiCommonUse();
         private readonly ViewModelOne vm = new ViewModelOne();
+        private readonly Folders folders = Dispaccio.Instance.Folders;
+        private readonly CommonUse commonUsePrima = Dispaccio.Instance.CommonUseIntance;
+        private readonly ViewModelOne vmPrima = Dispaccio.Instance.ViewModelOneInstance;
+        private readonly List<Masking> mascherature = Dispaccio.Instance.MaskingList;
 
         public LogFileLoaderTests()
         {
@@ -58,6 +62,10 @@ namespace Seltefen.Tests
         public void Dispose()
         {
             vm.Scope.Clear();
+            Dispaccio.Instance.Folders = folders;
+            Dispaccio.Instance.CommonUseIntance = commonUsePrima;
+            Dispaccio.Instance.ViewModelOneInstance = vmPrima;
+            Dispaccio.Instance.MaskingList = mascherature;
             Directory.Delete(cartella, true);
         }
 
@@ -204,7 +212,7 @@ namespace Seltefen.Tests
             Assert.Same(mascheratura, vm.Scope.MaskLoad);
         }
 
-        [Fact(Skip = "Waits for the body of Dispaccio.WriteErr (dispaccio).")]
+        [Fact]
         public void UnreadableFileIsReportedAndStillEndsTheWait()
         {
             string file = Path.Combine(cartella, "rotto" + SELTEFENFileExtension.LoggerExt);
