@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Seltefen.Common;
 using Seltefen.Priv;
 using Xunit;
 
@@ -89,6 +90,14 @@ namespace Seltefen.Tests
             Assert.True(d.ViewModelOneInstance.N_CIL.Exist);
             var notInData = parametri.First(x => d.GetMessageParameter(x.Name) == null);
             Assert.False(((Parametro)notInData.GetValue(d.ViewModelOneInstance)).Exist);
+
+            // A new session (reconnection, configuration load) reloads the data: the parameters
+            // follow the new MessageParameters.
+            d.Init();
+            d.InizializzaParametri(string.Empty);
+            d.GetMessageParameter("N_CIL").Valore = (byte)7;
+            Assert.Equal(7, SELTEFENConvert.ToInt32(vm.N_CIL.Value));
+            Assert.Equal(2, vm.InitExCalls);
         }
 
         private static bool IsParametro(PropertyInfo p)

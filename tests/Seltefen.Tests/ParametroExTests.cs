@@ -1,0 +1,56 @@
+using Seltefen.Common;
+using Seltefen.Priv;
+using Xunit;
+
+namespace Seltefen.Tests
+{
+    [Collection("Dispaccio")]
+    public class ParametroExTests
+    {
+        [Fact]
+        public void MaxPwrPacksItsFourMasksWhenOneChanges()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var maxPwr = new ParametroEx_MaxPwr();
+            int cambi = 0;
+            maxPwr.OnChange += (s, e) => cambi++;
+            Assert.Equal(0, maxPwr.Value);
+
+            ParametroTests.DallaCentralina("ABILMAXPOWER_MASK", 1);
+            ParametroTests.DallaCentralina("MAXP_NXT_CTR_MASK", 1);
+
+            // Bit 0 MAXP_NXT_CTR_MASK, bit 2 ABILMAXPOWER_MASK: 5, a value with no option.
+            Assert.Equal(5, maxPwr.Value);
+            Assert.Equal(2, cambi);
+            Assert.Null(maxPwr.SelectedValue.Key);
+        }
+
+        [Fact]
+        public void SetValoreWritesTheParametersItsOverrideNames()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var acqua = new ParametroEx_CHKCOMPTEMPACQUA();
+            Assert.False(acqua.ValueBool);
+
+            acqua.SetValore(1);
+
+            // The pair is written with the same key; the view follows the first.
+            Assert.Equal(1, SELTEFENConvert.ToInt32(vm.COMP_TEMP_ACQUA_ACTIVE_0.Value));
+            Assert.Equal(1, SELTEFENConvert.ToInt32(vm.COMP_TEMP_ACQUA_ACTIVE_1.Value));
+            Assert.True(acqua.ValueBool);
+        }
+
+        [Fact]
+        public void SetValoreThroughTheQueueReachesEveryParameter()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var same = new ParametroEx_ADATOBDMAXCORRSAME();
+
+            same.SetValore(20);
+
+            Assert.Equal(20, SELTEFENConvert.ToInt32(vm.TAB_OBD_CORR_14.Value));
+            Assert.Equal(20d, same.ValueDouble);
+            Assert.Empty(Dispaccio.Instance.Plist.PList);
+        }
+    }
+}
