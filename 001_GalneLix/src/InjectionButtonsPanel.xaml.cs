@@ -25,7 +25,7 @@ public partial class InjectionButtonsPanel : gcBase
 		if (!Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsInjOnOff)
 		{
 			// The command runs off the UI thread so the panel stays responsive while it executes.
-			new Thread(delegate
+			new Thread((ThreadStart)delegate
 			{
 				Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsInjOnOff = true;
 				Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=InjOnOff#" + num);

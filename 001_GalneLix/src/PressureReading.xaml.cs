@@ -1,5 +1,6 @@
 using Seltefen;
 using Seltefen.Priv;
+using Seltefen.Common;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -180,7 +180,7 @@ namespace GalneLix
             LED_7_Mod.IsChecked = true;
             LED_8_Mod.IsChecked = true;
 
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_1S) == null)
+            if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_1S) == null)
             {
                 TMP = Crea(scambio(LED_1S));
                 SwitchRound.Instance.LedReserve = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -190,7 +190,7 @@ namespace GalneLix
                 SwitchRound.Instance.LedReserve = (Brush)new ColorToBrushConverter().Convert(ColorDataList.FirstOrDefault(x => x.RealColor == LED_1S).Color, null, null, null);
             }
 
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_2S) == null)
+            if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_2S) == null)
             {
                 TMP = Crea(scambio(LED_2S));
                 SwitchRound.Instance.LedOneQuarter = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -200,7 +200,7 @@ namespace GalneLix
                 SwitchRound.Instance.LedOneQuarter = (Brush)new ColorToBrushConverter().Convert(ColorDataList.FirstOrDefault(x => x.RealColor == LED_2S).Color, null, null, null);
             }
 
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_3S) == null)
+            if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_3S) == null)
             {
                 TMP = Crea(scambio(LED_3S));
                 SwitchRound.Instance.LedTwoQuarters = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -210,7 +210,7 @@ namespace GalneLix
                 SwitchRound.Instance.LedTwoQuarters = (Brush)new ColorToBrushConverter().Convert(ColorDataList.FirstOrDefault(x => x.RealColor == LED_3S).Color, null, null, null);
             }
 
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_4S) == null)
+            if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_4S) == null)
             {
                 TMP = Crea(scambio(LED_4S));
                 SwitchRound.Instance.LedThreeQuarters = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -220,7 +220,7 @@ namespace GalneLix
                 SwitchRound.Instance.LedThreeQuarters = (Brush)new ColorToBrushConverter().Convert(ColorDataList.FirstOrDefault(x => x.RealColor == LED_4S).Color, null, null, null);
             }
 
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_5S) == null)
+            if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_5S) == null)
             {
                 TMP = Crea(scambio(LED_5S));
                 SwitchRound.Instance.LedFourQuarters = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -230,7 +230,7 @@ namespace GalneLix
                 SwitchRound.Instance.LedFourQuarters = (Brush)new ColorToBrushConverter().Convert(ColorDataList.FirstOrDefault(x => x.RealColor == LED_5S).Color, null, null, null);
             }
 
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_6S) == null)
+            if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_6S) == null)
             {
                 TMP = Crea(scambio(LED_6S));
                 SwitchRound.Instance.LedPetrol = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -240,7 +240,7 @@ namespace GalneLix
                 SwitchRound.Instance.LedPetrol = (Brush)new ColorToBrushConverter().Convert(ColorDataList.FirstOrDefault(x => x.RealColor == LED_6S).Color, null, null, null);
             }
 
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_7S) == null)
+            if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_7S) == null)
             {
                 TMP = Crea(scambio(LED_7S));
                 SwitchRound.Instance.LedError = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -250,7 +250,7 @@ namespace GalneLix
                 SwitchRound.Instance.LedError = (Brush)new ColorToBrushConverter().Convert(ColorDataList.FirstOrDefault(x => x.RealColor == LED_7S).Color, null, null, null);
             }
 
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_8S) == null)
+            if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == LED_8S) == null)
             {
                 TMP = Crea(scambio(LED_8S));
                 SwitchRound.Instance.LedBacklight = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -802,7 +802,7 @@ namespace GalneLix
                 LED_1_Mod.IsChecked = true;
 
                 string TMP;
-                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
+                if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
                 {
                     TMP = Crea(scambio(LED_1S));
                     SwitchRound.Instance.LedReserve = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -855,7 +855,7 @@ namespace GalneLix
                 LED_2_Mod.IsChecked = true;
 
                 string TMP;
-                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
+                if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
                 {
                     TMP = Crea(scambio(LED_2S));
                     SwitchRound.Instance.LedOneQuarter = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -908,7 +908,7 @@ namespace GalneLix
                 LED_3_Mod.IsChecked = true;
 
                 string TMP;
-                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
+                if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
                 {
                     TMP = Crea(scambio(LED_3S));
                     SwitchRound.Instance.LedTwoQuarters = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -961,7 +961,7 @@ namespace GalneLix
                 LED_4_Mod.IsChecked = true;
 
                 string TMP;
-                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
+                if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
                 {
                     TMP = Crea(scambio(LED_4S));
                     SwitchRound.Instance.LedThreeQuarters = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -1014,7 +1014,7 @@ namespace GalneLix
                 LED_5_Mod.IsChecked = true;
 
                 string TMP;
-                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
+                if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
                 {
                     TMP = Crea(scambio(LED_5S));
                     SwitchRound.Instance.LedFourQuarters = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -1067,7 +1067,7 @@ namespace GalneLix
                 LED_6_Mod.IsChecked = true;
 
                 string TMP;
-                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
+                if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
                 {
                     TMP = Crea(scambio(LED_6S));
                     SwitchRound.Instance.LedPetrol = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -1120,7 +1120,7 @@ namespace GalneLix
                 LED_7_Mod.IsChecked = true;
 
                 string TMP;
-                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
+                if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
                 {
                     TMP = Crea(scambio(LED_7S));
                     SwitchRound.Instance.LedError = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);
@@ -1173,7 +1173,7 @@ namespace GalneLix
                 LED_8_Mod.IsChecked = true;
 
                 string TMP;
-                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
+                if ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > 30 || ColorDataList.FirstOrDefault(x => x.RealColor == Copia) == null)
                 {
                     TMP = Crea(scambio(LED_8S));
                     SwitchRound.Instance.LedBacklight = (Brush)new ColorToBrushConverter().Convert(TMP, null, null, null);

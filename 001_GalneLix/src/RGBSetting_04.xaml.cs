@@ -500,7 +500,7 @@ namespace GalneLix
             bool isColorChanged = false;
             // Users below Super pick from the fixed ColorPicker palette. Super and above get the
             // full Windows colour dialog.
-            if (Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < Seltefen.EnumUserAccessLevel.Super)
+            if (Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < Seltefen.EnumUserLevel.SuperExpert)
             {
                 var colorPicker = new ColorPicker(ColorPicker.DefaultColors, (GiottoColor)button.Tag, (GiottoColor)button.Tag)
                 {
@@ -644,7 +644,7 @@ namespace GalneLix
             // Below the Fentalia level the backlight slot (entry 7, bytes 20 and 21) is sent as
             // zero. This must come after the copy loop or it would be overwritten. cfgData itself
             // keeps the chosen value.
-            if (Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < Seltefen.EnumUserAccessLevel.Fentalia)
+            if (Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < Seltefen.EnumUserLevel.Fentalia)
             {
                 cmdToSend[CfgMsgStartDataPos + (0x07 * 0x02)] = 0x00;
                 cmdToSend[CfgMsgStartDataPos + (0x07 * 0x02) + 1] = 0x00;

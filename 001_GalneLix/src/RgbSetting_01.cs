@@ -11,6 +11,8 @@ using System.Windows.Media;
 
 using Seltefen;
 using Seltefen.Priv;
+using Common = Seltefen.Common;
+using UserLevel = Seltefen.EnumUserLevel;
 
 namespace GalneLix
 {
@@ -1686,7 +1688,7 @@ namespace GalneLix
 
         private void Button_Reset_OnBtnClick(object sender, EventArgs e)
         {
-            if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_634"), Seltefen.InfoStyleWindow.Info))
+            if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_634"), (int)Seltefen.DialogType.Information))
                 Giotto_Reset_Default();
         }
 

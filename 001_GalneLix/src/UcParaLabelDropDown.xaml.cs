@@ -108,7 +108,7 @@ namespace GalneLix
                     {
                         Binding b = new Binding(this.VisibleBoolPropertyName);
                         b.Converter = new BoolToVisibilityConverter();
-                        this.SetBinding(ucParaLabelText.VisibilityProperty, b);
+                        this.SetBinding(ucParaLabelDropDown.VisibilityProperty, b);
                     }
                 }
                 else

@@ -44,12 +44,12 @@ namespace GalneLix
         }
 
         /// <summary>
-        /// The schema is visible only up to MapAdvancedUser; any higher user level collapses it, so
+        /// The schema is visible only up to the advanced (Expert) level; any higher user level collapses it, so
         /// it takes no layout space.
         /// </summary>
         private void VisibilitaSchema()
         {
-            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > UserLevels.MapAdvancedUser)
+            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel > EnumUserLevel.Advanced)
             {
                 schemaOBD.Visibility = Visibility.Collapsed;
             }

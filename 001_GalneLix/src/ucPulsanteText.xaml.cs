@@ -123,7 +123,7 @@ namespace GalneLix
                     {
                         Tx.lblTitle.Text = Text;
                     }
-                    if (KeyFunctionCode != KeyFunctionCodeEnum.Non_definito)
+                    if (KeyFunctionCode != Key.None)
                     {
                         // Example: a code named F1 shows "F1. " in front of the label.
                         KF.Text = KeyFunctionCode.ToString() + ". ";

@@ -135,7 +135,7 @@ namespace GalneLix
                 this.TextLabel.lblTitle.Text = this.Text;
             }
 
-            if (this.KeyFunctionCode != Seltefen.Common.Shared.FuncKeyCode.NONE)
+            if (this.KeyFunctionCode != System.Windows.Input.Key.None)
             {
                 this.KeyFunctionText.Text = this.KeyFunctionCode.ToString();
                 this.KeyFunctionText.Visibility = Visibility.Visible;

@@ -353,6 +353,12 @@ namespace Seltefen
             }
         }
         /// <summary>
+        /// The line colour under the name the chart views listen for (ColorLine's second
+        /// notification).
+        /// </summary>
+        [XmlIgnore]
+        public object ColorLineChart => ColorLine;
+        /// <summary>
         /// Public read/write form of the colour. The setter converts through GetColorFromARGB and
         /// then through ColorLine.
         /// </summary>

@@ -27,6 +27,7 @@ namespace Seltefen {
         NoLicenseLevel = Lite,
         Factory = Lite,
         SERVICE = Lite,
+        Service = Lite,
         MAINTENANCE = Standard,
         STANDARD = Standard,
         OPERATOR = NoPassword,

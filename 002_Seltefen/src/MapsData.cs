@@ -77,7 +77,7 @@ namespace Seltefen
 		/// Method UpdateMapsToUseAndShow.
 		/// </summary>
 		/// <param name="reloadDataToUseFromOriginal">bool reloadDataToUseFromOriginal.</param>
-		public void UpdateMapsToUseAndShow(bool reloadDataToUseFromOriginal)
+		public void UpdateMapsToUseAndShow(bool reloadDataToUseFromOriginal = false)
 		{
 			// Done once: applies the SIMPMAPMASK_EX view without a refresh, which would re-enter
 			// this method, and subscribes to SIMP_MAP_MASK so later changes reach
