@@ -1,8 +1,7 @@
 namespace Seltefen.Models.HW
 {
     /// <summary>
-    /// Hardware.HWType codes of the units the demo menu offers (ucBarraMenu): an entry is shown
-    /// only when a firmware of a hardware with that code exists. PPEI is split by NCil (6 and 8).
+    /// Tipi di hardware (Hardware.HWType) che il menu demo offre e che GoDemo carica.
     /// </summary>
     public enum eHWDemo
     {
