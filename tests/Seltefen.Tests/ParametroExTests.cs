@@ -1,3 +1,4 @@
+using Seltefen.Common;
 using Seltefen.Priv;
 using Xunit;
 
@@ -9,47 +10,45 @@ namespace Seltefen.Tests
         [Fact]
         public void MaxPwrPacksItsFourMasksWhenOneChanges()
         {
-            ViewModelOne vm = Unita.Prepara("ABIL_CONTRIB_MASK", "ABILMAXPOWER_MASK", "MAXP_NXT_CTR_MASK", "ABILMAPCNTR");
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
             var maxPwr = new ParametroEx_MaxPwr();
             int cambi = 0;
             maxPwr.OnChange += (s, e) => cambi++;
             Assert.Equal(0, maxPwr.Value);
 
-            Unita.DallaCentralina("ABILMAXPOWER_MASK", 1);
-            Unita.DallaCentralina("MAXP_NXT_CTR_MASK", 1);
+            ParametroTests.DallaCentralina("ABILMAXPOWER_MASK", 1);
+            ParametroTests.DallaCentralina("MAXP_NXT_CTR_MASK", 1);
 
-            // Bit 0 MAXP_NXT_CTR_MASK, bit 2 ABILMAXPOWER_MASK.
+            // Bit 0 MAXP_NXT_CTR_MASK, bit 2 ABILMAXPOWER_MASK: 5, a value with no option.
             Assert.Equal(5, maxPwr.Value);
             Assert.Equal(2, cambi);
             Assert.Null(maxPwr.SelectedValue.Key);
         }
 
         [Fact]
-        public void SetValoreWritesTheParameterItsOverrideNames()
+        public void SetValoreWritesTheParametersItsOverrideNames()
         {
-            ViewModelOne vm = Unita.Prepara("COMP_SMAG_ACTIVE_0");
-            var accel = new ParametroEx_CHKCOMPACCEL();
-            Unita.DallaCentralina("COMP_SMAG_ACTIVE_0", (short)5);
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var acqua = new ParametroEx_CHKCOMPTEMPACQUA();
+            Assert.False(acqua.ValueBool);
 
-            accel.SetValore(true);
+            acqua.SetValore(1);
 
-            // Bit 15 set, low byte kept: 0x8005.
-            Assert.Equal((short)-32763, Dispaccio.Instance.GetMessageParameter("COMP_SMAG_ACTIVE_0").Valore);
-            Assert.True(accel.ValueBool);
+            // The pair is written with the same key; the view follows the first.
+            Assert.Equal(1, SELTEFENConvert.ToInt32(vm.COMP_TEMP_ACQUA_ACTIVE_0.Value));
+            Assert.Equal(1, SELTEFENConvert.ToInt32(vm.COMP_TEMP_ACQUA_ACTIVE_1.Value));
+            Assert.True(acqua.ValueBool);
         }
 
         [Fact]
         public void SetValoreThroughTheQueueReachesEveryParameter()
         {
-            string[] nomi = new string[15];
-            for (int i = 0; i < 15; i++)
-                nomi[i] = "TAB_OBD_CORR_" + i;
-            ViewModelOne vm = Unita.Prepara(nomi);
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
             var same = new ParametroEx_ADATOBDMAXCORRSAME();
 
             same.SetValore(20);
 
-            Assert.Equal((byte)20, vm.TAB_OBD_CORR_14.Value);
+            Assert.Equal(20, SELTEFENConvert.ToInt32(vm.TAB_OBD_CORR_14.Value));
             Assert.Equal(20d, same.ValueDouble);
             Assert.Empty(Dispaccio.Instance.Plist.PList);
         }
