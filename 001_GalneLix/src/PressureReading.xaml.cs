@@ -1,6 +1,6 @@
 using Seltefen;
-using Seltefen.Priv;
 using Seltefen.Common;
+using Seltefen.Priv;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,9 +1,9 @@
 namespace Seltefen
 {
     /// <summary>
-    /// Adaptive map state compared with ADATMAPENABLED_EX.Value (an EnumSimpleADAT_TYPE, -1 to 2).
-    /// POPUP is the mode where the OBD channel is not started from the adaptivity screen; the
-    /// present ADATMAPENABLED_EX never reports it.
+    /// State of the MAP adaptivity (ADATMAPENABLED_EX) in which the OBD channel is not started and
+    /// the user is told instead. ADATMAPENABLED_EX takes the EnumSimpleADAT_TYPE values (-1 to 2),
+    /// so POPUP is the value after them.
     /// </summary>
     public enum EnumAdatMapEnabled
     {

@@ -1,8 +1,8 @@
 namespace Seltefen
 {
     /// <summary>
-    /// Pressure-compensation table the unit uses (TAB_CPRE); NOMINAL is the table the offline
-    /// "CompRecalcPressEasy" forces after copying the mean table into the central one.
+    /// Pressure compensation table in use (TAB_CPRE): NOMINAL is the nominal table, the one the
+    /// offline easy recalculation goes back to.
     /// </summary>
     public enum EnumFwTabCpre
     {

@@ -1,12 +1,11 @@
 namespace Seltefen
 {
     /// <summary>
-    /// Type of an installer-data record (DATIINST_TYPE_0x): the values of EnumECUCfgOperationType
-    /// that WriteInstallerData stores. LINE_CALC is the record of a calculated carburation line
-    /// (Autotune).
+    /// Kind of an installer record (DATIINST_TYPE_nn; 255 is an empty slot): LINE_CALC records a
+    /// calculated line, which only the MAX level may reset.
     /// </summary>
     public enum EnumInstallerInfoType
     {
-        LINE_CALC = (int)EnumECUCfgOperationType.Autotune,
+        LINE_CALC = 1,
     }
 }
