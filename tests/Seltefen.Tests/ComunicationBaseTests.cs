@@ -202,6 +202,22 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void TheVersionKeptBeforeAFirmwareWriteIsTheSameUnit()
+        {
+            using (Line line = new Line())
+            {
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+                line.Engine.StopPollingProcess();
+
+                // As CommonUseWin does before the write: the version asked again is kept as the
+                // unit's identity, and the check must find the unit the program talks to.
+                Assert.Equal(EnumErrEsitoCmd.NONE, line.Engine.DirecSendToECU(line.Engine.MsgRequestFWVers));
+                Dispaccio.Instance.StoreMessagge(line.Engine.msgReceived);
+                Assert.Equal(EnumECUDiscrepancy.None, new Shared().CheckSameECU(true));
+            }
+        }
+
+        [Fact]
         public void ALockedUnitWantsItsPassword()
         {
             using (Line line = new Line("GLX12345"))

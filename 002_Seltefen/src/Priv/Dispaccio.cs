@@ -388,12 +388,13 @@ namespace Seltefen.Priv
         }
 
         /// <summary>
-        /// Memorizza la risposta di versione come riferimento della centralina collegata, con
-        /// l'UID letto finora (MCU_UID_00..), che CheckSameECU confronta con le letture seguenti.
+        /// Memorizza la risposta di versione (il frame intero; si tengono i dati tra ESITO e XOR,
+        /// come li tiene il motore) come riferimento della centralina collegata, con l'UID letto
+        /// finora (MCU_UID_00..), che CheckSameECU confronta con le letture seguenti.
         /// </summary>
         public void StoreMessagge(byte[] msg)
         {
-            MCUFWVers = msg == null ? new byte[0] : (byte[])msg.Clone();
+            MCUFWVers = msg == null ? new byte[0] : msg.Skip(ConstComm.POS_DATARECEIVE).Take(msg.Length - ConstComm.POS_DATARECEIVE - 1).ToArray();
             List<byte> uid = new List<byte>();
             Parametro p;
             while ((p = ViewModelOneInstance?.GetParametroByName("MCU_UID_" + uid.Count.ToString("00"))) != null && p.Exist)
