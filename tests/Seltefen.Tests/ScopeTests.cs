@@ -36,8 +36,9 @@ namespace Seltefen.Tests
         {
             ViewModelOne vm = ViewModelOneWithoutWpf.Install();
             vm.ChartSeriesDataList = new BindingList<ChartSeriesData>();
-            Parameter periodo = Dispaccio.Instance.ParameterList.First(x => x.Name == "PERIOD_GM");
-            vm.Scope = new Scope(new[] { new Parameter { Name = periodo.Name, CodTranslation = periodo.CodTranslation, TAG = "#SCOPE#SCOPERPM#" } }, vm.ChartSeriesDataList);
+            // The series are the parameters the data tags for the recorder.
+            vm.Scope = new Scope(null, vm.ChartSeriesDataList);
+            Assert.Contains(vm.ChartSeriesDataList, x => x.ParameterName == "PERIOD_GM" && x.TAG == "#SCOPE#SCOPERPM#");
             vm.Chart = new Chart();
             ParametroTests.DallaCentralina("PERIOD_GM", 200);
 
