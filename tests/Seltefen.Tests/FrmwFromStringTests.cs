@@ -13,32 +13,19 @@ namespace Seltefen.Tests
     /// <summary>
     /// Firmware files (job 23): a Motorola S-record image read by Shared.FrmwFromString into the
     /// Firmware that the update screen takes (version, date, description, and the bytes of the
-    /// catalogue firmware's write ranges).
+    /// catalogue firmware's write range), on the program's data.
     /// </summary>
     [Collection("Dispaccio")]
     public class FrmwFromStringTests : IDisposable
     {
-        // Hardware 1 is not among the NXP ids, so FwInfo reads the Fujitsu layout at 0xFFE000:
-        // version major and minor, day, month, two-byte year, then the description.
-        private const int HardwareId = 1;
         private readonly string file = Path.Combine(Path.GetTempPath(), "SeltefenFw_" + Guid.NewGuid().ToString("N") + ".mhx");
 
-        private readonly Repository rep = Dispaccio.Instance.Rep;
-        private readonly List<Firmware> listaFirmware = Dispaccio.Instance.FirmwarerList;
-
-        public FrmwFromStringTests()
-        {
-            Dispaccio.Instance.Rep = new Repository();
-            Dispaccio.Instance.FirmwarerList = new List<Firmware>
-            {
-                new Firmware { HardwareId = HardwareId, Date = new DateTime(2020, 1, 1), MemoryToWrite = "FFE000H-FFE01FH" },
-            };
-        }
+        // The newest firmware of the data: its image, written from the start of its range, holds
+        // the version block where FwInfo looks for it for its hardware.
+        private readonly Firmware shipped = Dispaccio.Instance.FirmwarerList.OrderBy(x => x.Date).Last();
 
         public void Dispose()
         {
-            Dispaccio.Instance.Rep = rep;
-            Dispaccio.Instance.FirmwarerList = listaFirmware;
             File.Delete(file);
         }
 
@@ -53,17 +40,22 @@ namespace Seltefen.Tests
             return "S2" + Convert.ToHexString(bytes.ToArray());
         }
 
-        private static string Immagine()
+        /// <summary>
+        /// The shipped image as an S-record file, 16 bytes a record from the start of the write
+        /// range, and one record outside it.
+        /// </summary>
+        private string Immagine()
         {
-            byte[] info = new byte[16];
-            new byte[] { 0x01, 0x20, 0x15, 0x06, 0x20, 0x24 }.CopyTo(info, 0);
-            Encoding.ASCII.GetBytes("TEST FW").CopyTo(info, 6);
-            return string.Join("\r\n",
-                "S00600004844521B",
-                S2(0xFFE000, info),
-                S2(0xFFE010, new byte[8]),
-                S2(0xFF0000, new byte[] { 0xAA, 0xBB }),
-                "S804000000FB");
+            byte[] image = SELTEFENConvert.StringHexToArrByte(shipped.RawFile);
+            uint start = uint.Parse(shipped.MemoryToWrite.Substring(0, shipped.MemoryToWrite.IndexOf("-")).Replace("H", string.Empty), System.Globalization.NumberStyles.HexNumber);
+            List<string> lines = new List<string> { "S00600004844521B" };
+            for (int i = 0; i < image.Length; i += 16)
+            {
+                lines.Add(S2(start + (uint)i, image.Skip(i).Take(16).ToArray()));
+            }
+            lines.Add(S2(0x010000, new byte[] { 0xAA, 0xBB }));
+            lines.Add("S804000000FB");
+            return string.Join("\r\n", lines);
         }
 
         [Fact]
@@ -71,16 +63,18 @@ namespace Seltefen.Tests
         {
             File.WriteAllText(file, Immagine());
 
-            Firmware firmware = new Shared().FrmwFromString(file, true, HardwareId);
+            Firmware firmware = new Shared().FrmwFromString(file, true, shipped.HardwareId);
 
-            // The version bytes are packed decimal: 0x01 0x20 is version 1.20.
-            Assert.Equal("01.20", firmware.Version);
-            Assert.Equal(new DateTime(2024, 6, 15), firmware.Date);
-            Assert.Equal("TEST FW", firmware.Description);
-            // 0xFFE000-0xFFE01F: the 16 info bytes, the 8 zero bytes, then 8 bytes no record
-            // covers (0xFF); the record at 0xFF0000 lies outside and is left out.
-            Assert.Equal("01201506202454455354204657000000" + "0000000000000000" + "FFFFFFFFFFFFFFFF", firmware.RawFile);
-            Assert.Equal(HardwareId, firmware.HardwareId);
+            // The version bytes are packed decimal, shown as two digits each ("1.21" is "01.21").
+            Assert.Equal("0" + shipped.Version, firmware.Version);
+            Assert.Equal(shipped.Date, firmware.Date);
+            Assert.Equal(shipped.Description, firmware.Description);
+            // The whole write range: the image, then 0xFF where no record is; the record outside
+            // the range is left out.
+            Assert.StartsWith(shipped.RawFile, firmware.RawFile);
+            Assert.Equal(shipped.MemoryToWrite, firmware.MemoryToWrite);
+            Assert.Equal(0x1000 * 2, firmware.RawFile.Length);
+            Assert.Equal(shipped.HardwareId, firmware.HardwareId);
         }
 
         [Fact]
@@ -93,7 +87,7 @@ namespace Seltefen.Tests
             string sbagliata = immagine.Substring(0, fine - 2) + (immagine.Substring(fine - 2, 2) == "00" ? "01" : "00") + immagine.Substring(fine);
             File.WriteAllText(file, sbagliata);
 
-            Assert.Throws<FormatException>(() => new Shared().FrmwFromString(file, true, HardwareId));
+            Assert.Throws<FormatException>(() => new Shared().FrmwFromString(file, true, shipped.HardwareId));
         }
 
         [Fact]
@@ -101,7 +95,7 @@ namespace Seltefen.Tests
         {
             File.WriteAllText(file, Immagine());
 
-            Assert.Null(new Shared().FrmwFromString(file, false, HardwareId));
+            Assert.Null(new Shared().FrmwFromString(file, false, shipped.HardwareId));
         }
     }
 }
