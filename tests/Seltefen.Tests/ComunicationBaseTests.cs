@@ -154,7 +154,11 @@ namespace Seltefen.Tests
                 line.Engine.ReadMapAndAxis(map.CodMap);
                 WaitOperations(line.Engine);
                 Assert.Equal(100, SELTEFENConvert.ToInt32(map.dataOriginalFromEcu.Rows[0][1]));
-                Assert.Equal(500, map.xAxisConversion[0]);
+                // The axes come back as conversion tables on their grid: the headers (made as
+                // MapsData does on the change) are the points, the injection time in ms.
+                map.CreaIntestazioni();
+                Assert.Equal("512", map.dataOriginalFromEcu.Columns[1].ColumnName);
+                Assert.Equal(1.024m, map.dataOriginalFromEcu.Rows[0][0]);
 
                 // The last cell of a 16 x 16 map sits in its fourth 128-byte portion.
                 map.dataToUse = map.dataOriginalFromEcu.Copy();

@@ -7,8 +7,8 @@ namespace Seltefen.Tests
     public class MapTests
     {
         /// <summary>
-        /// A map row as the data export gives it: axis points kept one a point (conversion length
-        /// 0), three columns and two rows, row labels in thousandths.
+        /// A map row with its axis points listed one a point (conversion length 0), three
+        /// columns and two rows, row labels in thousandths.
         /// </summary>
         private static Map NuovaMappa()
         {

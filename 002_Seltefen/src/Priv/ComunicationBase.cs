@@ -658,11 +658,11 @@ namespace Seltefen.Priv
             byte[] y = cmdY == null ? null : LeggiPorzioni(cmdY.Value, map.yAxisConversionLength * 2, SupersetDi(codMap));
             if (x != null)
             {
-                map.xAxisConversion = Enumerable.Range(0, map.xAxisConversionLength).ToDictionary(i => i, i => Parola(x, i * 2, true));
+                map.xAxisConversion = Enumerable.Range(0, map.xAxisConversionLength).ToDictionary(i => i * map.xAxisMultiplier, i => Parola(x, i * 2, true));
             }
             if (y != null)
             {
-                map.yAxisConversion = Enumerable.Range(0, map.yAxisConversionLength).ToDictionary(i => i, i => Parola(y, i * 2, true));
+                map.yAxisConversion = Enumerable.Range(0, map.yAxisConversionLength).ToDictionary(i => i * map.yAxisMultiplier, i => Parola(y, i * 2, true));
             }
             if (avvisa)
             {
@@ -683,11 +683,11 @@ namespace Seltefen.Priv
             byte? cmdY = Codice(map.CodCommandWriteAxisY);
             if (cmdX != null)
             {
-                ok &= ScriviPorzioni(cmdX.Value, Parole(map.xAxisConversion, map.xAxisConversionLength), null, SupersetDi(codMap));
+                ok &= ScriviPorzioni(cmdX.Value, Parole(map.xAxisConversion, map.xAxisConversionLength, map.xAxisMultiplier), null, SupersetDi(codMap));
             }
             if (cmdY != null)
             {
-                ok &= ScriviPorzioni(cmdY.Value, Parole(map.yAxisConversion, map.yAxisConversionLength), null, SupersetDi(codMap));
+                ok &= ScriviPorzioni(cmdY.Value, Parole(map.yAxisConversion, map.yAxisConversionLength, map.yAxisMultiplier), null, SupersetDi(codMap));
             }
             return ok;
         }
@@ -747,12 +747,12 @@ namespace Seltefen.Priv
             return memoria;
         }
 
-        private static byte[] Parole(Dictionary<int, int> valori, int quanti)
+        private static byte[] Parole(Dictionary<int, int> valori, int quanti, int passo)
         {
             byte[] memoria = new byte[quanti * 2];
             for (int i = 0; i < quanti; i++)
             {
-                valori.TryGetValue(i, out int valore);
+                valori.TryGetValue(i * passo, out int valore);
                 memoria[i * 2] = (byte)valore;
                 memoria[i * 2 + 1] = (byte)(valore >> 8);
             }
