@@ -41,6 +41,20 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void TheSolenoidCompensationSwitchIsTheSignBitOfItsWord()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var attiva = new ParametroEx_CHKCOMPACCEL();
+            ParametroTests.DallaCentralina("COMP_SMAG_ACTIVE_0", 5);
+
+            attiva.SetValore(true);
+
+            // Bit 15 on, the low byte (the combo's choice) kept: 0x8005.
+            Assert.Equal(-32763, SELTEFENConvert.ToInt32(vm.COMP_SMAG_ACTIVE_0.Value));
+            Assert.True(attiva.ValueBool);
+        }
+
+        [Fact]
         public void SetValoreThroughTheQueueReachesEveryParameter()
         {
             ViewModelOne vm = ViewModelOneWithoutWpf.Install();
