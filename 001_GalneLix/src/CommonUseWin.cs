@@ -74,8 +74,15 @@ namespace GalneLix
                 if (typeof(Window).IsAssignableFrom(tipo))
                 {
                     Window win = (Window)Activator.CreateInstance(tipo);
-                    PrepareWindow(win);
-                    win.Show();
+                    try
+                    {
+                        PrepareWindow(win);
+                        win.Show();
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // DocList_01 does its whole work in its constructor and closes itself there.
+                    }
                     return;
                 }
 
@@ -84,8 +91,15 @@ namespace GalneLix
                 {
                     return;
                 }
-                panel.Children.Clear();
-                panel.Children.Add((UIElement)Activator.CreateInstance(tipo));
+                // The view already shown for this function stays (its controls keep their state,
+                // e.g. the live link of the connection panel); another variant replaces it.
+                if (!(panel.Children.Count == 1 && panel.Children[0].GetType() == tipo))
+                {
+                    panel.Children.Clear();
+                    panel.Children.Add((UIElement)Activator.CreateInstance(tipo));
+                    panel.Tag = StaticInfo.HideCockpit;
+                }
+                StaticInfo.HideCockpit = (bool)panel.Tag;
                 foreach (DockPanel d in StaticInfo.MainWin.panelGroup.Children.OfType<DockPanel>())
                 {
                     d.Visibility = d == panel ? Visibility.Visible : Visibility.Collapsed;

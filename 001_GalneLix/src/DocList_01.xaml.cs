@@ -33,7 +33,7 @@ namespace GalneLix
             _ReadSdBase.Filter = "Help|*.pdf";
             if (_ReadSdBase.ShowDialog() == true)
             {
-                Process.Start(_ReadSdBase.FileName);
+                Process.Start(new ProcessStartInfo(_ReadSdBase.FileName) { UseShellExecute = true });
             }
             // The cursor is reset whether or not a file was chosen.
             StaticInfo.MainWin.Cursor = Cursors.Arrow;

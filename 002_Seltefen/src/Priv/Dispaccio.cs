@@ -313,6 +313,8 @@ namespace Seltefen.Priv
                 }
             }
             ViewModelOneInstance.InitEx();
+            // Bound views take the new objects.
+            ViewModelOneInstance.OnPropertyChanged(string.Empty);
         }
 
         private static bool IsParametro(PropertyInfo pi)
