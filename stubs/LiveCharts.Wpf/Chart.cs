@@ -1,19 +1,23 @@
 // Stand-in for LiveCharts 0.9 (LiveCharts plus LiveCharts.Wpf), which no package registry serves:
 // only the members GalneLix calls. The charts keep their values, axes and sections; they draw nothing.
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Controls;
+using System.Windows.Media;
 using LiveCharts.Charts;
 
 namespace LiveCharts.Wpf.Charts.Base
 {
     /// <summary>
-    /// A chart: its series and its X axes. Nothing is drawn.
+    /// A chart: its series and its X axes. Nothing is drawn. The series are also its visual
+    /// children, so that a walk of the visual tree finds them.
     /// </summary>
     public abstract class Chart : Control, IChartView
     {
         private readonly LogicalChildren children;
+        private readonly List<Visual> visualSeries = new List<Visual>();
         private SeriesCollection series;
         private AxesCollection axisX;
 
@@ -21,8 +25,8 @@ namespace LiveCharts.Wpf.Charts.Base
         {
             Core = new ChartCore(this);
             children = new LogicalChildren(
-                x => { AddLogicalChild(x); if (x is Series s) s.Model.Chart = Core; },
-                x => { RemoveLogicalChild(x); if (x is Series s) s.Model.Chart = null; });
+                x => { AddLogicalChild(x); if (x is Series s) { s.Model.Chart = Core; visualSeries.Add(s); AddVisualChild(s); } },
+                x => { RemoveLogicalChild(x); if (x is Series s) { s.Model.Chart = null; visualSeries.Remove(s); RemoveVisualChild(s); } });
             Series = new SeriesCollection();
             AxisX = new AxesCollection();
         }
@@ -75,6 +79,17 @@ namespace LiveCharts.Wpf.Charts.Base
         protected override IEnumerator LogicalChildren
         {
             get { return children.GetEnumerator(); }
+        }
+
+        protected override int VisualChildrenCount
+        {
+            get { return base.VisualChildrenCount + visualSeries.Count; }
+        }
+
+        protected override Visual GetVisualChild(int index)
+        {
+            int own = base.VisualChildrenCount;
+            return index < own ? base.GetVisualChild(index) : visualSeries[index - own];
         }
 
         private void OnHeldChanged(object sender, NotifyCollectionChangedEventArgs e)
