@@ -485,7 +485,7 @@ namespace GalneLix
                        {
                            // Only the grid showing the current map type receives the key. It also
                            // needs keyboard focus, except for Space.
-                           if (m.MapName == Instance.ViewModelOneInstance.ApplicationStatus.CurrentMapType.ToString())
+                           if (Enum.TryParse(m.MapName, out EnumMapType mapType) && mapType == Instance.ViewModelOneInstance.ApplicationStatus.CurrentMapType)
                            {
                                // PressOnGrid returns true if at least one grid received the key.
                                // Callers use this to decide whether to fall back to the line
