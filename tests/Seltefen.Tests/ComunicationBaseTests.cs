@@ -158,17 +158,17 @@ namespace Seltefen.Tests
                 // MapsData does on the change) are the points, the injection time in ms.
                 map.CreaIntestazioni();
                 Assert.Equal("512", map.dataOriginalFromEcu.Columns[1].ColumnName);
-                Assert.Equal(1.024m, map.dataOriginalFromEcu.Rows[0][0]);
+                Assert.Equal(1.536m, map.dataOriginalFromEcu.Rows[0][0]);
 
-                // The last cell of a 16 x 16 map sits in its fourth 128-byte portion.
+                // The last cell of a 24 x 23 map sits in its ninth 128-byte portion.
                 map.dataToUse = map.dataOriginalFromEcu.Copy();
-                map.dataToUse.Rows[15][16] = 77;
+                map.dataToUse.Rows[22][24] = 77;
                 line.Engine.WriteMapLocking(map.CodMap, false);
-                map.dataOriginalFromEcu.Rows[15][16] = 0;
+                map.dataOriginalFromEcu.Rows[22][24] = 0;
                 line.Engine.ReadMap(map.CodMap);
                 WaitOperations(line.Engine);
 
-                Assert.Equal(77, SELTEFENConvert.ToInt32(map.dataOriginalFromEcu.Rows[15][16]));
+                Assert.Equal(77, SELTEFENConvert.ToInt32(map.dataOriginalFromEcu.Rows[22][24]));
             }
         }
 
