@@ -32,6 +32,10 @@ namespace GalneLix
             ViewModelOne vm = new ViewModelOne();
             DataContext = vm;
             Dispaccio.Instance.ViewModelOneInstance = vm;
+            // InitEx runs at program start: the parameters exist (from the data of the newest
+            // firmware) before any screen reads them; a connection builds them again.
+            Dispaccio.Instance.Init();
+            Dispaccio.Instance.InizializzaParametri(string.Empty);
             DefLanguage.Init();
 
             // The software expires on Execution.Scadenza (date from a time server, else the

@@ -8,8 +8,8 @@ namespace Seltefen.Models.Rt
     public class rtApplicationStatus : INotifyPropertyChanged
     {
         /// <summary>
-        /// Every notification is raised with BeginInvoke. This runs handlers asynchronously on a
-        /// thread-pool thread, not the UI thread, and supports only a single attached handler.
+        /// Every notification is raised with Invoke, on the thread that changes the value (WPF
+        /// bindings take it from any thread).
         /// </summary>
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -54,11 +54,11 @@ namespace Seltefen.Models.Rt
                 if (_userLevel != value)
                 {
                     _userLevel = value;
-                    // With no subscriber the delegate is null, so BeginInvoke must not be called.
+                    // With no subscriber the delegate is null, so Invoke must not be called.
                     if (PropertyChanged != null)
                     {
-                        PropertyChanged.BeginInvoke(this, new PropertyChangedEventArgs("UserLevel"), null, null);
-                        PropertyChanged.BeginInvoke(this, new PropertyChangedEventArgs("UserLevelDescription"), null, null);
+                        PropertyChanged.Invoke(this, new PropertyChangedEventArgs("UserLevel"));
+                        PropertyChanged.Invoke(this, new PropertyChangedEventArgs("UserLevelDescription"));
                     }
                 }
             }
@@ -273,9 +273,9 @@ namespace Seltefen.Models.Rt
                     _swWorkingMode = value;
                     if (PropertyChanged != null)
                     {
-                        PropertyChanged.BeginInvoke(this, new PropertyChangedEventArgs("SwWorkingMode"), null, null);
-                        PropertyChanged.BeginInvoke(this, new PropertyChangedEventArgs("ConnectionStatusToStyle"), null, null);
-                        PropertyChanged.BeginInvoke(this, new PropertyChangedEventArgs("ConnectionStatusBrush"), null, null);
+                        PropertyChanged.Invoke(this, new PropertyChangedEventArgs("SwWorkingMode"));
+                        PropertyChanged.Invoke(this, new PropertyChangedEventArgs("ConnectionStatusToStyle"));
+                        PropertyChanged.Invoke(this, new PropertyChangedEventArgs("ConnectionStatusBrush"));
                     }
                 }
             }
@@ -313,7 +313,7 @@ namespace Seltefen.Models.Rt
                 if (_connectionStatusString != value)
                 {
                     _connectionStatusString = value;
-                    PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("ConnectionStatusString"), null, null);
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("ConnectionStatusString"));
                 }
             }
         }
@@ -350,7 +350,7 @@ namespace Seltefen.Models.Rt
                 if (diagText != value)
                 {
                     diagText = value;
-                    PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("DiagText"), null, null);
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("DiagText"));
                 }
             }
         }
@@ -370,7 +370,7 @@ namespace Seltefen.Models.Rt
                 if (diagStyleLed1 != value)
                 {
                     diagStyleLed1 = value;
-                    PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("DiagStyleLed1"), null, null);
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("DiagStyleLed1"));
                 }
             }
         }
@@ -387,7 +387,7 @@ namespace Seltefen.Models.Rt
                 if (diagStyleLed2 != value)
                 {
                     diagStyleLed2 = value;
-                    PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("DiagStyleLed2"), null, null);
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("DiagStyleLed2"));
                 }
             }
         }
@@ -404,7 +404,7 @@ namespace Seltefen.Models.Rt
                 if (diagStyleLed3 != value)
                 {
                     diagStyleLed3 = value;
-                    PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("DiagStyleLed3"), null, null);
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("DiagStyleLed3"));
                 }
             }
         }
@@ -421,7 +421,7 @@ namespace Seltefen.Models.Rt
                 if (diagInjStyleLed1 != value)
                 {
                     diagInjStyleLed1 = value;
-                    PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("DiagInjStyleLed1"), null, null);
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("DiagInjStyleLed1"));
                 }
             }
         }
@@ -542,7 +542,7 @@ namespace Seltefen.Models.Rt
                 if (k_coor_line != value)
                 {
                     k_coor_line = value;
-                    PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("K_Corr_Line"), null, null);
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("K_Corr_Line"));
                     Dispaccio.Instance.ViewModelOneInstance.LineSampleData.ForceUPropertyChangedEvent();
                 }
             }
