@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Data;
+using System.Globalization;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace Seltefen.Models
@@ -37,6 +39,21 @@ namespace Seltefen.Models
         [Display(Name = "Fattore di divisione")]
         public decimal DivFact { get; set; }
 
+        /// <summary>
+        /// Valori M separati da ';', riga dopo riga, xAxisLength per riga (la colonna 0 della mappa non ha valori).
+        /// </summary>
+        [Display(Name = "Dati M")]
+        public string MData { get; set; }
+
+        /// <summary>
+        /// Valori Q separati da ';', come MData.
+        /// </summary>
+        [Display(Name = "Dati Q")]
+        public string QData { get; set; }
+
+        [Display(Name = "Lunghezza asse X")]
+        public int xAxisLength { get; set; }
+
         [NotMapped]
         [XmlIgnore]
         public DataTable dtMMap { get; set; }
@@ -50,7 +67,26 @@ namespace Seltefen.Models
         /// </summary>
         public void CreateTables()
         {
-            throw new NotImplementedException();
+            dtMMap = Tabella(MData);
+            dtQMap = Tabella(QData);
+        }
+
+        /// <summary>
+        /// Una colonna per punto dell'asse X, una riga ogni xAxisLength valori.
+        /// </summary>
+        private DataTable Tabella(string testo)
+        {
+            decimal[] dati = testo.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(x => decimal.Parse(x.Trim(), CultureInfo.InvariantCulture)).ToArray();
+            DataTable dt = new DataTable();
+            for (int c = 0; c < xAxisLength; c++)
+            {
+                dt.Columns.Add(c.ToString(), typeof(decimal));
+            }
+            for (int r = 0; r < dati.Length / xAxisLength; r++)
+            {
+                dt.Rows.Add(dati.Skip(r * xAxisLength).Take(xAxisLength).Cast<object>().ToArray());
+            }
+            return dt;
         }
     }
 }
