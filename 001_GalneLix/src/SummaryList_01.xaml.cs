@@ -22,6 +22,7 @@ namespace GalneLix
         {
             InitializeComponent();
             Title = Seltefen.Priv.Dispaccio.Instance.GetTranslation("menu_017");
+            btnPrint.Content = Seltefen.Priv.Dispaccio.Instance.GetTranslation("btn_print");
             Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.InfoECUSummaryGrid.Refresh();
         }
 
