@@ -26,6 +26,20 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void TheMapHighThresholdTakesTheFirstOptionAboveTheLowOne()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var alta = new ParametroEx_PRESMAPTHHIGH();
+            ParametroTests.DallaCentralina("PRESMAPTHLOW", 95);
+
+            // 90 is not above the low threshold: the shipped options 80, 90, 100, 110 give 100. The
+            // display refresh after the write runs on an STA thread, which only Windows has.
+            Assert.Throws<System.PlatformNotSupportedException>(() => alta.SetValore(90));
+
+            Assert.Equal(100, SELTEFENConvert.ToInt32(vm.PRESMAPTHHIGH.Value));
+        }
+
+        [Fact]
         public void SetValoreWritesTheParametersItsOverrideNames()
         {
             ViewModelOne vm = ViewModelOneWithoutWpf.Install();
