@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using Seltefen.Models;
 using Xunit;
 
@@ -116,6 +118,32 @@ namespace Seltefen.Tests
 
             Assert.Equal(192, map.xAxisMapped[1]);
             Assert.Equal("320", map.dataToUse.Columns[3].ColumnName);
+        }
+
+        /// <summary>
+        /// After LinearizeRPMAll the carburation axis repeats its first point (key 1 = key 0): the
+        /// headers still follow the axis, the repeat's name with a leading zero.
+        /// </summary>
+        [Fact]
+        public void ARepeatedAxisPointStillRenamesTheColumns()
+        {
+            var map = new Map
+            {
+                xAxisLength = 3,
+                yAxisLength = 1,
+                xAxisConversionLength = 8,
+                xAxisMultiplier = 64,
+                DefaultAxisX = "0;0;0;0;0;0;0;0",
+                DefaultData = "0;0;0;0",
+            };
+            map.Init();
+            map.xAxisMapped = new Dictionary<int, int> { { 0, 128 }, { 1, 128 }, { 2, 320 } };
+            map.RecalcAxisConversion();
+
+            map.CreaIntestazioni();
+
+            Assert.Equal(new[] { "128", "0128", "320" }, map.dataToUse.Columns.Cast<DataColumn>().Skip(1).Select(x => x.ColumnName));
+            Assert.Equal(new[] { "128", "128", "320" }, map.dataToUse.Columns.Cast<DataColumn>().Skip(1).Select(x => x.Caption));
         }
     }
 }

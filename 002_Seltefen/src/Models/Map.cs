@@ -206,17 +206,23 @@ namespace Seltefen.Models
                     continue;
                 if (xAxisMapped.Count > 0)
                 {
-                    // The names must stay unique, so an axis with repeated points keeps the old
-                    // names.
+                    // The names must stay unique: a repeated point (LinearizeRPMAll sets key 1 =
+                    // key 0) gets leading zeros, so its name still reads as the point, and the
+                    // header the grid shows (Caption) is the point itself.
                     var nomi = Enumerable.Range(1, dt.Columns.Count - 1)
                         .Select(c => xAxisMapped.ContainsKey(c - 1) ? (xAxisMapped[c - 1] / (decimal)(xAxisRound == 0 ? 1 : xAxisRound)).ToString(CultureInfo.InvariantCulture) : dt.Columns[c].ColumnName)
                         .ToList();
-                    if (nomi.Distinct().Count() == nomi.Count && !nomi.Contains(dt.Columns[0].ColumnName))
+                    for (int c = 1; c < dt.Columns.Count; c++)
                     {
-                        for (int c = 1; c < dt.Columns.Count; c++)
-                        {
-                            dt.Columns[c].ColumnName = nomi[c - 1];
-                        }
+                        dt.Columns[c].ColumnName = "#" + c;
+                    }
+                    for (int c = 1; c < dt.Columns.Count; c++)
+                    {
+                        string nome = nomi[c - 1];
+                        while (dt.Columns.Contains(nome))
+                            nome = "0" + nome;
+                        dt.Columns[c].ColumnName = nome;
+                        dt.Columns[c].Caption = nomi[c - 1];
                     }
                 }
                 for (int r = 0; r < dt.Rows.Count; r++)
