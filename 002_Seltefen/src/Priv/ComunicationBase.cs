@@ -977,7 +977,7 @@ namespace Seltefen.Priv
                     {
                         return EnumErrCom.NBYTE_RECEIVE;
                     }
-                    if (SELTEFENConvert.MakeCkSumXor(risposta) != 0)
+                    if (!SELTEFENConvert.CheckCheckSum(risposta))
                     {
                         return EnumErrCom.CHECKSUM_RECEIVE;
                     }
