@@ -1853,6 +1853,11 @@ namespace GalneLix
                                         t1.IsBackground = true;
                                         t1.Start();
                                     }
+                                    else
+                                    {
+                                        // Cancelled: the scope view's Attesa waits for this flag.
+                                        Dispaccio.Instance.ViewModelOneInstance.ChartSeriesDataList.FirstOrDefault().LoadedFromFile = true;
+                                    }
                                 }
                                 break;
                             case "ScopeSaveColor":
