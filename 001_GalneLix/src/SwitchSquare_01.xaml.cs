@@ -289,7 +289,7 @@ namespace GalneLix
                     case LedStatusEnum.Off:
                         if (BUZ_CurrStatus != LedStatusEnum.Off)
                         {
-                            newWindowThread.Abort();
+                            newWindowThread.Interrupt();
                             BUZ_CurrStatus = LedStatusEnum.Off;
                         }
                         break;
