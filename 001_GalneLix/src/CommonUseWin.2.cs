@@ -298,10 +298,10 @@ namespace GalneLix
 
                                             switch (licenseCodeRaw[0])
                                             {
-                                                // Version 1 uses CFB with a 104-bit feedback size,
-                                                // which is exactly 13 bytes. The whole ciphertext is
-                                                // therefore one feedback segment and needs no
-                                                // padding.
+                                                // Version 1 uses CFB with a 104-bit segment, which is
+                                                // exactly 13 bytes: the whole ciphertext is one
+                                                // segment, the same as the first 13 bytes of a
+                                                // zero-extended 128-bit block (.NET has only 8 and 128).
                                                 case (byte)EnumLicenseVersion.RJ11_MYSQL://1
                                                     using (var cipher = new RijndaelManaged
                                                     {
@@ -310,12 +310,12 @@ namespace GalneLix
                                                         Key = key,
                                                         IV = iv,
                                                         BlockSize = 128,
-                                                        FeedbackSize = 104,
+                                                        FeedbackSize = 128,
                                                         Padding = PaddingMode.None
                                                     })
                                                     using (var decryptor = cipher.CreateDecryptor())
                                                     {
-                                                        var plain = decryptor.TransformFinalBlock(cData, 0, cData.Length);
+                                                        var plain = decryptor.TransformFinalBlock(cData.Concat(new byte[3]).ToArray(), 0, 16);
                                                         Buffer.BlockCopy(plain, 0, decrypted, 0, Math.Min(plain.Length, decrypted.Length));
                                                     }
                                                     break;
