@@ -107,7 +107,7 @@ namespace GalneLix
                 {
 
                 }
-                Process.Start(Assembly.GetExecutingAssembly().Location);
+                Process.Start(Environment.ProcessPath);
             }
             else
             {

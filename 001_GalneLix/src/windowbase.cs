@@ -426,7 +426,7 @@ namespace GalneLix
                         System.IO.File.Delete(Instance.Folders.FileEnableExternalDictionary);
                     }
 
-                    Process.Start(Assembly.GetExecutingAssembly().Location);
+                    Process.Start(Environment.ProcessPath);
                     return;
                 }
                 #endregion Code Generation
