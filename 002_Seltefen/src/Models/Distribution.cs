@@ -60,12 +60,17 @@ namespace Seltefen.Models
         [XmlElement(IsNullable = true)]
         public string ThemeName { get; set; }
 
+        /// <summary>
+        /// Neither unlock-code field is a column or goes into the XML.
+        /// </summary>
+        [NotMapped]
+        [XmlIgnore]
         [Display(Name = "Codici sblocco Expert")]
-        [XmlElement(IsNullable = true)]
         public string UnlockCodesExpert { get; set; }
 
+        [NotMapped]
+        [XmlIgnore]
         [Display(Name = "Codici sblocco SuperExpert")]
-        [XmlElement(IsNullable = true)]
         public string UnlockCodesSuperExpert { get; set; }
 
         [Display(Name = "URL dello Share Drive con file ReleaseList")]

@@ -47,6 +47,9 @@ namespace Seltefen.Priv
             DistributionInUse = data.Distributions.Count == 1
                 ? data.Distributions[0]
                 : data.Distributions.FirstOrDefault(x => x.CodDistribution == AdministratorEnum.DistributionFallback) ?? data.Distributions.FirstOrDefault();
+            // I codici di sblocco non stanno nell'esportazione: senza codici sono vuoti.
+            DistributionInUse.UnlockCodesExpert ??= string.Empty;
+            DistributionInUse.UnlockCodesSuperExpert ??= string.Empty;
 
             string folderData = string.IsNullOrWhiteSpace(DistributionInUse.FolderData) ? DistributionInUse.Name : DistributionInUse.FolderData;
             Folders = new Folders(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), folderData));
