@@ -1,7 +1,7 @@
 // Stand-in for the device: the engine control unit at the other end of the serial line. It answers
 // the frame protocol from its own memory, built from the program's data export (the same XML the
 // program reads): one byte image per message, the map cells and axes, a flash memory holding the
-// identity it reports. Frames and codes as in /work/tools/data/protocol.py.
+// identity it reports. Frames and codes as ComunicationBase sends and reads them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
