@@ -66,7 +66,7 @@ namespace Seltefen.Common
             Ping pingSender = new Ping();
             PingOptions options = new PingOptions();
             int timeout = 1000;
-            string host = "google.com";
+            string host = Dispaccio.Instance.UserProfileSettingsInUse.PingAddress;
             byte[] buffer = new byte[32];
 
             try

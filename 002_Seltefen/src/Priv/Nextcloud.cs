@@ -5,8 +5,8 @@ using System.Net.Http;
 namespace Seltefen.Priv
 {
     /// <summary>
-    /// Scaricamento dei file di aggiornamento (lista delle versioni, setup) dal server della
-    /// distribuzione: GET HTTP di URLReleaseList + "/" + nome del file.
+    /// Scaricamento dei file di aggiornamento (lista delle versioni, setup) dal server degli
+    /// aggiornamenti: GET HTTP di UpdateServerAddress (impostazioni utente) + "/" + nome del file.
     /// </summary>
     public class Nextcloud
     {
@@ -16,7 +16,7 @@ namespace Seltefen.Priv
         /// </summary>
         public bool DownloadFile(string remoteName, string localPath, int timeoutMs, bool feedback)
         {
-            string baseUrl = Dispaccio.Instance.DistributionInUse.URLReleaseList;
+            string baseUrl = Dispaccio.Instance.UserProfileSettingsInUse.UpdateServerAddress;
             if (string.IsNullOrWhiteSpace(baseUrl))
             {
                 return false;

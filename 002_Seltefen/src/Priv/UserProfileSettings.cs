@@ -64,6 +64,13 @@ namespace Seltefen.Priv
         public string TimeServerAddress { get; set; } = "time.nist.gov";
 
         /// <summary>
+        /// Server degli aggiornamenti (EnumUpdateServerType.Nextcloud) da cui Nextcloud scarica la
+        /// lista delle versioni e il setup. Non e' salvato nel file.
+        /// </summary>
+        [XmlIgnore]
+        public string UpdateServerAddress { get; set; } = "http://127.0.0.1:8080/";
+
+        /// <summary>
         /// Colori dei led del commutatore (BEN, DIAG, RIS, 1/4, 2/4, 3/4, 4/4, BACK) come #AARRGGBB;
         /// e' la forma salvata di GiottoSwitchColorSWList. Null = colori di partenza.
         /// </summary>
