@@ -186,6 +186,11 @@ namespace GalneLix
 
                                );
                         }
+                        // MainW's menu: its buttons take the language in use.
+                        foreach (IRefresh item in StaticInfo.MainWin.pnlMenu.Children.OfType<IRefresh>())
+                        {
+                            item.Refresh();
+                        }
                         // The cockpit is refreshed whether or not the visible panel was refreshed
                         // above, because it is asked for separately.
                         refreshed = Instance.PanelToRefresh("CockPit", StaticInfo.MainWin.Height, StaticInfo.MainWin.Width, false);
