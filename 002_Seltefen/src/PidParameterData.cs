@@ -58,6 +58,8 @@ namespace Seltefen
                     dt.Columns.Add("PID");
                     foreach (PidParameter p in SupportedParameters().Where(x => !this.ShowOnlyValues || x.IsSelected || x.FixedSelection))
                     {
+                        // The value from the unit's polled bytes VAL_PID_<pid>_A..D (0 where the PID has fewer).
+                        p.CalcValue("ABCD".Select(c => (byte)Common.SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("VAL_PID_" + p.PID + "_" + c)?.Value)).ToArray(), false);
                         dt.Rows.Add(p.CodPidParameter, p.PID, Text(p), p.Value, p.IsSelected || p.FixedSelection, p.FixedSelection, p.PID);
                     }
                     break;
