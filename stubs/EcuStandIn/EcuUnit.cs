@@ -46,6 +46,7 @@ namespace EcuStandIn
         private byte[] switchConfig = new byte[0];
         private bool locked, programming;
         private int obdProtocol;
+        private readonly List<int> storedDtc = new List<int> { 0x0301, 0x0420 }, pendingDtc = new List<int> { 0x0171 };
         private DateTime silentUntil = DateTime.MinValue;
         private SerialPort port;
         private Thread thread;
@@ -106,6 +107,18 @@ namespace EcuStandIn
             for (int i = 0; i < 16; i++) Set("MCU_UID_" + i.ToString("00"), 0x30 + i * 7);
             Set("ERR_NUM", 1);
             Set("ERRMEM01", 0x21);
+
+            // The car it reads: a warm engine at idle, and for each 32 PIDs a mask (VAL_PID_00,
+            // _20 ..; highest bit the first PID) with a bit for every PID it has values of.
+            Set("VAL_PID_04_A", 0x33);
+            Set("VAL_PID_05_A", 0x7B);
+            Set("VAL_PID_0C_A", 0x0C);
+            Set("VAL_PID_0C_B", 0x80);
+            for (int pid = 1; pid < 0x100; pid++)
+            {
+                string bits = "VAL_PID_" + ((pid - 1) & 0xE0).ToString("X2");
+                if (slots.ContainsKey("VAL_PID_" + pid.ToString("X2") + "_A")) Set(bits, Get(bits) | 0x80000000L >> ((pid - 1) & 0x1F));
+            }
 
             // The flash holds the firmware the unit runs: the oldest of its hardware, identity first.
             XElement mask = rows("Masking").First();
@@ -303,7 +316,8 @@ namespace EcuStandIn
 
         /// <summary>
         /// OBD through the unit (one car ECU at 07E80000): PAR00 0 scans a protocol, 1 opens the
-        /// ECU, 9 asks service 09 (PID 0 the bitmap, PID 2 the VIN); anything else is refused
+        /// ECU, 2 asks the freeze frame of a PID, 3 and 7 the stored and pending codes, 4 clears
+        /// them, 9 asks service 09 (PID 0 the bitmap, PID 2 the VIN); anything else is refused
         /// (7F).
         /// </summary>
         private void AnswerObd()
@@ -327,6 +341,33 @@ namespace EcuStandIn
                 case 1:
                     Set("OBDINITPAR00", 0x41);
                     Set("OBDINITPAR01", 0);
+                    break;
+                case 2 when pid == 2 || storedDtc.Count > 0 && slots.ContainsKey("VAL_PID_" + pid.ToString("X2") + "_A"):
+                    // The frame frozen with the first stored code: the PID's live bytes in PAR03-06;
+                    // PID 2 is that code (0000: none stored, no frame).
+                    Set("OBDINITPAR00", 0x42);
+                    for (int i = 0; i < 4; i++)
+                    {
+                        string name = "VAL_PID_" + pid.ToString("X2") + "_" + (char)('A' + i);
+                        int code = storedDtc.FirstOrDefault();
+                        Set("OBDINITPAR" + (3 + i).ToString("00"), pid == 2 ? (i == 0 ? code >> 8 : i == 1 ? code & 0xFF : 0) : slots.ContainsKey(name) ? Get(name) : 0);
+                    }
+                    break;
+                case 3:
+                case 7:
+                    // Two bytes a code from PAR01, high byte first; a zero pair ends the list.
+                    List<int> codes = service == 3 ? storedDtc : pendingDtc;
+                    Set("OBDINITPAR00", 0x40 + service);
+                    for (int k = 0; k < 17; k++)
+                    {
+                        Set("OBDINITPAR" + (1 + 2 * k).ToString("00"), k < codes.Count ? codes[k] >> 8 : 0);
+                        Set("OBDINITPAR" + (2 + 2 * k).ToString("00"), k < codes.Count ? codes[k] & 0xFF : 0);
+                    }
+                    break;
+                case 4:
+                    storedDtc.Clear();
+                    pendingDtc.Clear();
+                    Set("OBDINITPAR00", 0x44);
                     break;
                 case 9 when pid == 0:
                     Set(iso ? "OBDINITPAR02" : "OBDINITPAR03", 0x40);
