@@ -2,6 +2,7 @@ extern alias standin;
 
 using System;
 using System.Diagnostics;
+using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -218,6 +219,54 @@ namespace Seltefen.Tests
                 Assert.Equal(EnumErrEsitoCmd.NONE, line.Engine.DirecSendToECU(line.Engine.MsgRequestFWVers));
                 Dispaccio.Instance.StoreMessagge(line.Engine.msgReceived);
                 Assert.Equal(EnumECUDiscrepancy.None, new Shared().CheckSameECU(true));
+            }
+        }
+
+        [Fact]
+        public void TheOBDTesterShowsTheSupportedPIDsWithValuesFromTheUnitsBytes()
+        {
+            using (Line line = new Line())
+            {
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+                line.Engine.StopPollingProcess();
+                Dispaccio d = Dispaccio.Instance;
+                Assert.Equal(EnumErrEsitoCmd.OK, line.Engine.ExecuteLockingMessage(d.GetMessageParameter("VAL_PID_0C_A").CodMessage));
+
+                // As the tester window opens (InitEx makes its grid) and its values view shows.
+                d.PopulatePidSupportedList();
+                d.UpdatePidParameterListMonitored();
+                PidParameterData data = d.ViewModelOneInstance.PidParameterData = new PidParameterData { ShowOnlyValues = true };
+                data.Refresh();
+
+                DataRow[] rows = data.DataXGrid.Table.Select();
+                Assert.Equal(new[] { "04", "05", "0C", "0D" }, rows.Select(x => (string)x["CODE"]));
+                Assert.NotEqual(0, Value("VAL_PID_0C_A"));
+                Assert.Equal((Value("VAL_PID_0C_A") * 256 + Value("VAL_PID_0C_B")) / 4 + " rpm", rows[2][3]);
+            }
+        }
+
+        [Fact]
+        public void TheTroubleCodesAreReadClearedAndReadBackEmpty()
+        {
+            using (Line line = new Line())
+            {
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+                ViewModelOne vm = Dispaccio.Instance.ViewModelOneInstance;
+                vm.PidParameterData = new PidParameterData();
+                Shared sh = new Shared();
+                sh.OBDRequireDTC(false);
+                Assert.NotEmpty(vm.PidParameterData.Rows);
+                Assert.All(vm.PidParameterData.Rows, x => Assert.Matches("^[PCBU][0-3][0-9A-F]{3}", x));
+
+                // As the tester's clear button: service 04, which the car's ECU confirms with 0x44.
+                Message m = Dispaccio.Instance.MessageList.First(x => x.CodMessage == "OBD_INIT");
+                m.LastRead = new byte[m.MessageParameters.Count];
+                vm.OBDINITPAR00.MessageParameterValueFromPC = 4;
+                line.Engine.ExecuteLockingMessage(m.CodMessage, true, true);
+                Assert.Equal(68, SELTEFENConvert.ToInt32(vm.OBDINITPAR00.Value));
+
+                sh.OBDRequireDTC(false);
+                Assert.Empty(vm.PidParameterData.Rows);
             }
         }
 
