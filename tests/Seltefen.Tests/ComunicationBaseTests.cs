@@ -246,17 +246,22 @@ namespace Seltefen.Tests
         }
 
         [Fact]
-        public void TheTroubleCodesAreReadClearedAndReadBackEmpty()
+        public void TheTroubleCodesAndTheirFreezeFrameAreReadClearedAndReadBackEmpty()
         {
             using (Line line = new Line())
             {
                 Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
                 ViewModelOne vm = Dispaccio.Instance.ViewModelOneInstance;
                 vm.PidParameterData = new PidParameterData();
+                line.Engine.ExecuteLockingMessage(Dispaccio.Instance.GetMessageParameter("VAL_PID_00").CodMessage);
+                Dispaccio.Instance.PopulatePidSupportedList();
+                PidParameter speed = Dispaccio.Instance.PidParameterList.Single(x => x.PID == "0C");
                 Shared sh = new Shared();
                 sh.OBDRequireDTC(false);
+                sh.OBDRequireFREEZE();
                 Assert.NotEmpty(vm.PidParameterData.Rows);
                 Assert.All(vm.PidParameterData.Rows, x => Assert.Matches("^[PCBU][0-3][0-9A-F]{3}", x));
+                Assert.EndsWith(" rpm", speed.FreezeValue);
 
                 // As the tester's clear button: service 04, which the car's ECU confirms with 0x44.
                 Message m = Dispaccio.Instance.MessageList.First(x => x.CodMessage == "OBD_INIT");
@@ -266,7 +271,9 @@ namespace Seltefen.Tests
                 Assert.Equal(68, SELTEFENConvert.ToInt32(vm.OBDINITPAR00.Value));
 
                 sh.OBDRequireDTC(false);
+                sh.OBDRequireFREEZE();
                 Assert.Empty(vm.PidParameterData.Rows);
+                Assert.Equal("err_frz", speed.FreezeValue);
             }
         }
 
