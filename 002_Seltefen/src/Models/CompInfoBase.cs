@@ -44,6 +44,6 @@ namespace Seltefen.Models
 
         [NotMapped]
         [XmlIgnore]
-        public DataTable DataFromECU { get; set; }
+        public DataTable DataFromECU { get; set; } = new DataTable();
     }
 }
