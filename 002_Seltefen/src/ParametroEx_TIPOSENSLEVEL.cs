@@ -50,7 +50,7 @@ namespace Seltefen
       // SetValore can tell whether the sensor changed.
       if (String.IsNullOrEmpty(OldGasSensor))
       {
-        String tempKey = Dispaccio.Instance.ViewModelOneInstance.TIPOSENSLEVEL_EX.SelectedValue.Key as String;
+        String tempKey = SelectedValue.Key as String;
         if(!String.IsNullOrEmpty(tempKey))
         {
           this.OldGasSensor = tempKey;
