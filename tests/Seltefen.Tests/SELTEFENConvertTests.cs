@@ -19,6 +19,14 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void TextThatIsNotANumberGivesZero()
+        {
+            // "---" is what a value shows before the unit has sent it.
+            Assert.Equal(0, SELTEFENConvert.ToInt32("---"));
+            Assert.Equal(2816, SELTEFENConvert.ToInt32(" 2816 "));
+        }
+
+        [Fact]
         public void TextThatIsNotHexGivesNull()
         {
             Assert.Null(SELTEFENConvert.StringHexToArrByte("41020"));

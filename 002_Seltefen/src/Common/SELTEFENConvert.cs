@@ -19,7 +19,7 @@ namespace Seltefen.Common
 
         public static int ToInt32(this object value)
         {
-            return IsEmpty(value) ? 0 : Convert.ToInt32(value is string s ? Convert.ToDecimal(s.Trim()) : value);
+            return IsEmpty(value) ? 0 : Convert.ToInt32(value is string s ? (decimal.TryParse(s.Trim(), out decimal d) ? d : 0) : value);
         }
 
         public static short ToInt16(this object value)
