@@ -83,7 +83,7 @@ namespace GalneLix
             // Each column's Tag holds its star weight; a flag that fails sets the weight to 0,
             // which hides the column. For example, Tag "2" with OBD hardware gives 2*, and without
             // it gives 0*.
-            OBDCORTARGET_EX.Width = new GridLength(Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.OBD ? Convert.ToDouble(OBDCORTARGET_EX.Tag) : 0, GridUnitType.Star);
+            OBDCORTARGET_EX.Width = new GridLength(Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse?.Hardware?.OBD == true ? Convert.ToDouble(OBDCORTARGET_EX.Tag) : 0, GridUnitType.Star);
             NUM_ALIGN_LINE.Width = new GridLength(Dispaccio.Instance.ViewModelOneInstance.MAT_RETTA_MASK.ValueBool ? Convert.ToDouble(NUM_ALIGN_LINE.Tag) : 0, GridUnitType.Star);
             SHOW_CONTRIB.Width = new GridLength(((ParametroEx)Dispaccio.Instance.ViewModelOneInstance.SHOW_CONTRIB).Visible ? Convert.ToDouble(SHOW_CONTRIB.Tag) : 0, GridUnitType.Star);
             DIVMAPPAPRINC.Width = new GridLength(Dispaccio.Instance.ViewModelOneInstance.DIVMAPPAPRINC.Exist ? Convert.ToDouble(DIVMAPPAPRINC.Tag) : 0, GridUnitType.Star);

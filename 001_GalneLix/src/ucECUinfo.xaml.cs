@@ -58,7 +58,7 @@ namespace GalneLix
                             bool isCore = Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumWorkingMode.Core;
                             // Only the date part of FirmwareLastAvail is compared, so a read
                             // earlier on the same day does not count as newer.
-                            bool isNewer = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareReadDate > (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail.Date);
+                            bool isNewer = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareReadDate > (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail?.Date);
                             if (isCore && isNewer)
                                 lblFirmUpdate.TradCode = "txt_494";
                             else

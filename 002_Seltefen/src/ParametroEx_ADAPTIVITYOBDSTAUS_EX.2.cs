@@ -45,7 +45,7 @@ namespace Seltefen
             int val = -1;
 
             // Without OBD hardware the value stays -1.
-            if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.OBD)
+            if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse?.Hardware?.OBD == true)
             {
                 bool isAdat = Dispaccio.Instance.ViewModelOneInstance.ADAT_MASK.ValueBool;
                 bool isOBD = Dispaccio.Instance.ViewModelOneInstance.OBD_MASK.ValueBool;

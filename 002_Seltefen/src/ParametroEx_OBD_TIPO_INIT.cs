@@ -20,11 +20,11 @@ namespace Seltefen
 			// When Hardware is null both comparisons are false and nothing is removed. Without
 			// LIN, keys below 4 are dropped; without CAN, keys 4 to 9 are dropped. Both filters
 			// can apply in turn.
-			if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware?.HasObdLin == false)
+			if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse?.Hardware?.HasObdLin == false)
 			{
 				tmpOptions = tmpOptions.Where(x => Convert.ToInt32(x.Key) >= 4).ToDictionary(x => x.Key, x => x.Value);
 			}
-			if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware?.HasObdCan == false)
+			if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse?.Hardware?.HasObdCan == false)
 			{
 				tmpOptions = tmpOptions.Where(x => Convert.ToInt32(x.Key) < 4 || Convert.ToInt32(x.Key) > 9).ToDictionary(x => x.Key, x => x.Value);
 			}
