@@ -528,7 +528,7 @@ namespace GalneLix
                     }
                 }));
 
-            if (Dispaccio.Instance.ViewModelOneInstance.ECU_VERGINE != null
+            if (iReturnCommunication == EnumErrCom.OK && Dispaccio.Instance.ViewModelOneInstance.ECU_VERGINE != null
                 && Dispaccio.Instance.ViewModelOneInstance.ECU_VERGINE.Exist)
             {
                 int ecuVergine = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.ECU_VERGINE.Value);
