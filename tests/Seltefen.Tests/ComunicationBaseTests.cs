@@ -243,7 +243,8 @@ namespace Seltefen.Tests
 
                 Firmware newest = Dispaccio.Instance.FirmwarerList.Where(x => x.Hardware.HWType == (int)Models.HW.eHWDemo.SELTEFEN24EVO).OrderBy(x => x.Date).Last();
                 Assert.Same(newest, vm.FirmManager.FirmwareInUse);
-                Assert.Equal(EnumWorkingMode.DEMO_MODE, vm.ApplicationStatus.SwWorkingMode);
+                // Offline, the mode in which the menu opens the screens on the firmware's data.
+                Assert.Equal(EnumWorkingMode.Offline, vm.ApplicationStatus.SwWorkingMode);
                 Assert.Equal(1, Value("MAT_RETTA_MASK"));
             }
         }

@@ -391,7 +391,6 @@ namespace Seltefen.Priv
                 retta.ImpostaNuovoValore();
                 retta.DoChangeEvent(true);
             }
-            ImpostaModo(EnumWorkingMode.DEMO_MODE);
             Dispaccio.Instance.CommonUseIntance?.RefreshMainWindow(true);
         }
 
