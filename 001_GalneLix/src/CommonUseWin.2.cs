@@ -2088,6 +2088,7 @@ namespace GalneLix
                                         FlagWrite = Dispaccio.Instance.CommonUseIntance.CheckBatteryForUpdate();
                                         if (!FlagWrite)
                                         {
+                                            Dispaccio.Instance.CommonUseIntance.CloseWindow("FirmwareUpdate");
                                             break;
                                         }
 
@@ -2104,6 +2105,7 @@ namespace GalneLix
                                     else
                                     {
                                         Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_715"));
+                                        Dispaccio.Instance.CommonUseIntance.CloseWindow("FirmwareUpdate");
                                     }
                                 }
                                 break;
