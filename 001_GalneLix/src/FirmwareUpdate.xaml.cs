@@ -62,6 +62,8 @@ namespace GalneLix
 
             if (retVal)
             {
+                // The label follows the step in progress, bound to its Tag, from the first one.
+                DependencyPropertyDescriptor.FromProperty(FrameworkElement.TagProperty, typeof(ucLabel)).AddValueChanged(lblAggStatus, ProgressTradCodeChanged);
                 // Starts programming; progress then arrives through FirmManager.UpdateFirmwareType
                 // bound to the progress bar's Tag.
                 Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=ProgFirmware");
@@ -97,6 +99,15 @@ namespace GalneLix
                 canClose = true;
                 Close();
             }
+        }
+
+        /// <summary>
+        /// The label shows the translation of the update step the bound ProgressTradCode names.
+        /// </summary>
+        private void ProgressTradCodeChanged(object sender, EventArgs e)
+        {
+            lblAggStatus.TradCode = (string)lblAggStatus.Tag;
+            lblAggStatus.Refresh();
         }
 
         private void Window_Closing(object sender, CancelEventArgs e)
