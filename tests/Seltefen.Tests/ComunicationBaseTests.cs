@@ -206,6 +206,45 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void TheKitChosenAfterAResetIsWhatTheUnitHolds()
+        {
+            using (Line line = new Line())
+            {
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+                line.Engine.RichiestaAggiornamentoParametro(1234, "SCALA_VAC_01");
+
+                // What the write reads of InitEx, which the view model without WPF skips.
+                ViewModelOne vm = Dispaccio.Instance.ViewModelOneInstance;
+                vm.COMP_VBAT_Data = new CompData("COMP_VBAT");
+                vm.COMP_TMORTO_Data = new CompData("COMP_TMORTO");
+                vm.AUTOTUNESTEP = new ParametroEx_AUTOTUNESTEP();
+                vm.LineCampGas = new MapsData(EnumMapType.LineCampGas);
+                vm.LineCampBenz = new MapsData(EnumMapType.LineCampBenz);
+                vm.CHARTLINE_SHOWCORRPOINTS = new ParametroEx_CHARTLINE_SHOWCORRPOINTS();
+                vm.LineSampleData = new LineSampleData();
+
+                // RESETALL opens the kit dialog (FirmwareUpdateReqConfig). Its choice: the sensor
+                // of the button coded 3 (the data's one sensor, so picked at once) and the kit,
+                // which Kit_EX.SetValore writes with this call on an STA thread (not on Linux).
+                PressureSensor sensor = Dispaccio.Instance.PressureSensorList.Single(x => x.CodPressureSensor == "3");
+                vm.ApplicationStatus.SelectedPressureSensor = 3;
+                new Shared().PrepareAndWriteKitData(Dispaccio.Instance.KitList.Single().CodKit);
+
+                line.Engine.StopPollingProcess();
+                foreach (string name in new[] { "SCALA_VAC_01", "TIPO_SENS_MAP", "PRESMAPTHHIGH" })
+                {
+                    Dispaccio.Instance.GetMessageParameter(name).Valore = null;
+                    Assert.Equal(EnumErrEsitoCmd.OK, line.Engine.ExecuteLockingMessage(Dispaccio.Instance.GetMessageParameter(name).CodMessage));
+                }
+                Assert.Equal(400, Value("SCALA_VAC_01"));
+                Assert.Equal(3, Value("TIPO_SENS_MAP"));
+                Assert.Equal(sensor.LIM_MAP_HIG, Value("PRESMAPTHHIGH"));
+                // The line's recalculation, which the write starts 2 s later, runs on this model.
+                Thread.Sleep(2500);
+            }
+        }
+
+        [Fact]
         public void TheVersionKeptBeforeAFirmwareWriteIsTheSameUnit()
         {
             using (Line line = new Line())
