@@ -2093,6 +2093,7 @@ namespace GalneLix
                                         FlagWrite = Dispaccio.Instance.CommonUseIntance.CheckBatteryForUpdate();
                                         if (!FlagWrite)
                                         {
+                                            Dispaccio.Instance.CommonUseIntance.CloseWindow("FirmwareUpdate");
                                             break;
                                         }
 
@@ -2109,6 +2110,7 @@ namespace GalneLix
                                     else
                                     {
                                         Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_715"));
+                                        Dispaccio.Instance.CommonUseIntance.CloseWindow("FirmwareUpdate");
                                     }
                                 }
                                 break;
