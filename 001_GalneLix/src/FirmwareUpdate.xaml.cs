@@ -102,10 +102,12 @@ namespace GalneLix
         }
 
         /// <summary>
-        /// The label shows the translation of the update step the bound ProgressTradCode names.
+        /// The label shows the translation of the update step the bound ProgressTradCode names,
+        /// from the first step on.
         /// </summary>
         private void ProgressTradCodeChanged(object sender, EventArgs e)
         {
+            lblAggStatus.Visibility = Visibility.Visible;
             lblAggStatus.TradCode = (string)lblAggStatus.Tag;
             lblAggStatus.Refresh();
         }
