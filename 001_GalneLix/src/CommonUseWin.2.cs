@@ -2031,7 +2031,7 @@ namespace GalneLix
                                         // off (PERIOD_GM 0). On hardware that needs key-off, an
                                         // existing firmware blocks the update while VK_MASK is
                                         // set.
-                                        if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.HasSwitchAndSerialShared)
+                                        if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse?.Hardware?.HasSwitchAndSerialShared == true)
                                         {
                                             if (Dispaccio.Instance.ViewModelOneInstance.PERIOD_GM.ValueDouble > 0)
                                             {
@@ -2041,7 +2041,7 @@ namespace GalneLix
                                         }
                                         else if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool
                                             && !Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareMissed
-                                            && Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.UpdateNeedKeyOff)
+                                            && Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse?.Hardware?.UpdateNeedKeyOff == true)
                                         {
                                             FlagWrite = false;
                                             Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"));
