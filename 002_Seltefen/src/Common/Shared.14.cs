@@ -956,7 +956,7 @@ namespace Seltefen.Common
         }
 
         /// <summary>
-        /// Tentativo di ping dell'indirizzo delle impostazioni (PingAddress, 1.1.1.1)
+        /// Tentativo di ping dell'indirizzo delle impostazioni (PingAddress)
         /// </summary>
         /// <returns></returns>
         public bool PING()

@@ -52,10 +52,11 @@ namespace Seltefen.Priv
         public string CodDictionar { get; set; }
 
         /// <summary>
-        /// Indirizzo che Shared.PING interroga per sapere se si e' in rete. Non e' salvato nel file.
+        /// Indirizzo che Shared.PING e il controllo degli aggiornamenti interrogano per sapere se si
+        /// e' in rete: questa macchina. Non e' salvato nel file.
         /// </summary>
         [XmlIgnore]
-        public string PingAddress { get; set; } = "1.1.1.1";
+        public string PingAddress { get; set; } = "127.0.0.1";
 
         /// <summary>
         /// Server dell'ora (porta 13) letto da Shared.GetOnlineDate. Non e' salvato nel file.
