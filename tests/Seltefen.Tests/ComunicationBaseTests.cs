@@ -212,7 +212,14 @@ namespace Seltefen.Tests
             using (Line line = new Line())
             {
                 Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
-                line.Engine.RichiestaAggiornamentoParametro(1234, "SCALA_VAC_01");
+                // A blank unit (ECU_VERGINE 0) with settings that are not the kit's, two beside the
+                // records the kit keeps (the installer's and the production test's), and those records.
+                var before = new[] { ("SCALA_VAC_01", 1234), ("ECU_VERGINE", 0), ("HIGH_ANT", 99), ("CORR_TARAT", 5), ("DATIINST_TYPE_00", 2), ("DATICOLLAUDO_SNLOTTO", 17) };
+                foreach (var (name, value) in before)
+                {
+                    line.Engine.RichiestaAggiornamentoParametro(value, name);
+                }
+                Assert.Equal(0, Value("ECU_VERGINE"));
 
                 // What the write reads of InitEx, which the view model without WPF skips.
                 ViewModelOne vm = Dispaccio.Instance.ViewModelOneInstance;
@@ -232,7 +239,7 @@ namespace Seltefen.Tests
                 new Shared().PrepareAndWriteKitData(Dispaccio.Instance.KitList.Single().CodKit);
 
                 line.Engine.StopPollingProcess();
-                foreach (string name in new[] { "SCALA_VAC_01", "TIPO_SENS_MAP", "PRESMAPTHHIGH" })
+                foreach (string name in before.Select(x => x.Item1).Concat(new[] { "TIPO_SENS_MAP", "PRESMAPTHHIGH" }))
                 {
                     Dispaccio.Instance.GetMessageParameter(name).Valore = null;
                     Assert.Equal(EnumErrEsitoCmd.OK, line.Engine.ExecuteLockingMessage(Dispaccio.Instance.GetMessageParameter(name).CodMessage));
@@ -240,6 +247,8 @@ namespace Seltefen.Tests
                 Assert.Equal(400, Value("SCALA_VAC_01"));
                 Assert.Equal(3, Value("TIPO_SENS_MAP"));
                 Assert.Equal(sensor.LIM_MAP_HIG, Value("PRESMAPTHHIGH"));
+                // The kit's ECU_VERGINE and settings (their defaults); the records are the unit's.
+                Assert.Equal(new[] { 1, 35, 0, 2, 17 }, before.Skip(1).Select(x => Value(x.Item1)));
                 // The line's recalculation, which the write starts 2 s later, runs on this model.
                 Thread.Sleep(2500);
             }
