@@ -78,11 +78,15 @@ namespace GalneLix
         {
             try
             {
-                // The lookup only works after OttieniListaDispositivi has filled peers and created
-                // cli. Calling it earlier throws and lands in the catch.
+                // The lookup only works after OttieniListaDispositivi has filled peers. Calling it
+                // earlier throws and lands in the catch.
                 var ad = peers.FirstOrDefault(x => x.DeviceAddress.ToString() == macAddress);
                 if (ad != null)
                 {
+                    if (cli == null)
+                    {
+                        cli = new BluetoothClient();
+                    }
                     cli.Connect(ad.DeviceAddress, BluetoothService.SerialPort);
                     aStream = cli.GetStream();
                     // Reads on the stream give up after 100 ms.
@@ -111,9 +115,9 @@ namespace GalneLix
                     {
                         cli.Close();
                     }
-                    // cli is disposed but not set to null here. A later PortOpen or ApriPorta
-                    // still uses the disposed client.
+                    // cli is disposed and cleared here, so a later ApriPorta creates a new client.
                     cli.Dispose();
+                    cli = null;
                 }
                 return EnumErrCom.OK;
             }
