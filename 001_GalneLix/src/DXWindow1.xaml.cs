@@ -29,6 +29,7 @@ namespace GalneLix
             dispatcherTimer.Tick += new EventHandler(dispatcherTimer_Tick);
             dispatcherTimer.Interval = new TimeSpan(0, 0, 1);
             dispatcherTimer.Start();
+            Closed += (s, args) => { dispatcherTimer.Stop(); dispatcherTimer.Tick -= dispatcherTimer_Tick; };
 
 
             maskingList.Clear();
