@@ -23,6 +23,9 @@ namespace GalneLix {
         private const int timeSlowMax = 3;
         private bool enableTimer = false;
         private const int timerTime = 150;
+        private readonly object timerLock = new object();
+        private bool timerHidden = false;
+        private bool shiftOnClick = false;
 
         public bool LiveUpdate { get { return liveUpdate; } set { liveUpdate = value; } }
         private bool liveUpdate = true;
@@ -59,9 +62,8 @@ namespace GalneLix {
             if (TTimer == null) TTimer = new System.Threading.Timer(LEDTimerExpired, null, 1500, timerTime);
             else TTimer.Change(timerTime, timerTime);
 
-            // Writes the XAML default colours into the profile list before any profile colours are
-            // applied.
-            LEDColorInit(true);
+            // Applies the profile colours to the rectangles.
+            LEDColorInit(false);
 
             LEDStatusCheck(true);
         }
@@ -82,6 +84,7 @@ namespace GalneLix {
             // Subscribes to both bits of every light when shown and unsubscribes when hidden, so a
             // hidden panel keeps no handlers on the shared view model.
             if ((bool)e.NewValue) {
+                lock (timerLock) timerHidden = false;
                 LEDStatusCheck();
                 Priv.Dispaccio.Instance.ViewModelOneInstance.LED_BEN_0.OnChange += LED_OnChange;
                 Priv.Dispaccio.Instance.ViewModelOneInstance.LED_BEN_1.OnChange += LED_OnChange;
@@ -103,11 +106,14 @@ namespace GalneLix {
                 // are written back to it.
                 LEDColorInit(false);
             } else {
-                if (TTimer != null) {
-                    // Disposing the timer stops blinking while hidden; it is recreated when a
-                    // light next needs to blink.
-                    TTimer.Dispose();
-                    TTimer = null;
+                lock (timerLock) {
+                    timerHidden = true;
+                    if (TTimer != null) {
+                        // Disposing the timer stops blinking while hidden; it is recreated when a
+                        // light next needs to blink.
+                        TTimer.Dispose();
+                        TTimer = null;
+                    }
                 }
                 Priv.Dispaccio.Instance.ViewModelOneInstance.LED_BEN_0.OnChange -= LED_OnChange;
                 Priv.Dispaccio.Instance.ViewModelOneInstance.LED_BEN_1.OnChange -= LED_OnChange;
@@ -142,13 +148,15 @@ namespace GalneLix {
                         Parametro LED0 = Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(parNameMaster + "_0");
                         Parametro LED1 = Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(parNameMaster + "_1");
                         // A change that leaves either bit set may start a blink, so the timer is
-                        // restarted; turning lights off is left to the next LEDStatusCheck pass.
+                        // restarted; a change that clears both bits runs a status pass at once.
                         if (LED0.ValueBool || LED1.ValueBool) {
                             if (TTimer == null) {
                                 TTimer = new System.Threading.Timer(LEDTimerExpired, null, timerTime, timerTime);
                             } else {
                                 TTimer.Change(timerTime, timerTime);
                             }
+                        } else {
+                            LEDStatusCheck(true);
                         }
                     }
                 } else {
@@ -225,12 +233,15 @@ namespace GalneLix {
                     if (!checkLED) break;
                 }
             }
-            if (TTimer != null) {
-                if (enableTimer) TTimer.Change(timerTime, timerTime);
-                else TTimer.Change(-1, -1);
-            } else {
-                if (enableTimer) {
-                    TTimer = new System.Threading.Timer(LEDTimerExpired, null, timerTime, timerTime);
+            lock (timerLock) {
+                if (timerHidden) return;
+                if (TTimer != null) {
+                    if (enableTimer) TTimer.Change(timerTime, timerTime);
+                    else TTimer.Change(-1, -1);
+                } else {
+                    if (enableTimer) {
+                        TTimer = new System.Threading.Timer(LEDTimerExpired, null, timerTime, timerTime);
+                    }
                 }
             }
         }
@@ -240,6 +251,7 @@ namespace GalneLix {
         /// the command executes.
         /// </summary>
         private void LED_8_Top_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) {
+            shiftOnClick = System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftShift) || System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.RightShift);
             Thread switchThread = new Thread(() => { SwitchClick(); });
             switchThread.SetApartmentState(ApartmentState.STA);
             switchThread.IsBackground = true;
@@ -253,7 +265,7 @@ namespace GalneLix {
             } else {
                 Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSwitchingAlim = true;
                 //To force switch gas click press on the SHIFT at the same time as the click
-                if (System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftShift) || System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.RightShift)) {
+                if (shiftOnClick) {
                     Priv.Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=SWITCHGASFORCED");
                 } else {
                     Priv.Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=SWITCHGAS");
