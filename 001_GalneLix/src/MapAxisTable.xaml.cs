@@ -72,7 +72,7 @@ namespace GalneLix
         {
             var carbMap = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 0);
 
-            if (carbMap != null)
+            if (carbMap != null && e.EditAction == DataGridEditAction.Commit)
             {
                 if (e.Column.DisplayIndex == 0)
                 {
