@@ -220,8 +220,12 @@ namespace GalneLix
 		/// </summary>
 		private void CheckStatus(Object stateInfo) 
 		{
-			if (TTimer != null)
-				TTimer.Change(Timeout.Infinite, Timeout.Infinite);
+			var timer = TTimer;
+			if (timer != null)
+			{
+				try { timer.Change(Timeout.Infinite, Timeout.Infinite); }
+				catch (ObjectDisposedException) { }
+			}
 		
 			this.Dispatcher.Invoke((Action)(() =>
 			{
@@ -935,7 +939,7 @@ namespace GalneLix
 						}
 					}
 
-					dt.Rows.Add(a);
+					dt.Rows.Add(a.Take(dt.Columns.Count).ToArray());
 				}
 
 				mpd.PasteData(dt);
