@@ -84,9 +84,14 @@ namespace GalneLix
             {
                 // TTimer is null once disposed; the check keeps a late callback from restarting
                 // it.
-                if (TTimer != null)
+                var t = TTimer;
+                if (t != null)
                 {
-                    TTimer.Change(1000, 1000); // Restart the timer
+                    try
+                    {
+                        t.Change(1000, 1000); // Restart the timer
+                    }
+                    catch (ObjectDisposedException) { }
                 }
             }
             else
@@ -110,6 +115,18 @@ namespace GalneLix
                     }
                 }));
             }
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            isClosing = true;
+            var t = TTimer;
+            TTimer = null;
+            if (t != null)
+            {
+                t.Dispose();
+            }
+            base.OnClosed(e);
         }
 
         /// <summary>
