@@ -266,8 +266,8 @@ namespace GalneLix
             }
             else
             {
-                luce = Convert.ToInt16(presetData[9].Remove(2, 2), 16);
                 Day_Night.SelectedIndex = 0;
+                luce = Convert.ToInt16(presetData[9].Remove(2, 2), 16);
                 Day_Night_SelectionChanged(null, null);
             }
             Luce_Mod.IsChecked = true;
@@ -284,6 +284,7 @@ namespace GalneLix
             //24 SEND CMD
             if ((Convert.ToString(ByteChangeSelector_1, 16).PadLeft(2, '0') + Convert.ToString(ByteChangeSelector_2, 16).PadLeft(2, '0')).ToUpper() == "0000")
             {
+                attendi = false;
                 return;
             }
             txtDirect += (Convert.ToString(ByteChangeSelector_1, 16).PadLeft(2, '0') + Convert.ToString(ByteChangeSelector_2, 16).PadLeft(2, '0')).ToUpper();
@@ -328,9 +329,9 @@ namespace GalneLix
 
             if (!programming)
             {
+                Reset_Bit();
                 ByteChangeSelector_1 = 0;
                 ByteChangeSelector_2 = 0;
-                Reset_Bit();
             }
 
             attendi = false;
