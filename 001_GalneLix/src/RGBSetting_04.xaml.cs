@@ -565,6 +565,9 @@ namespace GalneLix
                 case CfgDataPositions.LEDError:
                     SwitchRound.Instance.LedError = new SolidColorBrush(color);
                     break;
+                case CfgDataPositions.LEDBacklight:
+                    SwitchRound.Instance.LedBacklight = new SolidColorBrush(color);
+                    break;
             }
         }
 
