@@ -13,17 +13,19 @@ namespace GalneLix
     public partial class RequestConfigPassword : Window
     {
         public string Password { get; set; }
+        private bool confirmed;
         public RequestConfigPassword()
         {
             this.InitializeComponent();
         }
 
         /// <summary>
-        /// OK and Cancel both close the window, and Window_Closed copies the text in either case,
-        /// so the caller cannot tell them apart from Password alone.
+        /// OK and Cancel both close the window; Window_Closed copies the text only after a confirm,
+        /// so a cancelled dialog leaves Password empty.
         /// </summary>
         private void ucBtnOK_OnBtnClick(object sender, EventArgs e)
         {
+            confirmed = true;
             Close();
         }
 
@@ -34,8 +36,9 @@ namespace GalneLix
 
         private void Window_Closed(object sender, EventArgs e)
         {
-            // Password is filled only on close; until then it holds the empty string set on load.
-            Password = txMessage.Text;
+            // Password is filled only on a confirmed close; otherwise it holds the empty string set on load.
+            if (confirmed)
+                Password = txMessage.Text;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -49,6 +52,7 @@ namespace GalneLix
         {
             if (e.Key == Key.Return || e.Key == Key.Enter)
             {
+                confirmed = true;
                 Close();
             }
         }
