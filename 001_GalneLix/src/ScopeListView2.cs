@@ -620,17 +620,20 @@ namespace GalneLix
 				return;
 			}
 
-			// The handlers are attached each time the view becomes visible, and no code here
-			// detaches them.
+			// The handlers are attached each time the view becomes visible; any earlier
+			// subscription is detached first, so each fires once per change.
 			if ((bool)e.NewValue)
 			{
 				Dispaccio.Instance.ViewModelOneInstance.ChartSeriesDataList.ToList().ForEach(x =>
 				{
+					x.PropertyChanged -= x_PropertyChanged;
 					x.PropertyChanged += x_PropertyChanged;
 				});
 
+				Dispaccio.Instance.ViewModelOneInstance.Scope.LoadDoneEvent -= Scope_LoadDoneEvent;
 				Dispaccio.Instance.ViewModelOneInstance.Scope.LoadDoneEvent += Scope_LoadDoneEvent;
 
+				this.ScopeScroll.PropertyChanged -= ScopeScroll_PropertyChanged;
 				this.ScopeScroll.PropertyChanged += ScopeScroll_PropertyChanged;
 
 				ChildControls CC = new ChildControls();
@@ -784,10 +787,13 @@ namespace GalneLix
 					else
 					{
 						ctrlC.Visibility = Visibility.Hidden;
-						// This assumes at least one chart is still visible after hiding this one.
+						// The last chart still visible, if any, takes the labels.
 						var lastelem = usList.ToList().Where(y => y.Visibility == Visibility.Visible).LastOrDefault();
-						lastelem.Chart.AxisX.FirstOrDefault().ShowLabels = true;
-						((System.Windows.FrameworkElement)lastelem.Chart).Margin = new System.Windows.Thickness(0);
+						if (lastelem != null)
+						{
+							lastelem.Chart.AxisX.FirstOrDefault().ShowLabels = true;
+							((System.Windows.FrameworkElement)lastelem.Chart).Margin = new System.Windows.Thickness(0);
+						}
 						ScopeHolder.Griglia.RowDefinitions.Where(G => G.Name.Contains(ctrlC.Name)).FirstOrDefault().Height = new GridLength(0, GridUnitType.Star);
 					}
 				}
@@ -898,11 +904,14 @@ namespace GalneLix
 						var usc = CC1.GetChildren(this, 1).OfType<ucScopeControl>().Where(y => y.Campioni.Contains(tag)).FirstOrDefault();
 
 						// Cerco la linea.
-						var lin = usc.Chart.Series.OfType<ucLinea>().Where(c => c.Name == "chart_" + x.ParameterName).FirstOrDefault();
+						var lin = usc == null ? null : usc.Chart.Series.OfType<ucLinea>().Where(c => c.Name == "chart_" + x.ParameterName).FirstOrDefault();
 
-						lin.Stroke = (SolidColorBrush)ctb.Convert(x.ColorLine, null, null, null);
+						if (lin != null)
+						{
+							lin.Stroke = (SolidColorBrush)ctb.Convert(x.ColorLine, null, null, null);
+						}
 
-						if (x.ParameterName == "PERIOD_GM" && usc != null)
+						if (x.ParameterName == "PERIOD_GM" && lin != null)
 						{
 							usc.Chart.Series.OfType<ucLinea>().Where(c => c.Name == "chart_" + x.ParameterName).FirstOrDefault().Fill = (SolidColorBrush)ctb.Convert(x.ColorLine, null, null, null);
 							usc.Chart.Series.OfType<ucLinea>().Where(c => c.Name == "chart_" + x.ParameterName).FirstOrDefault().Fill.Opacity = 0.5;
