@@ -494,8 +494,11 @@ namespace GalneLix
             if (DesignerProperties.GetIsInDesignMode(this)) return;
             if ((bool)e.NewValue)
             {
-                Dispaccio.Instance.ViewModelOneInstance.ChartSeriesDataList.ToList().ForEach(x => x.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(x_PropertyChanged));
+                // Any earlier subscription is detached first, so each handler fires once per change.
+                Dispaccio.Instance.ViewModelOneInstance.ChartSeriesDataList.ToList().ForEach(x => { x.PropertyChanged -= x_PropertyChanged; x.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(x_PropertyChanged); });
+                Dispaccio.Instance.ViewModelOneInstance.Scope.LoadDoneEvent -= Scope_LoadDoneEvent;
                 Dispaccio.Instance.ViewModelOneInstance.Scope.LoadDoneEvent += new EventHandler(Scope_LoadDoneEvent);
+                ScopeScroll.PropertyChanged -= ScopeScroll_PropertyChanged;
                 ScopeScroll.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ScopeScroll_PropertyChanged);
                 ChildControls cChild = new ChildControls();
                 foreach (ucScopeControl item in cChild.GetChildren(ScopeHolder, 1).OfType<ucScopeControl>())
@@ -632,10 +635,13 @@ namespace GalneLix
                     {
                         item.Visibility = Visibility.Collapsed;
                         var iii = Controll.ToList().Where(y => y.Visibility == Visibility.Visible).LastOrDefault();
-                        // After a chart is hidden, the last visible chart takes the labels. This
-                        // throws if no chart is left visible.
-                        Controll.ToList().Where(y => y.Visibility == Visibility.Visible).LastOrDefault().Chart.AxisX.FirstOrDefault().ShowLabels = true;
-                        iii.Chart.Margin = new Thickness(0);
+                        // After a chart is hidden, the last visible chart, if any is left, takes the
+                        // labels.
+                        if (iii != null)
+                        {
+                            iii.Chart.AxisX.FirstOrDefault().ShowLabels = true;
+                            iii.Chart.Margin = new Thickness(0);
+                        }
                         RowDefinition rdR = ScopeHolder.Griglia.RowDefinitions.FirstOrDefault(G => G.Name.Contains(item.Name));
                         rdR.Height = new GridLength(0, GridUnitType.Star);
                     }
@@ -735,10 +741,11 @@ namespace GalneLix
                         int right = parName.LastIndexOf("#");
                         parName = parName.Remove(left, right - left + 1);
                         ucScopeControl item2 = cChild.GetChildren(this, 1).OfType<ucScopeControl>().FirstOrDefault(y => y.Campioni.Contains(parName));
-                        // Throws if no chart matches the key or the line is missing, because item2
-                        // is tested only after this line.
-                        item2.Chart.Series.OfType<ucLinea>().FirstOrDefault(c1 => c1.Name == "chart_" + x.ParameterName).Stroke = (SolidColorBrush)c.Convert(x.ColorLine, null, null, null);
-                        if(x.ParameterName == "PERIOD_GM" && item2 != null)
+                        // Nothing is recoloured if no chart matches the key or the line is missing.
+                        ucLinea linea = item2 != null ? item2.Chart.Series.OfType<ucLinea>().FirstOrDefault(c1 => c1.Name == "chart_" + x.ParameterName) : null;
+                        if (linea != null)
+                            linea.Stroke = (SolidColorBrush)c.Convert(x.ColorLine, null, null, null);
+                        if(x.ParameterName == "PERIOD_GM" && linea != null)
                         {
                             // PERIOD_GM is also filled with the line colour at half opacity.
                             Brush t = (SolidColorBrush)c.Convert(x.ColorLine, null, null, null);
@@ -872,7 +879,9 @@ namespace GalneLix
                     string val = string.Empty;
                     if (mark.Value.TotalHours >= 1)
                     {
-                        val = mark.Value.ToString().Remove(mark.Value.ToString().IndexOf('.'), mark.Value.ToString().Length);
+                        int dot = mark.Value.ToString().IndexOf('.');
+                        if (dot >= 0)
+                            val = mark.Value.ToString().Remove(dot);
                     }
                     // The label keeps only the text after the first ':'. This overwrites the
                     // hour-based trimming above.
