@@ -548,12 +548,14 @@ namespace GalneLix
 			{
 				return;
 			}
-			// Handlers are added each time the view becomes visible and are never removed, so they
-			// can fire more than once per change.
+			// Handlers are attached each time the view becomes visible. Any earlier subscription
+			// is detached first, so each fires once per change.
 			if ((bool)e.NewValue)
             {
-				Dispaccio.Instance.ViewModelOneInstance.ChartSeriesDataList.ToList().ForEach(x => x.PropertyChanged += x_PropertyChanged);
+				Dispaccio.Instance.ViewModelOneInstance.ChartSeriesDataList.ToList().ForEach(x => { x.PropertyChanged -= x_PropertyChanged; x.PropertyChanged += x_PropertyChanged; });
+				Dispaccio.Instance.ViewModelOneInstance.Scope.LoadDoneEvent -= new System.EventHandler(Scope_LoadDoneEvent);
 				Dispaccio.Instance.ViewModelOneInstance.Scope.LoadDoneEvent += new System.EventHandler(Scope_LoadDoneEvent);
+				ScopeScroll.PropertyChanged -= ScopeScroll_PropertyChanged;
 				ScopeScroll.PropertyChanged += ScopeScroll_PropertyChanged;
 				ChildControls ch = new ChildControls();
 				foreach (var cScopeControl in (ch.GetChildren(ScopeHolder, 1)).OfType<ucScopeControl>())
@@ -687,9 +689,12 @@ namespace GalneLix
 					{
 						cScopeControl.Visibility = Visibility.Hidden;
 						var lastControl = cScopeControls.ToList().LastOrDefault(y => y.Visibility == Visibility.Visible);
-						// If every chart is hidden, lastControl is null and this line throws.
-						lastControl.Chart.AxisX.FirstOrDefault().ShowLabels = true;
-						lastControl.Chart.Margin = new Thickness(0);
+						// If every chart is hidden, lastControl is null and no chart gets the labels.
+						if (lastControl != null)
+						{
+							lastControl.Chart.AxisX.FirstOrDefault().ShowLabels = true;
+							lastControl.Chart.Margin = new Thickness(0);
+						}
 						RowDefinition rd = ScopeHolder.Griglia.RowDefinitions.FirstOrDefault(G => G.Name.Contains(cScopeControl.Name));
 						rd.Height = new System.Windows.GridLength(0, System.Windows.GridUnitType.Star);
 					}
@@ -793,7 +798,8 @@ namespace GalneLix
 						string cname = x.TAG.Replace("#SCOPE#", string.Empty);
 						cname = cname.Remove(cname.IndexOf('#'), cname.LastIndexOf('#') - cname.IndexOf('#') + 1);
 						ucScopeControl cScopeControl = (ch.GetChildren(this, 1)).OfType<ucScopeControl>().FirstOrDefault(y => y.Campioni.Contains(cname));
-						cScopeControl.Chart.Series.OfType<ucLinea>().FirstOrDefault(c => c.Name == "chart_" + x.ParameterName).Stroke = (SolidColorBrush)colorToBrushConverter.Convert(x.ColorLine, null, null, null);
+						if (cScopeControl != null)
+							cScopeControl.Chart.Series.OfType<ucLinea>().FirstOrDefault(c => c.Name == "chart_" + x.ParameterName).Stroke = (SolidColorBrush)colorToBrushConverter.Convert(x.ColorLine, null, null, null);
 						// PERIOD_GM also gets a half-transparent fill in its line colour.
 						if (x.ParameterName == "PERIOD_GM")
 						{
