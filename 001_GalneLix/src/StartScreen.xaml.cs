@@ -156,7 +156,10 @@ env += "Debug";
                 Application.Current.Dispatcher.BeginInvoke(new Action(() => {
                     try {
                         MainW m = new MainW();
-                    } catch { }
+                    } catch (Exception ex) {
+                        SentrySdk.CaptureException(ex);
+                        throw;
+                    }
                 }));
             }));
             t.SetApartmentState(ApartmentState.STA);
@@ -164,8 +167,8 @@ env += "Debug";
         }
 
         private void Window_Closing(object sender, CancelEventArgs e) {
-            StaticInfo.MainWin.Activate();
-            StaticInfo.MainWin.Focus();
+            StaticInfo.MainWin?.Activate();
+            StaticInfo.MainWin?.Focus();
         }
     }
 }
