@@ -134,7 +134,12 @@ namespace GalneLix
         {
             // The timer is halted while a tick runs so a slow tick cannot overlap the next one;
             // the last line of this method restarts it at 100 ms.
-            if ((TTimer != null)) TTimer.Change(Timeout.Infinite, Timeout.Infinite);
+            Timer timer = TTimer;
+            if ((timer != null))
+            {
+                try { timer.Change(Timeout.Infinite, Timeout.Infinite); }
+                catch (ObjectDisposedException) { }
+            }
             // tickCount runs 1, 2, 1, 2 because it is reset once it reaches 2. LowSpeed acts only
             // on the tick where it equals 2, so it changes half as often as HighSpeed.
             tickCount++;
@@ -302,7 +307,12 @@ namespace GalneLix
                     tickCount = 0;
                 }
             }
-            if ((TTimer != null)) TTimer.Change(100, 100);
+            timer = TTimer;
+            if ((timer != null))
+            {
+                try { timer.Change(100, 100); }
+                catch (ObjectDisposedException) { }
+            }
         }
 
         private void PlayBeep()
