@@ -158,9 +158,16 @@ namespace GalneLix
         private void CheckStatus(object stateInfo)
         {
             // Pauses the timer so ticks cannot overlap while this one waits on the dispatcher.
-            if (TTimer != null)
+            Timer pauseTimer = TTimer;
+            if (pauseTimer != null)
             {
-                TTimer.Change(-1, -1);
+                try
+                {
+                    pauseTimer.Change(-1, -1);
+                }
+                catch (ObjectDisposedException)
+                {
+                }
             }
             tickCount++;
             try
@@ -243,9 +250,16 @@ namespace GalneLix
                 tickCount = 0;
             }
             // Restarts the timer unless it was disposed and nulled while this tick ran.
-            if (TTimer != null)
+            Timer restartTimer = TTimer;
+            if (restartTimer != null)
             {
-                TTimer.Change(100, 100);
+                try
+                {
+                    restartTimer.Change(100, 100);
+                }
+                catch (ObjectDisposedException)
+                {
+                }
             }
         }
 
