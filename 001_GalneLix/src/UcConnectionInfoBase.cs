@@ -574,15 +574,17 @@ namespace GalneLix
                         res = newCom.ApriPorta(device.MacAddress);
                         // The previous engine is disposed before it is replaced, so only one
                         // engine holds a port at a time.
-                        if (Dispaccio.Instance.MotoreComunicazione != null)
+                        if (res == EnumErrCom.OK)
                         {
-                            Dispaccio.Instance.MotoreComunicazione.Dispose();
-                            Dispaccio.Instance.MotoreComunicazione = null;
-                        }
+                            if (Dispaccio.Instance.MotoreComunicazione != null)
+                            {
+                                Dispaccio.Instance.MotoreComunicazione.Dispose();
+                                Dispaccio.Instance.MotoreComunicazione = null;
+                            }
 
-                        Dispaccio.Instance.MotoreComunicazione = newCom;
-                        Dispaccio.Instance.MotoreComunicazione.ComunicationType = EnumComunicationType.Bluetooth;
-                        res = EnumErrCom.OK;
+                            Dispaccio.Instance.MotoreComunicazione = newCom;
+                            Dispaccio.Instance.MotoreComunicazione.ComunicationType = EnumComunicationType.Bluetooth;
+                        }
                     }
                     else
                     {
@@ -593,15 +595,17 @@ namespace GalneLix
                 {
                     var newCom = new SerialComunication();
                     res = newCom.ApriPorta(aCom);
-                    if (Dispaccio.Instance.MotoreComunicazione != null)
+                    if (res == EnumErrCom.OK)
                     {
-                        Dispaccio.Instance.MotoreComunicazione.Dispose();
-                        Dispaccio.Instance.MotoreComunicazione = null;
-                    }
+                        if (Dispaccio.Instance.MotoreComunicazione != null)
+                        {
+                            Dispaccio.Instance.MotoreComunicazione.Dispose();
+                            Dispaccio.Instance.MotoreComunicazione = null;
+                        }
                     
-                    Dispaccio.Instance.MotoreComunicazione = newCom;
-                    Dispaccio.Instance.MotoreComunicazione.ComunicationType = EnumComunicationType.UART;
-                    res = EnumErrCom.OK;
+                        Dispaccio.Instance.MotoreComunicazione = newCom;
+                        Dispaccio.Instance.MotoreComunicazione.ComunicationType = EnumComunicationType.UART;
+                    }
                 }
 
                 // Only an engine that was set up above gets logging, a timer and
