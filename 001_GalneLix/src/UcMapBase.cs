@@ -140,7 +140,7 @@ namespace GalneLix
                         int columnIdx = cellindex.Value;
 
                         // Indexes are not range-checked; a stale pair past the item count throws
-                        // and is caught below, and SkipSelectionEvent then stays true.
+                        // and is caught below, where SkipSelectionEvent is reset.
                         object o = dataGrid.Items[rowIdx];
 
                         DataGridRow rowContainer = dataGrid.ItemContainerGenerator.ContainerFromIndex(rowIdx) as DataGridRow;
@@ -176,6 +176,7 @@ namespace GalneLix
             }
             catch (Exception ex)
             {
+                SkipSelectionEvent = false;
                 Dispaccio.Instance.WriteErr(string.Format("SelectCellsByIndexes Exception [{0}]", ex.Message));
             }
         }
