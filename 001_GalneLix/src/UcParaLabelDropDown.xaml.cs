@@ -241,7 +241,7 @@ namespace GalneLix
 
             if (CanSelectSameValue)
             {
-                if (cbValue.SelectedValue != null && o.ToString() == cbValue.SelectedValue.ToString())
+                if (cbValue.SelectedValue != null && o != null && o.ToString() == cbValue.SelectedValue.ToString())
                 {
                     var parametroEx = Dispaccio.Instance.ViewModelOneInstance.GetParametroEXByName(this.ParamName);
                     if (parametroEx != null)
@@ -254,7 +254,7 @@ namespace GalneLix
             {
                 // Both branches raise the same event; only this one passes the mouse event args as
                 // the sender.
-                if (OnCmbItem_PreviewMouseUp != null)
+                if (OnCmbItem_PreviewMouseUp != null && o != null)
                 {
                     ComboValueEvent _eventArgs = new ComboValueEvent();
                     _eventArgs.Value = o.ToString();
@@ -263,7 +263,7 @@ namespace GalneLix
             }
             else
             {
-                if (OnCmbItem_PreviewMouseUp != null)
+                if (OnCmbItem_PreviewMouseUp != null && o != null)
                 {
                     ComboValueEvent _eventArgs = new ComboValueEvent();
                     _eventArgs.Value = o.ToString();
