@@ -499,22 +499,25 @@ namespace GalneLix
                 List<dynamic> ColumnTitles = new List<dynamic>();
 
                 List<int> DisplayIndex = new List<int>();
+                List<int> GridIndex = new List<int>();
 
                 for (int i = 0; i < Headers.Count; i++)
                 {
-                    if (Headers[i] != "FIXED" || Headers[i] != Dispaccio.Instance.GetTranslation("txt_140"))
+                    if (Headers[i] != "FIXED" && Headers[i] != Dispaccio.Instance.GetTranslation("txt_140"))
                     {
+                        int c = row1.Cells.Count;
                         row1.Cells.Add(new TableCell(new Paragraph(new Run(Headers[i]))));
-                        row1.Cells[i].ColumnSpan = 4;
-                        row1.Cells[i].Padding = new Thickness(4);
-                        row1.Cells[i].BorderBrush = Brushes.Black;
-                        row1.Cells[i].FontWeight = FontWeights.Bold;
-                        row1.Cells[i].Background = Brushes.DarkGray;
-                        row1.Cells[i].Foreground = Brushes.White;
-                        row1.Cells[i].BorderThickness = new Thickness(1, 1, 1, 1);
+                        row1.Cells[c].ColumnSpan = 4;
+                        row1.Cells[c].Padding = new Thickness(4);
+                        row1.Cells[c].BorderBrush = Brushes.Black;
+                        row1.Cells[c].FontWeight = FontWeights.Bold;
+                        row1.Cells[c].Background = Brushes.DarkGray;
+                        row1.Cells[c].Foreground = Brushes.White;
+                        row1.Cells[c].BorderThickness = new Thickness(1, 1, 1, 1);
 
                         Binding boundColumn = ((dataGrid1.Columns[i] as DataGridBoundColumn).Binding as Binding);
                         ColumnTitles.Add(boundColumn.Path.Path);
+                        GridIndex.Add(i);
                     }
                     else
                     {
@@ -549,7 +552,7 @@ namespace GalneLix
                     rowgroup1 = new TableRowGroup();
                     row1 = new TableRow();
 
-                    for (int j = 0; j < dr.Row.ItemArray.Count(); j++)
+                    for (int j = 0; j < GridIndex.Count; j++)
                     {
                         if (dataGrid1.ItemsSource.ToString().ToLower() == "system.data.linqdataview" || dataGrid1.ItemsSource.ToString().ToLower() == "system.windows.data.bindinglistcollectionview")
                         {
@@ -557,7 +560,7 @@ namespace GalneLix
                             bool ShowColumn = true;
                             foreach (int item in DisplayIndex)
                             {
-                                if (item == j)
+                                if (item == GridIndex[j])
                                 {
                                     ShowColumn = false;
                                 }
@@ -565,7 +568,7 @@ namespace GalneLix
 
                             if (ShowColumn)
                             {
-                                row1.Cells.Add(new TableCell(new Paragraph(new Run(dr.Row.ItemArray[j].ToString()))));
+                                row1.Cells.Add(new TableCell(new Paragraph(new Run(dr.Row[Headers[GridIndex[j]]].ToString()))));
                             }
                         }
                         else
