@@ -39,9 +39,9 @@ namespace GalneLix
             Parametro mpara = Dispaccio.Instance.ViewModelOneInstance.GetParametroByName(list.SelectedValue.ToString());
 
 
-            // The matching MessageParameter is found by CodParameter, so the name lookup above
-            // must succeed before this line.
-            MessageParameter par = (from p in Dispaccio.Instance.MessageParameterList where p.CodParameter == mpara.CodParameter select p).FirstOrDefault();
+            // The matching MessageParameter is found by CodParameter, so it is only looked up
+            // when the name lookup above succeeds.
+            MessageParameter par = mpara == null ? null : (from p in Dispaccio.Instance.MessageParameterList where p.CodParameter == mpara.CodParameter select p).FirstOrDefault();
 
             if (mpara != null)
             {
@@ -79,6 +79,8 @@ namespace GalneLix
         {
             // The text is queued unparsed under the selected name; conversion and limit handling
             // are left to Plist.
+            if (list.SelectedValue == null)
+                return;
             Dispaccio.Instance.Plist.Add(list.SelectedValue.ToString(), txVal.Text);
             // The queue is sent right away, and the labels are reloaded afterwards so they show
             // the value read back after the write.
