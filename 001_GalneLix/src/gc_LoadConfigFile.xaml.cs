@@ -186,9 +186,9 @@ namespace GalneLix
             if (dataGrid.SelectedIndex >= 0)
             {
                 configData.Clear();
-                configData.Add(new ConfigInfo(Path.Combine(di.FullName, d.Rows[dataGrid.SelectedIndex][0].ToString())));
+                configData.Add(new ConfigInfo(Path.Combine(di.FullName, ((DataRowView)dataGrid.SelectedItem)[0].ToString())));
 
-                string fileName = d.Rows[dataGrid.SelectedIndex][0].ToString();
+                string fileName = ((DataRowView)dataGrid.SelectedItem)[0].ToString();
                 if (!fileName.EndsWith(SELTEFENFileExtension.ConfigurationExt))
                     fileName += SELTEFENFileExtension.ConfigurationExt;
 
@@ -259,7 +259,7 @@ namespace GalneLix
                     {
                         mapLine.Content = Dispaccio.Instance.GetTranslation("menu_005");
                     }
-                    fname.Text = d.Rows[dataGrid.SelectedIndex][0].ToString().Replace(SELTEFENFileExtension.ConfigurationExt, string.Empty);
+                    fname.Text = ((DataRowView)dataGrid.SelectedItem)[0].ToString().Replace(SELTEFENFileExtension.ConfigurationExt, string.Empty);
                 }
 
                 if (s.Length > 1)
@@ -290,7 +290,7 @@ namespace GalneLix
                     s1 = s.FirstOrDefault(x => x.StartsWith("HReadPassword="));
                     if (s1 != null)
                         psw = s1.Replace("HReadPassword=", string.Empty);
-                    configPsw.Content = psw;
+                    configPsw.Content = (psw == string.Empty || (int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= 30) ? psw : "*****";
                 }
             }
         }
@@ -376,7 +376,7 @@ namespace GalneLix
 
                     if (ok)
                     {
-                        string fileName = d.Rows[dataGrid.SelectedIndex][0].ToString();
+                        string fileName = ((DataRowView)dataGrid.SelectedItem)[0].ToString();
 
                         bool IsOriginal = false;
                         if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyPresent)
@@ -510,7 +510,7 @@ namespace GalneLix
                         dataGrid.SelectedIndex = 0;
                     if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_236")))
                     {
-                        FileInfo fInfo = new FileInfo(di.FullName + "\\" + d.Rows[dataGrid.SelectedIndex][0].ToString() + SELTEFENFileExtension.ConfigurationExt);
+                        FileInfo fInfo = new FileInfo(di.FullName + "\\" + ((DataRowView)dataGrid.SelectedItem)[0].ToString() + SELTEFENFileExtension.ConfigurationExt);
                         if (fInfo.Exists)
                             fInfo.Delete();
                         cbFuel_SelectionChanged(null, null);
