@@ -1136,7 +1136,7 @@ namespace GalneLix
                 byte tmp;
                 if (lines != null)
                 {
-                    tmp = Convert.ToByte(lines.FirstOrDefault(x => x.StartsWith(tempParamName)).Replace(tempParamName + "=", string.Empty));
+                    tmp = Convert.ToByte(lines.FirstOrDefault(x => x.StartsWith(tempParamName))?.Replace(tempParamName + "=", string.Empty));
                 }
                 else
                 {
@@ -1160,7 +1160,7 @@ namespace GalneLix
                         string tempParamName = "BIF_NOME_FILE_" + j.ToString("00");
                         if (lines != null)
                         {
-                            dc[tmpKey][j - index] = Convert.ToByte(lines.FirstOrDefault(x => x.StartsWith(tempParamName)).Replace(tempParamName + "=", string.Empty));
+                            dc[tmpKey][j - index] = Convert.ToByte(lines.FirstOrDefault(x => x.StartsWith(tempParamName))?.Replace(tempParamName + "=", string.Empty));
                         }
                         else
                         {
