@@ -62,11 +62,14 @@ namespace GalneLix
                     catch { }
                 }
 
-                // The OBD tab is only ever collapsed here, so once hidden it stays hidden while
-                // this view instance lives.
+                // The OBD tab is shown or collapsed according to the OBD support of the unit.
                 if (!Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.OBD)
                 {
                     dxAdatOBD.Visibility = System.Windows.Visibility.Collapsed;
+                }
+                else
+                {
+                    dxAdatOBD.Visibility = System.Windows.Visibility.Visible;
                 }
 
                 if (Dispaccio.Instance.ViewModelOneInstance.MenuBtnManager.HasContribMap)
