@@ -1,6 +1,7 @@
 using Seltefen;
 using Seltefen.Common;
 using Seltefen.Priv;
+using System;
 using System.ComponentModel;
 using System.Threading;
 using System.Windows;
@@ -71,9 +72,17 @@ namespace GalneLix
         /// </summary>
         private void CheckStatus(object stateInfo)
         {
-            if (TTimer != null)
+            Timer timer = TTimer;
+            if (timer != null)
             {
-                TTimer.Change(Timeout.Infinite, Timeout.Infinite);
+                try
+                {
+                    timer.Change(Timeout.Infinite, Timeout.Infinite);
+                }
+                catch (ObjectDisposedException)
+                {
+                    return;
+                }
             }
 
             Dispatcher.Invoke(() =>
