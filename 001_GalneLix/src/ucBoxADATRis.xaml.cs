@@ -179,12 +179,12 @@ namespace GalneLix
                 }
 
                 //differenze dal bianco
-                int deltaB = (bruPos.Color.B - bruBianco.Color.B) / maxS;
-                int deltaR = (bruPos.Color.R - bruBianco.Color.R) / maxS;
-                int deltaG = (bruPos.Color.G - bruBianco.Color.G) / maxS;
-                int deltaBN = (bruNeg.Color.B - bruBianco.Color.B) / maxI;
-                int deltaRN = (bruNeg.Color.R - bruBianco.Color.R) / maxI;
-                int deltaGN = (bruNeg.Color.G - bruBianco.Color.G) / maxI;
+                double deltaB = (double)(bruPos.Color.B - bruBianco.Color.B) / maxS;
+                double deltaR = (double)(bruPos.Color.R - bruBianco.Color.R) / maxS;
+                double deltaG = (double)(bruPos.Color.G - bruBianco.Color.G) / maxS;
+                double deltaBN = (double)(bruNeg.Color.B - bruBianco.Color.B) / maxI;
+                double deltaRN = (double)(bruNeg.Color.R - bruBianco.Color.R) / maxI;
+                double deltaGN = (double)(bruNeg.Color.G - bruBianco.Color.G) / maxI;
 
                 int B, R, G;
                 ChildControls childCtrl = new ChildControls();
@@ -208,15 +208,15 @@ namespace GalneLix
                             // distinct light blue.
                             if (val > 0)
                             {
-                                B = bruBianco.Color.B + val * deltaB;
-                                R = bruBianco.Color.R + val * deltaR;
-                                G = bruBianco.Color.G + val * deltaG;
+                                B = (int)Math.Round(bruBianco.Color.B + val * deltaB);
+                                R = (int)Math.Round(bruBianco.Color.R + val * deltaR);
+                                G = (int)Math.Round(bruBianco.Color.G + val * deltaG);
                             }
                             else if (val < 0)
                             {
-                                B = bruBianco.Color.B + val * deltaBN;
-                                R = bruBianco.Color.R + val * deltaRN;
-                                G = bruBianco.Color.G + val * deltaGN;
+                                B = (int)Math.Round(bruBianco.Color.B + val * deltaBN);
+                                R = (int)Math.Round(bruBianco.Color.R + val * deltaRN);
+                                G = (int)Math.Round(bruBianco.Color.G + val * deltaGN);
                             }
                             else
                             {
