@@ -64,8 +64,8 @@ namespace GalneLix
             Dispatcher.BeginInvoke(new Action(delegate
             {
 
-                // Only this block checks the view model for null. The key-warning check below
-                // dereferences it regardless.
+                // This block checks the view model for null, and so does the key-warning
+                // check below.
                 if (Dispaccio.Instance.ViewModelOneInstance != null)
                 {
                     if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumWorkingMode.EmulationMode)
@@ -102,6 +102,8 @@ namespace GalneLix
                 lastAccess.Refresh();
                 // The warning grid is visible only while the working mode is the enum's default
                 // value.
+                if (Dispaccio.Instance.ViewModelOneInstance != null)
+                {
                 if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != default(EnumWorkingMode))
                 {
                     gridWarningKey.Visibility = Visibility.Hidden;
@@ -109,6 +111,7 @@ namespace GalneLix
                 else
                 {
                     gridWarningKey.Visibility = Visibility.Visible;
+                }
                 }
 
                 // The flag is reloaded here so that a language change made after loading shows up.
