@@ -220,12 +220,12 @@ namespace GalneLix
 
                 if (coda != null)
                 {
-                    // UpdateData runs on a worker thread; the label properties are also set from
-                    // that thread.
+                    // UpdateData runs on a worker thread; the label properties are set on the
+                    // UI thread.
+                    this.lblTitle.TradCode = this.coda.TradTitle;
+                    this.lblTitle.Refresh();
                     new Thread(() =>
                     {
-                        this.lblTitle.TradCode = this.coda.TradTitle;
-                        this.lblTitle.Refresh();
                         this.coda.UpdateData();
                     }).Start();
                 }
@@ -299,6 +299,8 @@ namespace GalneLix
                     {
                         e.Handled = true;
                         bool allow = true;
+                        if (map.grid1.CurrentCell.Column == null)
+                            return;
                         int curCol = map.grid1.CurrentCell.Column.DisplayIndex;
                         // The first column of TAB_BADBIT cannot be edited via the dialog.
                         if (curCol == 0 && coda.CompName == "TAB_BADBIT")
