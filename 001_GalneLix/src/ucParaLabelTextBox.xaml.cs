@@ -69,7 +69,7 @@ namespace GalneLix
         /// </summary>
         public void SimulaEnter()
         {
-            this.txValue_PreviewKeyUp(null, new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Return));
+            this.txValue_PreviewKeyUp(null, new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource ?? PresentationSource.FromVisual(txValue), 0, Key.Return));
         }
         private void txValue_PreviewKeyUp(object sender, KeyEventArgs e)
         {
