@@ -81,7 +81,7 @@ namespace GalneLix
                 Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSwitchingAlim = true;
 
 
-                if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift)) //se premo il pulsante con sopra shift forzo lo switch
+                if (this.Dispatcher.Invoke(() => Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))) //se premo il pulsante con sopra shift forzo lo switch
                 {
                     Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=SWITCHGASFORCED");
                 }
@@ -166,7 +166,12 @@ namespace GalneLix
         {
             // Stops the timer while this tick runs so a slow Dispatcher.Invoke cannot overlap with
             // the next callback; it is rearmed at the end.
-            if (TTimer != null) TTimer.Change(-1, -1);
+            Timer pause = TTimer;
+            if (pause != null)
+            {
+                try { pause.Change(-1, -1); }
+                catch (ObjectDisposedException) { return; }
+            }
             tickCount++;
             try
             {
@@ -260,7 +265,12 @@ namespace GalneLix
             if (tickCount >= 2) tickCount = 0;
             // Rearms only if the control is still visible; the visibility handler sets TTimer to
             // null when hidden.
-            if (TTimer != null) TTimer.Change(100, 100);
+            Timer t = TTimer;
+            if (t != null)
+            {
+                try { t.Change(100, 100); }
+                catch (ObjectDisposedException) { }
+            }
 
         }
         #region "IRefresh"
