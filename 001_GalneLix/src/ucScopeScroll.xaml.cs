@@ -103,12 +103,12 @@ namespace GalneLix
                 if (double.IsNaN(AxisMax)) return;
                 max = AxisMax;
 
-                if (new DateTime((long)max).Ticks > TimeSpan.FromMinutes(3).Ticks)
+                if (new DateTime((long)max).Ticks > TimeSpan.FromMinutes(3).Ticks && new DateTime((long)max).Ticks <= TimeSpan.FromMinutes(10).Ticks)
                 {
                     duration = TimeSpan.FromMinutes(1).Ticks; //window a 1 min
                 }
                 else
-                    if (new DateTime((long)max).Ticks > TimeSpan.FromMinutes(10).Ticks)
+                    if (new DateTime((long)max).Ticks > TimeSpan.FromMinutes(10).Ticks && new DateTime((long)max).Ticks <= TimeSpan.FromMinutes(30).Ticks)
                 {
                     duration = TimeSpan.FromMinutes(5).Ticks; //window a 5 min
                 }
@@ -178,17 +178,17 @@ namespace GalneLix
                 if (double.IsNaN(AxisMax)) return;
                 max = AxisMax;
 
-                if ((long)max > TimeSpan.FromMinutes(3).Ticks && (long)max < TimeSpan.FromMinutes(10).Ticks)
+                if ((long)max > TimeSpan.FromMinutes(3).Ticks && (long)max <= TimeSpan.FromMinutes(10).Ticks)
                 {
                     duration = TimeSpan.FromMinutes(1).Ticks; //window a 1 min
                 }
                 else
-                if ((long)max > TimeSpan.FromMinutes(10).Ticks && (long)max < TimeSpan.FromMinutes(30).Ticks)
+                if ((long)max > TimeSpan.FromMinutes(10).Ticks && (long)max <= TimeSpan.FromMinutes(30).Ticks)
                 {
                     duration = TimeSpan.FromMinutes(5).Ticks; //window a 5 min
                 }
                 else
-                            if (new DateTime((long)max).Ticks > TimeSpan.FromHours(1).Ticks)
+                            if (new DateTime((long)max).Ticks > TimeSpan.FromMinutes(30).Ticks)
                 {
                     duration = TimeSpan.FromMinutes(10).Ticks; //window a 10 minuti
                 }
