@@ -50,7 +50,7 @@ namespace GalneLix
         /// </summary>
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
-            this.Abilita(PIDbitIndex, CheckBox.IsChecked.Value);
+            this.Abilita?.Invoke(PIDbitIndex, CheckBox.IsChecked.Value);
         }
     }
 }
