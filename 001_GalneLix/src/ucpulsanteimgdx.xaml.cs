@@ -154,11 +154,12 @@ namespace GalneLix
                                 IsEnabled = true;
                                 hasToDisable = false;
                                 // The bound flag is routed through AllowDrop so its changes can be
-                                // observed via the descriptor; each Refresh adds another handler.
+                                // observed via the descriptor; a single handler is kept registered.
                                 btn.SetBinding(UIElement.AllowDropProperty, EnabledBoolPropertyName);
                                 DependencyPropertyDescriptor dpd = DependencyPropertyDescriptor.FromProperty(System.Windows.Controls.Button.AllowDropProperty, typeof(Button));
                                 if (dpd != null)
                                 {
+                                    dpd.RemoveValueChanged(btn, ChangeDataEvent);
                                     dpd.AddValueChanged(btn, ChangeDataEvent);
                                 }
                                 // Applies the current bound value immediately, because the change
