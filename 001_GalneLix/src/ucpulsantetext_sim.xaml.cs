@@ -103,8 +103,8 @@ namespace GalneLix
                         this.LanguageCreate = Dispaccio.Instance.DictionarInUse.CodDictionar;
                     }
                     // Colours are reapplied only when the user level has changed since the last
-                    // time they were set; this reads ApplicationStatus without a null check.
-                    if (this.LevelCreate != Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel)
+                    // time they were set, and only once the view model exists.
+                    if (Dispaccio.Instance.ViewModelOneInstance != null && this.LevelCreate != Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel)
                     {
                         SetColors(ref btn);
                         LevelCreate = Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel;
