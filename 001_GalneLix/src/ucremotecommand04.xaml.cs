@@ -15,6 +15,8 @@ namespace GalneLix
     public partial class ucRemoteCommand04 : UserControl
     {
         System.Threading.Timer TTimer;
+        readonly object timerLock = new object();
+        bool timerStopped;
         bool timeSlow;
         int timeSlowCount;
         const int timeSlowMax = 3;
@@ -101,6 +103,7 @@ namespace GalneLix
         {
             if ((bool)e.NewValue)
             {
+                lock (timerLock) { timerStopped = false; }
                 LEDStatusCheck();
                 // Each lamp is a pair of readings named base + "_0" and base + "_1"; subscribing
                 // to both means a change in either one re-evaluates the lamp.
@@ -127,12 +130,16 @@ namespace GalneLix
             }
             else
             {
-                if (TTimer != null)
+                lock (timerLock)
                 {
-                    // Disposing stops blinking while the control is hidden; a later change event
-                    // or status check creates a new timer.
-                    TTimer.Dispose();
-                    TTimer = null;
+                    timerStopped = true;
+                    if (TTimer != null)
+                    {
+                        // Disposing stops blinking while the control is hidden; showing the
+                        // control again creates a new timer.
+                        TTimer.Dispose();
+                        TTimer = null;
+                    }
                 }
 
                 Dispaccio.Instance.ViewModelOneInstance.LED_BEN_0.OnChange -= LED_OnChange;
@@ -176,13 +183,17 @@ namespace GalneLix
                         // it, and the next tick turns the lamp off and parks the timer.
                         if (l1.ValueBool || l2.ValueBool)
                         {
-                            if (TTimer == null)
+                            lock (timerLock)
                             {
-                                TTimer = new System.Threading.Timer(LEDTimerExpired, null, timerTime, timerTime);
+                                if (timerStopped) return;
+                                if (TTimer == null)
+                                {
+                                    TTimer = new System.Threading.Timer(LEDTimerExpired, null, timerTime, timerTime);
+                                    return;
+                                }
+                                TTimer.Change(timerTime, timerTime);
                                 return;
                             }
-                            TTimer.Change(timerTime, timerTime);
-                            return;
                         }
                     }
                 }
@@ -282,14 +293,18 @@ namespace GalneLix
                 }
             });
 
-            if (TTimer != null)
+            lock (timerLock)
             {
-                if (enableTimer) { TTimer.Change(timerTime, timerTime); }
-                else { TTimer.Change(-1, -1); }
-            }
-            else if (enableTimer)
-            {
-                TTimer = new System.Threading.Timer(LEDTimerExpired, null, timerTime, timerTime);
+                if (timerStopped) return;
+                if (TTimer != null)
+                {
+                    if (enableTimer) { TTimer.Change(timerTime, timerTime); }
+                    else { TTimer.Change(-1, -1); }
+                }
+                else if (enableTimer)
+                {
+                    TTimer = new System.Threading.Timer(LEDTimerExpired, null, timerTime, timerTime);
+                }
             }
         }
 
