@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace Seltefen
@@ -57,11 +58,10 @@ namespace Seltefen
                     DataView DW = new DataView();
                     try
                     {
-                        DW = new DataView(Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.Scope.ScopeData);
                         TimeSpan xx = Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.Scope.stopWatch.Elapsed;
-                        // TimeSpan text takes the form "hh:mm:ss.fffffff", so the filter reads
-                        // like "TickTime > 00:00:05.1234567".
-                        DW.RowFilter = "TickTime > " + xx.ToString();
+                        // A RowFilter cannot compare TimeSpan values, so the view is filtered by a
+                        // predicate; it still takes in the rows added later.
+                        DW = Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.Scope.ScopeData.AsEnumerable().Where(r => (TimeSpan)r["TickTime"] > xx).AsDataView();
                         // OnChangeData fires with null args on every read of DataSource, in both
                         // branches.
                         if (OnChangeData != null)
