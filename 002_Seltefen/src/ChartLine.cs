@@ -55,7 +55,7 @@ namespace Seltefen
             get { return Line; }
             set
             {
-                OnPropertyChanged("Line");
+                OnPropertyChanged("DataLine");
             }
         }
 
@@ -64,7 +64,7 @@ namespace Seltefen
             get { return LineFull; }
             set
             {
-                OnPropertyChanged("LineFull");
+                OnPropertyChanged("DataLineFull");
             }
         }
 
