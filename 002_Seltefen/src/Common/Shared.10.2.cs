@@ -468,8 +468,9 @@ namespace Seltefen.Common
                 } //-- if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOINJ_sel)
 
                 // Level-sensor values are written only when the choice differs from the current
-                // sensor. The lookup result is used without a null check.
-                if (!(Priv.Dispaccio.Instance.ViewModelOneInstance.TIPO_SENS_LEVEL.Value.ToString() == Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOLEVEL.ToString()))
+                // sensor and matches an entry in the sensor list.
+                if (!(Priv.Dispaccio.Instance.ViewModelOneInstance.TIPO_SENS_LEVEL.Value.ToString() == Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOLEVEL.ToString())
+                    && Priv.Dispaccio.Instance.GasLevelSensorList.Any(x => x.CodSensor == Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOLEVEL.ToString()))
                 {
                     GasLevelSensor lstlev = (from x in Priv.Dispaccio.Instance.GasLevelSensorList where x.CodSensor == Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOLEVEL.ToString() select x).FirstOrDefault();
                     Priv.Dispaccio.Instance.Plist.Add(ParametersNameList.INV_MASK.ToString(), lstlev.INV);
@@ -1481,7 +1482,7 @@ namespace Seltefen.Common
                     if (fin_err && Priv.Dispaccio.Instance.ViewModelOneInstance.TUNE_SelezionaTipodiAdattivita != 1)
                     {
                         Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEOK = false;
-                        while (!Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEOK || !Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNECANCELLED)
+                        while (!Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEOK && !Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNECANCELLED)
                         { Thread.Sleep(100); }
                     }
                 }
@@ -2088,9 +2089,9 @@ namespace Seltefen.Common
 
                         Priv.Dispaccio.Instance.Plist.Execute();
 
-                        // This wait does not check cancel or errors.
-                        while (SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) != 3)
-                            Thread.Sleep(500);
+                        // This wait ends early on cancel or on an error.
+                        while (SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) != 3 && !Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNECANCELLED && errTune == 0)
+                        { Thread.Sleep(500); errTune = TuneCheckEngineON(true, -1); }
 
                         Priv.Dispaccio.Instance.ViewModelOneInstance.AUTOTUNESTEP.Value = 1800;
 
