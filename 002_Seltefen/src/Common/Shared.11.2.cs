@@ -336,6 +336,7 @@ namespace Seltefen.Common
                                 decimal temp = (decimal)((mapCarb.yAxisMapped[prec] - mapCarb.yAxisMapped[i]) / 2 + (mapCarb.yAxisMapped[i]));
                                 temp = Math.Round((temp / (decimal)128), 0) * (decimal)128;
                                 mapCarb.yAxisMapped[off] = (int)temp;
+                                off = 0;
                                 prec = i;
                                 }
                             }
@@ -424,7 +425,7 @@ namespace Seltefen.Common
                         decimal yp = Common.SELTEFENConvert.ToDecimal(row_mapCarb.Columns[k1].ColumnName);
                         int rigaMod_tb_std = 0, colMod_tb_std = 1;
                         for (int _std = 0; _std < temp_std.Rows.Count; _std++)
-                            if (Math.Round(Common.SELTEFENConvert.ToDecimal(temp_std.Rows[_std][0]) / 0.5m, 1) * 0.5m <= rpm)
+                            if (Math.Round(Common.SELTEFENConvert.ToDecimal(temp_std.Rows[_std][0]) / 0.5m) * 0.5m <= rpm)
                                 rigaMod_tb_std = _std;
                         for (int _std = 1; _std < temp_std.Columns.Count; _std++)
                             if (Math.Round(Common.SELTEFENConvert.ToDecimal(temp_std.Columns[_std].ColumnName) / 250) * 250 <= yp)
