@@ -347,7 +347,7 @@ namespace Seltefen.Common
 			}
 
 			var mapTot = 128 * (ydim - 2);
-			var isValvetroni = Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOMOTOR == 1;
+			var isValvetroni = Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOMOTOR == 2;
 
 			Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOFONDOSCALATINJBENZ = -1;
             Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNE_tempTINJBENZ = -1;
@@ -2378,9 +2378,10 @@ namespace Seltefen.Common
 						Dispaccio.Instance.Plist.Execute();
 
 						// Aspetta effettiva applicazione nuove regole
-						while (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) != 3)
+						while (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) != 3 && !Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNECANCELLED && errTune == 0)
 						{
 							Thread.Sleep(500);
+							errTune = TuneCheckEngineON(true, -1);
 						}
 
 						// Non svuotare MAP_3D BENZINA campioni quando si passa a gas
