@@ -17,10 +17,10 @@ namespace Seltefen.Common
     {
         public void WriteInfoFile()
         {
-            // Base lengths of the name (40) and note (80) fields. They are enlarged by one for
-            // every numbered BIF_ parameter the unit defines.
-            int NumberOfCharater = 40;
-            int NumberOfCharaterNote = 80;
+            // Lengths of the name and note fields. They count one for every numbered BIF_
+            // parameter the unit defines.
+            int NumberOfCharater = 0;
+            int NumberOfCharaterNote = 0;
 
             // The flag stays raised while the info parameters are queued and executed, and is
             // cleared afterwards. An exception from Execute would leave it set.
