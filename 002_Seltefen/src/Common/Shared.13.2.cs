@@ -702,7 +702,7 @@ namespace Seltefen.Common
                     {
                         Port = 587,
                         Host = "smtp.sendgrid.net",
-                        EnableSsl = false,
+                        EnableSsl = true,
                         UseDefaultCredentials = false,
                         Credentials = new System.Net.NetworkCredential("apikey", Environment.GetEnvironmentVariable("Autr:SendGrid:Apikey")),
                         DeliveryMethod = SmtpDeliveryMethod.Network,
