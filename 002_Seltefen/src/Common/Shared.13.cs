@@ -209,7 +209,7 @@ namespace Seltefen.Common
                     // partial overlap does not exclude it. It is kept when it overlaps any write
                     // range, with both ends inclusive.
                     foreach (KeyValuePair<int, int> item in memtoexcldict)
-                        if (add >= item.Key && add + len <= item.Value)
+                        if (add >= item.Key && add + len - 5 <= item.Value)
                             excl = true;
                     foreach (KeyValuePair<int, int> item in memtowrtdict)
                         if (add + len >= item.Key && add <= item.Value)
