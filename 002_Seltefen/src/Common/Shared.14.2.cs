@@ -235,6 +235,8 @@ namespace Seltefen.Common
             if (!isCheckingSameECU && !isReconnecting)
             {
                 isCheckingSameECU = true;
+                try
+                {
                 if (foundECUDiscrepancy == EnumECUDiscrepancy.None
                     && Dispaccio.Instance.ViewModelOneInstance != null
                     && (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumWorkingMode.Online
@@ -305,7 +307,11 @@ namespace Seltefen.Common
                     // A skipped check also resets the count.
                     countECUDiffFound = 0;
                 }
-                isCheckingSameECU = false;
+                }
+                finally
+                {
+                    isCheckingSameECU = false;
+                }
             }
             return discrepancies;
         }
@@ -324,6 +330,8 @@ namespace Seltefen.Common
                 Thread t = new Thread(new ThreadStart(
                 () =>
                 {
+                    try
+                    {
                     Dispaccio.Instance.MotoreComunicazione.StopPollingProcess(true);
 
                     Dispaccio.Instance.ClearLists();
@@ -341,12 +349,16 @@ namespace Seltefen.Common
                             Dispaccio.Instance.MotoreComunicazione.GoOffline();
                             break;
                     }
+                    }
+                    finally
+                    {
+                        isReconnecting = false;
+                    }
                 }));
                 t.SetApartmentState(ApartmentState.STA);
                 t.IsBackground = true;
                 t.Priority = ThreadPriority.Highest;
                 t.Start();
-                isReconnecting = false;
             }
         }
 
