@@ -674,7 +674,7 @@ namespace Seltefen.Common
                         {
                             Port = 587,
                             Host = "smtp.sendgrid.net",
-                            EnableSsl = false,
+                            EnableSsl = true,
                             UseDefaultCredentials = false,
                             Credentials = new NetworkCredential(
                                 "apikey",
