@@ -60,6 +60,8 @@ namespace Seltefen.Common
             if (!isCheckingSameECU && !isReconnecting)
             {
                 isCheckingSameECU = true;
+                try
+                {
                 // `|` binds tighter than `&&`, so bypassSwState only stands in for the online-mode
                 // test. A pending discrepancy or a null view model still skips the check.
                 if (foundECUDiscrepancy == EnumECUDiscrepancy.None && Dispaccio.Instance.ViewModelOneInstance != null && (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumWorkingMode.Online) | bypassSwState)
@@ -131,7 +133,11 @@ namespace Seltefen.Common
                 {
                     countECUDiffFound = 0;
                 }
-                isCheckingSameECU = false;
+                }
+                finally
+                {
+                    isCheckingSameECU = false;
+                }
             }
             return discrepanciesFound;
         }
@@ -143,6 +149,8 @@ namespace Seltefen.Common
                 isReconnecting = true;
                 Thread initComThread = new Thread(() =>
                 {
+                    try
+                    {
                     // Polling is stopped and the lists cleared before communication restarts, so
                     // the new session begins from empty lists.
                     Dispaccio.Instance.MotoreComunicazione.StopPollingProcess(true);
@@ -157,6 +165,11 @@ namespace Seltefen.Common
                         return;
                     }
                     Dispaccio.Instance.MotoreComunicazione.GoOffline();
+                    }
+                    finally
+                    {
+                        isReconnecting = false;
+                    }
                 });
                 initComThread.SetApartmentState(ApartmentState.STA);
                 // As a background thread it does not keep the process alive when the application
@@ -164,7 +177,6 @@ namespace Seltefen.Common
                 initComThread.IsBackground = true;
                 initComThread.Priority = ThreadPriority.Highest;
                 initComThread.Start();
-                isReconnecting = false;
             }
         }
 
@@ -241,7 +253,11 @@ namespace Seltefen.Common
                 CancellationToken ct = tokenSource.Token;
                 Task<string> task = Task.Run(async () =>
                 {
-                    return await new System.Net.WebClient().DownloadStringTaskAsync(uri);
+                    var client = new System.Net.WebClient();
+                    using (ct.Register(client.CancelAsync))
+                    {
+                        return await client.DownloadStringTaskAsync(uri);
+                    }
                 }, tokenSource.Token);
 
                 // A timeout of 0 waits with no limit.
@@ -400,7 +416,7 @@ namespace Seltefen.Common
             if (dueTime > TimeSpan.Zero)
                 await Task.Delay(dueTime, token);
             // Repeat this loop until cancelled.
-            while (!token.IsCancellationRequested && (iterations < 0 || iterations >= cont))
+            while (!token.IsCancellationRequested && (iterations < 0 || iterations > cont))
             {
                 // Call our onTick function.
                 onTick?.Invoke();
