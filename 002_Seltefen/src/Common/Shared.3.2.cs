@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
 
@@ -115,7 +116,11 @@ namespace Seltefen.Common
             strBuild.AppendLine("HFileName=" + filePath.Replace(SELTEFENFileExtension.ConfigurationExt, string.Empty).Substring(filePath.LastIndexOf("\\") + 1));
             if (IsOfficial && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyUserLevel >= 30)
             {
-                int hash = strBuild.GetHashCode();
+                int hash;
+                using (SHA256 sha = SHA256.Create())
+                {
+                    hash = BitConverter.ToInt32(sha.ComputeHash(Encoding.UTF8.GetBytes(strBuild.ToString())), 0);
+                }
                 strBuild.AppendLine(string.Format("HHASH={0}", hash));
             }
             else
