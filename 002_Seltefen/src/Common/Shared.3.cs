@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 
 namespace Seltefen.Common
@@ -102,7 +103,11 @@ namespace Seltefen.Common
             result.AppendLine("HFileName=" + filePath.Replace(SELTEFENFileExtension.ConfigurationExt, string.Empty).Substring(filePath.LastIndexOf("\\") + 1));
             if (IsOfficial && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyUserLevel >= 30)
             {
-                int hash = result.GetHashCode();
+                int hash;
+                using (SHA256 sha = SHA256.Create())
+                {
+                    hash = BitConverter.ToInt32(sha.ComputeHash(Encoding.UTF8.GetBytes(result.ToString())), 0);
+                }
                 result.AppendLine($"HHASH={hash}");
             }
             else
