@@ -26,9 +26,11 @@ namespace Seltefen.Common
             }
 
             // Fallback applies only when the masking lookup returned null and Priv.Execution.Ver
-            // is set. Otherwise a null oMasking_From reaches the NCil comparisons below.
+            // is set. Otherwise a null oMasking_From falls back to the hardware in use.
             if (oMasking_From == null && Priv.Execution.Ver)
                 oMasking_From = new Models.Masking { Hardware = Priv.Dispaccio.Instance.DistributionInUse.OfflineHardware };
+            if (oMasking_From == null)
+                oMasking_From = new Models.Masking { Hardware = Priv.Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware };
 
             // isOnlineMode is true when the working mode is Offline, so every "!isOnlineMode"
             // block below runs only when the unit is not in Offline mode.
@@ -692,6 +694,8 @@ namespace Seltefen.Common
 
                 mpX = Priv.Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.RPM_COM.ToString());
 
+                if (mpX != null)
+                {
                 // RPM_COM is read from the loaded value first and is replaced by the default value
                 // below when restoring defaults.
                 var rpmcom = SELTEFENConvert.ToInt32(mpX.ValoreFromLoadedFile);
@@ -716,6 +720,7 @@ namespace Seltefen.Common
                         mpY.ValoreFromLoadedFile = rpmcom;
                         mpY.ValoreFromDefaultFile = rpmcom;
                     }
+                }
                 }
 
             }
