@@ -35,7 +35,7 @@ namespace Seltefen.Common
             if (updateFrom == EnumConstByte.UseValueFromLoadedFile &&
                 !string.IsNullOrEmpty(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.MaskTextCodeFromFile))
             {
-                deafultMask = Dispaccio.Instance.Rep.GetMaskingByID(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.MaskTextCodeFromFile);
+                deafultMask = Dispaccio.Instance.Rep.GetMaskingByID(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.MaskTextCodeFromFile) ?? (Execution.Ver ? null : deafultMask);
             }
 
             // When the lookup gives no mask and Execution.Ver is set, the distribution's offline
