@@ -61,7 +61,7 @@ namespace Seltefen.Common
                 {
                     // Entries are ordered newest first by Date. Only entries with non-empty file
                     // data qualify.
-                    result = Dispaccio.Instance.FirmwarerList.OrderByDescending(x => x.Date).FirstOrDefault(x => x.HardwareId == hw.HardwareId && x.FileData != string.Empty);
+                    result = Dispaccio.Instance.FirmwarerList.OrderByDescending(x => x.Date).FirstOrDefault(x => x.HardwareId == hw.HardwareId && !string.IsNullOrEmpty(x.FileData));
                 }
 
             }
@@ -88,6 +88,8 @@ namespace Seltefen.Common
             {
                 Dispaccio.Instance.ViewModelOneInstance.FirmManager.IsUpdatingFirmware = true;
             }
+            try
+            {
 
             // The ECU configuration is saved to a file before flashing so it can be reloaded after
             // the restart. This is skipped when no firmware is in use, when the firmware is
@@ -388,6 +390,11 @@ namespace Seltefen.Common
             }
 
             Dispaccio.Instance.CommonUseIntance.RefreshMainWindow(true);
+            }
+            finally
+            {
+                Dispaccio.Instance.ViewModelOneInstance.FirmManager.IsUpdatingFirmware = false;
+            }
         }
         /// <summary>
         /// Tables are equal only if both are non-null, have the same column count, row count and
