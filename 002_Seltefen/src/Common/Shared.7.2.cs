@@ -800,10 +800,10 @@ namespace Seltefen.Common
                 {
                     if (SELTEFENConvert.ToInt32(par.Value) == pid)
                     {
-                        resu[0] = (byte)Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + " _VAL_A").Value;
-                        resu[1] = (byte)Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + " _VAL_B").Value;
-                        resu[2] = (byte)Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + " _VAL_C").Value;
-                        resu[3] = (byte)Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + " _VAL_D").Value;
+                        resu[0] = (byte)Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + "_VAL_A").Value;
+                        resu[1] = (byte)Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + "_VAL_B").Value;
+                        resu[2] = (byte)Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + "_VAL_C").Value;
+                        resu[3] = (byte)Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + "_VAL_D").Value;
                         break;
                     }
                 }
