@@ -254,7 +254,7 @@ namespace Seltefen.Common
                         min = Delta[x - corners[2]];
                     average += Delta[x - corners[2]];
                 }
-                average /= SELTEFENConvert.ToDecimal(corners[1] - corners[0] + 1);
+                average /= SELTEFENConvert.ToDecimal(corners[3] - corners[2] + 1);
                 if (average - min > max - average)
                     min = (int)Math.Truncate(average - (max - average));
                 else
@@ -290,7 +290,7 @@ namespace Seltefen.Common
                         min = Delta[x - corners[2]];
                     average += Delta[x - corners[2]];
                 }
-                average /= SELTEFENConvert.ToDecimal(corners[1] - corners[0] + 1);
+                average /= SELTEFENConvert.ToDecimal(corners[3] - corners[2] + 1);
                 if (average - min > max - average)
                     min = (int)Math.Truncate(average - (max - average));
                 else
@@ -359,7 +359,7 @@ namespace Seltefen.Common
         /// </summary>
         private bool AppianaMappa(Map mp, int raggio, int maxSalto, int minPunti, bool mantieni, int valnull, bool centraAvalnull)
         {
-            int numPt = -1;
+            int numPt = 0;
             int media = 0;
             int startX;
             int startY;
@@ -377,7 +377,7 @@ namespace Seltefen.Common
                     { media += originalVal; numPt++; }
                 }
             // applica confronto
-            bool res = numPt >= minPunti;
+            bool res = numPt > 0 && numPt >= minPunti;
             if (res)
             {
                 if (centraAvalnull)
@@ -586,10 +586,10 @@ namespace Seltefen.Common
                 Parametro p = Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + "_ABIL");
                 if (p != null && SELTEFENConvert.ToInt32(p.Value) == pid)
                 {
-                    res[0] = (byte)Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + " _VAL_A").Value;
-                    res[1] = (byte)Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + " _VAL_B").Value;
-                    res[2] = (byte)Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + " _VAL_C").Value;
-                    res[3] = (byte)Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + " _VAL_D").Value;
+                    res[0] = (byte)Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + "_VAL_A").Value;
+                    res[1] = (byte)Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + "_VAL_B").Value;
+                    res[2] = (byte)Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + "_VAL_C").Value;
+                    res[3] = (byte)Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("OBD_PID" + i.ToString("00") + "_VAL_D").Value;
                     break;
                 }
             }
