@@ -364,6 +364,7 @@ namespace Seltefen.Common
             string err = string.Empty;
             Priv.Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_407"), false);
             bool ret = true;
+            bool lastmsg = false;
             Models.Message mymsg = Priv.Dispaccio.Instance.MessageList.FirstOrDefault(x => x.CodMessage == "OBD_INIT");
             if (mymsg != null)
             {
@@ -440,7 +441,8 @@ namespace Seltefen.Common
                                     Priv.Dispaccio.Instance.ViewModelOneInstance.OBDINITPAR06.MessageParameterValueFromPC = BitConverter.GetBytes(SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.OBD_ECU_ADR.Value))[0];
                                     // Only the request for the last PID in the list is flagged as
                                     // the final message.
-                                    Priv.Dispaccio.Instance.MotoreComunicazione.ExecuteLockingMessage(mymsg.CodMessage, i == Priv.Dispaccio.Instance.PidSupportedList.Count - 1, true);
+                                    lastmsg = i == Priv.Dispaccio.Instance.PidSupportedList.Count - 1;
+                                    Priv.Dispaccio.Instance.MotoreComunicazione.ExecuteLockingMessage(mymsg.CodMessage, lastmsg, true);
                                     if ((SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.OBDINITPAR01.Value) == 0xFF) && (SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.OBDINITPAR02.Value) == 0xFF))
                                     {
                                         var MyParam = Priv.Dispaccio.Instance.PidParameterList.Where(x => x.PID == Priv.Dispaccio.Instance.PidSupportedList[i]).ToList();
@@ -507,6 +509,7 @@ namespace Seltefen.Common
                     }
                 }
             }
+            if (!lastmsg) { Priv.Dispaccio.Instance.MotoreComunicazione.StartPollingProcess(true); }
             Priv.Dispaccio.Instance.CommonUseIntance.AlertMSGClose();
         }
         /// <summary>
@@ -561,19 +564,19 @@ namespace Seltefen.Common
                         Models.Translation mytr1 = Priv.Dispaccio.Instance.TranslationList.FirstOrDefault(x => x.CodTranslation == mycodT);
 
                         // When no exact translation exists, the lookup widens one character at a
-                        // time from the right. "P0301" tries "P030X", then "P03XX", then "P0XXX".
+                        // time from the right. "P0301" tries "DTC_P030X", then "DTC_P03XX", then "DTC_P0XXX".
                         // The first match wins, and with no match the bare code is shown.
                         if (mytr1 == null)
                         {
-                            mycodT = valuetxt.Substring(0, valuetxt.Length - 1) + "X";
+                            mycodT = "DTC_" + valuetxt.Substring(0, valuetxt.Length - 1) + "X";
                             mytr1 = Priv.Dispaccio.Instance.TranslationList.FirstOrDefault(x => x.CodTranslation == mycodT);
                             if (mytr1 == null)
                             {
-                                mycodT = valuetxt.Substring(0, valuetxt.Length - 2) + "XX";
+                                mycodT = "DTC_" + valuetxt.Substring(0, valuetxt.Length - 2) + "XX";
                                 mytr1 = Priv.Dispaccio.Instance.TranslationList.FirstOrDefault(x => x.CodTranslation == mycodT);
                                 if (mytr1 == null)
                                 {
-                                    mycodT = valuetxt.Substring(0, valuetxt.Length - 3) + "XXX";
+                                    mycodT = "DTC_" + valuetxt.Substring(0, valuetxt.Length - 3) + "XXX";
                                     mytr1 = Priv.Dispaccio.Instance.TranslationList.FirstOrDefault(x => x.CodTranslation == mycodT);
                                 }
                             }
