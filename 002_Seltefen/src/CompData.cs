@@ -295,9 +295,10 @@ namespace Seltefen
                     param.OnChange -= p_OnChange;
                     param.OnChange += p_OnChange;
                     // The entered value is in display units and is divided by UmsConversion to get
-                    // the raw scale before any mode uses it.
+                    // the raw scale before the absolute and linear modes use it; a percent has no unit.
                     double idxUmsValue = param.UmsConversion;
-                    value = value / idxUmsValue;
+                    if (mode != EnumMapChangeMode.Percentuale)
+                        value = value / idxUmsValue;
 
                     if (mode == EnumMapChangeMode.Assoluto)
                     {
@@ -323,7 +324,8 @@ namespace Seltefen
                     param.OnChange -= p_OnChange;
                     param.OnChange += p_OnChange;
                     double idxUmsValue = param.UmsConversion;
-                    value = value / idxUmsValue;
+                    if (mode != EnumMapChangeMode.Percentuale)
+                        value = value / idxUmsValue;
 
                     if (mode == EnumMapChangeMode.Assoluto)
                     {
