@@ -183,11 +183,15 @@ namespace Seltefen {
                         ret = false;
                         Priv.Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_545"), true);
                     } else {
-                        Priv.Dispaccio.Instance.Plist.Add(ParametersNameList.SELRPMTEMP1.ToString(), (int)SelTempOrLam.UtilizzaValoreDefault);
-                        Priv.Dispaccio.Instance.Plist.Add(ParametersNameList.SELTEMPLAMBDA1.ToString(), (int)SelTempOrLam.UtilizzaValoreDefault);
+                        if (!AlimentazioneNegativa()) {
+                            Priv.Dispaccio.Instance.Plist.Add(ParametersNameList.SELRPMTEMP1.ToString(), (int)SelTempOrLam.UtilizzaValoreDefault);
+                            Priv.Dispaccio.Instance.Plist.Add(ParametersNameList.SELTEMPLAMBDA1.ToString(), (int)SelTempOrLam.UtilizzaValoreDefault);
+                        }
                     }
                 } else {
-                    Priv.Dispaccio.Instance.Plist.Add(ParametersNameList.SELRPMTEMP1.ToString(), (int)SelTempOrLam.RichiedeDatiProsecuzione);
+                    if (!AlimentazioneNegativa()) {
+                        Priv.Dispaccio.Instance.Plist.Add(ParametersNameList.SELRPMTEMP1.ToString(), (int)SelTempOrLam.RichiedeDatiProsecuzione);
+                    }
                 }
             }
             //questo è il caso quando si dove impostare qualcosa quando il motore sta girando
@@ -201,6 +205,12 @@ namespace Seltefen {
             }
 
             return ret;
+        }
+
+        private bool AlimentazioneNegativa() {
+            return Priv.Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool &&
+                (SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) == (int)StatoCan.AlimentazioneNegativa ||
+                SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value) == (int)StatoCan.AlimentazioneNegativa);
         }
 
         public override void SetValore(object Key) {
