@@ -87,7 +87,7 @@ namespace Seltefen
                 }
                 // Truncates to a multiple of 128, then divides by 1000. For example, 5000 and 5300
                 // average 5150, which gives 5120 and then 5.12.
-                finalXvalue = Math.Truncate((Convert.ToDouble(totalMsIno) / count) / 128) * 128;
+                finalXvalue = Math.Truncate((Convert.ToDouble(totalMsIno) / Math.Max(count, 1)) / 128) * 128;
                 finalXvalue = finalXvalue / 1000;
                 ValoriCrossX = finalXvalue;
                 // Truncates to a multiple of 43 with a floor of 129, then divides by 1000. For
