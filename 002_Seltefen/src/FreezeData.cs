@@ -124,6 +124,8 @@ namespace Seltefen
             if (this.isReading == false)
             {
                 this.isReading = true;
+                try
+                {
                 this.Data.Rows.Clear();
                 // FRZ_INDEXERR is zero-based while the fault parameters start at 01, so a value of
                 // 0 selects "ERRSTATUS01".
@@ -307,7 +309,11 @@ namespace Seltefen
                             /* # */"22",
                             /* Descr */p.Description,
                             /* value */p.ValueMeasure,  });
-                this.isReading = false;
+                }
+                finally
+                {
+                    this.isReading = false;
+                }
             }
         }
        
