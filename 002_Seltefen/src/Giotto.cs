@@ -171,6 +171,10 @@ namespace Seltefen
                                 shared.TestInstallerData(itemMessageToChange);
                             }
                         }
+                        if (showWaitMessage)
+                        {
+                            Priv.Dispaccio.Instance.CommonUseIntance.UpdateMSGClose();
+                        }
                     }
                     Priv.Dispaccio.Instance.Plist.Clear();
                 }
