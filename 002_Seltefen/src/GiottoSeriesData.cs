@@ -38,6 +38,11 @@ namespace Seltefen
                         newColor = "#FFFFFFFF";
                         break;
 
+                    // An ARGB string, as written by the getter, is used as it is.
+                    case string c when c.StartsWith("#"):
+                        newColor = c;
+                        break;
+
                     default:
                         // Decimal device value to three hex digits, each followed by 0. For
                         // example "3888" gives F30, then "#FFF03000". Above 4095 there are four
