@@ -144,6 +144,7 @@ namespace Seltefen
 
             if (Dispaccio.Instance.ViewModelOneInstance.ENUMLAMBDMASK_EX.ValueBool)
             {
+                POS = string.Empty;
                 // A == 1 uses the HIGHANT/LOWANT pair. Any other value uses HIGHPOST/LOWPOST. The
                 // text is built only when both values of the pair are selected.
                 if (A == 1)
@@ -290,6 +291,7 @@ namespace Seltefen
                 // per-injector contribution in front of the max-power detail, e.g. " 5" + txt_027
                 // + " (a - b rpm / c " + txt_027 + ")".
                 var _ABIL = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.MaxPwr_EX.Value);
+                POS = string.Empty;
                 // La parte relativa al MaxPower y ai Contributi
                 if (_ABIL != 0)
                 {
