@@ -99,6 +99,8 @@ namespace Seltefen
             if(!IsReading)
             {
                 IsReading = true;
+                try
+                {
                 Data.Rows.Clear();
 
                 for (int i = 0; i < 5; i++)
@@ -133,8 +135,11 @@ namespace Seltefen
                     Data.Rows.Add(rr);
 
                 }
-
-                IsReading = false;
+                }
+                finally
+                {
+                    IsReading = false;
+                }
             }
 
 
@@ -152,13 +157,13 @@ namespace Seltefen
 
             foreach (var cell in cellIndexes)
             {
-                if (cell.Key == 0)
+                if (cell.Key == 0 && cell.Value != 0)
                 {
                     // Header-row cell: moves that RPM breakpoint by 100, with no limit check.
                     Priv.Dispaccio.Instance.Plist.Add("SCALA_RPM_" + (cell.Value -1).ToString("00"), SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("SCALA_RPM_" + (cell.Value - 1).ToString("00")).Value) + 100);
                 }
 
-                if (cell.Value == 0)
+                if (cell.Value == 0 && cell.Key != 0)
                 {                    
                     // Label-column cell: moves that pressure breakpoint by 10, with no limit
                     // check.
@@ -195,12 +200,12 @@ namespace Seltefen
 
             foreach (var cell in cellIndexes)
             {
-                if (cell.Key == 0)
+                if (cell.Key == 0 && cell.Value != 0)
                 {
                     Priv.Dispaccio.Instance.Plist.Add("SCALA_RPM_" + (cell.Value - 1).ToString("00"), SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("SCALA_RPM_" + (cell.Value - 1).ToString("00")).Value) - 100);
                 }
 
-                if (cell.Value == 0)
+                if (cell.Value == 0 && cell.Key != 0)
                 {
                     Priv.Dispaccio.Instance.Plist.Add("SCALA_VAC_" + (cell.Key - 1).ToString("00"), SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("SCALA_VAC_" + (cell.Key - 1).ToString("00")).Value) - 10);
                 }
@@ -259,7 +264,7 @@ namespace Seltefen
                             newVal = oldVal + (oldVal / 100) * val;                        
                             
 
-                        if (newVal * 1000 >= (decimal)oSensor.Minmv || newVal * 1000 <= (decimal)oSensor.Maxmv)                        
+                        if (newVal >= (decimal)oSensor.Minmv && newVal <= (decimal)oSensor.Maxmv)
                             SetNewValue = true;
 
                         if (SetNewValue)
