@@ -29,7 +29,7 @@ namespace Seltefen
 
         private System.Threading.Thread ttBinding;
 
-        private int[] cArr;
+        private int[] cArr = new int[196];
 
         private ObservableCollection<ValueChartLine> CampBenz = new ObservableCollection<ValueChartLine>();
         private ObservableCollection<ValueChartLine> CampGas = new ObservableCollection<ValueChartLine>();
@@ -96,9 +96,10 @@ namespace Seltefen
                 double bottom = 195;
                 double top = 0;
                 int Count = 0;
-                // RecalcAll starts a worker and returns at once, so cArr may still hold an earlier
-                // run. It is checked at most twice, 100 ms apart, for the full 196 entries.
+                // RecalcAll starts a worker and returns at once, so the worker is joined before
+                // cArr is read. It is checked at most twice, 100 ms apart, for the full 196 entries.
                 RecalcAll();
+                ttBinding?.Join();
                 int[] cArr = this.cArr;
                 if (cArr.Length != 196)
                 {
