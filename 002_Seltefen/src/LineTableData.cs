@@ -46,14 +46,14 @@ namespace Seltefen
                 //aggiungi righe
 
         
-                if ( Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.LineCampBenz.DataXGrid != null ||  Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.LineCampGas.DataXGrid != null)
+                if ( Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.LineCampBenz.DataXGrid != null &&  Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.LineCampGas.DataXGrid != null)
                 {
                    DataTable dtBenz = Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.LineCampBenz.DataXGrid.ToTable();
                    DataTable dtGas = Seltefen.Priv.Dispaccio.Instance.ViewModelOneInstance.LineCampGas.DataXGrid.ToTable();
                 
                    // Row i has MAP i × 0.043, so row 10 is 0.43. Rows 0 to 2 stay zero. Row i from
                    // 3 on reads sample row i − 3, so row 42 reads sample row 39.
-                   if (dtBenz.Rows.Count >= 39 && dtGas.Rows.Count >= 39)
+                   if (dtBenz.Rows.Count >= 40 && dtGas.Rows.Count >= 40)
                    {
                        for (int i=0; i < 43; i++)
                        {
