@@ -120,7 +120,8 @@ namespace Seltefen
 				// When the shapes match, cells are copied into the existing table, so dataToShow
 				// and its DefaultView stay the same objects. A shape change, for example after
 				// hidden columns were removed, replaces the table.
-				if (this.MPIBase.dataToShow.Columns.Count != this.MPIBase.dataToUse.Columns.Count)
+				if (this.MPIBase.dataToShow.Columns.Count != this.MPIBase.dataToUse.Columns.Count ||
+					this.MPIBase.dataToShow.Rows.Count != this.MPIBase.dataToUse.Rows.Count)
 				{
 					this.MPIBase.dataToShow = this.MPIBase.dataToUse.Copy();
 				}
@@ -773,9 +774,9 @@ namespace Seltefen
 
 				// Columns and rows are removed from the end so the indexes still to be checked do
 				// not shift.
-				for (int c = this.dtCellsOKorNot.Columns.Count - 1; c > 0; c--)
+				for (int c = this.dtCellsOKorNot.Columns.Count - 1; c >= 0; c--)
 				{
-					if (!this.MPIBase.ColVisible(c))
+					if (!this.MPIBase.ColVisible(c + 1))
 					{
 						this.dtCellsOKorNot.Columns.RemoveAt(c);
 					}
