@@ -120,7 +120,7 @@ namespace Seltefen
                 if (Dispaccio.Instance.ViewModelOneInstance != null)
                 {
                     // Enabled only when the value is exactly 10.0.
-                    if (Dispaccio.Instance.ViewModelOneInstance.MAXPWRMASK_EX != null && Dispaccio.Instance.ViewModelOneInstance.MaxPwr_EX.ValueDouble == 10.0)
+                    if (Dispaccio.Instance.ViewModelOneInstance.MAXPWRMASK_EX != null && Dispaccio.Instance.ViewModelOneInstance.MaxPwr_EX != null && Dispaccio.Instance.ViewModelOneInstance.MaxPwr_EX.ValueDouble == 10.0)
                         return true;
                 }
                 return false;
@@ -130,13 +130,13 @@ namespace Seltefen
         public bool HasOBD
         {
             // Missing hardware counts as no OBD.
-            get { return Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware?.OBD ?? false; }
+            get { return Dispaccio.Instance.ViewModelOneInstance?.FirmManager.FirmwareInUse.Hardware?.OBD ?? false; }
         }
 
         public bool HasLambda
         {
             // A null comparison is false, so missing hardware hides lambda.
-            get { return Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware?.NumLambdaInputChannels > 0; }
+            get { return Dispaccio.Instance.ViewModelOneInstance?.FirmManager.FirmwareInUse.Hardware?.NumLambdaInputChannels > 0; }
         }
 
 
