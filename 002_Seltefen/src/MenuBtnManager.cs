@@ -106,7 +106,7 @@ namespace Seltefen
                 {
                     // This is an exact double comparison, so only a MaxPwr_EX value of exactly 10
                     // enables it.
-                    if (Priv.Dispaccio.Instance.ViewModelOneInstance.MAXPWRMASK_EX != null && Priv.Dispaccio.Instance.ViewModelOneInstance.MaxPwr_EX.ValueDouble == 10d)
+                    if (Priv.Dispaccio.Instance.ViewModelOneInstance.MAXPWRMASK_EX != null && Priv.Dispaccio.Instance.ViewModelOneInstance.MaxPwr_EX != null && Priv.Dispaccio.Instance.ViewModelOneInstance.MaxPwr_EX.ValueDouble == 10d)
                     {
                         return true;
                     }
@@ -120,9 +120,8 @@ namespace Seltefen
         {
             get
             {
-                // Unlike the properties above, this does not check ViewModelOneInstance for null.
-                // A null Hardware gives false.
-                return (Priv.Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware?.OBD == true);
+                // No view model or a null Hardware gives false.
+                return (Priv.Dispaccio.Instance.ViewModelOneInstance?.FirmManager.FirmwareInUse.Hardware?.OBD == true);
             }
         }
 
@@ -130,7 +129,7 @@ namespace Seltefen
         {
             get
             {
-                return Priv.Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware?.NumLambdaInputChannels > 0;
+                return Priv.Dispaccio.Instance.ViewModelOneInstance?.FirmManager.FirmwareInUse.Hardware?.NumLambdaInputChannels > 0;
             }
         }
 
