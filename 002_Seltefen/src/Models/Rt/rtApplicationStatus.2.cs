@@ -49,6 +49,8 @@ namespace Seltefen.Models.Rt
                     // its own notification in this block.
                     PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("UserLevel"), null, null);
                     PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("UserLevelDescription"), null, null);
+                    PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("UserLevelBtnImg"), null, null);
+                    PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs("UserLevelBtnImg_sp"), null, null);
                 }
             }
         }
