@@ -36,9 +36,9 @@ namespace Seltefen
                 listaPIDSim = Dispaccio.Instance.ParameterList.Where(x => x.Name.Contains("VAL_PID_") && x.Type == 1).ToList();
                 listaPIDOBDTester = Dispaccio.Instance.PidParameterList.ToList();
                 List<byte> PIDtot = new List<byte>();
-                // Collects PID numbers 0 to Count-1 whose two-digit upper-case hex form appears in
-                // some parameter name. Numbers at or beyond the parameter count are never checked.
-                for (int i = 0; i < listaPIDSim.Count; i++)
+                // Collects PID numbers 0 to 255 whose two-digit upper-case hex form appears in
+                // some parameter name. Every byte value is checked.
+                for (int i = 0; i <= byte.MaxValue; i++)
                 {
                     bool flag = false;
                     foreach (Models.Parameter p in listaPIDSim)
