@@ -118,12 +118,12 @@ namespace Seltefen
             {
                 if (SELTEFENConvert.ToInt32(this.Value) == -1)
                 {
-                    // This assigns the same dictionary instance as TAB_OBD_CORR_0, so the -1 entry
-                    // added below also appears in that parameter's list.
-                    Options = Dispaccio.Instance.ViewModelOneInstance.TAB_OBD_CORR_0.Options;
+                    // Copies TAB_OBD_CORR_0's entries into a separate dictionary, so the -1 entry
+                    // added below stays out of that parameter's list.
+                    Options = new Dictionary<object, ComboboxItemDefinition>(Dispaccio.Instance.ViewModelOneInstance.TAB_OBD_CORR_0.Options);
 
                     // Checks first because Dictionary.Add throws on a duplicate key, and the
-                    // shared dictionary may already hold -1 from an earlier pass.
+                    // copied dictionary may already hold -1.
                     var tempV = Options.FirstOrDefault(x => x.Key.ToString() == "-1");
                     if (tempV.Key == null)
                     {
@@ -593,13 +593,13 @@ namespace Seltefen
         }
 
         /// <summary>
-        /// The reverse scaling: the value times 32, divided by 1000, then negatives are stored as a
-        /// byte. Example: -187 gives -5984 / 1000 = -5, stored as 251.
+        /// The reverse scaling: the value times 32, divided by 1000 and rounded, then negatives are
+        /// stored as a byte. Example: -187 gives -5984 / 1000 = -5.984, rounded to -6, stored as 250.
         /// </summary>
         public override void SetValore(object Key)
         {
             int adInj = SELTEFENConvert.ToInt32(Key);
-            adInj = (adInj * 32) / 1000;
+            adInj = (int)Math.Round((adInj * 32) / 1000.0);
             if (adInj < 0)
                 adInj += 256;
             Dispaccio.Instance.MotoreComunicazione.RichiestaAggiornamentoParametro(adInj, ParaNameList[0]);
