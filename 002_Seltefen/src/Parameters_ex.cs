@@ -1106,11 +1106,11 @@ namespace Seltefen
                 // toward zero to -1, and Minutes -30, so the text is " - 1.30".
                 if (iValTemp < 0)
                 {
-                    valueTemp = " - " + Math.Abs(Math.Ceiling(ts.TotalHours)).ToString() + "." + Math.Abs(ts.Minutes).ToString();
+                    valueTemp = " - " + Math.Abs(Math.Ceiling(ts.TotalHours)).ToString() + "." + Math.Abs(ts.Minutes).ToString("00");
                 }
                 else
                 {
-                    valueTemp = Math.Floor(ts.TotalHours).ToString() + "." + ts.Minutes.ToString();
+                    valueTemp = Math.Floor(ts.TotalHours).ToString() + "." + ts.Minutes.ToString("00");
                 }
 
             }
