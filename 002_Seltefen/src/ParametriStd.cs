@@ -529,7 +529,7 @@ namespace Seltefen
             {
                 // in mono fuel e per dispositivi ALT abilitato per tutti, visibile per tutti
                 // in caso di Bifuel abilitato per Fentalia e visibilie per Fentalia
-                return (!Dispaccio.Instance.ViewModelOneInstance.MONOFUEL_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= EnabledUserLevel) || (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel == EnumUserLevel.Fentalia);
+                return (Dispaccio.Instance.ViewModelOneInstance.MONOFUEL_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= EnabledUserLevel) || (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel == EnumUserLevel.Fentalia);
             }
         }
 
