@@ -162,7 +162,11 @@ namespace Seltefen
 					Parametro t_FAT_RPM_X1X2 = Dispaccio.Instance.ViewModelOneInstance.FAT_RPM_X1X2;				
 					// The period is scaled by FAT_RPM_X1X2 on this branch. Example: PERIOD_GM 2500
 					// with factor 2 gives 15000000 / 5000 = 3000.
-					tmpVal = SELTEFENConvert.ToInt32((t_num / (SELTEFENConvert.ToDouble(t_PERIOD.Value) * SELTEFENConvert.ToDouble(t_FAT_RPM_X1X2.Value))));
+					double t_den = SELTEFENConvert.ToDouble(t_PERIOD.Value) * SELTEFENConvert.ToDouble(t_FAT_RPM_X1X2.Value);
+					if (t_den != 0)
+					{
+						tmpVal = SELTEFENConvert.ToInt32(t_num / t_den);
+					}
 				}
 				else if (SELTEFENConvert.ToDouble(t_PERIOD.Value) != 0)
                 {
