@@ -90,7 +90,7 @@ namespace Seltefen
                             ret = true;
                     }
                     else if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= EnumUserLevel.Advanced &&
-                                    countBensize >= 6)
+                                    countBensize >= 6 && countGassize >= 6)
                         // Minimo 6 per benzina se l'utetne è almeno advanced
                         ret = true;
                 }
