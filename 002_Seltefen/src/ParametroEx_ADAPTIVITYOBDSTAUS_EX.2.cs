@@ -227,8 +227,9 @@ namespace Seltefen
         {
             get
             {
-                // Throws for -1 because Options has no such key.
-                return Options[Common.SELTEFENConvert.ToInt32(Value)].Value;
+                // Options has no key for -1, so that value gives empty text.
+                ComboboxItemDefinition item;
+                return Options.TryGetValue(Common.SELTEFENConvert.ToInt32(Value), out item) ? item.Value : string.Empty;
             }
         }
 
