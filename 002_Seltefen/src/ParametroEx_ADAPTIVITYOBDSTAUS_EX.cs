@@ -225,7 +225,8 @@ namespace Seltefen
         {
             get
             {
-                return Options[Value.ToInt32()].Value;
+                ComboboxItemDefinition _opt;
+                return Options.TryGetValue(Value.ToInt32(), out _opt) ? _opt.Value : string.Empty;
             }
         }
 
