@@ -98,7 +98,7 @@ namespace Seltefen
             {
                 if (Value.ToInt32() == -1)
                 {
-                    Options =  Dispaccio.Instance.ViewModelOneInstance.TAB_OBD_CORR_0.Options;
+                    Options = new Dictionary<object, ComboboxItemDefinition>(Dispaccio.Instance.ViewModelOneInstance.TAB_OBD_CORR_0.Options);
                     // The -1 entry is added only if it is not already there.
                     if (Options.FirstOrDefault(x => x.Key.ToString() == "-1").Key == null)
                     {
