@@ -11,6 +11,7 @@ namespace Seltefen
     public class ParametroEx_COCKPITADATMAP : ParametroEx
     {
         private Map map;
+        private bool unsubscribed;
 
         public ParametroEx_COCKPITADATMAP()
         {
@@ -29,12 +30,18 @@ namespace Seltefen
 
             if (Dispaccio.Instance.ViewModelOneInstance.ABILACQ_MAP_MASK.ValueBool)
             {
-                // LoopType 0 is switched to 2 only once. That is the only pass that subscribes to
-                // AdaptMapRis, so later passes do not subscribe again.
+                // LoopType 0 is switched to 2 only once. That pass subscribes to AdaptMapRis; later
+                // passes subscribe again only after the mask was cleared and the subscription dropped.
                 if (map != null && map.LoopType == 0)
                 {
                     map.LoopType = 2;
                     Dispaccio.Instance.ViewModelOneInstance.AdaptMapRis.Subscribe(this);
+                    unsubscribed = false;
+                }
+                else if (map != null && unsubscribed)
+                {
+                    Dispaccio.Instance.ViewModelOneInstance.AdaptMapRis.Subscribe(this);
+                    unsubscribed = false;
                 }
                 // Both pointers come from ADATMAPRPMPOINTER_EX and ADATMAPVCMPOINTER_EX. Their
                 // names are in ParaNameList, so pointer changes trigger a recalculation.
@@ -54,7 +61,11 @@ namespace Seltefen
                 // A missing map counts as 0, so the sum falls back to whichever map is present.
                 output = (deltaMapVal + baseMapVal).ToString();
             }
-            else if (map != null) Dispaccio.Instance.ViewModelOneInstance.AdaptMapRis.Unsubscribe(this);
+            else if (map != null)
+            {
+                Dispaccio.Instance.ViewModelOneInstance.AdaptMapRis.Unsubscribe(this);
+                unsubscribed = true;
+            }
 
             ValueInternal = output;
         }
