@@ -78,7 +78,8 @@ namespace Seltefen
             get
             {
                 string s = Dispaccio.Instance.GetTranslation("txt_478");
-                if (Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE.ValueBool
+                if (Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE != null
+                    && Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE.ValueBool
                     && Dispaccio.Instance.ViewModelOneInstance.OBD_NUM_ECU.Value.ToInt32() >= 1
                     && Dispaccio.Instance.ViewModelOneInstance.OBD_MASK.ValueBool) s += Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_325");
                 return s;
