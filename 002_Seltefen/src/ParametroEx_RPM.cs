@@ -40,10 +40,12 @@ namespace Seltefen
                 {
                     Parametro parFatRpmX1X2 = Dispaccio.Instance.ViewModelOneInstance.FAT_RPM_X1X2;
 
-                    // No zero check here: a PERIOD_GM or FAT_RPM_X1X2 of zero makes a division by
-                    // zero on doubles, giving infinity before conversion. Example: 15000000 /
+                    // A PERIOD_GM or FAT_RPM_X1X2 of zero leaves the speed at zero, as in the other
+                    // path. Example: 15000000 /
                     // (5000 * 1) = 3000.
-                    newRpm = SELTEFENConvert.ToInt32(lRPMFactor / (SELTEFENConvert.ToDouble(parPeriod.Value) * SELTEFENConvert.ToDouble(parFatRpmX1X2.Value)));
+                    double dDivisor = SELTEFENConvert.ToDouble(parPeriod.Value) * SELTEFENConvert.ToDouble(parFatRpmX1X2.Value);
+                    if (dDivisor != 0)
+                        newRpm = SELTEFENConvert.ToInt32(lRPMFactor / dDivisor);
                 }
                 else if (SELTEFENConvert.ToDouble(parPeriod.Value) != 0)
                 {
