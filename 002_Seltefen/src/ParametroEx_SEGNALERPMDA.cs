@@ -33,6 +33,7 @@ namespace Seltefen
         public bool CanGo(object Key)
         {
             bool bansver = true;
+            int selRpmTemp = -1;
             if (Dispaccio.Instance.ViewModelOneInstance.SELRPMTEMP1.Exist)
             {
                 if ((Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool) && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.DASH)
@@ -55,12 +56,11 @@ namespace Seltefen
                     }
                     else
                     {
-                        Dispaccio.Instance.Plist.Add("SELRPMTEMP1", 0);
-                        Dispaccio.Instance.Plist.Add("SELTEMPLAMBDA1", 0);
+                        selRpmTemp = 0;
                     }
                 }
                 else
-                    Dispaccio.Instance.Plist.Add("SELRPMTEMP1", 1);
+                    selRpmTemp = 1;
             }
             // The STATO_ALIM/STATO_COM check runs only after the earlier checks pass, so at most
             // one alert is shown.
@@ -77,6 +77,12 @@ namespace Seltefen
             }
 
 
+            if (bansver && selRpmTemp >= 0)
+            {
+                Dispaccio.Instance.Plist.Add("SELRPMTEMP1", selRpmTemp);
+                if (selRpmTemp == 0)
+                    Dispaccio.Instance.Plist.Add("SELTEMPLAMBDA1", 0);
+            }
             return bansver;
         }
         public override void SetValore(object Key)
