@@ -59,6 +59,7 @@ namespace Seltefen
     public override void SetValore(object Key)
     {
       Boolean WriteNewValue = true;
+      Boolean QueueLambda = false;
       TemperatureSensor FinalSensor = Dispaccio.Instance.GasTemperatureSensorList.FirstOrDefault(x => x.CodSensor == Key.ToString());
 
       // The cross-checks only apply when SELRPMTEMP1 exists on this unit.
@@ -85,7 +86,7 @@ namespace Seltefen
           // SELTEMPLAMBDA1 is queued as 0; TIPO_SONDA applies the mirrored rule and queues 1.
           if (Dispaccio.Instance.ViewModelOneInstance.TIPO_SONDA.ValueDouble == 0)//unipoint
           {
-            Dispaccio.Instance.Plist.Add(ParametersNameList.SELTEMPLAMBDA1.ToString(), 0);
+            QueueLambda = true;
           }
           else
           {
@@ -105,8 +106,7 @@ namespace Seltefen
 
       if (!WriteNewValue)
       {
-        // Any refusal reverts the combobox asynchronously; no parameter is written, although
-        // SELTEMPLAMBDA1 may already be queued in Plist.
+        // Any refusal reverts the combobox asynchronously; no parameter is written or queued.
         var t3 = new Thread(ResetValue);
         t3.SetApartmentState(ApartmentState.STA);
         t3.IsBackground = true;
@@ -114,7 +114,11 @@ namespace Seltefen
         t3.Start();
         return;
       }
-      // SELTEMPLAMBDA1, if queued above, is executed in the same batch.
+      // SELTEMPLAMBDA1, if selected above, is queued and executed in the same batch.
+      if (QueueLambda)
+      {
+        Dispaccio.Instance.Plist.Add(ParametersNameList.SELTEMPLAMBDA1.ToString(), 0);
+      }
       Dispaccio.Instance.Plist.Add(ParametersNameList.TIPO_SENS_TEMP_GAS.ToString(), FinalSensor.Reference);
       Dispaccio.Instance.Plist.Execute();
     }
