@@ -79,6 +79,7 @@ namespace Seltefen
             // Here "error" true means the change may go ahead. Every rejection below sets it to
             // false.
             bool error = true;
+            bool queueLambda = false;
 
             TemperatureSensor candidate = Dispaccio.Instance.GasTemperatureSensorList.FirstOrDefault(x => x.CodSensor == Key.ToString());
             // The checks against the rpm and probe settings apply only when SELRPMTEMP1 exists.
@@ -101,9 +102,9 @@ namespace Seltefen
                 }
                 else if (Dispaccio.Instance.ViewModelOneInstance.TIPO_SONDA.ValueDouble == 0)
                 {
-                    // With TIPO_SONDA at 0, SELTEMPLAMBDA1 is queued as 0. It is written by the
+                    // With TIPO_SONDA at 0, SELTEMPLAMBDA1 is to be queued as 0. It is written by the
                     // same Execute as the sensor.
-                    Dispaccio.Instance.Plist.Add("SELTEMPLAMBDA1", 0);
+                    queueLambda = true;
                 }
                 else
                 {
@@ -136,6 +137,11 @@ namespace Seltefen
             {
                 // The accepted Reference and any SELTEMPLAMBDA1 queued above are written together
                 // by one Execute.
+                if (queueLambda)
+                {
+                    Dispaccio.Instance.Plist.Add("SELTEMPLAMBDA1", 0);
+                }
+
                 Dispaccio.Instance.Plist.Add("TIPO_SENS_TEMP_GAS", candidate.Reference);
                 Dispaccio.Instance.Plist.Execute();
             }
