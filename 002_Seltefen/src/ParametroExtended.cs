@@ -401,9 +401,9 @@ namespace Seltefen
         public override void SetValore(object Key)
         {
             int val = SELTEFENConvert.ToInt32(Key);
-            // This reverses Calculate: -1750*32/1000 = -56, and the +256 below turns it back into
-            // raw 200.
-            val = val * 32 / 1000;
+            // Rounding to the nearest step reverses Calculate: -1750*32/1000 = -56, and the +256
+            // below turns it back into raw 200.
+            val = (int)Math.Round(val * 32 / 1000.0);
             if (val < 0)
                 val = (int)(val + 256);
             Priv.Dispaccio.Instance.MotoreComunicazione.RichiestaAggiornamentoParametro(val, ParaNameList[0]);
