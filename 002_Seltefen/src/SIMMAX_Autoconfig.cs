@@ -297,7 +297,7 @@ namespace Seltefen
                 SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.SONDA2_MASK.Value) > 0)
             {
 
-                Models.LambdaSensor s = Dispaccio.Instance.LambdaSensorList.First(x => x.CodSensor == SELTEFENConvert.ToString(Dispaccio.Instance.ViewModelOneInstance.TIPO_SONDA.Value));
+                Models.LambdaSensor s = Dispaccio.Instance.LambdaSensorList.FirstOrDefault(x => x.CodSensor == SELTEFENConvert.ToString(Dispaccio.Instance.ViewModelOneInstance.TIPO_SONDA.Value));
 
                 if (s != null)
                 {
