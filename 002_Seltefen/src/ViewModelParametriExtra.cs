@@ -450,6 +450,7 @@ namespace Seltefen
         public void ResetVal()
         {
             ValueInternal = Dispaccio.Instance.UserProfileSettingsInUse.SettingsSwitchType;
+            SwitchType = (EnumSwitchType)Dispaccio.Instance.UserProfileSettingsInUse.SettingsSwitchType;
         }
 
         public void WriteVal()
