@@ -554,10 +554,12 @@ namespace GalneLix
 
             if ((bool)e.NewValue)
             {
-                // Subscribes every time the view becomes visible and never unsubscribes, so
-                // repeated shows add the handler again.
-                Dispaccio.Instance.ViewModelOneInstance.ChartSeriesDataList.ToList().ForEach(x => x.PropertyChanged += x_PropertyChanged);
+                // Subscribes every time the view becomes visible; any earlier subscription is
+                // detached first, so each handler fires once per change.
+                Dispaccio.Instance.ViewModelOneInstance.ChartSeriesDataList.ToList().ForEach(x => { x.PropertyChanged -= x_PropertyChanged; x.PropertyChanged += x_PropertyChanged; });
+                Dispaccio.Instance.ViewModelOneInstance.Scope.LoadDoneEvent -= Scope_LoadDoneEvent;
                 Dispaccio.Instance.ViewModelOneInstance.Scope.LoadDoneEvent += Scope_LoadDoneEvent;
+                ScopeScroll.PropertyChanged -= ScopeScroll_PropertyChanged;
                 ScopeScroll.PropertyChanged += ScopeScroll_PropertyChanged;
 
                 ChildControls children = new ChildControls();
@@ -711,10 +713,13 @@ namespace GalneLix
                         {
                             item.Visibility = Visibility.Collapsed;
 
-                            // Fails with null if every chart has just been collapsed.
+                            // The last chart still visible, if any, takes the labels.
                             var ultimo = charts.ToList().LastOrDefault(y => y.Visibility == System.Windows.Visibility.Visible);
-                            ultimo.Chart.AxisX.FirstOrDefault().ShowLabels = true;
-                            ultimo.Chart.Margin = new Thickness(0);
+                            if (ultimo != null)
+                            {
+                                ultimo.Chart.AxisX.FirstOrDefault().ShowLabels = true;
+                                ultimo.Chart.Margin = new Thickness(0);
+                            }
 
                             RowDefinition rfeGriglia = ScopeHolder.Griglia.RowDefinitions.FirstOrDefault(G => G.Name.Contains(item.Name));
                             rfeGriglia.Height = new GridLength(0, GridUnitType.Star);
@@ -836,7 +841,8 @@ namespace GalneLix
 
                                 var uCScope = children1.GetChildren(this, 1).OfType<ucScopeControl>().FirstOrDefault(y => y.Campioni.Contains(scopeTags));
 
-                                uCScope.Chart.Series.OfType<ucLinea>().FirstOrDefault(c => c.Name == "chart_" + x.ParameterName).Stroke = (SolidColorBrush)converter.Convert(x.ColorLine, null, null, null);
+                                if (uCScope != null)
+                                    uCScope.Chart.Series.OfType<ucLinea>().FirstOrDefault(c => c.Name == "chart_" + x.ParameterName).Stroke = (SolidColorBrush)converter.Convert(x.ColorLine, null, null, null);
                                 if (x.ParameterName == "PERIOD_GM" && uCScope != null)
                                 {
                                     // The PERIOD_GM line is also filled with its colour at 50%
