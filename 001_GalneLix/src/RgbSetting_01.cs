@@ -290,8 +290,8 @@ namespace GalneLix
                 Day_Night.SelectedIndex = 1;
             else
             {
-                luce = Convert.ToInt16(presetData[9].Remove(2, 2), 16);
                 Day_Night.SelectedIndex = 0;
+                luce = Convert.ToInt16(presetData[9].Remove(2, 2), 16);
                 // The handler is called directly because setting SelectedIndex to the value it
                 // already holds raises no SelectionChanged. It copies luce into the slider and
                 // enables it.
@@ -317,7 +317,10 @@ namespace GalneLix
             // With no selector bit set, nothing is marked as changed, so no frame is built or
             // sent.
             if ((Convert.ToString(ByteChangeSelector_1, 16).PadLeft(2, '0') + Convert.ToString(ByteChangeSelector_2, 16).PadLeft(2, '0')).ToUpper() == "0000")
+            {
+                attendi = false;
                 return;
+            }
 
             txtDirect += (Convert.ToString(ByteChangeSelector_1, 16).PadLeft(2, '0') + Convert.ToString(ByteChangeSelector_2, 16).PadLeft(2, '0')).ToUpper();
 
@@ -370,13 +373,13 @@ namespace GalneLix
             // programming mode every field stays marked for the next key-driven send.
             if (!programming)
             {
+                Reset_Bit();
                 ByteChangeSelector_1 = 0x00;
                 ByteChangeSelector_2 = 0x00;
-                Reset_Bit();
             }
 
             // Releasing the flag lets the next key press in ViewBase_PreviewKeyDown trigger
-            // another send. An early return above leaves it set.
+            // another send.
             attendi = false;
         }
 
