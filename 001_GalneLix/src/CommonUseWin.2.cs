@@ -171,8 +171,9 @@ namespace GalneLix
                                 }
                                 Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSwitchingAlim = true;
                                 // Holding either Shift key while requesting the switch takes the
-                                // forced path instead of the normal one.
-                                if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))
+                                // forced path instead of the normal one. The request comes on a
+                                // background thread, so the keys are read on the UI thread.
+                                if (Application.Current.Dispatcher.Invoke(() => Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift)))
                                 {
                                     Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=SWITCHGASFORCED");
                                 }
