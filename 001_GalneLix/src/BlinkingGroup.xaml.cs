@@ -50,7 +50,8 @@ namespace GalneLix
         /// </summary>
         private void CheckStatus(Object stateInfo)
         {
-            if (TTim != null) { TTim.Change(Timeout.Infinite, Timeout.Infinite); }
+            var timer = TTim;
+            if (timer != null) { try { timer.Change(Timeout.Infinite, Timeout.Infinite); } catch (ObjectDisposedException) { } }
             // Invoke blocks this thread until the UI thread applies the brush, since StatusBorder
             // belongs to the UI thread.
             this.Dispatcher.Invoke(new System.Action(() =>
