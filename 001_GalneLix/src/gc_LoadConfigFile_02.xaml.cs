@@ -134,7 +134,7 @@ namespace GalneLix
             {
                 if (!Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.FileManagerSaveMode)
                 {
-                    var TmpStr = this.d.Rows[this.dataGrid.SelectedIndex][0].ToString();
+                    var TmpStr = ((DataRowView)this.dataGrid.SelectedItem)[0].ToString();
                     if (!TmpStr.EndsWith(SELTEFENFileExtension.ConfigurationExt))
                     {
                         TmpStr = TmpStr + SELTEFENFileExtension.ConfigurationExt;
@@ -231,7 +231,7 @@ namespace GalneLix
                 }
                 else
                 {
-                    this.fname.Text = this.d.Rows[this.dataGrid.SelectedIndex][0].ToString().Replace(SELTEFENFileExtension.ConfigurationExt, string.Empty);
+                    this.fname.Text = ((DataRowView)this.dataGrid.SelectedItem)[0].ToString().Replace(SELTEFENFileExtension.ConfigurationExt, string.Empty);
                 }
             }
         }
@@ -312,7 +312,7 @@ namespace GalneLix
                     }
                     if (askConfirm)
                     {
-                        var Filename = this.d.Rows[this.dataGrid.SelectedIndex][0].ToString();
+                        var Filename = ((DataRowView)this.dataGrid.SelectedItem)[0].ToString();
 
                         var IsOriginal = false;
                         if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyPresent)
@@ -474,7 +474,7 @@ namespace GalneLix
                     }
                     if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_236")))
                     {
-                        var f = new FileInfo(this.di.FullName + "\\" + this.d.Rows[this.dataGrid.SelectedIndex][0].ToString() + SELTEFENFileExtension.ConfigurationExt);
+                        var f = new FileInfo(this.di.FullName + "\\" + ((DataRowView)this.dataGrid.SelectedItem)[0].ToString() + SELTEFENFileExtension.ConfigurationExt);
                         if (f.Exists)
                         {
                             f.Delete();
@@ -739,7 +739,7 @@ namespace GalneLix
                         this.dataGrid.SelectedIndex = 0;
                     }
 
-                    var f = new FileInfo(this.di.FullName + "\\" + this.d.Rows[this.dataGrid.SelectedIndex][0].ToString() + SELTEFENFileExtension.ConfigurationExt);
+                    var f = new FileInfo(this.di.FullName + "\\" + ((DataRowView)this.dataGrid.SelectedItem)[0].ToString() + SELTEFENFileExtension.ConfigurationExt);
                     if (f.Exists)
                     {
                         var m = new MAPI();
