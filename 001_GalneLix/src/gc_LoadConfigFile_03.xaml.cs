@@ -221,7 +221,7 @@ namespace GalneLix
         {
             if (dataGrid.SelectedIndex >= 0)
             {
-                string fileName = d.Rows[dataGrid.SelectedIndex][0].ToString();
+                string fileName = ((System.Data.DataRowView)dataGrid.SelectedItem)[0].ToString();
                 if (!fileName.EndsWith(SELTEFENFileExtension.ConfigurationExt))
                 {
                     fileName += SELTEFENFileExtension.ConfigurationExt;
@@ -314,7 +314,7 @@ namespace GalneLix
                         mapLine.Content = Priv.Dispaccio.Instance.GetTranslation("menu_005");
                     }
 
-                    fname.Text = d.Rows[dataGrid.SelectedIndex][0].ToString().Replace(SELTEFENFileExtension.ConfigurationExt, string.Empty);
+                    fname.Text = ((System.Data.DataRowView)dataGrid.SelectedItem)[0].ToString().Replace(SELTEFENFileExtension.ConfigurationExt, string.Empty);
                 }
 
                 if (lines.Length > 1)
@@ -357,7 +357,7 @@ namespace GalneLix
                     {
                         cfgPsw = hFileName.Replace("HReadPassword=", string.Empty);
                     }
-                    configPsw.Content = cfgPsw;
+                    configPsw.Content = (cfgPsw == string.Empty || (int)Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= 30) ? cfgPsw : "*****";
                 }
             }
         }
@@ -455,7 +455,7 @@ namespace GalneLix
                     }
                     if (goLoad)
                     {
-                        string fileName = d.Rows[dataGrid.SelectedIndex][0].ToString();
+                        string fileName = ((System.Data.DataRowView)dataGrid.SelectedItem)[0].ToString();
                         bool isOriginal = false;
 
                         if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyPresent)
@@ -614,7 +614,7 @@ namespace GalneLix
                     }
                     if (Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_236")))
                     {
-                        System.IO.FileInfo fi = new System.IO.FileInfo(di.FullName + "\\" + d.Rows[dataGrid.SelectedIndex][0].ToString() + SELTEFENFileExtension.ConfigurationExt);
+                        System.IO.FileInfo fi = new System.IO.FileInfo(di.FullName + "\\" + ((System.Data.DataRowView)dataGrid.SelectedItem)[0].ToString() + SELTEFENFileExtension.ConfigurationExt);
                         if (fi.Exists)
                         {
                             fi.Delete();
