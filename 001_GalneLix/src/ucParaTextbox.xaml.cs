@@ -57,7 +57,7 @@ namespace GalneLix
         public void SimulaEnter()
         {
             // Passes a Return key event so the same handler pushes the text to the source.
-            txValue_PreviewKeyUp(null, new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Return));
+            txValue_PreviewKeyUp(null, new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource ?? PresentationSource.FromVisual(txValue), 0, Key.Return));
 
         }
 
