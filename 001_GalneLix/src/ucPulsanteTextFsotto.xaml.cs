@@ -163,8 +163,9 @@ namespace GalneLix
                         var dpd1 = DependencyPropertyDescriptor.FromProperty(Button.AllowDropProperty, typeof(Button));
                         if (dpd1 != null)
                         {
-                            // Every refresh adds one more handler here without removing the
-                            // earlier one, so ChangeDataEvent can run several times per change.
+                            // The earlier handler is removed first, so ChangeDataEvent runs once
+                            // per change.
+                            dpd1.RemoveValueChanged(this.btn, this.ChangeDataEvent);
                             dpd1.AddValueChanged(this.btn, this.ChangeDataEvent);
                         }
 
