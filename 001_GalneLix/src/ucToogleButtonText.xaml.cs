@@ -101,6 +101,7 @@ namespace GalneLix
                     DependencyPropertyDescriptor dpd = DependencyPropertyDescriptor.FromProperty(IsEnabledProperty, typeof(Button));
                     if (dpd != null)
                     {
+                        dpd.RemoveValueChanged(btn, ChangeDataEvent);
                         dpd.AddValueChanged(btn, ChangeDataEvent);
                     }
                     ChangeDataEvent(null, null);
