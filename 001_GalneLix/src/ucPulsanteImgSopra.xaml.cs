@@ -64,10 +64,13 @@ namespace GalneLix
                         // the bound bool raises ChangeDataEvent through the property descriptor.
                         this.btn.SetBinding(UIElement.AllowDropProperty, this.EnabledBoolPropertyName);
                         DependencyPropertyDescriptor dpd = DependencyPropertyDescriptor.FromProperty(UIElement.AllowDropProperty, typeof(Button));
-                        // A handler is added on every refresh; this base class's ChangeDataEvent
+                        // A single handler is kept registered; this base class's ChangeDataEvent
                         // does nothing, so the subclass decides the effect.
                         if (dpd != null)
+                        {
+                            dpd.RemoveValueChanged(this.btn, this.ChangeDataEvent);
                             dpd.AddValueChanged(this.btn, this.ChangeDataEvent);
+                        }
 
                         this.ChangeDataEvent(null, null);
                         setted = true;
