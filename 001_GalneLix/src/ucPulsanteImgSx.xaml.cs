@@ -182,7 +182,10 @@ namespace GalneLix
                             this.btn.SetBinding(UIElement.AllowDropProperty, this.EnabledBoolPropertyName);
                             DependencyPropertyDescriptor dpd = DependencyPropertyDescriptor.FromProperty(UIElement.AllowDropProperty, typeof(Button));
                             if (dpd != null)
+                            {
+                                dpd.RemoveValueChanged(this.btn, this.ChangeDataEvent);
                                 dpd.AddValueChanged(this.btn, this.ChangeDataEvent);
+                            }
 
                             this.ChangeDataEvent(null, null);
                             setted = true;
