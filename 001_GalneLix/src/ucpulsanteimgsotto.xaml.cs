@@ -130,6 +130,7 @@ namespace GalneLix
                             DependencyPropertyDescriptor dpd = DependencyPropertyDescriptor.FromProperty(System.Windows.Controls.Button.AllowDropProperty, typeof(Button));
                             if (dpd != null)
                             {
+                                dpd.RemoveValueChanged(btn, ChangeDataEvent);
                                 dpd.AddValueChanged(btn, ChangeDataEvent);
                             }
                             ChangeDataEvent(null, null);
