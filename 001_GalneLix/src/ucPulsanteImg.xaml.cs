@@ -104,6 +104,7 @@ namespace GalneLix
                         DependencyPropertyDescriptor dpd = DependencyPropertyDescriptor.FromProperty(Button.AllowDropProperty, typeof(Button));
                         if (dpd != null)
                         {
+                            dpd.RemoveValueChanged(btn, ChangeDataEvent);
                             dpd.AddValueChanged(btn, ChangeDataEvent);
                         }
                         ChangeDataEvent(null, null);
