@@ -311,7 +311,7 @@ namespace GalneLix
         private void LED_8_Top_MouseLeftButtonDown( object sender, MouseButtonEventArgs e )
         {
             // Runs on a separate STA thread so the command does not block the UI thread;
-            // Keyboard.IsKeyDown is read from that thread.
+            // the Shift keys are read on the UI thread, whose keyboard state sees them.
             Thread ThreadSwitchClick = new Thread(() =>
             {
                 SwitchClick();
@@ -331,7 +331,7 @@ namespace GalneLix
 
                 // Holding either Shift key sends the forced switch command instead of the normal
                 // one.
-                if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))
+                if (this.Dispatcher.Invoke(() => Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift)))
                 {
                     Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=SWITCHGASFORCED");
                 }
