@@ -512,7 +512,8 @@ namespace Seltefen.Common
 				}
 
 				// Memorizzazione distributore
-				if (Dispaccio.Instance.ViewModelOneInstance.TIPO_SENS_LEVEL.Value.ToString() != Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOLEVEL.ToString())
+				if (Dispaccio.Instance.ViewModelOneInstance.TIPO_SENS_LEVEL.Value.ToString() != Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOLEVEL.ToString()
+					&& Dispaccio.Instance.GasLevelSensorList.Any(x => x.CodSensor == Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOLEVEL.ToString()))
 				{
 					var levelSensorMemo = Dispaccio.Instance.GasLevelSensorList.FirstOrDefault(x => x.CodSensor == Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEMEMOLEVEL.ToString());
 
