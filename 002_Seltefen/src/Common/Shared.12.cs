@@ -241,6 +241,7 @@ namespace Seltefen.Common
                                 decimal midValueY = (rett.yAxisMapped[lastDir] - rett.yAxisMapped[i]) / 2 + rett.yAxisMapped[i];
                                 midValueY = Math.Round((midValueY / 128), 0) * 128;
                                 rett.yAxisMapped[lastSigl] = (int)midValueY;
+                                lastSigl = 0;
                                 lastDir = i;
                             }
                         }
