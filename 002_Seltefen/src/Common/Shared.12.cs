@@ -480,11 +480,10 @@ namespace Seltefen.Common
         }
 
         public void WriteInfoFile() {
-            // The count starts at 40 name bytes and 80 note bytes, plus one for each consecutive
-            // BIF_ parameter that exists from index 00 upward. The first missing index stops the
-            // count.
-            int countFileName = 40;
-            int countNote = 80;
+            // The count is one for each consecutive BIF_ parameter that exists from index 00
+            // upward. The first missing index stops the count.
+            int countFileName = 0;
+            int countNote = 0;
             // The flag is raised only while these parameters are queued and executed.
             Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSkippingInstallerData = true;
             for (int i = 0; i < 255; i++) {
