@@ -658,6 +658,8 @@ namespace Seltefen.Common
 
                 mp = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == "RPM_COM");
 
+                if (mp != null)
+                {
                 var rpm = SELTEFENConvert.ToInt32(mp.ValoreFromLoadedFile);
                 // The column read follows updateFrom, as it does for the other parameters.
                 if (updateFrom == EnumConstByte.UseValueFromDefaultFile)
@@ -678,6 +680,7 @@ namespace Seltefen.Common
                         mpRpmSoh.ValoreFromLoadedFile = rpm;
                         mpRpmSoh.ValoreFromDefaultFile = rpm;
                     }
+                }
                 }
             }
 
