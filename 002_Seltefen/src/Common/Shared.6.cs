@@ -66,6 +66,8 @@ namespace Seltefen.Common
             }
 
             Dispaccio.Instance.ViewModelOneInstance.FirmManager.IsUpdatingFirmware = true;
+            try
+            {
 
             //Salvo solo se non arriva da MISSED
             if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse != null && (!Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareMissed && Dispaccio.Instance.DistributionInUse.CodDistribution != "01FENTALIA_GIOTTO"))
@@ -334,6 +336,11 @@ namespace Seltefen.Common
             }
 
             Dispaccio.Instance.CommonUseIntance.RefreshMainWindow(true);
+            }
+            finally
+            {
+                Dispaccio.Instance.ViewModelOneInstance.FirmManager.IsUpdatingFirmware = false;
+            }
         }
 
         /// <summary>
