@@ -465,9 +465,8 @@ namespace Seltefen.Common
         /// </summary>
         private bool AppianaMappa(Map mp, int raggio, int maxSalto, int minPunti, bool mantieni, int valnull, bool centraAvalnull)
         {
-            // The count starts at -1, so somma ends one below the number of valid cells. Both the
-            // mean and the minPunti checks use that count.
-            Int32 somma = -1;
+            // somma counts the valid cells. Both the mean and the minPunti checks use that count.
+            Int32 somma = 0;
             Int32 media = 0;
             Int32 sx;
             Int32 dx = 0;
@@ -490,7 +489,7 @@ namespace Seltefen.Common
                 }
             }
 
-            if(somma >= minPunti)
+            if(somma > 0 && somma >= minPunti)
 			{
                 if (centraAvalnull)
                 {
