@@ -558,21 +558,20 @@ namespace Seltefen.Common
 					{
 						string retDTC = DecodDTSData(dtcResult);
 						string ret1 = "DTC_" + retDTC;
-						// Lookup goes from the exact key DTC_P0123 to P012X, P01XX and P0XXX; the
-						// fallback keys carry no DTC_ prefix. Without a match, the bare code is
-						// listed.
+						// Lookup goes from the exact key DTC_P0123 to DTC_P012X, DTC_P01XX and
+						// DTC_P0XXX. Without a match, the bare code is listed.
 						Translation t = Dispaccio.Instance.TranslationList.FirstOrDefault(x => x.CodTranslation == ret1);
 						if ( t == null )
 						{
-							ret1 = retDTC.Substring(0, retDTC.Length - 1) + "X";
+							ret1 = "DTC_" + retDTC.Substring(0, retDTC.Length - 1) + "X";
 							t = Dispaccio.Instance.TranslationList.FirstOrDefault(x => x.CodTranslation == ret1);
 							if ( t == null )
 							{
-								ret1 = retDTC.Substring(0, retDTC.Length - 2) + "XX";
+								ret1 = "DTC_" + retDTC.Substring(0, retDTC.Length - 2) + "XX";
 								t = Dispaccio.Instance.TranslationList.FirstOrDefault(x => x.CodTranslation == ret1);
 								if ( t == null )
 								{
-									ret1 = retDTC.Substring(0, retDTC.Length - 3) + "XXX";
+									ret1 = "DTC_" + retDTC.Substring(0, retDTC.Length - 3) + "XXX";
 									t = Dispaccio.Instance.TranslationList.FirstOrDefault(x => x.CodTranslation == ret1);
 								}
 							}
