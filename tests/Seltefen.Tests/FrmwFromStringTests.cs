@@ -78,6 +78,17 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void ARecordWhollyInsideAnExcludedRangeIsLeftOut()
+        {
+            // 16 data bytes from 0x110 end at 0x11F, the last address of the excluded range.
+            string file = S2(0x000110, Enumerable.Repeat((byte)0x11, 16).ToArray());
+
+            byte[] image = new Shared().FrmwByteFromString("000110H-00011FH", "000100H-00012FH", file);
+
+            Assert.All(image, x => Assert.Equal(0xFF, x));
+        }
+
+        [Fact]
         public void RecordWithAWrongChecksumIsRefused()
         {
             string immagine = Immagine();
