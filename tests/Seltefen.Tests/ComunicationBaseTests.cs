@@ -271,6 +271,27 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void AFailedUnitCheckDoesNotSilenceTheChecksThatFollow()
+        {
+            ViewModelOneWithoutWpf.Install();
+            Dispaccio d = Dispaccio.Instance;
+            Command leggiVersione = d.CommandList.First(x => x.Name.ToUpper() == "CMD_READ_VERS");
+            Message versione = d.MessageList.First(x => x.CodCommandRead == leggiVersione.CodCommand);
+            int posto = d.MessageList.IndexOf(versione);
+            d.MessageList.Remove(versione);
+            try
+            {
+                // Without the version message the check cannot run, and says so every time.
+                Assert.ThrowsAny<Exception>(() => new Shared().CheckSameECU(true));
+                Assert.ThrowsAny<Exception>(() => new Shared().CheckSameECU(true));
+            }
+            finally
+            {
+                d.MessageList.Insert(posto, versione);
+            }
+        }
+
+        [Fact]
         public void TheOBDTesterShowsTheSupportedPIDsWithValuesFromTheUnitsBytes()
         {
             using (Line line = new Line())
