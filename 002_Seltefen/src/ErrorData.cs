@@ -144,6 +144,8 @@ namespace Seltefen
             if (IsReading == false)
             {
                 IsReading = true;
+                try
+                {
                 this.Data.Rows.Clear();
                 Int32 cilindri = Common.SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.N_CIL.Value);
                 for (int indiceErr = 1; indiceErr < 33; indiceErr++)
@@ -189,7 +191,11 @@ namespace Seltefen
                         });
                     }
                 }
-                IsReading = false;
+                }
+                finally
+                {
+                    IsReading = false;
+                }
             }
         }
 
