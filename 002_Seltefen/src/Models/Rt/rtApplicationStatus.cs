@@ -39,9 +39,8 @@ namespace Seltefen.Models.Rt
         public string PCCode { get; set; } = null;  
 
         /// <summary>
-        /// Notifies only on a real change. UserLevelDescription is raised as well because it is
-        /// computed from this level. Being asynchronous, the two notifications may arrive in either
-        /// order.
+        /// Notifies only on a real change. UserLevelDescription and the two button images are raised
+        /// as well because they are computed from this level.
         /// </summary>
         public EnumUserLevel UserLevel
         {
@@ -59,6 +58,8 @@ namespace Seltefen.Models.Rt
                     {
                         PropertyChanged.Invoke(this, new PropertyChangedEventArgs("UserLevel"));
                         PropertyChanged.Invoke(this, new PropertyChangedEventArgs("UserLevelDescription"));
+                        PropertyChanged.Invoke(this, new PropertyChangedEventArgs("UserLevelBtnImg"));
+                        PropertyChanged.Invoke(this, new PropertyChangedEventArgs("UserLevelBtnImg_sp"));
                     }
                 }
             }
