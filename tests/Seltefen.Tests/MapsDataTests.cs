@@ -53,5 +53,48 @@ namespace Seltefen.Tests
                 d.Maps = maps;
             }
         }
+
+        /// <summary>
+        /// A map whose columns all show but some rows not: a second refresh (each value from the
+        /// unit brings one) shows the same rows, in place.
+        /// </summary>
+        [Fact]
+        public void ARefreshOfAMapWithEveryColumnShownKeepsItsShownRows()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            vm.SIMPMAPMASK_EX = new ParametroEx_SIMPMAPMASK_EX();
+            // The short view: the rows the map's mask hides stay out.
+            ParametroTests.DallaCentralina("SIMP_MAP_MASK", 1);
+            // Offline each refresh copies the table whole; connected it refreshes the shown one.
+            vm.ApplicationStatus.SwWorkingMode = EnumWorkingMode.Online;
+            Dispaccio d = Dispaccio.Instance;
+            List<Map> maps = d.Maps;
+            XmlSerializer xml = new XmlSerializer(typeof(Map));
+            StringWriter text = new StringWriter();
+            xml.Serialize(text, maps.First(x => x.Type == (int)EnumMapType.Contribution));
+            Map map = (Map)xml.Deserialize(new StringReader(text.ToString()));
+            map.xAxisVisibility = new string('1', map.xAxisLength);
+            map.Init();
+            d.Maps = new List<Map> { map };
+            try
+            {
+                MapsData contribution = new MapsData(EnumMapType.Contribution);
+
+                contribution.UpdateMapsToUseAndShow();
+                contribution.UpdateMapsToUseAndShow();
+
+                int[] shown = Enumerable.Range(0, map.dataToUse.Rows.Count).Where(map.RowVisible).ToArray();
+                Assert.True(shown.Length < map.dataToUse.Rows.Count);
+                Assert.Equal(shown.Length, map.dataToShow.Rows.Count);
+                for (int r = 0; r < shown.Length; r++)
+                {
+                    Assert.Equal(map.dataToUse.Rows[shown[r]][0].ToString(), map.dataToShow.Rows[r][0].ToString());
+                }
+            }
+            finally
+            {
+                d.Maps = maps;
+            }
+        }
     }
 }
