@@ -80,5 +80,19 @@ namespace Seltefen.Tests
             Assert.Equal(20d, same.ValueDouble);
             Assert.Empty(Dispaccio.Instance.Plist.PList);
         }
+
+        [Fact]
+        public void CorrectionsThatDifferLeaveTheFirstCorrectionsChoicesAlone()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var same = new ParametroEx_ADATOBDMAXCORRSAME();
+
+            ParametroTests.DallaCentralina("TAB_OBD_CORR_3", 20);
+
+            // The group shows "not all the same" (-1); TAB_OBD_CORR_0's own list must not offer it.
+            Assert.Equal(-1d, same.ValueDouble);
+            Assert.Contains(same.Options.Keys, k => k.ToString() == "-1");
+            Assert.DoesNotContain(vm.TAB_OBD_CORR_0.Options.Keys, k => k.ToString() == "-1");
+        }
     }
 }
