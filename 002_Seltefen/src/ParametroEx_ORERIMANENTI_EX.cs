@@ -35,12 +35,12 @@ namespace Seltefen
                 if (gmins < 0)
                 {
                     // Overdue time keeps a leading " - "; Ceiling of the negative hours then Abs
-                    // gives whole hours overdue. Minutes here are not zero-padded.
-                    result = " - " + Math.Abs(Math.Ceiling(TsTGas.TotalHours)) + "." + Math.Abs(TsTGas.Minutes);
+                    // gives whole hours overdue.
+                    result = " - " + Math.Abs(Math.Ceiling(TsTGas.TotalHours)) + "." + Math.Abs(TsTGas.Minutes).ToString("00");
                 }
                 else
                 {
-                    result = Math.Floor(TsTGas.TotalHours) + "." + TsTGas.Minutes;
+                    result = Math.Floor(TsTGas.TotalHours) + "." + TsTGas.Minutes.ToString("00");
                 }
             }
             ValueInternal = result;
