@@ -310,15 +310,15 @@ namespace Seltefen
         }
 
         /// <summary>
-        /// The button is enabled when MONOFUEL_MASK is off and the user level reaches
-        /// EnabledUserLevel. Fentalia gets it even with the mask on.
+        /// The button is enabled when MONOFUEL_MASK is on and the user level reaches
+        /// EnabledUserLevel. Fentalia gets it even with the mask off.
         /// </summary>
         public override bool Enabled
         {
             get
             {
                 // Attenzione ai gradi di sicurezza
-                return (((!(Dispaccio.Instance.ViewModelOneInstance.MONOFUEL_MASK.ValueBool)) && ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= (int)EnabledUserLevel))
+                return (((Dispaccio.Instance.ViewModelOneInstance.MONOFUEL_MASK.ValueBool) && ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= (int)EnabledUserLevel))
                     || (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel == EnumUserLevel.Fentalia));
             }
         }
