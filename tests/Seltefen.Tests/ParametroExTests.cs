@@ -94,5 +94,33 @@ namespace Seltefen.Tests
             Assert.Contains(same.Options.Keys, k => k.ToString() == "-1");
             Assert.DoesNotContain(vm.TAB_OBD_CORR_0.Options.Keys, k => k.ToString() == "-1");
         }
+
+        [Fact]
+        public void TheWireSignalSpeedOfAStoppedEngineIsZero()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var rpm = new ParametroEx_RPM();
+            ParametroTests.DallaCentralina("VK_MASK", 1);
+            ParametroTests.DallaCentralina("FAT_RPM_X1X2", 1);
+
+            // PERIOD_GM stays 0: the engine is stopped.
+            ParametroTests.DallaCentralina("FILO_RPM_MASK", 1);
+
+            Assert.Equal(0, SELTEFENConvert.ToInt32(rpm.Value));
+        }
+
+        [Fact]
+        public void ARefusedSpeedSignalChangeLeavesNothingQueued()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var segnale = new ParametroEx_SEGNALERPMDA();
+            Dispaccio.Instance.Plist.Clear();
+            ParametroTests.DallaCentralina("VK_MASK", 1);
+            ParametroTests.DallaCentralina("STATO_ALIM", 3);
+
+            Assert.False(segnale.CanGo(1));
+
+            Assert.Empty(Dispaccio.Instance.Plist.PList);
+        }
     }
 }
