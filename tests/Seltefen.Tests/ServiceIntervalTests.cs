@@ -27,5 +27,19 @@ namespace Seltefen.Tests
 
             Assert.Equal(0, SELTEFENConvert.ToInt32(vm.SOHAVVISOBLOCCOECU.Value));
         }
+
+        [Fact]
+        public void TheTimeLeftToTheServiceShowsTwoDigitMinutes()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var rimanenti = new ParametroEx_ORERIMANENTI_EX();
+            ParametroTests.DallaCentralina("TGAS_SERVICE", 95);
+            ParametroTests.DallaCentralina("TIMER_GAS_MIN", 55);
+
+            ParametroTests.DallaCentralina("SOL_ORESERVICE", 100);
+
+            // 6000 - 5755 = 245 minutes: 4 hours 5 minutes.
+            Assert.Equal("4.05", rimanenti.Value);
+        }
     }
 }
