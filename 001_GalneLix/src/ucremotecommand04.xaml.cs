@@ -78,9 +78,8 @@ namespace GalneLix
                 TTimer.Change(timerTime, timerTime);
             }
 
-            // Saves the colours from the XAML into the profile. A saved profile is only applied
-            // when the control becomes visible.
-            LEDColorInit();
+            // Applies the profile colours to the lamps.
+            LEDColorInit(false);
             LEDStatusCheck(); // Initialize LEDs and start the timer if needed
         }
 
@@ -179,8 +178,8 @@ namespace GalneLix
                         Parametro l1 = Dispaccio.Instance.ViewModelOneInstance.GetParametroByName( baseName + "_0" );
                         Parametro l2 = Dispaccio.Instance.ViewModelOneInstance.GetParametroByName( baseName + "_1" );
                         // Only restarts the timer here; the lamp itself is updated on the next
-                        // tick by LEDStatusCheck. When both readings are false nothing restarts
-                        // it, and the next tick turns the lamp off and parks the timer.
+                        // tick by LEDStatusCheck. When both readings are false a status pass runs
+                        // at once, as the timer may be parked.
                         if (l1.ValueBool || l2.ValueBool)
                         {
                             lock (timerLock)
@@ -195,6 +194,7 @@ namespace GalneLix
                                 return;
                             }
                         }
+                        LEDStatusCheck();
                     }
                 }
                 else
