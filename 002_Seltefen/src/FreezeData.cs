@@ -186,10 +186,12 @@ namespace Seltefen
                     // With FILO_RPM_MASK set the constant is 15000000 and the value is first
                     // scaled by FAT_RPM_X1X2; e.g. 3000 with a factor of 2 gives 15000000 / 6000 =
                     // 2500.
+                    // A zero period or factor (engine stopped) leaves the speed at zero.
                     double x1x2 = Common.SELTEFENConvert.ToDouble(Priv.Dispaccio.Instance.ViewModelOneInstance.FAT_RPM_X1X2.Value);
-                    rpm = Common.SELTEFENConvert.ToInt32(dc / (Common.SELTEFENConvert.ToDouble(p.Value) * x1x2));
+                    if (Common.SELTEFENConvert.ToDouble(p.Value) * x1x2 != 0)
+                        rpm = Common.SELTEFENConvert.ToInt32(dc / (Common.SELTEFENConvert.ToDouble(p.Value) * x1x2));
                 }
-                else
+                else if (Common.SELTEFENConvert.ToDouble(p.Value) != 0)
                 {
                     // Otherwise the constant comes from CalculateRPMFactor; the cast to Int64
                     // drops any fraction before dividing.
