@@ -315,6 +315,7 @@ namespace Seltefen
     {
 
         Models.Map map;
+        bool unsubscribed;
 
         public ParametroEx_COCKPITADATMAP() : base()
         {
@@ -337,12 +338,18 @@ namespace Seltefen
             if (Dispaccio.Instance.ViewModelOneInstance.ABILACQ_MAP_MASK.ValueBool)
             {
                 // The first time acquisition is enabled, an open-loop map is switched to AdaptLong
-                // and this item subscribes to AdaptMapRis. Later passes skip this because the loop
-                // type has already changed.
+                // and this item subscribes to AdaptMapRis. Later passes subscribe again only after
+                // acquisition was turned off and the subscription dropped.
                 if (this.map != null && this.map.LoopType == MapDefinition.Looptype.Open)
                 {
                     this.map.LoopType = MapDefinition.Looptype.AdaptLong;
                     Dispaccio.Instance.ViewModelOneInstance.AdaptMapRis.Subscribe(this);
+                    unsubscribed = false;
+                }
+                else if (this.map != null && unsubscribed)
+                {
+                    Dispaccio.Instance.ViewModelOneInstance.AdaptMapRis.Subscribe(this);
+                    unsubscribed = false;
                 }
 
                 // The RPM pointer selects the column and the VCM pointer selects the row of the
@@ -376,6 +383,7 @@ namespace Seltefen
                 // When acquisition is turned off, this item stops listening to AdaptMapRis. The
                 // loop type is not reset here.
                 Dispaccio.Instance.ViewModelOneInstance.AdaptMapRis.Unsubscribe(this);
+                unsubscribed = true;
             }
 
             this.ValueInternal = valore;
