@@ -308,9 +308,24 @@ namespace Seltefen.Tests
                 data.Refresh();
 
                 DataRow[] rows = data.DataXGrid.Table.Select();
-                Assert.Equal(new[] { "04", "05", "0C", "0D" }, rows.Select(x => (string)x["CODE"]));
+                Assert.Equal(new[] { "04", "05", "0C", "0D", "21" }, rows.Select(x => (string)x["CODE"]));
                 Assert.NotEqual(0, Value("VAL_PID_0C_A"));
                 Assert.Equal((Value("VAL_PID_0C_A") * 256 + Value("VAL_PID_0C_B")) / 4 + " rpm", rows[2][3]);
+            }
+        }
+
+        [Fact]
+        public void EveryPIDTheUnitsBytesNameHasTheTestersRows()
+        {
+            // As PIDs.LoadPIDs (InitEx) reads them: each PID a VAL_PID_xx_ byte names has rows,
+            // and a row on one byte carries the eight-character mask its bits are counted from.
+            ViewModelOneWithoutWpf.Install();
+            Dispaccio d = Dispaccio.Instance;
+            foreach (var p in d.ParameterList.Where(x => x.Name.Contains("VAL_PID_") && x.Type == 1))
+            {
+                var rows = d.PidParameterList.Where(x => x.PID == p.Name.Substring(8, 2)).ToList();
+                Assert.NotEmpty(rows);
+                Assert.All(rows.Where(x => x.ValueByteName.Length == 1), x => Assert.Equal(8, x.ValueMask?.Length));
             }
         }
 
