@@ -1,5 +1,5 @@
 // Stand-in for the vendor FirmwareFile library: the firmware image that MotorolaFileLoader
-// builds. Only the members that Seltefen calls (Shared.13, Shared.15).
+// builds. Only the members that Seltefen calls (Shared.FirmwareFileAndDeadTime, Shared.EcuCheckAndFirmwareInfo).
 using System.Collections.Generic;
 
 namespace FirmwareFile

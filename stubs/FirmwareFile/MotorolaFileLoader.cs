@@ -1,5 +1,5 @@
 // Stand-in for the vendor FirmwareFile library: the Motorola S-record reader. Only the member
-// that Seltefen calls (Shared.13).
+// that Seltefen calls (Shared.FirmwareFileAndDeadTime).
 using System;
 using System.Globalization;
 using System.IO;
