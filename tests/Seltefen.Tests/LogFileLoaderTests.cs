@@ -84,7 +84,7 @@ namespace Seltefen.Tests
         }
 
         /// <summary>
-        /// ScopeSave's steps (G/CommonUseWin.2.cs:1738-1828): the temporary log read under the
+        /// ScopeSave's steps (G/CommonUseWin.Commands.cs:1738-1828): the temporary log read under the
         /// scope lock, Markers.xml as a "Marker" table, ChartSeriesData.xml, the configuration
         /// file (here only its masking line) and no rxtx.txt (ScopeSave leaves out a missing one).
         /// </summary>
