@@ -1,184 +1,610 @@
-using System;
-using System.Data;
-using System.Linq;
-using System.Text;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Input;
-using System.Windows.Media.Animation;
-using System.Windows.Media.Effects;
-using Seltefen.Models;
+using Seltefen.Common.SeltefenComExceptions;
+using Seltefen.Common.ExtensionMethods;
+using Seltefen.Frontend.Settings;
+using Seltefen.Frontend.WirelessManager;
+using Seltefen.GenericCIs;
 using Seltefen.Priv;
+using Seltefen.Priv.Dispaccio;
+using Seltefen.Priv.DTO;
+using Seltefen.Priv.Profiles.Entities;
+using Seltefen.Priv.XV_frmImpostazioni_ConnessioneOnLine.Models;
+using Seltefen.Priv.XV_frmImpostazioni_ConnessioneOnLine.ViewModels;
+using SeltefenComServerWrapperLib;
+using SeltefenP.com.server;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Dynamic;
+using System.IO;
+using System.IO.Ports;
+using System.Linq;
+using System.Management;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+
 namespace Seltefen.Common
 {
     public partial class Shared
     {
-        /// <summary>
-        /// Either the 40-byte name plus the 80-byte note layout (BIF_, 0-based) or the 20-byte
-        /// NOMEFILE layout (1-based) is used. Missing parameters leave zero bytes.
-        /// </summary>
-        public void KitGetFromECU() { string strKit = string.Empty; int kitCode = 0; MessageParameter mp_1 = Dispaccio.Instance.GetMessageParameter("CONFIG_ECU"); if (mp_1.Exist()) { kitCode = SELTEFENConvert.ToInt32(mp_1.Valore); } byte[] fileName = Array.Empty<byte>(); byte[] fileNote = Array.Empty<byte>(); if (Dispaccio.Instance.MessageParameterList.Any(x => x.Parameter.Name == "BIF_NOME_FILE_00")) { Array.Resize(ref fileName, 40); for (int count = 0; count < 40; count++) { MessageParameter mp_2 = Dispaccio.Instance.GetMessageParameter($"BIF_NOME_FILE_{count.ToString("00")}"); if (mp_2.Exist()) { fileName[count] = (byte)SELTEFENConvert.ToInt32(mp_2.Valore); } } Array.Resize(ref fileNote, 80); for (int count = 0; count < 80; count++) { MessageParameter mp_2 = Dispaccio.Instance.GetMessageParameter($"BIF_NOTE_FILE_{count.ToString("00")}"); if (mp_2.Exist()) { fileNote[count] = (byte)SELTEFENConvert.ToInt32(mp_2.Valore); } } }
-            else { Array.Resize(ref fileName, 20); for (int count = 0; count < 20; count++) { MessageParameter mp_3 = Dispaccio.Instance.GetMessageParameter($"NOMEFILE{count + 1:00}"); if (mp_3.Exist()) { fileName[count] = (byte)SELTEFENConvert.ToInt32(mp_3.Valore); } } }
-            // Bytes below 32, including zeros, become spaces, so Trim removes the padding.
-            for (int count = 0; count < fileName.Length; count++) { if (fileName[count] < 32) { fileName[count] = 32; } }
-            // An unknown kit shows its numeric code, and KitCodKit is cleared.
-            Kit k = Dispaccio.Instance.KitList.FirstOrDefault(x => x.ConfigEcu == kitCode); if (k != null) { strKit = k.Name; Dispaccio.Instance.ViewModelOneInstance.FirmManager.KitCodKit = k.CodKit; }
-            else { strKit = kitCode.ToString(); Dispaccio.Instance.ViewModelOneInstance.FirmManager.KitCodKit = string.Empty; }
-            // When ECU_VERGINE is null, 0 or 255, the file name is blank. The kit is shown as
-            // "---" except in Bench mode.
-            if (Dispaccio.Instance.ViewModelOneInstance.ECU_VERGINE != null && Dispaccio.Instance.ViewModelOneInstance.ECU_VERGINE.ValueDouble != 255 && Dispaccio.Instance.ViewModelOneInstance.ECU_VERGINE.ValueDouble != 0) { Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.FileNameIntoECU = SELTEFENConvert.ByteArrayToString(fileName).Trim(); Dispaccio.Instance.ViewModelOneInstance.FirmManager.KitVersion = strKit; }
-            else { Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.FileNameIntoECU = string.Empty; Dispaccio.Instance.ViewModelOneInstance.FirmManager.KitVersion = Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Bench ? "---" : strKit; }
-            // In the 20-byte layout there is no note, so FileManagerNote keeps its previous value.
-            if (fileNote.Length > 0) { Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.FileManagerNote = SELTEFENConvert.ByteArrayToString(fileNote).Trim(); }
-            Dispaccio.Instance.ViewModelOneInstance.FirmManager.KitConfigEcu = kitCode; Dispaccio.Instance.TuneParameterConfigValuesList.Clear();
-            // TIPO_CARB_MASK set selects the CNG tune config; otherwise the GPL one is used.
-            if (Dispaccio.Instance.ViewModelOneInstance.TIPO_CARB_MASK != null && Dispaccio.Instance.ViewModelOneInstance.TIPO_CARB_MASK.ValueBool) { Dispaccio.Instance.TuneParameterConfigValuesList = Dispaccio.Instance.Rep.GetAllTuneParameterConfigValues().Where(x => x.CodTuneConfig == Dispaccio.Instance.DistributionInUse.CodTuneConfigCNG).ToList(); }
-            else { Dispaccio.Instance.TuneParameterConfigValuesList = Dispaccio.Instance.Rep.GetAllTuneParameterConfigValues().Where(x => x.CodTuneConfig == Dispaccio.Instance.DistributionInUse.CodTuneConfigGPL).ToList(); }
-            // A failed conversion is only logged, because the kit data has already been applied.
-            try { if (Dispaccio.Instance.ViewModelOneInstance.AUTOTUNE_CENTER_MAP_EX != null) { Dispaccio.Instance.ViewModelOneInstance.AUTOTUNE_CENTER_MAP_EX.ValueBool = Convert.ToBoolean(Dispaccio.Instance.ViewModelOneInstance.TUNE_CentraCompensazionePress); } }
-            catch { Dispaccio.Instance.WriteErr("Non sono riuscito a caricare i Tune_Config per AUTOTUNE_CENTER_MAP_EX"); }
+        private static bool isCheckingSameECU;
+        private static EnumECUDiscrepancy foundECUDiscrepancy;
+        private static int countECUDiffFound;
+        private bool isReconnecting;
+
+        [Obsolete("Spostare GetErrorCodesTab a enum (in GenericCIs) poi usare GetEnumAsDictionary")]
+        public IQueryable<KeyValuePair<int, string>> GetErrorCodesTab()
+        {
+            // Keys 0 to 32 map to code strings. Entries whose value is just the number have no
+            // code text of their own.
+            var tabella = new Dictionary<int, string>()
+                        {{0,"P0201"},{1,"P0202"},{2,"P0203"},{3,"P0204"},{4,"P0205"},{5,"P0206"},{6,"P0207"},{7,"P0208"},
+                        {8,"P0190"},{9,"P0105"},{10,"P0115"},{11,"P0180"},{12,"P0181"},{13,"13"},{14,"14"},{15,"P0560"},
+                        {16,"16"},{17,"P0230"},{18,"P0231"},{19,"P0600"},{20,"P0612"},{21, "P0170"},{22, "P0173"},{23, "P0610"},
+                        {24,"24"},{25,"25"},{26,"26"},{27,"27"},{28,"28"},{29,"29"},{30,"30"},{31,"31"},{32,"32"}};
+
+            return tabella.AsQueryable();
         }
-        /// <summary>
-        /// Every parameter is reset to its generic default first, so values not overridden by the
-        /// kit come from no earlier kit. Kit values with no matching parameter are ignored.
-        /// </summary>
-        public void LoadDefaultFromKIT(string KitCode, bool SkipMap) { Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.LoadedKitCode = KitCode; Dispaccio.Instance.MessageParameterList.ForEach(x => { x.ValoreFromDefaultFile = x.Parameter.Default; }); Dispaccio.Instance.Rep.GetAllKitParameterValuesByKitID(KitCode).ToList().ForEach(x => { MessageParameter mp = Dispaccio.Instance.MessageParameterList.FirstOrDefault(p => p.CodParameter == x.CodParameter); if (mp != null) { mp.ValoreFromDefaultFile = x.Value; } });
-            if (!SkipMap) { foreach (Map MapChild in Dispaccio.Instance.Maps) { LoadMapFromDefault(KitCode, MapChild); LoadMapAxisFromDefault(KitCode, MapChild); } }
-        }
-        /// <summary>
-        /// If the kit has no KitMap for this map, PopolateMapFromKit falls back to the map's
-        /// DefaultData.
-        /// </summary>
-        public void LoadMapFromDefault(string codKit, Map map, TuneProfile tuneProfile = null) { if (map != null) { KitMap km = Dispaccio.Instance.Rep.GetAllKitMaps().FirstOrDefault(x => x.CodKit == codKit && x.CodMap == map.CodMap); PopolateMapFromKit(map, km, tuneProfile); } }
-        public void PopolateMapFromKit(Map mm, KitMap km, TuneProfile tuneProfile = null) {
-            // The data is a flat, semicolon-separated, row-major array with a stride of
-            // xAxisLength+1. With xAxisLength 16, row 2 column 3 is at index 2*17+3 = 37. Empty
-            // entries are dropped, so ";;" shifts every later cell.
-            decimal[] defaultMapData = km != null ? Array.ConvertAll(km.MapData.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries), x => SELTEFENConvert.ToDecimal(x)) : Array.ConvertAll(mm.DefaultData.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries), x => SELTEFENConvert.ToDecimal(x));
-            // Only maps of Type 0 with a tune profile are rebuilt. k is the midpoint of KmaxMap
-            // and KminMap. Each cell from column 1 onward becomes k*M/DivFact + Q/DivFact, read
-            // from profile column cx-1. For example, Kmax 12, Kmin 8, M 50, Q 200 and DivFact 100
-            // give 10*50/100 + 200/100 = 7. Column 0 is left as read from the kit.
-            if (tuneProfile != null && mm.Type == 0) { tuneProfile.CreateTables(); decimal k = (decimal)((tuneProfile.KmaxMap + tuneProfile.KminMap) / 2); for (int cx = 1; cx < mm.dataToUse.Columns.Count; cx++) { for (int iy = 0; iy < mm.dataToUse.Rows.Count; iy++) { defaultMapData[(iy * (mm.xAxisLength + 1)) + cx] = SELTEFENConvert.ToInt32((k * SELTEFENConvert.ToDecimal(tuneProfile.dtMMap.Rows[iy][cx - 1]) / (decimal)tuneProfile.DivFact) + (SELTEFENConvert.ToDecimal(tuneProfile.dtQMap.Rows[iy][cx - 1]) / (decimal)tuneProfile.DivFact)); } } }
-            // Copying the ECU table keeps its shape, and every cell is then overwritten. The array
-            // must therefore hold at least rows*(xAxisLength+1) values, or indexing throws.
-            mm.dataToUse = mm.dataOriginalFromEcu.Copy();
-            for (int yi = 0; yi < mm.dataToUse.Rows.Count; yi++) { for (int xj = 0; xj < mm.dataToUse.Columns.Count; xj++) { mm.dataToUse.Rows[yi][xj] = defaultMapData[(yi * (mm.xAxisLength + 1)) + xj]; } }
-        }
-        public void LoadMapAxisFromDefault(string codKit, Map map) { if (map != null) { KitMap km = Dispaccio.Instance.Rep.GetAllKitMaps().FirstOrDefault(x => x.CodKit == codKit && x.CodMap == map.CodMap); PopolateMapAxisFromKit(map, km); } }
-        public void PopolateMapAxisFromKit(Map mm, KitMap km) {
-            // The map's own default axis is used when there is no kit map or its axis data is
-            // null.
-            int[] defaultMapAxisX = km?.AxisXData != null ? Array.ConvertAll(km.AxisXData.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries), x => SELTEFENConvert.ToInt32(x)) : Array.ConvertAll(mm.DefaultAxisX.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries), x => SELTEFENConvert.ToInt32(x));
-            int[] defaultMapAxisY = km?.AxisYData != null ? Array.ConvertAll(km.AxisYData.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries), x => SELTEFENConvert.ToInt32(x)) : Array.ConvertAll(mm.DefaultAxisY.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries), x => SELTEFENConvert.ToInt32(x));
-            // With a conversion length set, keys are multiples of the multiplier; with multiplier
-            // 4, index 2 writes key 8. The default axis needs at least Count values.
-            if (defaultMapAxisX.Length > 0) { for (int i = 0; i < mm.xAxisConversion.Count; i++) { if (mm.xAxisConversionLength > 0) { mm.xAxisConversion[mm.xAxisMultiplier * i] = (int)defaultMapAxisX[i]; } else { mm.xAxisConversion[i] = (int)defaultMapAxisX[i]; } } }
-            // Without a conversion length, Y writes to the i-th existing key, not to key i.
-            if (defaultMapAxisY.Length > 0) { for (int i = 0; i < mm.yAxisConversion.Count; i++) { if (mm.yAxisConversionLength > 0) { mm.yAxisConversion[mm.yAxisMultiplier * i] = (int)defaultMapAxisY[i]; } else { mm.yAxisConversion[mm.yAxisConversion.ElementAt(i).Key] = (int)defaultMapAxisY[i]; } } }
-        }
-        /// <summary>
-        /// This returns 0 both when the order is already 1..n and when no phase from 1 to 3
-        /// matches.
-        /// </summary>
-        public int CalcAnticipo() { int state = 0; int cil = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.N_CIL.Value); string StrOrdine = string.Empty; string StrOrdineCorretto = string.Empty; int[] Ordine = new int[cil]; int[] Ordine2 = new int[cil]; for (int count = 0; count < cil; count++) { StrOrdine += (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("NUMSEQINJG" + count.ToString()).Value) + 1).ToString(); StrOrdineCorretto += (count + 1).ToString(); } if (StrOrdine == StrOrdineCorretto) { state = 0; }
-            else { for (int phase = 1; phase <= 3; phase++) { for (int count = 0; count < cil; count++) { Ordine2[count] = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("TABREADTINJ" + count.ToString()).Value); }
-                    AnticipaSeq(ref Ordine, Ordine2, cil, phase); StrOrdineCorretto = string.Empty; for (int count = 0; count < cil; count++) { StrOrdineCorretto += (Ordine[count] + 1).ToString(); } if (StrOrdineCorretto == StrOrdine) { state = phase; break; } } }
-            return state; }
-        /// <summary>
-        /// Phase is clamped to ncil-1, so one wrap subtraction is enough. The cylinder at firing
-        /// position p gets the cylinder at position p+phase. For example, order {0,2,3,1} with
-        /// phase 1 gives {2,0,3,1}. ordine must be a permutation of 0..ncil-1.
-        /// </summary>
-        public void AnticipaSeq(ref int[] iniettori, int[] ordine, int ncil, int phase) { if (ncil - 1 < phase) { phase = ncil - 1; } int[] idestra = new int[ncil]; for (int count = 0; count < ncil; count++) { if (count == ncil - 1) { idestra[ordine[count]] = ordine[0]; } else { idestra[ordine[count]] = ordine[count + 1]; } } for (int count = 0; count < ncil; count++) { int next = count + phase; if (next >= ordine.Length) { next = count + phase - ordine.Length; } idestra[ordine[count]] = ordine[next]; } for (int count = 0; count < ncil; count++) { iniettori[count] = idestra[count]; } }
-        public bool AnticipaSequenza(int phase) {
-            bool ret = false;
-            int cil = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.N_CIL.Value);
-            int[] destra = new int[cil];
-            // Shifting is done only for full-sequential injection. Other modes get an alert and a
-            // false return.
-            if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.TIPOSEQ.Value) == (int)EnumTipoSeqIniezione.Full_Seq) {
-                int[] ox = new int[cil];
-                for (int count = 0; count < cil; count++) { destra[count] = count; ox[count] = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("TABREADTINJ" + count.ToString()).Value); }
-                AnticipaSeq(ref destra, ox, cil, phase); for (int count = 0; count < cil; count++) { Dispaccio.Instance.Plist.Add($"NUMSEQINJG{count.ToString()}", destra[count]); }
-                Dispaccio.Instance.Plist.Execute(); ret = true; }
-            else { string sErr = Dispaccio.Instance.GetTranslation("txt_516"); if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.TIPOSEQ.Value) == (int)EnumTipoSeqIniezione.Semi_Seq) { sErr += Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_099"); } else if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.TIPOSEQ.Value) == (int)EnumTipoSeqIniezione.Simultanea) { sErr += Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_100"); } Dispaccio.Instance.CommonUseIntance.AlertMSGShow(sErr, true); }
-            return ret;
-        }
-        /// <summary>
-        /// Only 8 flags are scanned, whatever N_CIL is. The result is -1 when none is set.
-        /// </summary>
-        public int GetFirstInjOnBancata1() { int ret = -1; for (int count = 0; count < 8; count++) { if (Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("BANCATE_CIL_" + count.ToString()).ValueBool) { ret = count; break; } } return ret; }
-        public void WriteInstallerData(EnumECUCfgOperationType optype, bool skipOfficalStatus) {
-            // && binds tighter than ||. The method returns for a parameter change during autotune,
-            // or while updating all parameters, or while skipping installer data. Types above
-            // maxType mark a slot as free.
-            int maxType = 3; if (Dispaccio.Instance.ViewModelOneInstance != null) { if (optype == EnumECUCfgOperationType.Parameter_Change && Dispaccio.Instance.ViewModelOneInstance.AUTOTUNESTEP.ValueDouble != 0 || Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsUpdatingAllParameters || Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSkippingInstallerData) { return; }
-                // The status value is 0 while NOMEFILE01 is 0. Otherwise it is 2 for key level 30
-                // or above, and 3 below that.
-                if (!skipOfficalStatus && optype != EnumECUCfgOperationType.Before_Init) { if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyUserLevel >= 30) { if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.NOMEFILE01.Value) == 0) SetKey_Official(0); else SetKey_Official(2); } else { if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.NOMEFILE01.Value) == 0) SetKey_Official(0); else SetKey_Official(3); } }
-                // Columns are read by position: 0 is the record index, 1 the date, 2 the type, 4
-                // the PC code. Nothing is written in Bench mode or without a PC code.
-                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Bench && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.PCCode != null) { DataTable dt = Dispaccio.Instance.ViewModelOneInstance.InstallerDataGrid.DataXGrid.ToTable(); int recToWrite = -1; int lessRecordToWrite = -1; DateTime dtno = DateTime.Now; bool isSaved = false; for (int count = 0; count < dt.Rows.Count; count++) { if (SELTEFENConvert.ToInt32(dt.Rows[count][2]) > maxType) { lessRecordToWrite = SELTEFENConvert.ToInt32(dt.Rows[count][0]); break; } }
-                    // If no slot is free, the oldest type-0 record is used instead. The loop runs
-                    // backwards with a strict < comparison, so on equal dates the later row wins.
-                    if (lessRecordToWrite == -1) { DateTime minDt = DateTime.Now; for (int count = dt.Rows.Count - 1; count >= 0; count--) { if (SELTEFENConvert.ToInt32(dt.Rows[count][2]) == 0) { DateTime td = SELTEFENConvert.ToDateTime(dt.Rows[count][1]); if (td < minDt) { minDt = td; lessRecordToWrite = SELTEFENConvert.ToInt32(dt.Rows[count][0]); } } } }
-                    for (int count = 0; count < dt.Rows.Count; count++) { if (SELTEFENConvert.ToInt32(dt.Rows[count][2]) == 3) { isSaved = true; break; } }
-                    // Without a type-3 record, a Before_Init record goes into the free slot first.
-                    // The slot is then consumed, so it is not reused below.
-                    if (!isSaved && lessRecordToWrite != -1) { CreateInstallerDataRecord(lessRecordToWrite, dtno, EnumECUCfgOperationType.Before_Init); lessRecordToWrite = -1; }
-                    // Change records are sorted by type, descending, and only the first one of
-                    // that type is checked. If it is at least 15 minutes old and carries this PC
-                    // code, a free slot is used instead. Otherwise it is overwritten in place.
-                    if (optype == EnumECUCfgOperationType.Parameter_Change) { recToWrite = -1; DataView view = dt.DefaultView; view.Sort = dt.Columns[2].ColumnName + " Desc"; DataTable desc = view.ToTable(); for (int count = 0; count < desc.Rows.Count; count++) { if (SELTEFENConvert.ToInt32(desc.Rows[count][2]) == (int)optype) { if (SELTEFENConvert.ToDateTime(desc.Rows[count][1]).AddMinutes(15) <= dtno && desc.Rows[count][4].ToString().IndexOf(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.PCCode) >= 0) { break; } recToWrite = SELTEFENConvert.ToInt32(desc.Rows[count][0]); break; } }
-                        // This falls back to the free slot, which is -1 if the slot was consumed
-                        // above.
-                        if (recToWrite == -1 && lessRecordToWrite != -1) { recToWrite = lessRecordToWrite; } }
-                    else { for (int count = 0; count < dt.Rows.Count; count++) { if (SELTEFENConvert.ToInt32(dt.Rows[count][2]) == (int)optype) { recToWrite = SELTEFENConvert.ToInt32(dt.Rows[count][0]); break; } } if (recToWrite == -1) { recToWrite = lessRecordToWrite; } }
-                    if (recToWrite != -1) { CreateInstallerDataRecord(recToWrite, dtno, optype); }
-                    // isSaved was computed before this call's writes.
-                    if (optype == EnumECUCfgOperationType.Parameter_Change && isSaved) { Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.InstallerLastChangeWrite = DateTime.Now; }
-                    // This sends everything queued on Plist in this call, even when no record was
-                    // created.
-                    Dispaccio.Instance.Plist.Execute(false, false); } } }
-        private void CreateInstallerDataRecord(int recToWrite, DateTime lastD, EnumECUCfgOperationType optype) {
-            // Change records are throttled: nothing is written within 2 minutes of
-            // InstallerLastChangeWrite.
-            if (recToWrite != -1) { if (optype == EnumECUCfgOperationType.Parameter_Change) { if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.InstallerLastChangeWrite.AddMinutes(2) > DateTime.Now) { return; } }
-                // If the PC code is shorter than 8 bytes, no PC code slots are written, but the
-                // date and checksum still are.
-                string PCCode; if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyChipID == null) { byte[] arrC = SELTEFENConvert.StringToByteArray(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.PCCode); if (arrC.Length >= 8) { Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_0", arrC[0]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_1", arrC[1]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_2", arrC[2]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_3", arrC[3]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_4", arrC[4]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_5", arrC[5]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_6", arrC[6]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_7", arrC[7]); }
-                    PCCode = Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.PCCode; }
-                else {
-                    byte[] arrC = SELTEFENConvert.StringHexToArrByte(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyChipID); byte[] arrKeyBase32 = BitConverter.GetBytes(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyCustomerCode);
-                    // The slots are filled in reverse. Slots 7 and 6 take the low two bytes of the
-                    // customer code, slots 4..1 take chip bytes 3..0, and slots 5 and 0 are zero.
-                    // KeyChipID must decode to at least 4 bytes.
-                    Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_7", arrKeyBase32[0]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_6", arrKeyBase32[1]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_5", (byte)0); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_4", arrC[3]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_3", arrC[2]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_2", arrC[1]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_1", arrC[0]); Dispaccio.Instance.Plist.Add($"DATIINST_PCCODE_{recToWrite.ToString("00")}_0", (byte)0);
-                    // The checksum string follows slot order 0..7, but the chip ID goes in as its
-                    // hex text rather than as its decoded bytes.
-                    PCCode = $"\0{Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyChipID}\0{(char)arrKeyBase32[1]}{(char)arrKeyBase32[0]}";
+
+        public IQueryable<KeyValuePair<int, string>> GetEnumAsDictionary<T>()
+        {
+
+            var tabella = new Dictionary<int, string>();
+            // The value is returned only for enum types; any other T gives null, not an empty set.
+            // Enum values are cast to int, so the enum's underlying type must be int. Duplicate
+            // numeric values make Add throw.
+            if (typeof(T).IsEnum)
+            {
+                foreach (T val in Enum.GetValues(typeof(T)))
+                {
+                    var valInt = (int)(object)val;
+                    tabella.Add(valInt, val.ToString());
                 }
-                // The year is stored as an offset from 2000, so 2024 is written as 24.
-                Dispaccio.Instance.Plist.Add($"DATIINST_YEAR_{recToWrite.ToString("00")}", lastD.Year - 2000); Dispaccio.Instance.Plist.Add($"DATIINST_MONTH_{recToWrite.ToString("00")}", lastD.Month); Dispaccio.Instance.Plist.Add($"DATIINST_DAY_{recToWrite.ToString("00")}", lastD.Day); Dispaccio.Instance.Plist.Add($"DATIINST_HOUR_{recToWrite.ToString("00")}", lastD.Hour); Dispaccio.Instance.Plist.Add($"DATIINST_MIN_{recToWrite.ToString("00")}", lastD.Minute); Dispaccio.Instance.Plist.Add($"DATIINST_TYPE_{recToWrite.ToString("00")}", optype);
-                // The date and type are appended as chars in the same order they are written. For
-                // example, 2024-05-07 09:30 adds chars 24,5,7,9,30, then the type.
-                PCCode = $"{PCCode}{(char)(lastD.Year - 2000)}{(char)lastD.Month}{(char)lastD.Day}{(char)lastD.Hour}{(char)lastD.Minute}{(char)optype}";
-                Dispaccio.Instance.Plist.Add($"DATIINST_CHK_{recToWrite.ToString("00")}", SELTEFENConvert.MakeCkSumXor(PCCode)); } }
+                return tabella.AsQueryable();
+            }
+            return null;
+        }
+
+        public Stream GetResourceStream(string filename)
+        {
+            Stream streamReturn = null;
+            var _assembly = Assembly.GetExecutingAssembly();
+            foreach (var s in _assembly.GetManifestResourceNames())
+            {
+                // The match is by suffix over all resource names. When several resources match,
+                // the last one listed wins.
+                if (s.EndsWith(filename))
+                {
+                    streamReturn = _assembly.GetManifestResourceStream(s);
+                }
+            }
+            // Null is returned when no resource name ends with filename.
+            return streamReturn;
+        }
+
+        public string GetResourceTextFile(string filename)
+        {
+            string result = string.Empty;
+            var _assembly = Assembly.GetExecutingAssembly();
+            foreach (var s in _assembly.GetManifestResourceNames())
+            {
+                // As with GetResourceStream, the last match wins. Each matching stream is read in
+                // full and decoded as UTF-8, and an empty string is returned when nothing matches.
+                if (s.EndsWith(filename))
+                {
+                    var stream = _assembly.GetManifestResourceStream(s);
+                    Byte[] array = new Byte[stream.Length];
+                    // A single Read call is assumed to fill the buffer with the whole resource.
+                    stream.Read(array, 0, array.Length);
+                    result = Encoding.UTF8.GetString(array);
+                }
+            }
+            return result;
+        }
+
         /// <summary>
-        /// Status parameters never trigger an audit write. Neither do parameters sharing the audit
-        /// record's message, so writing the audit record starts no new one. If DATIINST_TYPE_00 is
-        /// absent, nothing is written.
+        /// this method handle the change of userLevel from all software (backbone, backbone admin and cockpit)
         /// </summary>
-        public void TestInstallerData(MessageParameter mp) { bool retVal = false; if (mp.Parameter.Name == "ECU_MODE_MASK" || mp.Parameter.Name == "STATO_COM" || mp.Parameter.Name == "STATO_ALIM" || Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSkippingInstallerData) { retVal = true; } if (!retVal) { MessageParameter parAtData = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == "DATIINST_TYPE_00"); if (parAtData != null && mp.CodMessage != parAtData.CodMessage && !Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSkippingInstallerData) { WriteInstallerData(EnumECUCfgOperationType.Parameter_Change, false); } } }
+        /// <param name="Type"> this parameter define the toggle behavour, can be a combination of keys or the button from cockpit</param>
+        public void ChangeUserLevel(EnumChangeUserLevelSWOrigin Type)
+        {
+            // Level changes are accepted only when KeyUserLevel is 0, or when running in
+            // simulation (Execution.Ver). Otherwise the call does nothing.
+            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyUserLevel == 0 || Execution.Ver)
+            {
+                // The previous level is kept so the main window is refreshed only when the level
+                // actually changed.
+                var previousUserLevel = Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel;
+
+                switch (Type)
+                {
+                    case EnumChangeUserLevelSWOrigin.ButtonCockpit:
+                        {
+                            // Se il modulo è in modalità simulazione lascio come è ora la gestione della modifica del user level che già è perfettamente fattibile
+                            if (!Execution.Ver)
+                            {
+                                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel == EnumUserLevel.NoPassword)
+                                {
+                                    // While NoPasswordLevel is set, the level is never changed
+                                    // directly here. It changes only through UnlokCode, and only
+                                    // for the distribution whose code contains the checked string
+                                    // and which has expert codes.
+                                    if (Dispaccio.Instance.DistributionInUse.NoPasswordLevel)
+                                    {
+                                        // no account always standard
+
+                                        if (!Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevelExpertAvail
+                                            && Dispaccio.Instance.DistributionInUse.CodDistribution.Contains("05GALDARO_ZALVIRIO")
+                                            && Dispaccio.Instance.DistributionInUse.UnlockCodesExpert != string.Empty)
+                                        {
+                                            // Codes are stored one per line. Blank lines are
+                                            // dropped, so the chosen index refers only to
+                                            // non-empty codes.
+                                            var codeExp = Dispaccio.Instance.DistributionInUse.UnlockCodesExpert.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                                            Random random = new Random();
+                                            var index = random.Next(codeExp.Length - 1);
+
+                                            // The index is passed as text together with its code,
+                                            // so UnlokCode can present one code and check the
+                                            // answer against it.
+                                            Dispaccio.Instance.CommonUseIntance.UnlokCode(index.ToString(), codeExp[index], Dispaccio.Instance.HasValidLicense ? EnumUserLevel.Jalrevia : EnumUserLevel.LanroVel);
+                                            // NoPasswordLevel is cleared only if the unlock
+                                            // succeeded, as shown by UserLevelExpertAvail becoming
+                                            // true.
+                                            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevelExpertAvail)
+                                            {
+                                                Dispaccio.Instance.DistributionInUse.NoPasswordLevel = false;
+                                            }
+                                        }
+                                    }
+                                    else
+                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = Dispaccio.Instance.HasValidLicense ? EnumUserLevel.Jalrevia : EnumUserLevel.LanroVel;
+                                }
+                                else
+                                {
+                                    switch (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel)
+                                    {
+                                        // From Standard, Expert is granted directly when it is
+                                        // already unlocked, when there are no expert codes, or
+                                        // when SuperExpertPerm is set and the SuperExpertFile_EX
+                                        // flag is true. Otherwise a code is requested.
+                                        case EnumUserLevel.Standard:
+                                            {
+                                                bool SuperExpertFile_EX = false;
+                                                // A missing SuperExpertFile_EX parameter counts as
+                                                // false.
+                                                if (Dispaccio.Instance.ViewModelOneInstance.SuperExpertFile_EX != null)
+                                                    SuperExpertFile_EX = Dispaccio.Instance.ViewModelOneInstance.SuperExpertFile_EX.ValueBool;
+                                                if (!Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevelExpertAvail)
+                                                {
+                                                    // check perchè in distribdde ho messo sblocco automatico senza per expert
+                                                    if (Dispaccio.Instance.DistributionInUse.UnlockCodesExpert == string.Empty
+                                                        || (Dispaccio.Instance.DistributionInUse.SuperExpertPerm && SuperExpertFile_EX != false))
+                                                    {
+                                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.Expert;
+                                                    }
+                                                    else
+                                                    {
+                                                        var codeExp = Dispaccio.Instance.DistributionInUse.UnlockCodesExpert.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                                                        Random random = new Random();
+                                                        var index = random.Next(codeExp.Length - 1);
+                                                        Dispaccio.Instance.CommonUseIntance.UnlokCode(index.ToString(), codeExp[index], EnumUserLevel.Expert);
+                                                    }
+                                                }
+                                                else
+                                                    Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.Expert;
+                                                break;
+                                            }
+                                        // The cockpit button only toggles between Standard and the
+                                        // higher levels. It never moves up to SuperExpert.
+                                        case EnumUserLevel.Expert:
+                                        case EnumUserLevel.SuperExpert:
+                                        case EnumUserLevel.Fentalia:
+                                            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.Standard;
+                                            break;
+                                    }
+
+                                }
+                            }
+                            else
+                            {
+                                // In simulation the button toggles from NoPassword up, and from
+                                // Standard to Expert and back. It never reaches SuperExpert.
+                                switch (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel)
+                                {
+                                    case EnumUserLevel.NoPassword:
+                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = Dispaccio.Instance.HasValidLicense ? EnumUserLevel.Jalrevia : EnumUserLevel.LanroVel;
+                                        // Leaving NoPassword in simulation also clears
+                                        // NoPasswordLevel, so later calls do not treat the
+                                        // distribution as password-less.
+                                        Dispaccio.Instance.DistributionInUse.NoPasswordLevel = false;
+
+                                        break;
+                                    case EnumUserLevel.Standard:
+                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.Expert;
+                                        break;
+                                    case EnumUserLevel.Expert:
+                                    case EnumUserLevel.SuperExpert:
+                                    case EnumUserLevel.Fentalia:
+
+                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.Standard;
+                                        break;
+
+                                }
+                                // in simulazione, a ogni click del bottone, semplicemente cambia il livello 
+                            }
+                            break;
+                        }
+                    // The keyboard combination follows the same rules as the button, except that
+                    // it can also climb from Expert to SuperExpert.
+                    case EnumChangeUserLevelSWOrigin.KeyboardCombination:
+                        {
+                            // Se il modulo è in modalità simulazione lascio come è ora la gestione della modifica del user level che già è perfettamente fattibile
+                            if (!Execution.Ver)
+                            {
+                                if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel == EnumUserLevel.NoPassword)
+                                {
+                                    if (Dispaccio.Instance.DistributionInUse.NoPasswordLevel)
+                                    {
+                                        // no account always standard
+
+                                        if (!Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevelExpertAvail
+                                            && Dispaccio.Instance.DistributionInUse.CodDistribution.Contains("05GALDARO_ZALVIRIO")
+                                            && Dispaccio.Instance.DistributionInUse.UnlockCodesExpert != string.Empty)
+                                        {
+                                            var codeExp = Dispaccio.Instance.DistributionInUse.UnlockCodesExpert.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                                            Random random = new Random();
+                                            var index = random.Next(codeExp.Length - 1);
+
+                                            Dispaccio.Instance.CommonUseIntance.UnlokCode(index.ToString(), codeExp[index], Dispaccio.Instance.HasValidLicense ? EnumUserLevel.Jalrevia : EnumUserLevel.LanroVel);
+                                            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevelExpertAvail)
+                                            {
+                                                Dispaccio.Instance.DistributionInUse.NoPasswordLevel = false;
+                                            }
+                                        }
+                                    }
+                                    else
+                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = Dispaccio.Instance.HasValidLicense ? EnumUserLevel.Jalrevia : EnumUserLevel.LanroVel;
+                                }
+                                else
+                                {
+                                    switch (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel)
+                                    {
+                                        case EnumUserLevel.Standard:
+                                            {
+                                                bool SuperExpertFile_EX = false;
+                                                if (Dispaccio.Instance.ViewModelOneInstance.SuperExpertFile_EX != null)
+                                                    SuperExpertFile_EX = Dispaccio.Instance.ViewModelOneInstance.SuperExpertFile_EX.ValueBool;
+                                                if (!Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevelExpertAvail)
+                                                {
+                                                    // check perchè in distribdde ho messo sblocco automatico senza per expert
+                                                    if (Dispaccio.Instance.DistributionInUse.UnlockCodesExpert == string.Empty
+                                                        || (Dispaccio.Instance.DistributionInUse.SuperExpertPerm && SuperExpertFile_EX != false)) /*faccio auto expert solo se è attivo faccio mettendo 0 a tutti o file di test*/
+                                                    {
+                                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.Expert;
+                                                    }
+                                                    else
+                                                    {
+                                                        var codeExp = Dispaccio.Instance.DistributionInUse.UnlockCodesExpert.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                                                        Random random = new Random();
+                                                        var index = random.Next(codeExp.Length - 1);
+                                                        Dispaccio.Instance.CommonUseIntance.UnlokCode(index.ToString(), codeExp[index], EnumUserLevel.Expert);
+                                                    }
+                                                }
+                                                else
+                                                    Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.Expert;
+                                                break;
+                                            }
+                                        // From Expert, SuperExpert is granted directly when it is
+                                        // already unlocked, or when super-expert codes exist and
+                                        // SuperExpertPerm is set with the file flag true. With no
+                                        // super-expert codes, the level stays at Expert.
+                                        case EnumUserLevel.Expert:
+                                            {
+                                                bool SuperExpertFile_EX = false;
+                                                if (Dispaccio.Instance.ViewModelOneInstance.SuperExpertFile_EX != null)
+                                                    SuperExpertFile_EX = Dispaccio.Instance.ViewModelOneInstance.SuperExpertFile_EX.ValueBool;
+                                                if (!Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevelSuperExpertAvail)
+                                                {
+                                                    // check perchè in distribdde ho messo sblocco automatico senza per expert
+                                                    if (Dispaccio.Instance.DistributionInUse.UnlockCodesSuperExpert != string.Empty)
+                                                    {
+                                                        if (Dispaccio.Instance.DistributionInUse.SuperExpertPerm && SuperExpertFile_EX)
+                                                        {
+                                                            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.SuperExpert;
+                                                        }
+                                                        else
+                                                        {
+                                                            var codeExp = Dispaccio.Instance.DistributionInUse.UnlockCodesSuperExpert.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                                                            Random random = new Random();
+                                                            var index = random.Next(codeExp.Length - 1);
+                                                            Dispaccio.Instance.CommonUseIntance.UnlokCode(index.ToString(), codeExp[index], EnumUserLevel.SuperExpert);
+                                                        }
+                                                    }
+                                                }
+                                                else
+                                                    Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.SuperExpert;
+                                                break;
+                                            }
+                                        // Fentalia has no case in this switch, so the keyboard
+                                        // combination leaves it unchanged outside simulation.
+                                        case EnumUserLevel.SuperExpert:
+                                            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.Standard;
+                                            break;
+
+                                    }
+
+                                }
+                            }
+                            else
+                            {
+                                // In simulation the combination cycles through every level:
+                                // NoPassword, then licence level, Standard, Expert, SuperExpert,
+                                // Fentalia, and back to NoPassword.
+                                switch (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel)
+                                {
+                                    case EnumUserLevel.NoPassword:
+                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = Dispaccio.Instance.HasValidLicense ? EnumUserLevel.Jalrevia : EnumUserLevel.LanroVel;
+                                        Dispaccio.Instance.DistributionInUse.NoPasswordLevel = false;
+                                        break;
+                                    case EnumUserLevel.Standard:
+                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.Expert;
+                                        break;
+                                    case EnumUserLevel.Expert:
+                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.SuperExpert;
+                                        break;
+                                    case EnumUserLevel.SuperExpert:
+                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.Fentalia;
+                                        break;
+                                    case EnumUserLevel.Fentalia:
+                                        Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel = EnumUserLevel.NoPassword;
+                                        break;
+
+                                }
+                                // in simulazione, a ogni click della combinazione di tasti, semplicemente cambia il livello 
+                            }
+                            break;
+                        }
+                }
+                // The main window is refreshed only on an actual change. A failed or cancelled
+                // unlock leaves the level unchanged and causes no refresh.
+                if (previousUserLevel != Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel)
+                {
+                    Dispaccio.Instance.CommonUseIntance.RefreshMainWindow(true);
+                }
+            }
+        }
+
         /// <summary>
-        /// Zero injection times count toward the average. maxCil of 0 or less returns 0.
+        /// It manage remote switch on off alimentation, it look for Primitive possibility depends on context
         /// </summary>
-        public double CalcMediaTINJBENZ(int maxCil) { double totTinj = 0; int nr = 0; for (int cil = 0; cil < maxCil; cil++) { double tinj = SELTEFENConvert.ToDouble(Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("TIME_ON_INJ_N" + cil.ToString()).Value); totTinj += tinj; nr++; } if (nr > 0) { totTinj /= nr; } return totTinj; }
+        public void SwitchAlim()
+        {
+            // -1 selects the toggle behaviour of SwitchAlim(int).
+            SwitchAlim(-1);
+        }
         /// <summary>
-        /// Only active injectors count. Integer division truncates, so 10,11,11 averages to 10.
-        /// With none active, the result is 0.
+        /// Forza lo stato di alim e com a un  determinato valore 
         /// </summary>
-        public int CalcMediaTINJGAS() { int totTinj = 0; int nr = 0; int cyl = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.N_CIL.Value); for (int cil = 0; cil < cyl; cil++) { if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("INJ_STATUS_N" + cil.ToString()).Value) > 0) { int tinj = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("RIS_INJ_N" + cil.ToString()).Value); totTinj += tinj; nr++; } } if (nr > 0) { totTinj /= nr; } return totTinj; }
-    }
+        /// <param name="NewStato"> stato desiderato di alim e com, verranno utilizzati solo i valori 0 o 3, -1 fare direzione a switahalim()</param>
+        public void SwitchAlim(int NewStato)
+        {
+            // Offline there is no unit to talk to. The state is simulated locally, and the flags
+            // are reset here because the online path that normally clears them is skipped.
+            if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumSWWorkingMode.OffLine)
+            {
+                SwitchAlimOffLine();
+                Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSkippingInstallerData = false;
+                Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSwitchingAlim = false;
+                return;
+            }
+
+            // This flag stays set for the whole exchange with the unit and is cleared at the end.
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSkippingInstallerData = true;
+            bool ChangeECUMode = false;
+            int i;
+            int SettoreStato = 0;
+            // Read the power state first so that STATO_ALIM and STATO_COM hold current values
+            // before the toggle direction is decided.
+            Dispaccio.Instance.MotoreComunicazione.ExecuteLockingMessage(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.CodMessage, false, false);
+            // -1 means toggle. The target is 3 (on) only when both power and communication are 0.
+            // The target is also 3 when power is 0, communication is 3 and injector 0 status is 1.
+            // Every other combination turns off (0).
+            if (NewStato == -1)
+            {
+                if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) == 0 && SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value) == 0)
+                {
+                    SettoreStato = 3;
+                }
+                else
+                {
+                    // The injector status is polled only in this branch, because it matters only
+                    // when power and communication disagree.
+                    Dispaccio.Instance.MotoreComunicazione.ExecuteLockingMessage(Dispaccio.Instance.ViewModelOneInstance.INJ_STATUS_N0.CodMessage, false, false);
+                    if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) == 0 && SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value) == 3 && SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.INJ_STATUS_N0.Value) == 1)
+                    {
+                        SettoreStato = 3;
+                    }
+                }
+            }
+            else
+            {
+                // Any value other than -1, 0 or 3 leaves SettoreStato at its initial 0, so an
+                // unrecognised request turns the unit off.
+                if (NewStato == 0)
+                {
+                    SettoreStato = 0;
+                }
+
+                if (NewStato == 3)
+                {
+                    SettoreStato = 3;
+                }
+
+            }
+
+            // STATO_COM is written only while ECU_MODE_MASK is set. If the mask is clear, it is
+            // raised first and re-read up to 40 times until the unit reports it.
+            if (!Dispaccio.Instance.ViewModelOneInstance.ECU_MODE_MASK.ValueBool)
+            {
+                Dispaccio.Instance.Plist.Add(ParametersNameList.ECU_MODE_MASK.ToString(), 1);
+                Dispaccio.Instance.Plist.Execute(false, true, false);
+                Thread.Sleep(500);
+                // This records that the mask was raised here, so that the wait for the new state
+                // below runs only in that case.
+                ChangeECUMode = true;
+                i = 40;
+                while (i > 0 && !Dispaccio.Instance.ViewModelOneInstance.ECU_MODE_MASK.ValueBool)
+                {
+                    i -= 1;
+                    Dispaccio.Instance.MotoreComunicazione.ExecuteLockingMessage(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.CodMessage, false, false);
+                }
+            }
+            // The requested state is written to STATO_COM only. The loop below waits for both
+            // STATO_ALIM and STATO_COM to reach the same value.
+            Dispaccio.Instance.Plist.Add(ParametersNameList.STATO_COM.ToString(), SettoreStato);
+            Dispaccio.Instance.Plist.Execute(false, true, false);
+            Thread.Sleep(500);
+            if (ChangeECUMode)
+            {
+                i = 40;
+                // The wait is bounded at 40 reads of the power message. If the unit never reaches
+                // the target state, execution still continues and the mask is cleared.
+                while (i > 0 && !(SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) == SettoreStato && SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value) == SettoreStato))
+                {
+                    i -= 1;
+                    Dispaccio.Instance.MotoreComunicazione.ExecuteLockingMessage(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.CodMessage, false, false);
+                }
+            }
+            // The mask is always cleared at the end, whether it was raised here or was already set
+            // on entry. The loop then allows up to 40 × 50 ms = 2 s for the unit to report it
+            // clear.
+            Dispaccio.Instance.Plist.Add(ParametersNameList.ECU_MODE_MASK.ToString(), 0);
+            Dispaccio.Instance.Plist.Execute(false, true, true);
+            i = 40;
+            while (i > 0 && Dispaccio.Instance.ViewModelOneInstance.ECU_MODE_MASK.ValueBool)
+            {
+                i -= 1;
+                Thread.Sleep(50);
+            }
+            // Both flags are reset on every path that returns normally. An exception thrown by the
+            // communication calls above would leave IsSkippingInstallerData set.
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSkippingInstallerData = false;
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSwitchingAlim = false;
+
+        }
+
+        public void SwitchAlimOffLine()
+        {
+            // Any nonzero power value counts as on, so a second call always returns to off.
+            if (Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.ValueDouble == 0)
+            {
+                // alimenta off line
+                Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.UpdateValue(3);
+                Dispaccio.Instance.ViewModelOneInstance.STATO_COM.UpdateValue(3);
+
+                // Each injector parameter is looked up by name with a zero-based index, from 0 up
+                // to N_CIL − 1. For a 4-cylinder setup these are INJ_STATUS_N0 through
+                // INJ_STATUS_N3.
+                for (int i = 0; i < Dispaccio.Instance.ViewModelOneInstance.N_CIL.ValueDouble; i++)
+                {
+                    Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("INJ_STATUS_N" + i.ToString())
+                        .UpdateValue(3);
+                    Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("RIS_INJ_N" + i.ToString())
+                        .UpdateValue(8280);
+                }
+                Dispaccio.Instance.ViewModelOneInstance.LED_BEN_0.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_BEN_1.UpdateValue(0);
+
+                Dispaccio.Instance.ViewModelOneInstance.LED_RIS_0.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_RIS_1.UpdateValue(0);
+
+                Dispaccio.Instance.ViewModelOneInstance.LED_1_4_0.UpdateValue(1);
+                Dispaccio.Instance.ViewModelOneInstance.LED_1_4_1.UpdateValue(1);
+                Dispaccio.Instance.ViewModelOneInstance.LED_2_4_0.UpdateValue(1);
+                Dispaccio.Instance.ViewModelOneInstance.LED_2_4_1.UpdateValue(1);
+                Dispaccio.Instance.ViewModelOneInstance.LED_3_4_0.UpdateValue(1);
+                Dispaccio.Instance.ViewModelOneInstance.LED_3_4_1.UpdateValue(1);
+                Dispaccio.Instance.ViewModelOneInstance.LED_4_4_0.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_4_4_1.UpdateValue(0);
+            }
+            else
+            {
+                //Spegni alimentazione off line
+                Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.STATO_COM.UpdateValue(0);
+                for (int i = 0; i < Dispaccio.Instance.ViewModelOneInstance.N_CIL.ValueDouble; i++)
+                {
+                    Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("INJ_STATUS_N" + i.ToString())
+                        .UpdateValue(1);
+                    Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("RIS_INJ_N" + i.ToString())
+                        .UpdateValue(0);
+
+                }
+                Dispaccio.Instance.ViewModelOneInstance.LED_BEN_0.UpdateValue(1);
+                Dispaccio.Instance.ViewModelOneInstance.LED_BEN_1.UpdateValue(1);
+
+                Dispaccio.Instance.ViewModelOneInstance.LED_RIS_0.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_RIS_1.UpdateValue(0);
+
+                Dispaccio.Instance.ViewModelOneInstance.LED_1_4_0.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_1_4_1.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_2_4_0.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_2_4_1.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_3_4_0.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_3_4_1.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_4_4_0.UpdateValue(0);
+                Dispaccio.Instance.ViewModelOneInstance.LED_4_4_1.UpdateValue(0);
+
+            }
+            Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.IsSwitchingAlim = false;
+        }
+
+        /// <summary>
+        /// Calculate a factor used to convert RPM in Multi-Hertz based on engine model parameters
+        /// </summary>
+        public long CalculateRPMFactor()
+        {
+            int N_BOB = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.N_BOB.Value);
+            int N_CIL = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.N_CIL.Value);
+            return CalculateRPMFactor(N_BOB, N_CIL);
+        }
+
+        /// <summary>
+        /// Calculate a factor used to convert RPM in Multi-Hertz based on engine model parameters
+        /// </summary>
+        public long CalculateRPMFactor(int N_BOB, int N_CIL)
+        {
+            long rpmFactor;
+            // The limit of 8 also keeps the math in range: 240000000 * N_BOB is computed as int
+            // before widening to long, and 240000000 * 8 = 1,920,000,000 stays below int.MaxValue.
+            // A zero cylinder count returns 1 instead of dividing by zero. Anything above 8 also
+            // falls back to 1.
+            if ((N_BOB > 8) || (N_CIL > 8) || N_CIL == 0)
+            {
+                rpmFactor = 1;
+            }
+            else
+                rpmFactor = 240000000 * N_BOB / (16 * N_CIL);
+            return rpmFactor;
+        }
+
+        /// <summary>
+        /// The cylinder count comes from the firmware hardware description when it is present and
+        /// nonzero. Otherwise it falls back to the value read from the unit.
+        /// </summary>
+        public int GetMaxCilinder()
+        {
+            //get from firmware settings
+            var numCil = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse?.Hardware?.NCil;
+            if (!numCil.HasValue || numCil.Value == 0)
+            {
+                //get from ecu
+                numCil = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.DATICOLLAUDO_NCIL.Value);
+            }
+            // The fallback always assigns a value, so numCil has a value here.
+            return numCil.Value;
+        } // GetMaxCilinder
+    } // class
 }
