@@ -112,7 +112,7 @@ namespace Seltefen.Common
             Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.INJ_OFFSET_N7_BK = SELTEFENConvert.ToInt16(Dispaccio.Instance.ViewModelOneInstance.INJ_OFFSET_N7.Value);
             // This is the baseline reading taken before any correction. The final reading is
             // judged against it.
-            double tbaval = (double)Dispaccio.Instance.ViewModelOneInstance.AVARAGETINJBPERC_EX.ValueDouble; // Valore al tempo 0;
+            double tbaval = Dispaccio.Instance.ViewModelOneInstance.AVARAGETINJBPERC_EX.ValueDouble; // Valore al tempo 0;
             double totcorrection = 0;
             int nCil = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.N_CIL.Value);
             for (int i = 0; i < 5; i++)
@@ -123,7 +123,7 @@ namespace Seltefen.Common
                 Dispaccio.Instance.CommonUseIntance.MessageProgressUpdate(Title, false, i + 1);
                 // Each step moves the offsets by half of the current average reading. An average
                 // of 4 gives a correction of 2 for this step.
-                double correction = (double)Dispaccio.Instance.ViewModelOneInstance.AVARAGETINJBPERC_EX.ValueDouble * 50 / 100;
+                double correction = Dispaccio.Instance.ViewModelOneInstance.AVARAGETINJBPERC_EX.ValueDouble * 50 / 100;
                 totcorrection += correction;
                 double funzSalto = Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SaltoPerCorrAutom;
                 if (totcorrection >= 0 && totcorrection > funzSalto)
@@ -165,11 +165,11 @@ namespace Seltefen.Common
 
             // Keeps the new offsets only if the absolute average ended lower than at the start. A
             // tie or a worse result restores all eight backed-up offsets.
-            if (Math.Abs(tbaval) > Math.Abs((double)Dispaccio.Instance.ViewModelOneInstance.AVARAGETINJBPERC_EX.ValueDouble))
+            if (Math.Abs(tbaval) > Math.Abs(Dispaccio.Instance.ViewModelOneInstance.AVARAGETINJBPERC_EX.ValueDouble))
             {
                 // The improvement is shown signed. A start of 6 and an end of 2 gives " +4 %". A
                 // negative value carries its own minus sign, and zero shows without a plus.
-                int bilancia = SELTEFENConvert.ToInt32(tbaval - (double)Dispaccio.Instance.ViewModelOneInstance.AVARAGETINJBPERC_EX.ValueDouble);
+                int bilancia = SELTEFENConvert.ToInt32(tbaval - Dispaccio.Instance.ViewModelOneInstance.AVARAGETINJBPERC_EX.ValueDouble);
                 string pm = "";
                 if (bilancia > 0)
                 {
