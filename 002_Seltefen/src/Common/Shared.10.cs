@@ -21,7 +21,7 @@ namespace Seltefen.Common
 			}
 
 			// Trova la mappa per il tipo 5 (RisBox) dalla collezione.
-			Models.Map mapToModify = Priv.Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 5);
+			Models.Map mapToModify = Priv.Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptOBDRis);
 
 			//Costruisce maschera a partire dalle abilitazioni
 			BitArray turboMask = Priv.Dispaccio.Instance.ViewModelOneInstance.ABILTURBO_MASK.ValueBool ? new BitArray(SELTEFENConvert.StringHexToArrByte("FFFF00000000000000000000000000000000000000000000000000000000")) : new BitArray(SELTEFENConvert.StringHexToArrByte("FFFFFFFF0000000000000000000000000000000000000000000000000000"));

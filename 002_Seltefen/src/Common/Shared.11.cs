@@ -45,7 +45,7 @@ namespace Seltefen.Common
 			int x1Axis = 0;
 			int x2Axis = 0;
 
-            Map map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 0);
+            Map map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.Carburation);
             List<decimal> tabPercVac = new List<decimal> { 0, (decimal)0.15, 2, (decimal)2.3, (decimal)2.6, (decimal)3.1, (decimal)3.5, 4, (decimal)4.5, (decimal)5.2, 6, 7, (decimal)7.9, 9, 10, 11, 12, (decimal)13.1, 14, (decimal)15.5, 17, (decimal)18.6, 20 };
 			List<int> tabKpaVac = new List<int> { 0, 510, 1020, 1280, 1470, 1730, 1980, 2240, 2500, 2750, 3010, 3260, 3520, 3780, 3970, 4220, 4480, 4740, 4990, 5250, 5500, 5700, 5890, 6020 };
 			long rpmComEx = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.RPMCOM_EX.Value);
@@ -339,7 +339,7 @@ namespace Seltefen.Common
             }
 
 			int ydim = 180;
-			Map mapFirst = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 0);
+			Map mapFirst = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.Carburation);
 
 			if (mapFirst != null)
 			{
@@ -829,7 +829,7 @@ namespace Seltefen.Common
                         tmpRPM = tmpRPM / cntAcqCil + 1;
                         tmpVac = tmpVac / cntAcqCil + 1;
 
-                        Map mapToUpd = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 3);
+                        Map mapToUpd = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptMapRis);
                         if (mapToUpd != null)
                         {
                             if (tmpRPM > mapToUpd.xAxisLength - 1)
@@ -2323,7 +2323,7 @@ namespace Seltefen.Common
 					if (isADAT_CAR && Dispaccio.Instance.ViewModelOneInstance.TUNE_RiempimentoCampioniBenzina == 1 && !Dispaccio.Instance.ViewModelOneInstance.BLOCCA_PETR_MASK.ValueBool)
 					{
 						// Tipo carburazione 1
-						Map memo_map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 1);
+						Map memo_map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptMapBenz);
 
 						if (memo_map != null)
 						{
@@ -2355,7 +2355,7 @@ namespace Seltefen.Common
 						Dispaccio.Instance.ViewModelOneInstance.AUTOTUNESTEP.Value = 1700;
 
 						// Tipo carburazione 2     
-						Map memo_map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 2);
+						Map memo_map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptMapGas);
 
 						if (memo_map != null)
 						{

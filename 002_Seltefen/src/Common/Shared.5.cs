@@ -715,7 +715,7 @@ namespace Seltefen.Common
                 /*******************
              * ARRAY_ADAT_TQIND
              ******************/
-                var array_adat_tqind = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 5);
+                var array_adat_tqind = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptOBDRis);
                 array_adat_tqind?.SetAllCells(0);
             }
 
@@ -770,14 +770,14 @@ namespace Seltefen.Common
                 var doMap = true;
                 if (isMaskUsingNewAxisMethod)
                 {
-                    if (map.Type == 4)
+                    if (map.Type == (int)EnumMapType.AdaptMapIsto)
                     {
                         doMap = false;
                     }
                 }
                 else
                 {
-                    if (map.Type == 7 || map.Type == 10 || map.Type == 8 || map.Type == 9 || map.Type == 11)
+                    if (map.Type == (int)EnumMapType.Line || map.Type == (int)EnumMapType.LineMapCarburation || map.Type == (int)EnumMapType.LineCampBenz || map.Type == (int)EnumMapType.LineCampGas || map.Type == (int)EnumMapType.PivotMap)
                     {
                         doMap = false;
                     }
@@ -792,7 +792,7 @@ namespace Seltefen.Common
 
                     // With the new axis method, type 0 maps are never written. They are only read
                     // back online, and only when both axis read command codes are non-empty.
-                    if (isMaskUsingNewAxisMethod && map.Type == 0)
+                    if (isMaskUsingNewAxisMethod && map.Type == (int)EnumMapType.Carburation)
                     {
                         if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
                             EnumWorkingMode.Online &&
@@ -853,7 +853,7 @@ namespace Seltefen.Common
             Dispaccio.Instance.ViewModelOneInstance.MenuBtnManager.ForceUPropertyChangedEvent();
             // When a type 7 map exists, it is recalculated on a separate thread. The thread waits
             // 2000 ms, so the recalculation starts after polling has restarted.
-            if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 7) != null)
+            if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.Line) != null)
             {
                 var t = new Thread(() =>
                 {

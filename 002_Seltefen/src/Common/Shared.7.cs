@@ -512,7 +512,7 @@ namespace Seltefen.Common
             if (SELTEFENConvert.ToInt32(Priv.Dispaccio.Instance.ViewModelOneInstance.AUTOTUNESTEP.Value) > 0)
                 return;
             // A map of Type 4 must exist, otherwise m is null and the loop throws.
-            Map m = Priv.Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 4);
+            Map m = Priv.Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptMapIsto);
             // BitArray takes the bytes least significant bit first, so bit i is bit i%8 of byte
             // i/8. The bits map to cells in row-major order.
             BitArray ibmaskturbo = Priv.Dispaccio.Instance.ViewModelOneInstance.ABILTURBO_MASK.ValueBool ? new BitArray(SELTEFENConvert.StringHexToArrByte("FFFF0000000000000000000000000000000000000000000000000000FFFF"))
