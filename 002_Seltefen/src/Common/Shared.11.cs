@@ -2331,7 +2331,7 @@ namespace Seltefen.Common
 							Dispaccio.Instance.ViewModelOneInstance.AdaptMapBenz.EraseMap();
 
 							// Forcing to unlimited map request
-							memo_map.LoopType = 2;
+							memo_map.LoopType = (int)EnumLoopType.ByRequest;
 						}
 
 						// Attesa inizializzazione
@@ -2363,7 +2363,7 @@ namespace Seltefen.Common
 							Dispaccio.Instance.ViewModelOneInstance.AdaptMapGas.EraseMap();
 
 							// Forcing to unlimited map request
-							memo_map.LoopType = 2;
+							memo_map.LoopType = (int)EnumLoopType.ByRequest;
 						}
 
 						// Attesa inizializzazione
@@ -2474,9 +2474,9 @@ namespace Seltefen.Common
 					// Reset delle richieste illimitate
 					foreach (var _map in Dispaccio.Instance.Maps)
 					{
-						if (_map.LoopType == 2)
+						if (_map.LoopType == (int)EnumLoopType.ByRequest)
 						{
-							_map.LoopType = 0;
+							_map.LoopType = (int)EnumLoopType.None;
 						}
 					}
 
@@ -2502,9 +2502,9 @@ namespace Seltefen.Common
 					// Removed remaining ececuting unlimited requests
 					foreach (var _map in Dispaccio.Instance.Maps)
 					{
-						if (_map.LoopType == 2)
+						if (_map.LoopType == (int)EnumLoopType.ByRequest)
 						{
-							_map.LoopType = 0;
+							_map.LoopType = (int)EnumLoopType.None;
 						}
 					}
 
@@ -2610,9 +2610,9 @@ namespace Seltefen.Common
 
 				foreach (var _map in Dispaccio.Instance.Maps)
 				{
-					if (_map.LoopType == 2)
+					if (_map.LoopType == (int)EnumLoopType.ByRequest)
 					{
-						_map.LoopType = 0;
+						_map.LoopType = (int)EnumLoopType.None;
 					}
 				}
 			}

@@ -730,7 +730,7 @@ namespace Seltefen.Common
                 if (!isOfflineMode)
                 {
                     if (mpx.Message.CommandWrite != null)
-                        if (mpx.Message.LoopType != 3)
+                        if (mpx.Message.LoopType != (int)EnumMessageLoopType.Never)
                         {
                             Dispaccio.Instance.Plist.Add(mpx.Parameter.Name, updateFrom);
                         }

@@ -851,13 +851,13 @@ namespace Seltefen.Common
                     // mark.
                     var tmp1 = Seltefen.Priv.Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == "OBD_TIPO_INIT").CodMessage;
                     var tmp2 = Seltefen.Priv.Dispaccio.Instance.MessageList.FirstOrDefault(x => x.CodMessage == tmp1);
-                    if (tmp2.LoopType == 0)
+                    if (tmp2.LoopType == (int)EnumMessageLoopType.OnRequest)
                     {
-                        tmp2.LoopType = 2;
+                        tmp2.LoopType = (int)EnumMessageLoopType.ActivatedByRequest;
                     }
-                    else if (tmp2.LoopType == 5)
+                    else if (tmp2.LoopType == (int)EnumMessageLoopType.OnRequestPara)
                     {
-                        tmp2.LoopType = 6;
+                        tmp2.LoopType = (int)EnumMessageLoopType.ActivatedByRequestPara;
                     }
                 }
                 catch { }
