@@ -849,15 +849,15 @@ namespace Seltefen.Common
                     // becomes 6, and other values stay. If no parameter or message matches, the
                     // exception is swallowed, and the init still ends as a success without the
                     // mark.
-                    var tmp1 = Seltefen.Priv.Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == "OBD_TIPO_INIT").CodMessage;
-                    var tmp2 = Seltefen.Priv.Dispaccio.Instance.MessageList.FirstOrDefault(x => x.CodMessage == tmp1);
-                    if (tmp2.LoopType == (int)EnumMessageLoopType.OnRequest)
+                    var codMsgInit = Seltefen.Priv.Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == "OBD_TIPO_INIT").CodMessage;
+                    var msgInit = Seltefen.Priv.Dispaccio.Instance.MessageList.FirstOrDefault(x => x.CodMessage == codMsgInit);
+                    if (msgInit.LoopType == (int)EnumMessageLoopType.OnRequest)
                     {
-                        tmp2.LoopType = (int)EnumMessageLoopType.ActivatedByRequest;
+                        msgInit.LoopType = (int)EnumMessageLoopType.ActivatedByRequest;
                     }
-                    else if (tmp2.LoopType == (int)EnumMessageLoopType.OnRequestPara)
+                    else if (msgInit.LoopType == (int)EnumMessageLoopType.OnRequestPara)
                     {
-                        tmp2.LoopType = (int)EnumMessageLoopType.ActivatedByRequestPara;
+                        msgInit.LoopType = (int)EnumMessageLoopType.ActivatedByRequestPara;
                     }
                 }
                 catch { }
