@@ -29,7 +29,7 @@ namespace Seltefen.Common
         public void CheckUpdateSW(bool bypassDailyLimit = false)
         {
             bool WebIsUp = false;
-            bool requestConfirmUpate = false;
+            bool requestConfirmUpdate = false;
             EnumUpdateServerType serverType = EnumUpdateServerType.Nextcloud;
 
             SemVersion? localVersion;
@@ -129,7 +129,7 @@ namespace Seltefen.Common
 
             // commitDateExe: data del commit eseguibile in uso da memoria
             DateTime commitDateExe = Convert.ToDateTime(Dispaccio.Instance.VersionSW.CommitDate);
-            string releaseSectionInRelaseList = string.Empty;
+            string releaseSectionInReleaseList = string.Empty;
             bool isObsolete = false;
 
             using (IniFile ReleaseListIni = new IniFile(ReleaseList_IniPath))
@@ -140,15 +140,15 @@ namespace Seltefen.Common
                     Dispaccio.Instance.WriteErr("Non sono riuscito ad ottenere la versione online da ReleaseListIni.Read(\"version\", \"latest\")");
                     return;
                 }
-                releaseSectionInRelaseList = onlineVersion.ToString();
+                releaseSectionInReleaseList = onlineVersion.ToString();
 
-                onlineReleaseSetupUrl = ReleaseListIni.Read("urlDrive", releaseSectionInRelaseList);
-                onlineReleaseHash = ReleaseListIni.Read("sha256", releaseSectionInRelaseList);
-                onlineReleaseName = ReleaseListIni.Read("fileName", releaseSectionInRelaseList); ;
+                onlineReleaseSetupUrl = ReleaseListIni.Read("urlDrive", releaseSectionInReleaseList);
+                onlineReleaseHash = ReleaseListIni.Read("sha256", releaseSectionInReleaseList);
+                onlineReleaseName = ReleaseListIni.Read("fileName", releaseSectionInReleaseList); ;
 
                 try          
                 {
-                    onlineReleaseDateTime = Convert.ToDateTime(ReleaseListIni.Read("date", releaseSectionInRelaseList));
+                    onlineReleaseDateTime = Convert.ToDateTime(ReleaseListIni.Read("date", releaseSectionInReleaseList));
                 }
                 catch
                 {
@@ -175,34 +175,34 @@ namespace Seltefen.Common
                 case 0: // The values are equivalent
                     if (commitDateExe < onlineReleaseDateTime)
                     {
-                        requestConfirmUpate = true;
+                        requestConfirmUpdate = true;
                     }
                     else
                     {
                         CheckUpdateSWFeedback(true, "0x80240003", serverType);
-                        requestConfirmUpate = false;
+                        requestConfirmUpdate = false;
                     }
                     break;
 
                 case -1: // Left is less whatever revision is
                     CheckUpdateSWFeedback(true, "0x80248006", serverType);
                     Dispaccio.Instance.WriteErr($"La versione online ({onlineVersion}) risulta più vecchia di quella locale ({localVersion}), aggiornare Drive o mettere a posto questa Build");
-                    requestConfirmUpate = false;
+                    requestConfirmUpdate = false;
                     break;
 
                 case 1: // Left is greater whatever revision is
-                    requestConfirmUpate = true;                 
+                    requestConfirmUpdate = true;                 
                     break;
 
                 default:
                     CheckUpdateSWFeedback(true, "0x80248FFF", serverType);
                     Dispaccio.Instance.WriteErr($"La comparazione delle versioni online ({onlineVersion}) e locale ({localVersion}) ha tornato un risultato inaspettato vedi classe Version");
-                    requestConfirmUpate = false;
+                    requestConfirmUpdate = false;
                     break;
             }
 
             // USCITA se non serve nuovo sw
-            if (!requestConfirmUpate)
+            if (!requestConfirmUpdate)
             {
                 return;
             }

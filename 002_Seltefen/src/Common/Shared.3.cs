@@ -155,20 +155,20 @@ namespace Seltefen.Common
 
                         if (result_is_OK && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel != EnumUserLevel.Fentalia)
                         {
-                            string checkFirmwere = splittedLines["HFirmware"];
+                            string checkFirmware = splittedLines["HFirmware"];
 
-                            if (checkFirmwere.Length < 76)
+                            if (checkFirmware.Length < 76)
                             {
                                 //nothing
                             }
-                            else if (Dispaccio.Instance.FirmwarerList.FirstOrDefault(x => x.CodFirmware.Contains(checkFirmwere.Substring(12, 64))) == null)
+                            else if (Dispaccio.Instance.FirmwarerList.FirstOrDefault(x => x.CodFirmware.Contains(checkFirmware.Substring(12, 64))) == null)
                             {
                                 result = EnumReadDataFile.FileNotAllowed;
                                 result_is_OK = false;
                             }
                             else
                             {
-                                Firmware ff = Dispaccio.Instance.FirmwarerList.LastOrDefault(x => x.CodFirmware.Contains(checkFirmwere.Substring(12, 64)));
+                                Firmware ff = Dispaccio.Instance.FirmwarerList.LastOrDefault(x => x.CodFirmware.Contains(checkFirmware.Substring(12, 64)));
                             }
                         }
 

@@ -25,7 +25,7 @@ namespace Seltefen.Common
             // The starting mask carries the hardware of the firmware in use. So the NCil
             // comparisons below only differ when a loaded file supplies a mask code with other
             // hardware.
-            var deafultMask = new Masking
+            var defaultMask = new Masking
             {
                 Hardware = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware
             };
@@ -35,14 +35,14 @@ namespace Seltefen.Common
             if (updateFrom == EnumConstByte.UseValueFromLoadedFile &&
                 !string.IsNullOrEmpty(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.MaskTextCodeFromFile))
             {
-                deafultMask = Dispaccio.Instance.Rep.GetMaskingByID(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.MaskTextCodeFromFile) ?? (Execution.Ver ? null : deafultMask);
+                defaultMask = Dispaccio.Instance.Rep.GetMaskingByID(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.MaskTextCodeFromFile) ?? (Execution.Ver ? null : defaultMask);
             }
 
             // When the lookup gives no mask and Execution.Ver is set, the distribution's offline
             // hardware is used instead.
-            if (deafultMask == null && Execution.Ver)
+            if (defaultMask == null && Execution.Ver)
             {
-                deafultMask = new Masking
+                defaultMask = new Masking
                 {
                     Hardware =
                         Dispaccio.Instance.DistributionInUse
@@ -141,7 +141,7 @@ namespace Seltefen.Common
                     mp.ValoreFromDefaultFile = fwN_CIL;
                     if (updateFrom == EnumConstByte.UseValueFromLoadedFile)
                     {
-                        if (deafultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
+                        if (defaultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
                         {
                             loadN_CIL = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil;
                             mp.ValoreFromLoadedFile = loadN_CIL;
@@ -162,7 +162,7 @@ namespace Seltefen.Common
                     mp.ValoreFromDefaultFile = fwN_BOB;
                     if (updateFrom == EnumConstByte.UseValueFromLoadedFile)
                     {
-                        if (deafultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
+                        if (defaultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
                         {
                             loadN_BOB = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil;
                             mp.ValoreFromLoadedFile = loadN_BOB;
@@ -548,7 +548,7 @@ namespace Seltefen.Common
                 // 1, with 5 bank 4 becomes 0, with 6 bank 3 becomes 1. Example for 6:
                 // 0,0,0,1,1,1,1,1.
                 if (updateFrom == EnumConstByte.UseValueFromDefaultFile ||
-                    deafultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
+                    defaultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
                 {
                     var bancate_cil_0 = 0;
                     var bancate_cil_1 = 0;
