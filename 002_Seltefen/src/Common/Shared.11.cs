@@ -1935,7 +1935,7 @@ namespace Seltefen.Common
 						double[] delta2 = Array.Empty<double>();
 						if (cntf)
 						{
-							numDelta = SELTEFENConvert.ToInt32(125.0);
+							numDelta = 125;
 							System.Array.Resize(ref delta1, numDelta);
 							for (i = 0; i < numDelta; i++)
 							{
@@ -1950,7 +1950,7 @@ namespace Seltefen.Common
 
 						if (verifica)
 						{
-							numDelta = SELTEFENConvert.ToInt32(125.0);
+							numDelta = 125;
 							System.Array.Resize(ref delta2, numDelta);
 							for (i = 0; i < numDelta; i++)
 							{
