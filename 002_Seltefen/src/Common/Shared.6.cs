@@ -446,11 +446,11 @@ namespace Seltefen.Common
                 {
                     // Points are grouped by petrol X / 128 into 196 buckets. Values from about 196
                     // * 128 = 25088 upward fall outside the array.
-                    int venter = SELTEFENConvert.ToInt32(ALLPOINTSONXBENZ[i] / 128);
-                    SOMMAX[venter] = SOMMAX[venter] + 1;
+                    int bucket = SELTEFENConvert.ToInt32(ALLPOINTSONXBENZ[i] / 128);
+                    SOMMAX[bucket] = SOMMAX[bucket] + 1;
                     // The percentage is relative to petrol. Example: petrol 2560 and gas 2816 give
                     // 10% in bucket 20.
-                    SOMMADELTA[venter] = SOMMADELTA[venter] + ((ALLPOINTSONXGAS[i] * 100) / ALLPOINTSONXBENZ[i]);
+                    SOMMADELTA[bucket] = SOMMADELTA[bucket] + ((ALLPOINTSONXGAS[i] * 100) / ALLPOINTSONXBENZ[i]);
                 }
             }
             for (int i = 0; i < 196; i++) //Ottengo le medie
@@ -528,9 +528,9 @@ namespace Seltefen.Common
             {
                 if (xval[i] != 0)
                 {
-                    int venter = SELTEFENConvert.ToInt32(ALLPOINTSONXBENZ[i] / 128);
-                    SOMMAX[venter]++;
-                    SOMMADELTA[venter] += ((xval[i] * 100) / ALLPOINTSONXBENZ[i]);
+                    int bucket = SELTEFENConvert.ToInt32(ALLPOINTSONXBENZ[i] / 128);
+                    SOMMAX[bucket]++;
+                    SOMMADELTA[bucket] += ((xval[i] * 100) / ALLPOINTSONXBENZ[i]);
                 }
             }
             for (int i = 0; i < FINALEVALUES.Length; i++) //Ottengo le medie
