@@ -40,7 +40,7 @@ namespace Seltefen.Common
             // Se la chiamata non è da bottone ha delle limitazioni
             if (!bypassDailyLimit)
             {
-                if (Dispaccio.Instance.UserProfileSettingsInUse.CheckDailyUpdate != 2)
+                if (Dispaccio.Instance.UserProfileSettingsInUse.CheckDailyUpdate != (int)EnumCheckDailyUpdate.Enable)
                 {
                     return;
                 }
@@ -260,7 +260,7 @@ namespace Seltefen.Common
             {
                 CheckUpdateSWFeedback(false, null, serverType);
 
-                if (!Dispaccio.Instance.Nextcloud.DownloadFile(onlineReleaseName, localReleaseName, 100000, (Dispaccio.Instance.UserProfileSettingsInUse.FeedbackSWUpdate == 2)))
+                if (!Dispaccio.Instance.Nextcloud.DownloadFile(onlineReleaseName, localReleaseName, 100000, (Dispaccio.Instance.UserProfileSettingsInUse.FeedbackSWUpdate == (int)EnumFeedbackSWUpdate.Enable)))
                 {
                     CheckUpdateSWFeedback(false, "0x8024400F", serverType);
                     CheckUpdateSWFeedback(true, "0x80246007", serverType);
@@ -436,7 +436,7 @@ namespace Seltefen.Common
                 isClose = true;
             }
 
-            if ((isClose) || (Dispaccio.Instance.UserProfileSettingsInUse.FeedbackSWUpdate != 2)) //se feedback disattivato alert auto chiudi
+            if ((isClose) || (Dispaccio.Instance.UserProfileSettingsInUse.FeedbackSWUpdate != (int)EnumFeedbackSWUpdate.Enable)) //se feedback disattivato alert auto chiudi
             {
                 Dispaccio.Instance.CommonUseIntance.AlertMSGClose();
             }
@@ -609,7 +609,7 @@ namespace Seltefen.Common
         /// </summary>
         public void SendEmail(string messageSubject = null, string messageBody = null, string[] attachmentFiles = null, string additionalRecipients = null)
         {
-            if (Dispaccio.Instance.DistributionInUse.EnableEmail && Dispaccio.Instance.UserProfileSettingsInUse.SendCrashReport == 2)
+            if (Dispaccio.Instance.DistributionInUse.EnableEmail && Dispaccio.Instance.UserProfileSettingsInUse.SendCrashReport == (int)EnumSendCrashReport.Enable)
             {
                 try
                 {

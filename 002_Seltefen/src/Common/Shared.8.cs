@@ -337,7 +337,7 @@ namespace Seltefen.Common
                                         // PID 02 0x06 Short term fuel trim bank 0 (-100..+99.2%)
                                         if ((ba_PID00_A[2] 
                                                     || (ba_PID00_A[7] 
-                                                    && (Seltefen.Priv.Dispaccio.Instance.UserProfileSettingsInUse.OBDSFuelTrim1Necessary != 2))))
+                                                    && (Seltefen.Priv.Dispaccio.Instance.UserProfileSettingsInUse.OBDSFuelTrim1Necessary != (int)EnumOBDSFuelTrim1Necessary.Enable))))
                                         {
                                             if (ba_PID00_A[2])
                                             {
