@@ -109,7 +109,7 @@ namespace Seltefen.Common
                     Dispaccio.Instance.ViewModelOneInstance.AUTOTUNESTEP.Value = 110;
                 }
                 else if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value) == 3 &&
-                         SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) == 0)
+                         SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) == (int)EnumStatoAlim.STATO_ALIM_NORMBENZ)
                 {
                     // Attesa comando da diagnosi
                     Dispaccio.Instance.ViewModelOneInstance.AUTOTUNESTEP.Value = 120;
@@ -144,7 +144,7 @@ namespace Seltefen.Common
 				}
 
 				if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value) != 3 ||
-					SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) != 0)
+					SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) != (int)EnumStatoAlim.STATO_ALIM_NORMBENZ)
 				{
 					fine = true;
 				}
@@ -1182,7 +1182,7 @@ namespace Seltefen.Common
 
                     errTune = TuneCheckEngineON(true, -1);
 
-                    if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) == 3)
+                    if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) == (int)EnumStatoAlim.STATO_ALIM_NORMGAS)
                     {
 						fine = true;
                     }
@@ -2151,7 +2151,7 @@ namespace Seltefen.Common
 
 					errTune = TuneCheckEngineON(true, -1);
 
-                    if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) == 0)
+                    if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) == (int)EnumStatoAlim.STATO_ALIM_NORMBENZ)
 					{
 						fine = true;
 					}
@@ -2379,7 +2379,7 @@ namespace Seltefen.Common
 						Dispaccio.Instance.Plist.Execute();
 
 						// Aspetta effettiva applicazione nuove regole
-						while (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) != 3 && !Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNECANCELLED && errTune == 0)
+						while (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value) != (int)EnumStatoAlim.STATO_ALIM_NORMGAS && !Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNECANCELLED && errTune == 0)
 						{
 							Thread.Sleep(500);
 							errTune = TuneCheckEngineON(true, -1);
