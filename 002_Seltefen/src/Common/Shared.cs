@@ -80,8 +80,7 @@ namespace Seltefen.Common
             {
                 foreach (var field in typeof(T).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
                 {
-                    var tmp = field.GetValue(null);
-                    enumValsAndDefinitions.TryAdd((int)tmp, field.Name);
+                    enumValsAndDefinitions.TryAdd((int)field.GetValue(null), field.Name);
                 }
                 return enumValsAndDefinitions.AsQueryable<KeyValuePair<int, String>>();
             }
