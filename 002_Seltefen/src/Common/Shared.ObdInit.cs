@@ -337,7 +337,7 @@ namespace Seltefen.Common
                                         // PID 02 0x06 Short term fuel trim bank 0 (-100..+99.2%)
                                         if ((ba_PID00_A[2] 
                                                     || (ba_PID00_A[7] 
-                                                    && (Seltefen.Priv.Dispaccio.Instance.UserProfileSettingsInUse.OBDSFuelTrim1Necessary != 2))))
+                                                    && (Seltefen.Priv.Dispaccio.Instance.UserProfileSettingsInUse.OBDSFuelTrim1Necessary != (int)EnumOBDSFuelTrim1Necessary.Enable))))
                                         {
                                             if (ba_PID00_A[2])
                                             {
@@ -849,15 +849,15 @@ namespace Seltefen.Common
                     // becomes 6, and other values stay. If no parameter or message matches, the
                     // exception is swallowed, and the init still ends as a success without the
                     // mark.
-                    var tmp1 = Seltefen.Priv.Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == "OBD_TIPO_INIT").CodMessage;
-                    var tmp2 = Seltefen.Priv.Dispaccio.Instance.MessageList.FirstOrDefault(x => x.CodMessage == tmp1);
-                    if (tmp2.LoopType == 0)
+                    var codMsgInit = Seltefen.Priv.Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == "OBD_TIPO_INIT").CodMessage;
+                    var msgInit = Seltefen.Priv.Dispaccio.Instance.MessageList.FirstOrDefault(x => x.CodMessage == codMsgInit);
+                    if (msgInit.LoopType == (int)EnumMessageLoopType.OnRequest)
                     {
-                        tmp2.LoopType = 2;
+                        msgInit.LoopType = (int)EnumMessageLoopType.ActivatedByRequest;
                     }
-                    else if (tmp2.LoopType == 5)
+                    else if (msgInit.LoopType == (int)EnumMessageLoopType.OnRequestPara)
                     {
-                        tmp2.LoopType = 6;
+                        msgInit.LoopType = (int)EnumMessageLoopType.ActivatedByRequestPara;
                     }
                 }
                 catch { }

@@ -25,7 +25,7 @@ namespace Seltefen.Common
             // The starting mask carries the hardware of the firmware in use. So the NCil
             // comparisons below only differ when a loaded file supplies a mask code with other
             // hardware.
-            var deafultMask = new Masking
+            var defaultMask = new Masking
             {
                 Hardware = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware
             };
@@ -35,14 +35,14 @@ namespace Seltefen.Common
             if (updateFrom == EnumConstByte.UseValueFromLoadedFile &&
                 !string.IsNullOrEmpty(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.MaskTextCodeFromFile))
             {
-                deafultMask = Dispaccio.Instance.Rep.GetMaskingByID(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.MaskTextCodeFromFile) ?? (Execution.Ver ? null : deafultMask);
+                defaultMask = Dispaccio.Instance.Rep.GetMaskingByID(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.MaskTextCodeFromFile) ?? (Execution.Ver ? null : defaultMask);
             }
 
             // When the lookup gives no mask and Execution.Ver is set, the distribution's offline
             // hardware is used instead.
-            if (deafultMask == null && Execution.Ver)
+            if (defaultMask == null && Execution.Ver)
             {
-                deafultMask = new Masking
+                defaultMask = new Masking
                 {
                     Hardware =
                         Dispaccio.Instance.DistributionInUse
@@ -141,7 +141,7 @@ namespace Seltefen.Common
                     mp.ValoreFromDefaultFile = fwN_CIL;
                     if (updateFrom == EnumConstByte.UseValueFromLoadedFile)
                     {
-                        if (deafultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
+                        if (defaultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
                         {
                             loadN_CIL = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil;
                             mp.ValoreFromLoadedFile = loadN_CIL;
@@ -162,7 +162,7 @@ namespace Seltefen.Common
                     mp.ValoreFromDefaultFile = fwN_BOB;
                     if (updateFrom == EnumConstByte.UseValueFromLoadedFile)
                     {
-                        if (deafultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
+                        if (defaultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
                         {
                             loadN_BOB = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil;
                             mp.ValoreFromLoadedFile = loadN_BOB;
@@ -548,7 +548,7 @@ namespace Seltefen.Common
                 // 1, with 5 bank 4 becomes 0, with 6 bank 3 becomes 1. Example for 6:
                 // 0,0,0,1,1,1,1,1.
                 if (updateFrom == EnumConstByte.UseValueFromDefaultFile ||
-                    deafultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
+                    defaultMask.Hardware.NCil != Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware.NCil)
                 {
                     var bancate_cil_0 = 0;
                     var bancate_cil_1 = 0;
@@ -715,7 +715,7 @@ namespace Seltefen.Common
                 /*******************
              * ARRAY_ADAT_TQIND
              ******************/
-                var array_adat_tqind = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 5);
+                var array_adat_tqind = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptOBDRis);
                 array_adat_tqind?.SetAllCells(0);
             }
 
@@ -730,7 +730,7 @@ namespace Seltefen.Common
                 if (!isOfflineMode)
                 {
                     if (mpx.Message.CommandWrite != null)
-                        if (mpx.Message.LoopType != 3)
+                        if (mpx.Message.LoopType != (int)EnumMessageLoopType.Never)
                         {
                             Dispaccio.Instance.Plist.Add(mpx.Parameter.Name, updateFrom);
                         }
@@ -770,14 +770,14 @@ namespace Seltefen.Common
                 var doMap = true;
                 if (isMaskUsingNewAxisMethod)
                 {
-                    if (map.Type == 4)
+                    if (map.Type == (int)EnumMapType.AdaptMapIsto)
                     {
                         doMap = false;
                     }
                 }
                 else
                 {
-                    if (map.Type == 7 || map.Type == 10 || map.Type == 8 || map.Type == 9 || map.Type == 11)
+                    if (map.Type == (int)EnumMapType.Line || map.Type == (int)EnumMapType.LineMapCarburation || map.Type == (int)EnumMapType.LineCampBenz || map.Type == (int)EnumMapType.LineCampGas || map.Type == (int)EnumMapType.PivotMap)
                     {
                         doMap = false;
                     }
@@ -792,7 +792,7 @@ namespace Seltefen.Common
 
                     // With the new axis method, type 0 maps are never written. They are only read
                     // back online, and only when both axis read command codes are non-empty.
-                    if (isMaskUsingNewAxisMethod && map.Type == 0)
+                    if (isMaskUsingNewAxisMethod && map.Type == (int)EnumMapType.Carburation)
                     {
                         if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
                             EnumWorkingMode.Online &&
@@ -853,7 +853,7 @@ namespace Seltefen.Common
             Dispaccio.Instance.ViewModelOneInstance.MenuBtnManager.ForceUPropertyChangedEvent();
             // When a type 7 map exists, it is recalculated on a separate thread. The thread waits
             // 2000 ms, so the recalculation starts after polling has restarted.
-            if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 7) != null)
+            if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.Line) != null)
             {
                 var t = new Thread(() =>
                 {
