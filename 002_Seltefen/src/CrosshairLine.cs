@@ -69,7 +69,7 @@ namespace Seltefen
             // the crosshair keeps its previous values.
             if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool
                  ||
-                 (EnumUserLevel)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= EnumUserLevel.Development
+                 Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= EnumUserLevel.Development
                 )
             {
                 Int32 totalMsIno = 0;

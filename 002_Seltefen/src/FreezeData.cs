@@ -177,7 +177,7 @@ namespace Seltefen
                 // Row 4 keeps the description of FRZ_PERGM but shows a constant divided by its
                 // value, not the raw value.
                 Int64 dc = 15000000L;
-                Int64 df = (Int64)this.sha.CalculateRPMFactor();
+                Int64 df = this.sha.CalculateRPMFactor();
                 Int32 rpm = 0;
                 Parametro p_rpm_x1x2 = Priv.Dispaccio.Instance.ViewModelOneInstance.FILO_RPM_MASK;
                 p = Priv.Dispaccio.Instance.ViewModelOneInstance.FRZ_PERGM;
@@ -193,8 +193,7 @@ namespace Seltefen
                 }
                 else if (Common.SELTEFENConvert.ToDouble(p.Value) != 0)
                 {
-                    // Otherwise the constant comes from CalculateRPMFactor; the cast to Int64
-                    // drops any fraction before dividing.
+                    // Otherwise the constant comes from CalculateRPMFactor.
                     rpm = Common.SELTEFENConvert.ToInt32((Common.SELTEFENConvert.ToDouble(df) / (Common.SELTEFENConvert.ToDouble(p.Value))));
                 }
                

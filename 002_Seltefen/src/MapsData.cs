@@ -283,7 +283,7 @@ namespace Seltefen
 					if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
 						EnumWorkingMode.WBank)
 					{
-						if (((DataTable)this.MPIBase.dataToShow).Columns.Count == 0)
+						if (this.MPIBase.dataToShow.Columns.Count == 0)
 						{
 							this.UpdateMapsToUseAndShow(false);
 						}
@@ -312,7 +312,7 @@ namespace Seltefen
 						this.GenerateEventUpdateAxisTable();
 					}
 
-					return ((DataTable)this.MPIBase.dataToShow).DefaultView;
+					return this.MPIBase.dataToShow.DefaultView;
 				}
 				else
 				{
@@ -1632,7 +1632,7 @@ namespace Seltefen
 		public void CreateSnapshotData()
 		{
 			// ToTable yields a separate table with the view's current sort and filter.
-			this.snapShotData = ((DataTable)this.MPIBase.dataToShow).DefaultView.ToTable();
+			this.snapShotData = this.MPIBase.dataToShow.DefaultView.ToTable();
 		}
 
 		private DataTable snapShotData;

@@ -62,7 +62,7 @@ namespace Seltefen
             if (allTheSame)
                 ValueInternal = fistV;
             else
-                ValueInternal = (int)-1;
+                ValueInternal = -1;
 
 
             // Options must be rebuilt before ForceUpdateOptions, because the list differs when the
@@ -78,7 +78,7 @@ namespace Seltefen
         /// </summary>
         public override void SetValore(object Key)
         {
-            if (SELTEFENConvert.ToInt32(Key) != (int)-1)
+            if (SELTEFENConvert.ToInt32(Key) != -1)
             {
                 Dispaccio.Instance.Plist.Add(ParametersNameList.TAB_OBD_CORR_0.ToString(), Key);
                 Dispaccio.Instance.Plist.Add(ParametersNameList.TAB_OBD_CORR_1.ToString(), Key);
@@ -182,7 +182,7 @@ namespace Seltefen
             if (allTheSame)
                 ValueInternal = fistV;
             else
-                ValueInternal = (int)-1;
+                ValueInternal = -1;
 
             SetOptions();
 
@@ -206,7 +206,7 @@ namespace Seltefen
         /// </summary>
         public override void SetValore(object Key)
         {
-            if (SELTEFENConvert.ToInt32(Key) != (int)-1)
+            if (SELTEFENConvert.ToInt32(Key) != -1)
             {
                 Dispaccio.Instance.Plist.Add(ParametersNameList.RIT_COMM_TIME_0.ToString(), Key);
                 Dispaccio.Instance.Plist.Add(ParametersNameList.RIT_COMM_TIME_1.ToString(), Key);

@@ -41,12 +41,12 @@ namespace Seltefen
             // without leaving duplicate keys.
             Options.Clear();
 
-            Options.Add((int)0, new ComboboxItemDefinition(Priv.Dispaccio.Instance.GetTranslation("txt_248")));
+            Options.Add(0, new ComboboxItemDefinition(Priv.Dispaccio.Instance.GetTranslation("txt_248")));
             if (!Priv.Dispaccio.Instance.ViewModelOneInstance.MAT_RETTA_MASK.ValueBool)
             {
-                Options.Add((int)1, new ComboboxItemDefinition(Priv.Dispaccio.Instance.GetTranslation("txt_247")));
+                Options.Add(1, new ComboboxItemDefinition(Priv.Dispaccio.Instance.GetTranslation("txt_247")));
             }
-            Options.Add(((int)2), new ComboboxItemDefinition(Priv.Dispaccio.Instance.GetTranslation("txt_249")));
+            Options.Add(2, new ComboboxItemDefinition(Priv.Dispaccio.Instance.GetTranslation("txt_249")));
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Seltefen
             // Keys are compared as strings because Value and the boxed int keys may differ in
             // runtime type. If Value matches no option (for example 1 while MAT_RETTA_MASK hides
             // it), the result is the default pair with a null key.
-            get => ((IEnumerable<KeyValuePair<object, ComboboxItemDefinition>>)Options).FirstOrDefault(x => x.Key.ToString() == Value.ToString());
+            get => Options.FirstOrDefault(x => x.Key.ToString() == Value.ToString());
             set => base.SelectedValue = value;
         }
 
