@@ -213,7 +213,7 @@ namespace Seltefen
             get { return ValueInternal; }
             set
             {
-                /* PATCH #4263 - Il salvataggio va disabilitato per effettuare una validazione manuale */
+                /* Il salvataggio va disabilitato per effettuare una validazione manuale */
 
                 // notifico
                 this.ForceUPropertyChangedEvent();
