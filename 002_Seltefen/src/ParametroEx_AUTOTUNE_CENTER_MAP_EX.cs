@@ -17,9 +17,7 @@ namespace Seltefen
         { 
             get
             {
-                string ret = Dispaccio.Instance.GetTranslation("txt_680");
-
-                return ret;
+                return Dispaccio.Instance.GetTranslation("txt_680");
             }
             set
             {
