@@ -15,10 +15,10 @@ namespace Seltefen
             ForegroundColor = Color.Black;
         }
 
-        public ComboboxItemDefinition(string value, Color foregroudColor)
+        public ComboboxItemDefinition(string value, Color foregroundColor)
         {
             Value = value;
-            ForegroundColor = foregroudColor;
+            ForegroundColor = foregroundColor;
         }
 
         #region Public and Overriden Properties

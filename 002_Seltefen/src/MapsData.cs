@@ -51,7 +51,7 @@ namespace Seltefen
 					this.MPIBase.OnVisuChange += this.MPIBase_OnVisuChange;
 					// This thread is never started. It exists so DataXGrid can query IsAlive
 					// whenever MPIBase is set.
-					this.calcAvaragesThread = new Thread(this.CalcAvareges);
+					this.calcAveragesThread = new Thread(this.CalcAverages);
 				}
 			}
 		}
@@ -294,15 +294,15 @@ namespace Seltefen
 					{
 						// The getter can run many times, so a new averaging thread starts only
 						// when none is running. Background threads do not keep the process alive.
-						if (!this.calcAvaragesThread.IsAlive)
+						if (!this.calcAveragesThread.IsAlive)
 						{
-							this.loopAvarages = true;
-							ThreadStart threadStart = this.CalcAvareges;
-							this.calcAvaragesThread = new Thread(threadStart);
-							this.calcAvaragesThread.SetApartmentState(ApartmentState.STA);
-							this.calcAvaragesThread.IsBackground = true;
-							this.calcAvaragesThread.Priority = ThreadPriority.Highest;
-							this.calcAvaragesThread.Start();
+							this.loopAverages = true;
+							ThreadStart threadStart = this.CalcAverages;
+							this.calcAveragesThread = new Thread(threadStart);
+							this.calcAveragesThread.SetApartmentState(ApartmentState.STA);
+							this.calcAveragesThread.IsBackground = true;
+							this.calcAveragesThread.Priority = ThreadPriority.Highest;
+							this.calcAveragesThread.Start();
 						}
 					}
 
@@ -844,15 +844,15 @@ namespace Seltefen
 		public string StileCelleToUse { get; set; }
 
 		/// <summary>
-		/// Method CalcAvareges.
+		/// Method CalcAverages.
 		/// </summary>
-		public void CalcAvareges()
+		public void CalcAverages()
 		{
-			// Runs every 100 ms until Unload clears loopAvarages. Each average is 75% old plus 25%
+			// Runs every 100 ms until Unload clears loopAverages. Each average is 75% old plus 25%
 			// new; for example, 1000 followed by a sample of 2000 gives 1250.
 			bool newVersion = false;
 			bool oldVersion = false;
-			while (this.loopAvarages)
+			while (this.loopAverages)
 			{
 				newVersion = false;
 				oldVersion = false;
@@ -1067,7 +1067,7 @@ namespace Seltefen
 		/// </summary>
 		public void Unload()
 		{
-			this.loopAvarages = false;
+			this.loopAverages = false;
 		}
 		#endregion misuratore
 
@@ -1660,8 +1660,8 @@ namespace Seltefen
 
 		private decimal MemoPressRefer;       // Valore Kpa mappa in piccolo
 		private decimal MemoRPMRefer;
-		private bool loopAvarages = false;
-		private Thread calcAvaragesThread;
+		private bool loopAverages = false;
+		private Thread calcAveragesThread;
 		private decimal valLevel1 = 0;
 		private decimal valLevel2 = 0;
 		#endregion OldBinding

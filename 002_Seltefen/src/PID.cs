@@ -13,8 +13,8 @@ namespace Seltefen
         public string ValueMask;
         public string CodTranslation;
         public string ConversionModel;
-        public double ConversionPram1;
-        public double ConversionPram2;
+        public double ConversionParam1;
+        public double ConversionParam2;
         public string Format;
         public string MeasureUnit;
 

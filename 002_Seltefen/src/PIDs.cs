@@ -145,8 +145,8 @@ namespace Seltefen
                 ValueMask = elencoBit.First().ValueMask,
                 CodTranslation = elencoBit.First().CodTranslation,
                 ConversionModel = elencoBit.First().ConversionMode,
-                ConversionPram1 = elencoBit.First().ConversionParam1,
-                ConversionPram2 = elencoBit.First().ConversionParam2,
+                ConversionParam1 = elencoBit.First().ConversionParam1,
+                ConversionParam2 = elencoBit.First().ConversionParam2,
                 Format = elencoBit.First().Format,
                 MeasureUnit = elencoBit.First().MeasureUnit
             });
@@ -188,8 +188,8 @@ namespace Seltefen
                     ValueMask = pidpar.ValueMask,
                     CodTranslation = pidpar.CodTranslation,
                     ConversionModel = pidpar.ConversionMode,
-                    ConversionPram1 = pidpar.ConversionParam1,
-                    ConversionPram2 = pidpar.ConversionParam2,
+                    ConversionParam1 = pidpar.ConversionParam1,
+                    ConversionParam2 = pidpar.ConversionParam2,
                     Format = pidpar.Format,
                     MeasureUnit = pidpar.MeasureUnit
                 });

@@ -50,17 +50,17 @@ namespace Seltefen
         protected override void Calculate()
         {
             bool allTheSame = true;
-            double fistV = Dispaccio.Instance.ViewModelOneInstance.TAB_OBD_CORR_0.ValueDouble;
+            double firstV = Dispaccio.Instance.ViewModelOneInstance.TAB_OBD_CORR_0.ValueDouble;
             for (int i = 1; i < 15; i++)
             {
-                if (fistV != Dispaccio.Instance.ViewModelOneInstance.GetParametroByName($"TAB_OBD_CORR_{i}").ValueDouble)
+                if (firstV != Dispaccio.Instance.ViewModelOneInstance.GetParametroByName($"TAB_OBD_CORR_{i}").ValueDouble)
                 {
                     allTheSame = false;
                     break;
                 }
             }
             if (allTheSame)
-                ValueInternal = fistV;
+                ValueInternal = firstV;
             else
                 ValueInternal = -1;
 
@@ -170,17 +170,17 @@ namespace Seltefen
         protected override void Calculate()
         {
             bool allTheSame = true;
-            double fistV = Dispaccio.Instance.ViewModelOneInstance.RIT_COMM_TIME_0.ValueDouble;
+            double firstV = Dispaccio.Instance.ViewModelOneInstance.RIT_COMM_TIME_0.ValueDouble;
             for (int i = 1; i < 8; i++)
             {
-                if (fistV != Dispaccio.Instance.ViewModelOneInstance.GetParametroByName($"RIT_COMM_TIME_{i}").ValueDouble)
+                if (firstV != Dispaccio.Instance.ViewModelOneInstance.GetParametroByName($"RIT_COMM_TIME_{i}").ValueDouble)
                 {
                     allTheSame = false;
                     break;
                 }
             }
             if (allTheSame)
-                ValueInternal = fistV;
+                ValueInternal = firstV;
             else
                 ValueInternal = -1;
 

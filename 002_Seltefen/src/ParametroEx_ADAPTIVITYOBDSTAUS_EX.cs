@@ -97,7 +97,7 @@ namespace Seltefen
 
         public override void SetValore(object Key)
         {
-            Shared _shard = new Shared();
+            Shared _shared = new Shared();
 
             bool _set = true;
             // The three refusals are tested in this order, so only the first matching alert is
@@ -114,7 +114,7 @@ namespace Seltefen
                 t.SetApartmentState(ApartmentState.STA);
                 t.Start();
             }
-            else if (Key.ToInt32() == 2 && _shard.OBDPIDIndex(0x06) == -1)
+            else if (Key.ToInt32() == 2 && _shared.OBDPIDIndex(0x06) == -1)
             {
                 _set = false;
                 Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_343"), true);
@@ -165,9 +165,9 @@ namespace Seltefen
                     Dispaccio.Instance.Plist.Add("MAX_ORE_ADAT", 0xFFFF);
                 }
                 // Called before Execute; RefreshAdatBoxOBD is called only after it.
-                _shard.AccodaMascheraBitOBD(Key.ToInt32() == 0);
+                _shared.AccodaMascheraBitOBD(Key.ToInt32() == 0);
                 Dispaccio.Instance.Plist.Execute();
-                _shard.RefreshAdatBoxOBD();
+                _shared.RefreshAdatBoxOBD();
             }
         }
 

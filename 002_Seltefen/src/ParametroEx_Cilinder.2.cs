@@ -24,8 +24,8 @@ namespace Seltefen
 
         public override void SetOptions()
         {
-            Shared sharedIntance = new Shared();
-            int maxCilinder = sharedIntance.GetMaxCilinder();
+            Shared sharedInstance = new Shared();
+            int maxCilinder = sharedInstance.GetMaxCilinder();
 
             if (Options == null)
             {
@@ -63,7 +63,7 @@ namespace Seltefen
 
         public override void SetValore(object Key)
         {
-            Shared sharedIntance = new Shared();
+            Shared sharedInstance = new Shared();
 
             // With VK_MASK set and a non-zero working mode the count cannot change: the alert is
             // shown and a background STA thread restores the displayed value.
@@ -104,7 +104,7 @@ namespace Seltefen
                 default:
                     // The factor for the new count is divided by the stored value, so RPM_COM is
                     // recomputed whenever the count changes.
-                    RPMCom = (sharedIntance.CalculateRPMFactor(Key.ToInt32(), Key.ToInt32()).ToInt32() / RPMCom.ToInt32());
+                    RPMCom = (sharedInstance.CalculateRPMFactor(Key.ToInt32(), Key.ToInt32()).ToInt32() / RPMCom.ToInt32());
                     Dispaccio.Instance.Plist.Add(ParametersNameList.RPM_COM.ToString(), RPMCom);
                     // With a doubled RPM factor SOH_TFRAINJ_COM gets half of RPM_COM, e.g. 120
                     // becomes 60.

@@ -76,10 +76,10 @@ namespace Seltefen
                     }
                 }
 
-                Shared sharedIntance = new Shared();
+                Shared sharedInstance = new Shared();
                 // Rebuilds the battery-voltage dead-time values for the new injector before the
                 // queue is executed.
-                sharedIntance.Create_VBat_Tmorto(inj.CodInjector.ToInt32(), true, EnumConstByte.ChangeInj);
+                sharedInstance.Create_VBat_Tmorto(inj.CodInjector.ToInt32(), true, EnumConstByte.ChangeInj);
 
                 Dispaccio.Instance.Plist.Execute();
             }

@@ -123,10 +123,10 @@ namespace Seltefen
       get
       {
         String ret = String.Empty;
-        MessageParameter findedMessageParameter = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == "SENS_LEVEL_LEV" + Index.ToString());
-        if (findedMessageParameter != null)
+        MessageParameter foundMessageParameter = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == "SENS_LEVEL_LEV" + Index.ToString());
+        if (foundMessageParameter != null)
         {
-          ret = Dispaccio.Instance.GetTranslation(findedMessageParameter.Parameter.CodTranslation);
+          ret = Dispaccio.Instance.GetTranslation(foundMessageParameter.Parameter.CodTranslation);
         }
         return ret;
       }

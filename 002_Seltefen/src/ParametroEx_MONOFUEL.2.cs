@@ -17,7 +17,7 @@ namespace Seltefen
 
         public override void SetValore(object Key)
         {
-            Shared sharedIntance = new Shared();
+            Shared sharedInstance = new Shared();
             // Same lock as the cylinder count: with VK_MASK and a non-zero working mode the change
             // is refused and the display restored.
             if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && (int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != 0)

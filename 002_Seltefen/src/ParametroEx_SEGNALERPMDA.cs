@@ -32,13 +32,13 @@ namespace Seltefen
         /// </summary>
         public bool CanGo(object Key)
         {
-            bool bansver = true;
+            bool bAnswer = true;
             int selRpmTemp = -1;
             if (Dispaccio.Instance.ViewModelOneInstance.SELRPMTEMP1.Exist)
             {
                 if ((Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool) && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.DASH)
                 {
-                    bansver = false;
+                    bAnswer = false;
                     Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"), true);
                 }
                 else if (Key.ToInt32() == 0)
@@ -46,12 +46,12 @@ namespace Seltefen
                     // Key 0 is accepted only when TIPO_SENS_TEMP_GAS is 15 and TIPOSONDA_EX is 0.
                     if (Dispaccio.Instance.ViewModelOneInstance.TIPO_SENS_TEMP_GAS.ValueDouble != 15)
                     {
-                        bansver = false;
+                        bAnswer = false;
                         Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_530"), true);
                     }
                     else if (Dispaccio.Instance.ViewModelOneInstance.TIPOSONDA_EX.ValueDouble != 0)
                     {
-                        bansver = false;
+                        bAnswer = false;
                         Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_545"), true);
                     }
                     else
@@ -64,26 +64,26 @@ namespace Seltefen
             }
             // The STATO_ALIM/STATO_COM check runs only after the earlier checks pass, so at most
             // one alert is shown.
-            if (bansver)
+            if (bAnswer)
             {
                 if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool)
                 {
                     if (Dispaccio.Instance.ViewModelOneInstance.STATO_ALIM.Value.ToInt32() == 3 || Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value.ToInt32() == 3)
                     {
-                        bansver = false;
+                        bAnswer = false;
                         Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_031"), true);
                     }
                 }
             }
 
 
-            if (bansver && selRpmTemp >= 0)
+            if (bAnswer && selRpmTemp >= 0)
             {
                 Dispaccio.Instance.Plist.Add("SELRPMTEMP1", selRpmTemp);
                 if (selRpmTemp == 0)
                     Dispaccio.Instance.Plist.Add("SELTEMPLAMBDA1", 0);
             }
-            return bansver;
+            return bAnswer;
         }
         public override void SetValore(object Key)
         {

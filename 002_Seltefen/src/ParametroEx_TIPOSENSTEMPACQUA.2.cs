@@ -91,10 +91,10 @@ namespace Seltefen
       // Fixed 300 ms wait; DoChangeEvent(true) then re-raises the change so the view shows the
       // stored value again.
       Thread.Sleep(300);
-      var findedMessageParameter = Dispaccio.Instance.GetMessageParameter(ParametersNameList.TIPO_SENS_TEMP_ACQUA.ToString());
-      if (findedMessageParameter.Exist())
+      var foundMessageParameter = Dispaccio.Instance.GetMessageParameter(ParametersNameList.TIPO_SENS_TEMP_ACQUA.ToString());
+      if (foundMessageParameter.Exist())
       {
-        findedMessageParameter.DoChangeEvent(true);
+        foundMessageParameter.DoChangeEvent(true);
       }
     }
 

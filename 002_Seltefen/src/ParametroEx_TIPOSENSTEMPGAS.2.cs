@@ -126,10 +126,10 @@ namespace Seltefen
     private void ResetValue()
     {
       Thread.Sleep(500);
-      var findedMessageParameter = Dispaccio.Instance.GetMessageParameter(ParaNameList[0]);
-      if (findedMessageParameter.Exist())
+      var foundMessageParameter = Dispaccio.Instance.GetMessageParameter(ParaNameList[0]);
+      if (foundMessageParameter.Exist())
       {
-        findedMessageParameter.DoChangeEvent(true);
+        foundMessageParameter.DoChangeEvent(true);
       }
     }
 
