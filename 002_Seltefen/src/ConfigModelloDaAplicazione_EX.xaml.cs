@@ -35,14 +35,14 @@ namespace Seltefen {
                 return;
             }
 
-            string ChieidiConfermaestione;
+            string testoConferma;
             if (Val) {
-                ChieidiConfermaestione = Priv.Dispaccio.Instance.GetTranslation("txt_598");
+                testoConferma = Priv.Dispaccio.Instance.GetTranslation("txt_598");
             } else {
-                ChieidiConfermaestione = Priv.Dispaccio.Instance.GetTranslation("txt_599");
+                testoConferma = Priv.Dispaccio.Instance.GetTranslation("txt_599");
             }
 
-            if ((Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(ChieidiConfermaestione))) {
+            if ((Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(testoConferma))) {
                 if (Val) {
                     // Cylinder porting needs at least 6 cylinders. Below that, the user sees an
                     // alert and nothing is queued. This branch does not schedule a reset.

@@ -13,8 +13,8 @@ namespace Seltefen
     /// </summary>
     public class CrosshairLine : IObserver, INotifyPropertyChanged
     {
-        double _provaGet;
-        double _provaGet2;
+        double _valoriCrossX;
+        double _valoriCrossY;
         bool _crossColor;
         /// <summary>
         /// Cleared on every Calculate, so it holds at most one point.
@@ -132,14 +132,14 @@ namespace Seltefen
         }
         public double ValoriCrossX
         {
-            get { return _provaGet; }
-            set { _provaGet = value; OnPropertyChanged("ValoriCrossX"); }
+            get { return _valoriCrossX; }
+            set { _valoriCrossX = value; OnPropertyChanged("ValoriCrossX"); }
         }
 
         public double ValoriCrossY
         {
-            get { return _provaGet2; }
-            set { _provaGet2 = value; OnPropertyChanged("ValoriCrossY"); }
+            get { return _valoriCrossY; }
+            set { _valoriCrossY = value; OnPropertyChanged("ValoriCrossY"); }
         }
     }
     public class ValueChartLine

@@ -27,8 +27,8 @@ namespace Seltefen
 
 		private string txIncDec = "---";
 		private string barBenzColor = "red";
-		private string xAxisVisibilityOROR = string.Empty;
-		private string yAxisVisibilityOROR = string.Empty;
+		private string xAxisVisibilitySaved = string.Empty;
+		private string yAxisVisibilitySaved = string.Empty;
 
 		private List<IObserver> observers = new List<IObserver>();
 		#endregion privati
@@ -45,8 +45,8 @@ namespace Seltefen
 				this.MPIBase = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)mapType);
 				if (this.MPIBase != null)
 				{
-					this.xAxisVisibilityOROR = this.MPIBase.xAxisVisibility;
-					this.yAxisVisibilityOROR = this.MPIBase.yAxisVisibility;
+					this.xAxisVisibilitySaved = this.MPIBase.xAxisVisibility;
+					this.yAxisVisibilitySaved = this.MPIBase.yAxisVisibility;
 					this.MPIBase.OnChange += this.MPIBase_OnChange;
 					this.MPIBase.OnVisuChange += this.MPIBase_OnVisuChange;
 					// This thread is never started. It exists so DataXGrid can query IsAlive
@@ -259,8 +259,8 @@ namespace Seltefen
 			}
 			else
 			{
-				this.MPIBase.xAxisVisibility = this.xAxisVisibilityOROR;
-				this.MPIBase.yAxisVisibility = this.yAxisVisibilityOROR;
+				this.MPIBase.xAxisVisibility = this.xAxisVisibilitySaved;
+				this.MPIBase.yAxisVisibility = this.yAxisVisibilitySaved;
 			}
 
 			if (UpdateVisualization)
@@ -1107,11 +1107,11 @@ namespace Seltefen
 			int rit = -1;
 
 			int c = 0;
-			if (this.yAxisVisibilityOROR != "*")
+			if (this.yAxisVisibilitySaved != "*")
 			{
-				for (int i = 0; i < this.yAxisVisibilityOROR.Length; i++)
+				for (int i = 0; i < this.yAxisVisibilitySaved.Length; i++)
 				{
-					if (this.yAxisVisibilityOROR.Substring(i, 1) == "1")
+					if (this.yAxisVisibilitySaved.Substring(i, 1) == "1")
 					{
 						c++;
 					}
@@ -1143,11 +1143,11 @@ namespace Seltefen
 			// and "*" returns c + 1.
 			int rit = -1;
 			int ct = -1;
-			if (this.xAxisVisibilityOROR != "*")
+			if (this.xAxisVisibilitySaved != "*")
 			{
-				for (int i = 0; i < this.xAxisVisibilityOROR.Length; i++)
+				for (int i = 0; i < this.xAxisVisibilitySaved.Length; i++)
 				{
-					if (this.xAxisVisibilityOROR.Substring(i, 1) == "1")
+					if (this.xAxisVisibilitySaved.Substring(i, 1) == "1")
 					{
 						ct++;
 					}

@@ -571,18 +571,18 @@ namespace Seltefen
             Dispaccio.Instance.Plist.Add("ABILOBDRETBENZ_MASK", Key);
             if (Key.ToBoolean())
             {
-                var _usenervo = false;
+                var trovatoNonZero = false;
                 // Defaults are queued for ERRORESELETTIVO_12 to _24 (13 entries) only when every
                 // one of them reads 0. A single non-zero entry leaves the whole set as it is.
                 for (int i = 12; i <= 24; i++)
                 {
                     if (Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("ERRORESELETTIVO_" + i.ToString("00")).Value.ToInt32() != 0)
                     {
-                        _usenervo = true;
+                        trovatoNonZero = true;
                         break;
                     }
                 }
-                if (!_usenervo)
+                if (!trovatoNonZero)
                 {
                     for (int i = 12; i <= 24; i++)
                     {
