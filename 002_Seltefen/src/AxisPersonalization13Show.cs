@@ -15,7 +15,7 @@ namespace Seltefen
                 var map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.CurrentMapType);
                 if (map != null)
                 {
-                    if (map.Type == 10 && map.xAxisConversionLength == 0)
+                    if (map.Type == (int)EnumMapType.LineMapCarburation && map.xAxisConversionLength == 0)
                     {
                         ret = true;
                     }

@@ -88,7 +88,7 @@ namespace Seltefen
                 {
                     // The view model is only used as a gate here. The answer depends on whether
                     // Maps holds a map of Type 13.
-                    Models.Map tmpMap = Priv.Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 13);
+                    Models.Map tmpMap = Priv.Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.MAPP_CONTRIB);
                     if (tmpMap != null)
                     {
                         return true;

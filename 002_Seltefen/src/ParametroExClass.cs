@@ -19,7 +19,7 @@ namespace Seltefen
 			ParaNameList.Add("STATO_COM");
 			foreach (var item in Dispaccio.Instance.Maps)
 			{
-				if (item.Type == 1 || item.Type == 2 || item.Type == 3 || item.Type == 4)
+				if (item.Type == (int)EnumMapType.AdaptMapBenz || item.Type == (int)EnumMapType.AdaptMapGas || item.Type == (int)EnumMapType.AdaptMapRis || item.Type == (int)EnumMapType.AdaptMapIsto)
 				{
 					Dispaccio.Instance.ViewModelOneInstance.GetMapsDataByType(item.Type).Subscribe(this);
 				}
@@ -55,10 +55,10 @@ namespace Seltefen
 						break;
 					case 4:
 					{
-						Map map3 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == 1);
-						Map map4 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == 2);
-						Map map5 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == 4);
-						Map map6 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == 3);
+						Map map3 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == (int)EnumMapType.AdaptMapBenz);
+						Map map4 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == (int)EnumMapType.AdaptMapGas);
+						Map map5 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == (int)EnumMapType.AdaptMapIsto);
+						Map map6 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == (int)EnumMapType.AdaptMapRis);
 						bool flag5 = false;
 						bool flag6 = false;
 						if (map5 != null)
@@ -103,7 +103,7 @@ namespace Seltefen
 			ParaNameList.Add("STATO_COM");
 			foreach (Map item in Dispaccio.Instance.Maps)
 			{
-				if (item.Type == 1 || item.Type == 2 || item.Type == 3 || item.Type == 4)
+				if (item.Type == (int)EnumMapType.AdaptMapBenz || item.Type == (int)EnumMapType.AdaptMapGas || item.Type == (int)EnumMapType.AdaptMapRis || item.Type == (int)EnumMapType.AdaptMapIsto)
 				{
 					Dispaccio.Instance.ViewModelOneInstance.GetMapsDataByType(item.Type).Subscribe(this);
 				}
@@ -118,8 +118,8 @@ namespace Seltefen
 				bool flag = false;
 				if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.ADAPTIVITYMAPSTAUS_EX.Value) == 4 && !Dispaccio.Instance.ViewModelOneInstance.CLIENT_TUNE_MASK.ValueBool)
 				{
-					Map map3 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == 4);
-					Map map4 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == 3);
+					Map map3 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == (int)EnumMapType.AdaptMapIsto);
+					Map map4 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == (int)EnumMapType.AdaptMapRis);
 					int num = 0;
 					int num2 = 0;
 					// Counts how many of the 9 gasoline and 9 gas boxes have reached a value of 2
@@ -213,7 +213,7 @@ namespace Seltefen
 			ParaNameList.Add("STATO_COM");
 			foreach (Map item in Dispaccio.Instance.Maps)
 			{
-				if (item.Type == 1 || item.Type == 2 || item.Type == 3 || item.Type == 4)
+				if (item.Type == (int)EnumMapType.AdaptMapBenz || item.Type == (int)EnumMapType.AdaptMapGas || item.Type == (int)EnumMapType.AdaptMapRis || item.Type == (int)EnumMapType.AdaptMapIsto)
 				{
 					Dispaccio.Instance.ViewModelOneInstance.GetMapsDataByType(item.Type).Subscribe(this);
 				}
@@ -228,8 +228,8 @@ namespace Seltefen
 				bool flag = false;
 				if (SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.ADAPTIVITYMAPSTAUS_EX.Value) == 4 && !Dispaccio.Instance.ViewModelOneInstance.CLIENT_TUNE_MASK.ValueBool)
 				{
-					Map map3 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == 4);
-					Map map4 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == 3);
+					Map map3 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == (int)EnumMapType.AdaptMapIsto);
+					Map map4 = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == (int)EnumMapType.AdaptMapRis);
 					int num = 0;
 					int num2 = 0;
 					for (int i = 0; i < 9; i++)
@@ -567,7 +567,7 @@ namespace Seltefen
 		protected override void Calculate()
 		{
 			string brRet = String.Empty;
-			Map ListMap = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == 3);
+			Map ListMap = Dispaccio.Instance.Maps.FirstOrDefault((Map x) => x.Type == (int)EnumMapType.AdaptMapRis);
 			double maxlimiterr = Dispaccio.Instance.ViewModelOneInstance.MAX_VAL_CORR_H.ValueDouble;
 			double cont = 0;
 

@@ -24,7 +24,7 @@ namespace Seltefen
 
             foreach (Map map in Dispaccio.Instance.Maps)
             {
-                if ((map.Type == 1) || (map.Type == 2) || (map.Type == 3) || (map.Type == 4))
+                if ((map.Type == (int)EnumMapType.AdaptMapBenz) || (map.Type == (int)EnumMapType.AdaptMapGas) || (map.Type == (int)EnumMapType.AdaptMapRis) || (map.Type == (int)EnumMapType.AdaptMapIsto))
                 {
                     var par = Dispaccio.Instance.ViewModelOneInstance.GetMapsDataByType(map.Type);
                     par.Subscribe(this);

@@ -48,7 +48,7 @@ namespace Seltefen
                     // With all three masks on and no client tuning, the state is SADINAM only
                     // while both the type 3 and type 4 maps are empty or zero. Any data in either
                     // map gives SAFREEZ.
-                    if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 3).IsEmptyOrZero() && Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 4).IsEmptyOrZero())
+                    if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptMapRis).IsEmptyOrZero() && Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptMapIsto).IsEmptyOrZero())
                         ValueCalc = EnumSimpleADAT_TYPE.SADINAM;
                     else
                         ValueCalc = EnumSimpleADAT_TYPE.SAFREEZ;

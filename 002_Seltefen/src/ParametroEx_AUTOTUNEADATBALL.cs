@@ -38,7 +38,7 @@ namespace Seltefen
             if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEADATCAMPTYPE == 1)
             {
                 // ottengo la mappa scelta
-                Models.Map _selectedMap = System.Linq.Enumerable.FirstOrDefault(Priv.Dispaccio.Instance.Maps, x => x.Type == 1);
+                Models.Map _selectedMap = System.Linq.Enumerable.FirstOrDefault(Priv.Dispaccio.Instance.Maps, x => x.Type == (int)EnumMapType.AdaptMapBenz);
 
                 // se esiste
                 if (_selectedMap != null)
@@ -117,7 +117,7 @@ namespace Seltefen
             {
 
                 // ottengo la mappa scelta
-                Models.Map _selectedMap = System.Linq.Enumerable.FirstOrDefault(Priv.Dispaccio.Instance.Maps, x => x.Type == 2);
+                Models.Map _selectedMap = System.Linq.Enumerable.FirstOrDefault(Priv.Dispaccio.Instance.Maps, x => x.Type == (int)EnumMapType.AdaptMapGas);
 
                 // se esiste
                 if (_selectedMap != null)

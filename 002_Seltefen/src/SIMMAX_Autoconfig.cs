@@ -321,7 +321,7 @@ namespace Seltefen
         {
             // The map of Type 3 is cached at construction and may be null. Each later branch
             // checks it before use.
-            this.map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 3);
+            this.map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptMapRis);
             this.ParaNameList.Add(ParametersNameList.ABILACQ_MAP_MASK.ToString());
             this.ParaNameList.AddRange(Dispaccio.Instance.ViewModelOneInstance.ADATMAPRPMPOINTER_EX.ParaNameList);
             this.ParaNameList.AddRange(Dispaccio.Instance.ViewModelOneInstance.ADATMAPVCMPOINTER_EX.ParaNameList);
@@ -357,7 +357,7 @@ namespace Seltefen
                 int ncell = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.ADATMAPRPMPOINTER_EX.Value);
                 int nrow = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.ADATMAPVCMPOINTER_EX.Value);
 
-                Models.Map mapGasFull = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 4);
+                Models.Map mapGasFull = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptMapIsto);
 
                 int resultMapGasFull = 0;
                 int resultMapAdaptLongResiduo = 0;
@@ -563,7 +563,7 @@ namespace Seltefen
 
         public ParametroEx_COCKPITADATOBD() : base()
         {
-            this.map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 5);
+            this.map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptOBDRis);
             this.ParaNameList.Add(ParametersNameList.ADAT_MASK.ToString());
             this.ParaNameList.AddRange(Dispaccio.Instance.ViewModelOneInstance.ADATMAPRPMPOINTER_EX.ParaNameList);
             this.ParaNameList.AddRange(Dispaccio.Instance.ViewModelOneInstance.ADATMAPVCMPOINTER_EX.ParaNameList);
