@@ -119,7 +119,7 @@ namespace Seltefen
 
             // Working mode 0 refuses any change: it shows an alert and reverts the combo without
             // queuing anything.
-            if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == 0)
+            if (Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode == EnumWorkingMode.Offline)
             {
                 Priv.Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_012") + Environment.NewLine + Priv.Dispaccio.Instance.GetTranslation("txt_493"), true);
                 // Runs on a separate STA background thread, presumably so the reset is raised

@@ -67,7 +67,7 @@ namespace Seltefen
 
             // With VK_MASK set and a non-zero working mode the count cannot change: the alert is
             // shown and a background STA thread restores the displayed value.
-            if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && (int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != 0)
+            if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Offline)
             {
                 Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"), true);
                 System.Threading.Thread tt = new System.Threading.Thread(ResetValue);

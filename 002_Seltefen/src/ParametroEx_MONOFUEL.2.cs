@@ -20,7 +20,7 @@ namespace Seltefen
             Shared sharedInstance = new Shared();
             // Same lock as the cylinder count: with VK_MASK and a non-zero working mode the change
             // is refused and the display restored.
-            if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && (int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != 0)
+            if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Offline)
             {
                 Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"), true);
                 System.Threading.Thread tt = new System.Threading.Thread(ResetValue);

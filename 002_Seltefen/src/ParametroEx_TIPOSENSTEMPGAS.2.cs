@@ -66,7 +66,7 @@ namespace Seltefen
       if (Dispaccio.Instance.ViewModelOneInstance.SELRPMTEMP1.Exist)
       {
         // VK_MASK together with a non-zero working mode blocks every change.
-        if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && (int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != 0)
+        if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Offline)
         {
           WriteNewValue = false;
           Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"), true);

@@ -692,7 +692,7 @@ namespace Seltefen
             if (writeKit &&
                 Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool &&
                     !Dispaccio.Instance.ViewModelOneInstance.FirmManager.IsUpdatingFirmware &&
-                    (int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != 0 // Online
+                    Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Offline // Online
                     )
             {
                 writeKit = false;
