@@ -31,7 +31,7 @@ namespace Seltefen
         {
             // While lambda emulation is on, users below Expert cannot pick a position value below
             // 2. The return skips UpdateValue, so the stored value keeps its previous content.
-            if (((bool)Dispaccio.Instance.ViewModelOneInstance.ENUM_LAMBD_MASK.ValueBool)
+            if ((Dispaccio.Instance.ViewModelOneInstance.ENUM_LAMBD_MASK.ValueBool)
              && ((int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < (int)EnumUserLevel.Expert)
              && (SELTEFENConvert.ToInt32(Key) < 2))
             {
@@ -89,7 +89,7 @@ namespace Seltefen
         { 
             // This applies the same Expert restriction as the first position setting, here to the
             // second channel.
-            if ((bool)Dispaccio.Instance.ViewModelOneInstance.ENUM_LAMBD_MASK.ValueBool &&
+            if (Dispaccio.Instance.ViewModelOneInstance.ENUM_LAMBD_MASK.ValueBool &&
                 (int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < (int)EnumUserLevel.Expert &&
                 SELTEFENConvert.ToInt32(Key)<2)
             {
@@ -831,7 +831,7 @@ namespace Seltefen
 
             // This only warns when SERVIZI_EX is on and a non-zero mode is chosen. The new mode is
             // still written.
-            if ((bool)Dispaccio.Instance.ViewModelOneInstance.SERVIZI_EX.ValueBool && (Common.SELTEFENConvert.ToInt32(Key) != 0))
+            if (Dispaccio.Instance.ViewModelOneInstance.SERVIZI_EX.ValueBool && (Common.SELTEFENConvert.ToInt32(Key) != 0))
                 Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_301"), true);
 
             int benz = 0;

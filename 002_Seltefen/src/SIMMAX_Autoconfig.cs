@@ -480,7 +480,7 @@ namespace Seltefen
                 // active. This must stay in step with the condition in Description so the captions
                 // match the lines.
                 if (Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE != null &&
-                    (bool)Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE.ValueBool &&
+                    Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE.ValueBool &&
                     SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.OBD_NUM_ECU.Value) >= 1 &&
                     Dispaccio.Instance.ViewModelOneInstance.OBD_MASK.ValueBool
                     )
@@ -520,7 +520,7 @@ namespace Seltefen
                 string s = Dispaccio.Instance.GetTranslation("txt_478");
 
                 if (Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE != null &&
-                    (bool)Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE.ValueBool &&
+                    Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE.ValueBool &&
                     SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.OBD_NUM_ECU.Value) >= 1 &&
                     Dispaccio.Instance.ViewModelOneInstance.OBD_MASK.ValueBool
                     )
