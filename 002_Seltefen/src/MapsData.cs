@@ -27,8 +27,8 @@ namespace Seltefen
 
 		private string txIncDec = "---";
 		private string barBenzColor = "red";
-		private string xAxisVisibilityOROR = string.Empty;
-		private string yAxisVisibilityOROR = string.Empty;
+		private string xAxisVisibilitySaved = string.Empty;
+		private string yAxisVisibilitySaved = string.Empty;
 
 		private List<IObserver> observers = new List<IObserver>();
 		#endregion privati
@@ -45,13 +45,13 @@ namespace Seltefen
 				this.MPIBase = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)mapType);
 				if (this.MPIBase != null)
 				{
-					this.xAxisVisibilityOROR = this.MPIBase.xAxisVisibility;
-					this.yAxisVisibilityOROR = this.MPIBase.yAxisVisibility;
+					this.xAxisVisibilitySaved = this.MPIBase.xAxisVisibility;
+					this.yAxisVisibilitySaved = this.MPIBase.yAxisVisibility;
 					this.MPIBase.OnChange += this.MPIBase_OnChange;
 					this.MPIBase.OnVisuChange += this.MPIBase_OnVisuChange;
 					// This thread is never started. It exists so DataXGrid can query IsAlive
 					// whenever MPIBase is set.
-					this.calcAvaragesThread = new Thread(this.CalcAvareges);
+					this.calcAveragesThread = new Thread(this.CalcAverages);
 				}
 			}
 		}
@@ -259,8 +259,8 @@ namespace Seltefen
 			}
 			else
 			{
-				this.MPIBase.xAxisVisibility = this.xAxisVisibilityOROR;
-				this.MPIBase.yAxisVisibility = this.yAxisVisibilityOROR;
+				this.MPIBase.xAxisVisibility = this.xAxisVisibilitySaved;
+				this.MPIBase.yAxisVisibility = this.yAxisVisibilitySaved;
 			}
 
 			if (UpdateVisualization)
@@ -283,7 +283,7 @@ namespace Seltefen
 					if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode ==
 						EnumWorkingMode.WBank)
 					{
-						if (((DataTable)this.MPIBase.dataToShow).Columns.Count == 0)
+						if (this.MPIBase.dataToShow.Columns.Count == 0)
 						{
 							this.UpdateMapsToUseAndShow(false);
 						}
@@ -294,15 +294,15 @@ namespace Seltefen
 					{
 						// The getter can run many times, so a new averaging thread starts only
 						// when none is running. Background threads do not keep the process alive.
-						if (!this.calcAvaragesThread.IsAlive)
+						if (!this.calcAveragesThread.IsAlive)
 						{
-							this.loopAvarages = true;
-							ThreadStart threadStart = this.CalcAvareges;
-							this.calcAvaragesThread = new Thread(threadStart);
-							this.calcAvaragesThread.SetApartmentState(ApartmentState.STA);
-							this.calcAvaragesThread.IsBackground = true;
-							this.calcAvaragesThread.Priority = ThreadPriority.Highest;
-							this.calcAvaragesThread.Start();
+							this.loopAverages = true;
+							ThreadStart threadStart = this.CalcAverages;
+							this.calcAveragesThread = new Thread(threadStart);
+							this.calcAveragesThread.SetApartmentState(ApartmentState.STA);
+							this.calcAveragesThread.IsBackground = true;
+							this.calcAveragesThread.Priority = ThreadPriority.Highest;
+							this.calcAveragesThread.Start();
 						}
 					}
 
@@ -312,7 +312,7 @@ namespace Seltefen
 						this.GenerateEventUpdateAxisTable();
 					}
 
-					return ((DataTable)this.MPIBase.dataToShow).DefaultView;
+					return this.MPIBase.dataToShow.DefaultView;
 				}
 				else
 				{
@@ -844,15 +844,15 @@ namespace Seltefen
 		public string StileCelleToUse { get; set; }
 
 		/// <summary>
-		/// Method CalcAvareges.
+		/// Method CalcAverages.
 		/// </summary>
-		public void CalcAvareges()
+		public void CalcAverages()
 		{
-			// Runs every 100 ms until Unload clears loopAvarages. Each average is 75% old plus 25%
+			// Runs every 100 ms until Unload clears loopAverages. Each average is 75% old plus 25%
 			// new; for example, 1000 followed by a sample of 2000 gives 1250.
 			bool newVersion = false;
 			bool oldVersion = false;
-			while (this.loopAvarages)
+			while (this.loopAverages)
 			{
 				newVersion = false;
 				oldVersion = false;
@@ -1067,7 +1067,7 @@ namespace Seltefen
 		/// </summary>
 		public void Unload()
 		{
-			this.loopAvarages = false;
+			this.loopAverages = false;
 		}
 		#endregion misuratore
 
@@ -1107,11 +1107,11 @@ namespace Seltefen
 			int rit = -1;
 
 			int c = 0;
-			if (this.yAxisVisibilityOROR != "*")
+			if (this.yAxisVisibilitySaved != "*")
 			{
-				for (int i = 0; i < this.yAxisVisibilityOROR.Length; i++)
+				for (int i = 0; i < this.yAxisVisibilitySaved.Length; i++)
 				{
-					if (this.yAxisVisibilityOROR.Substring(i, 1) == "1")
+					if (this.yAxisVisibilitySaved.Substring(i, 1) == "1")
 					{
 						c++;
 					}
@@ -1143,11 +1143,11 @@ namespace Seltefen
 			// and "*" returns c + 1.
 			int rit = -1;
 			int ct = -1;
-			if (this.xAxisVisibilityOROR != "*")
+			if (this.xAxisVisibilitySaved != "*")
 			{
-				for (int i = 0; i < this.xAxisVisibilityOROR.Length; i++)
+				for (int i = 0; i < this.xAxisVisibilitySaved.Length; i++)
 				{
-					if (this.xAxisVisibilityOROR.Substring(i, 1) == "1")
+					if (this.xAxisVisibilitySaved.Substring(i, 1) == "1")
 					{
 						ct++;
 					}
@@ -1632,7 +1632,7 @@ namespace Seltefen
 		public void CreateSnapshotData()
 		{
 			// ToTable yields a separate table with the view's current sort and filter.
-			this.snapShotData = ((DataTable)this.MPIBase.dataToShow).DefaultView.ToTable();
+			this.snapShotData = this.MPIBase.dataToShow.DefaultView.ToTable();
 		}
 
 		private DataTable snapShotData;
@@ -1660,8 +1660,8 @@ namespace Seltefen
 
 		private decimal MemoPressRefer;       // Valore Kpa mappa in piccolo
 		private decimal MemoRPMRefer;
-		private bool loopAvarages = false;
-		private Thread calcAvaragesThread;
+		private bool loopAverages = false;
+		private Thread calcAveragesThread;
 		private decimal valLevel1 = 0;
 		private decimal valLevel2 = 0;
 		#endregion OldBinding

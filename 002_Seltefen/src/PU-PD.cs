@@ -50,19 +50,19 @@ namespace Seltefen
         protected override void Calculate()
         {
             bool allTheSame = true;
-            double fistV = Dispaccio.Instance.ViewModelOneInstance.TAB_OBD_CORR_0.ValueDouble;
+            double firstV = Dispaccio.Instance.ViewModelOneInstance.TAB_OBD_CORR_0.ValueDouble;
             for (int i = 1; i < 15; i++)
             {
-                if (fistV != Dispaccio.Instance.ViewModelOneInstance.GetParametroByName($"TAB_OBD_CORR_{i}").ValueDouble)
+                if (firstV != Dispaccio.Instance.ViewModelOneInstance.GetParametroByName($"TAB_OBD_CORR_{i}").ValueDouble)
                 {
                     allTheSame = false;
                     break;
                 }
             }
             if (allTheSame)
-                ValueInternal = fistV;
+                ValueInternal = firstV;
             else
-                ValueInternal = (int)-1;
+                ValueInternal = -1;
 
 
             // Options must be rebuilt before ForceUpdateOptions, because the list differs when the
@@ -78,7 +78,7 @@ namespace Seltefen
         /// </summary>
         public override void SetValore(object Key)
         {
-            if (SELTEFENConvert.ToInt32(Key) != (int)-1)
+            if (SELTEFENConvert.ToInt32(Key) != -1)
             {
                 Dispaccio.Instance.Plist.Add(ParametersNameList.TAB_OBD_CORR_0.ToString(), Key);
                 Dispaccio.Instance.Plist.Add(ParametersNameList.TAB_OBD_CORR_1.ToString(), Key);
@@ -170,19 +170,19 @@ namespace Seltefen
         protected override void Calculate()
         {
             bool allTheSame = true;
-            double fistV = Dispaccio.Instance.ViewModelOneInstance.RIT_COMM_TIME_0.ValueDouble;
+            double firstV = Dispaccio.Instance.ViewModelOneInstance.RIT_COMM_TIME_0.ValueDouble;
             for (int i = 1; i < 8; i++)
             {
-                if (fistV != Dispaccio.Instance.ViewModelOneInstance.GetParametroByName($"RIT_COMM_TIME_{i}").ValueDouble)
+                if (firstV != Dispaccio.Instance.ViewModelOneInstance.GetParametroByName($"RIT_COMM_TIME_{i}").ValueDouble)
                 {
                     allTheSame = false;
                     break;
                 }
             }
             if (allTheSame)
-                ValueInternal = fistV;
+                ValueInternal = firstV;
             else
-                ValueInternal = (int)-1;
+                ValueInternal = -1;
 
             SetOptions();
 
@@ -206,7 +206,7 @@ namespace Seltefen
         /// </summary>
         public override void SetValore(object Key)
         {
-            if (SELTEFENConvert.ToInt32(Key) != (int)-1)
+            if (SELTEFENConvert.ToInt32(Key) != -1)
             {
                 Dispaccio.Instance.Plist.Add(ParametersNameList.RIT_COMM_TIME_0.ToString(), Key);
                 Dispaccio.Instance.Plist.Add(ParametersNameList.RIT_COMM_TIME_1.ToString(), Key);

@@ -53,7 +53,7 @@ namespace Seltefen
 
       if (Dispaccio.Instance.ViewModelOneInstance.SELRPMTEMP1.Exist)
       {
-        if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && (int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != 0)
+        if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Offline)
         {
           WriteNewValue = false;
           Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_028"), true);
@@ -146,10 +146,10 @@ namespace Seltefen
     private void ResetValue()
     {
       Thread.Sleep(500);
-      var findedMessageParameter = Dispaccio.Instance.GetMessageParameter(ParaNameList[0]);
-      if (findedMessageParameter.Exist())
+      var foundMessageParameter = Dispaccio.Instance.GetMessageParameter(ParaNameList[0]);
+      if (foundMessageParameter.Exist())
       {
-        findedMessageParameter.DoChangeEvent(true);
+        foundMessageParameter.DoChangeEvent(true);
       }
     }
   }

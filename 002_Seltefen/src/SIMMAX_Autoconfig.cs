@@ -321,7 +321,7 @@ namespace Seltefen
         {
             // The map of Type 3 is cached at construction and may be null. Each later branch
             // checks it before use.
-            this.map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 3);
+            this.map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptMapRis);
             this.ParaNameList.Add(ParametersNameList.ABILACQ_MAP_MASK.ToString());
             this.ParaNameList.AddRange(Dispaccio.Instance.ViewModelOneInstance.ADATMAPRPMPOINTER_EX.ParaNameList);
             this.ParaNameList.AddRange(Dispaccio.Instance.ViewModelOneInstance.ADATMAPVCMPOINTER_EX.ParaNameList);
@@ -357,7 +357,7 @@ namespace Seltefen
                 int ncell = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.ADATMAPRPMPOINTER_EX.Value);
                 int nrow = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.ADATMAPVCMPOINTER_EX.Value);
 
-                Models.Map mapGasFull = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 4);
+                Models.Map mapGasFull = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptMapIsto);
 
                 int resultMapGasFull = 0;
                 int resultMapAdaptLongResiduo = 0;
@@ -480,7 +480,7 @@ namespace Seltefen
                 // active. This must stay in step with the condition in Description so the captions
                 // match the lines.
                 if (Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE != null &&
-                    (bool)Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE.ValueBool &&
+                    Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE.ValueBool &&
                     SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.OBD_NUM_ECU.Value) >= 1 &&
                     Dispaccio.Instance.ViewModelOneInstance.OBD_MASK.ValueBool
                     )
@@ -520,7 +520,7 @@ namespace Seltefen
                 string s = Dispaccio.Instance.GetTranslation("txt_478");
 
                 if (Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE != null &&
-                    (bool)Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE.ValueBool &&
+                    Dispaccio.Instance.ViewModelOneInstance.OBDREADLOADENGINE.ValueBool &&
                     SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.OBD_NUM_ECU.Value) >= 1 &&
                     Dispaccio.Instance.ViewModelOneInstance.OBD_MASK.ValueBool
                     )
@@ -563,7 +563,7 @@ namespace Seltefen
 
         public ParametroEx_COCKPITADATOBD() : base()
         {
-            this.map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 5);
+            this.map = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.AdaptOBDRis);
             this.ParaNameList.Add(ParametersNameList.ADAT_MASK.ToString());
             this.ParaNameList.AddRange(Dispaccio.Instance.ViewModelOneInstance.ADATMAPRPMPOINTER_EX.ParaNameList);
             this.ParaNameList.AddRange(Dispaccio.Instance.ViewModelOneInstance.ADATMAPVCMPOINTER_EX.ParaNameList);
@@ -692,7 +692,7 @@ namespace Seltefen
             if (writeKit &&
                 Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool &&
                     !Dispaccio.Instance.ViewModelOneInstance.FirmManager.IsUpdatingFirmware &&
-                    (int)Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != 0 // Online
+                    Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.SwWorkingMode != EnumWorkingMode.Offline // Online
                     )
             {
                 writeKit = false;
