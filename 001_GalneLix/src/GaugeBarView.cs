@@ -48,36 +48,36 @@ namespace GalneLix
       if (DesignerProperties.GetIsInDesignMode((DependencyObject) this))
         return;
       // If ValMax equals ValMin the span is zero, and the scale below becomes infinite or NaN.
-      double num1 = Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMax - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMin;
+      double span = Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMax - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMin;
       // Pixels per unit. For a width of 200 and a range of 0 to 100, the scale is 2.
-      double num2 = this.barra.recRosso.ActualWidth / num1;
+      double scale = this.barra.recRosso.ActualWidth / span;
       Thickness margin1 = this.barra.recGiallo.Margin;
       // The green band runs from LimMin to LimMax. With LimMin 20, LimMax 80 and the scale above,
       // the left margin is 40 and the right margin is 200 - 160 = 40.
-      margin1.Left = Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.LimMin * num2 - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMin * num2;
-      margin1.Right = this.barra.recRosso.ActualWidth - (Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.LimMax * num2 - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMin * num2);
+      margin1.Left = Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.LimMin * scale - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMin * scale;
+      margin1.Right = this.barra.recRosso.ActualWidth - (Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.LimMax * scale - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMin * scale);
       this.barra.recVerde.Margin = margin1;
       // The yellow band reads the green margins it was just given, so the green band must be set
       // first. It then extends outward by GialMin and GialMax.
       Thickness margin2 = this.barra.recVerde.Margin;
-      margin2.Left = this.barra.recVerde.Margin.Left - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.GialMin * num2;
-      margin2.Right = this.barra.recVerde.Margin.Right - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.GialMax * num2;
+      margin2.Left = this.barra.recVerde.Margin.Left - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.GialMin * scale;
+      margin2.Right = this.barra.recVerde.Margin.Right - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.GialMax * scale;
       this.barra.recGiallo.Margin = margin2;
-      double num3 = Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.Val * num2 - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMin * num2;
+      double position = Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.Val * scale - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMin * scale;
       // The marker radius is half of the green height minus 6, which matches the 3 px top and
       // bottom margins. With a height of 26, the radius is 10.
-      int num4 = SELTEFENConvert.ToInt32((object) (this.barra.recVerde.ActualHeight - 6.0)) / 2;
+      int radius = SELTEFENConvert.ToInt32((object) (this.barra.recVerde.ActualHeight - 6.0)) / 2;
       // The position is clamped so that the whole circle stays inside the red bar at both ends.
-      if (num3 - (double) num4 < 0.0)
-        num3 = (double) num4;
-      if (num3 + (double) num4 > this.barra.recRosso.ActualWidth)
-        num3 = this.barra.recRosso.ActualWidth - (double) num4;
+      if (position - (double) radius < 0.0)
+        position = (double) radius;
+      if (position + (double) radius > this.barra.recRosso.ActualWidth)
+        position = this.barra.recRosso.ActualWidth - (double) radius;
       margin2.Top = 3.0;
       margin2.Bottom = 3.0;
-      margin2.Left = num3 - (double) num4;
+      margin2.Left = position - (double) radius;
       // The circle width is 2 × radius, so the right margin is the bar width minus the left margin
       // minus that diameter.
-      margin2.Right = this.barra.recRosso.ActualWidth - margin2.Left - (double) num4 - (double) num4;
+      margin2.Right = this.barra.recRosso.ActualWidth - margin2.Left - (double) radius - (double) radius;
       this.barra.circle.Margin = margin2;
     }), Array.Empty<object>());
   }
