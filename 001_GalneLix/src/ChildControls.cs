@@ -30,15 +30,15 @@ namespace GalneLix
 
         private void GetChildControls(Visual p_vParent, int p_nLevel)
         {
-            int nChildrenCountds = VisualTreeHelper.GetChildrenCount(p_vParent);
+            int nChildrenCount = VisualTreeHelper.GetChildrenCount(p_vParent);
 
-            for (int childCount = 0; childCount <= nChildrenCountds - 1; childCount++)
+            for (int childIndex = 0; childIndex <= nChildrenCount - 1; childIndex++)
             {
                 // A child that throws is dropped along with its whole subtree, and its siblings
                 // are still visited.
                 try
                 {
-                    Visual v = (Visual)VisualTreeHelper.GetChild(p_vParent, childCount);
+                    Visual v = (Visual)VisualTreeHelper.GetChild(p_vParent, childIndex);
                     lstChildren.Add(v);
 
                     if (VisualTreeHelper.GetChildrenCount(v) > 0)

@@ -91,17 +91,17 @@ namespace GalneLix
                     this.grid1.Columns[5].Visibility = System.Windows.Visibility.Collapsed;
                     // Default threshold when no component entry exists, or when its level is zero
                     // or less.
-                    EnumUserLevel enumUserLevel2 = EnumUserLevel.FFG_LEVEL_4;
+                    EnumUserLevel minUserLevel = EnumUserLevel.FFG_LEVEL_4;
                     // A configured VisibleUserLevel above zero for "ErrorDataGrid_btns" overrides
                     // the default threshold.
                     DistributionComponentUI componentInfo =  Dispaccio.Instance.DistributionComponentUIList.FirstOrDefault((DistributionComponentUI x) => x.CodComponent == "ErrorDataGrid_btns");
                     if( componentInfo != null  &&  componentInfo.VisibleUserLevel >0)
                     {
-                        enumUserLevel2 = (EnumUserLevel)componentInfo.VisibleUserLevel;
+                        minUserLevel = (EnumUserLevel)componentInfo.VisibleUserLevel;
                     }
                     // The action columns are shown only at or above the threshold level, so this
                     // runs again from VerifyUserLevel whenever the user level changes.
-                    if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= enumUserLevel2)
+                    if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= minUserLevel)
                     {
                         this.grid1.Columns[6].Visibility = System.Windows.Visibility.Visible;
                         this.grid1.Columns[7].Visibility = System.Windows.Visibility.Visible;

@@ -44,15 +44,15 @@ namespace GalneLix
             Debug = 11,
         }
 
-        private int cfgSentSuccessfuly;
-        public int CfgSentSuccessfuly
+        private int cfgSentSuccessfully;
+        public int CfgSentSuccessfully
         {
-            get => cfgSentSuccessfuly;
+            get => cfgSentSuccessfully;
             set
             {
-                if (cfgSentSuccessfuly != value)
+                if (cfgSentSuccessfully != value)
                 {
-                    cfgSentSuccessfuly = value;
+                    cfgSentSuccessfully = value;
                     OnPropertyChanged();
                 }
             }
@@ -83,7 +83,7 @@ namespace GalneLix
             // Binding to this window exposes the send counters.
             DataContext = this;
 
-            CfgSentSuccessfuly = 0;
+            CfgSentSuccessfully = 0;
             CfgSentError = 0;
             SwitchRound.Instance.LiveUpdate = false;
 
@@ -237,7 +237,7 @@ namespace GalneLix
                 // 0x3ff is sent as bytes 4 and 5, 0xFF then 0x03.
                 if (SendCfgToSwitch(0x3ff))
                 {
-                    CfgSentSuccessfuly++;
+                    CfgSentSuccessfully++;
                 }
                 else
                 {

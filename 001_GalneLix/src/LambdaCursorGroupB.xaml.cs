@@ -61,7 +61,7 @@ namespace GalneLix
                     return;
                 }
 
-                double mu1 = 1; // valore massimo
+                double valMax = 1; // valore massimo
 
                 double ist;
 
@@ -84,7 +84,7 @@ namespace GalneLix
 
                 // Value scales the bar width with 1 as full scale; before layout ActualWidth is 0,
                 // giving 0.
-                double w = barra.rec.ActualWidth * ist / mu1;
+                double w = barra.rec.ActualWidth * ist / valMax;
                 if (double.IsNaN(w))
                 {
                     w = 0;

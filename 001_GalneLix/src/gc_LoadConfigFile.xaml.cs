@@ -276,8 +276,8 @@ namespace GalneLix
                             while (tmp.IndexOf(Environment.NewLine + Environment.NewLine) > -1)
                                 tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                             int old_hash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
-                            int new_hasg = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
-                            if (old_hash == new_hasg)
+                            int new_hash = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
+                            if (old_hash == new_hash)
                                 check = true;
                         }
                     }
@@ -400,8 +400,8 @@ namespace GalneLix
                                     while (tmp.IndexOf(Environment.NewLine + Environment.NewLine) > -1)
                                         tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                                     int old_hash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
-                                    int new_hasg = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
-                                    if (old_hash == new_hasg)
+                                    int new_hash = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
+                                    if (old_hash == new_hash)
                                         IsOriginal = true;
                                 }
                             }
@@ -620,8 +620,8 @@ namespace GalneLix
                                         while (tmp.IndexOf(Environment.NewLine + Environment.NewLine) > -1)
                                             tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                                         int old_hash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
-                                        int new_hasg = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
-                                        if (old_hash == new_hasg)
+                                        int new_hash = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
+                                        if (old_hash == new_hash)
                                             IsOriginal = true;
                                     }
                                 }

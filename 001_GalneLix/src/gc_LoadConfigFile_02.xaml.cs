@@ -368,14 +368,14 @@ namespace GalneLix
                                 Riga = Righe.FirstOrDefault(x => x.StartsWith("HReadPassword="));
                                 if (Riga != null)
                                 {
-                                    var bNeededPsw = Riga.Replace("HReadPassword=", string.Empty);
-                                    if (bNeededPsw != string.Empty)
+                                    var neededPsw = Riga.Replace("HReadPassword=", string.Empty);
+                                    if (neededPsw != string.Empty)
                                     {
                                         if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.ADVANCED)
                                         {
                                             var irg = new RequestConfigPassword();
                                             irg.ShowDialog();
-                                            if (irg.Password != bNeededPsw)
+                                            if (irg.Password != neededPsw)
                                             {
                                                 Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_013"), true);
                                                 askConfirm = false;
@@ -615,14 +615,14 @@ namespace GalneLix
                                         Riga = Righe.FirstOrDefault(x => x.StartsWith("HReadPassword="));
                                         if (Riga != null)
                                         {
-                                            var bNeededPsw = Riga.Replace("HReadPassword=", string.Empty);
-                                            if (bNeededPsw != string.Empty)
+                                            var neededPsw = Riga.Replace("HReadPassword=", string.Empty);
+                                            if (neededPsw != string.Empty)
                                             {
                                                 if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.ADVANCED)
                                                 {
                                                     var irg = new RequestConfigPassword();
                                                     irg.ShowDialog();
-                                                    if (irg.Password != bNeededPsw)
+                                                    if (irg.Password != neededPsw)
                                                     {
                                                         Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_013"), true);
                                                         askConfirm = false;

@@ -381,14 +381,14 @@ namespace GalneLix
                     fileName = string.Join("_", fileName.Split(System.IO.Path.GetInvalidFileNameChars()));
 
                     //Nome completo del file di configurazione
-                    string completeFielName = Path.Combine(di.FullName, fileName);
-                    if (!completeFielName.EndsWith(SELTEFENFileExtension.ConfigurationExt))
+                    string completeFileName = Path.Combine(di.FullName, fileName);
+                    if (!completeFileName.EndsWith(SELTEFENFileExtension.ConfigurationExt))
                     {
-                        completeFielName += SELTEFENFileExtension.ConfigurationExt;
+                        completeFileName += SELTEFENFileExtension.ConfigurationExt;
                     }
                     
                     bool confirmCreate = true;
-                    if (File.Exists(completeFielName) && (!Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_238"))))
+                    if (File.Exists(completeFileName) && (!Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_238"))))
                     {
                         confirmCreate = false;
                     }
@@ -417,12 +417,12 @@ namespace GalneLix
                             Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyReadPassword = string.Empty;
                         }
 
-                        sh.WriteConfigurationToFile(completeFielName, isOriginal);
+                        sh.WriteConfigurationToFile(completeFileName, isOriginal);
 
                         cbFuel_SelectionChanged(null, null);
                         for (int i = 0; i < d.Rows.Count; i++)
                         {
-                            if (d.Rows[i][0].ToString() == Path.GetFileNameWithoutExtension(completeFielName))
+                            if (d.Rows[i][0].ToString() == Path.GetFileNameWithoutExtension(completeFileName))
                             {
                                 dataGrid.SelectedIndex = i;
                             }
