@@ -71,8 +71,7 @@ namespace GalneLix
                     Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("COMP_MULTIAIR_PERC_" + i.ToString()).Value.ToString()
                 );
             }
-            DataGrid gd = (DataGrid)grid1;
-            gd.ItemsSource = tblDatos.DefaultView;
+            grid1.ItemsSource = tblDatos.DefaultView;
 
             #endregion
 

@@ -22,7 +22,7 @@ namespace GalneLix
       if (this.loaded)
         return;
       this.loaded = true;
-      if (DesignerProperties.GetIsInDesignMode((DependencyObject) this))
+      if (DesignerProperties.GetIsInDesignMode(this))
         return;
       // The subscription is never removed, so the view lives as long as the shared view model
       // instance.
@@ -37,7 +37,7 @@ namespace GalneLix
 
     private void gcBase_SizeChanged(object sender, SizeChangedEventArgs e) => this.Disegna();
 
-    private void gcBase_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e) => DesignerProperties.GetIsInDesignMode((DependencyObject) this);
+    private void gcBase_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e) => DesignerProperties.GetIsInDesignMode(this);
 
     /// <summary>
     /// Queued on the dispatcher so that the ActualWidth and ActualHeight values read here come
@@ -45,7 +45,7 @@ namespace GalneLix
     /// </summary>
     private void Disegna() => this.Dispatcher.BeginInvoke((Delegate) new Action(() =>
     {
-      if (DesignerProperties.GetIsInDesignMode((DependencyObject) this))
+      if (DesignerProperties.GetIsInDesignMode(this))
         return;
       // If ValMax equals ValMin the span is zero, and the scale below becomes infinite or NaN.
       double span = Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMax - Dispaccio.Instance.ViewModelOneInstance.AUTOTUNEINJECTORSIZE.ValMin;
@@ -68,16 +68,16 @@ namespace GalneLix
       // bottom margins. With a height of 26, the radius is 10.
       int radius = SELTEFENConvert.ToInt32((object) (this.barra.recVerde.ActualHeight - 6.0)) / 2;
       // The position is clamped so that the whole circle stays inside the red bar at both ends.
-      if (position - (double) radius < 0.0)
-        position = (double) radius;
-      if (position + (double) radius > this.barra.recRosso.ActualWidth)
-        position = this.barra.recRosso.ActualWidth - (double) radius;
+      if (position - radius < 0.0)
+        position = radius;
+      if (position + radius > this.barra.recRosso.ActualWidth)
+        position = this.barra.recRosso.ActualWidth - radius;
       margin2.Top = 3.0;
       margin2.Bottom = 3.0;
-      margin2.Left = position - (double) radius;
+      margin2.Left = position - radius;
       // The circle width is 2 × radius, so the right margin is the bar width minus the left margin
       // minus that diameter.
-      margin2.Right = this.barra.recRosso.ActualWidth - margin2.Left - (double) radius - (double) radius;
+      margin2.Right = this.barra.recRosso.ActualWidth - margin2.Left - radius - radius;
       this.barra.circle.Margin = margin2;
     }), Array.Empty<object>());
   }

@@ -456,7 +456,7 @@ namespace GalneLix
 
                                 if (check)
                                 {
-                                    var par = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ((ParametersNameList)ParametersNameList.TIPO_SENS_OSSIGENO_ATTIVO).ToString());
+                                    var par = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.TIPO_SENS_OSSIGENO_ATTIVO.ToString());
                                     if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 7) is null)
                                         if (par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
                                         {
@@ -678,7 +678,7 @@ namespace GalneLix
 
                                     if (check)
                                     {
-                                        var par = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ((ParametersNameList)ParametersNameList.TIPO_SENS_OSSIGENO_ATTIVO).ToString());
+                                        var par = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.TIPO_SENS_OSSIGENO_ATTIVO.ToString());
                                         if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 7) is null)
                                             if (par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
                                             {
