@@ -823,9 +823,7 @@ namespace GalneLix
                                     string maptype = parameters[0];
                                     TuneProfile tp = this.sh.GetTuneProfile(null, null, null);
                                     KeyValuePair<int, string> tp_MapType = this.sh.GetEnumAsDictionary<EnumMapType>().Where(y => y.Value == maptype).FirstOrDefault();
-                                    int MAPTYPE;
-                                    MAPTYPE = tp_MapType.Key;
-                                    Map mp = Dispaccio.Instance.Maps.Where(x => x.Type == MAPTYPE).FirstOrDefault();
+                                    Map mp = Dispaccio.Instance.Maps.Where(x => x.Type == tp_MapType.Key).FirstOrDefault();
 
                                     this.sh.LoadMapFromDefault(Dispaccio.Instance.ViewModelOneInstance.FirmManager.KitCodKit, mp, tp);
                                     this.sh.LoadMapAxisFromDefault(Dispaccio.Instance.ViewModelOneInstance.FirmManager.KitCodKit, mp);
