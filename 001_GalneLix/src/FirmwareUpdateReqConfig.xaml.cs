@@ -70,7 +70,7 @@ namespace GalneLix
             }
             // Line kits are dropped when no map of type 7 is loaded, even if a kit is flagged for
             // it.
-            if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 7) == null)
+            if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.Line) == null)
                 hasLineKit = false;
 
             int ecuStatus = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.ECU_VERGINE.Value);

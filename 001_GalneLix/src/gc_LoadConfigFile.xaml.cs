@@ -457,7 +457,7 @@ namespace GalneLix
                                 if (check)
                                 {
                                     var par = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.TIPO_SENS_OSSIGENO_ATTIVO.ToString());
-                                    if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 7) is null)
+                                    if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.Line) is null)
                                         if (par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
                                         {
                                             check = false;
@@ -679,7 +679,7 @@ namespace GalneLix
                                     if (check)
                                     {
                                         var par = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.TIPO_SENS_OSSIGENO_ATTIVO.ToString());
-                                        if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 7) is null)
+                                        if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.Line) is null)
                                             if (par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
                                             {
                                                 check = false;

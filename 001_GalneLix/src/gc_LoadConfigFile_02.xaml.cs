@@ -410,7 +410,7 @@ namespace GalneLix
                                         if (trovato)
                                         {
                                             var Prm = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.P_VK_EN_MASK.ToString());
-                                            if (Dispaccio.Instance.Maps.FirstOrDefault(z => z.Type == 7) == null)
+                                            if (Dispaccio.Instance.Maps.FirstOrDefault(z => z.Type == (int)EnumMapType.Line) == null)
                                             {
                                                 if (Prm != null)
                                                 {
@@ -657,7 +657,7 @@ namespace GalneLix
                                                 if (trovato)
                                                 {
                                                     var Prm = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.P_VK_EN_MASK.ToString());
-                                                    if (Dispaccio.Instance.Maps.FirstOrDefault(z => z.Type == 7) == null)
+                                                    if (Dispaccio.Instance.Maps.FirstOrDefault(z => z.Type == (int)EnumMapType.Line) == null)
                                                     {
                                                         if (Prm != null)
                                                         {

@@ -552,7 +552,7 @@ namespace GalneLix
                                 if (goWork)
                                 {
                                     Models.MessageParameter par = Priv.Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.ABIL_PROTECT_CONF_OBD.ToString());
-                                    if (!Priv.Dispaccio.Instance.Maps.Any(x => x.Type == 7) && par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
+                                    if (!Priv.Dispaccio.Instance.Maps.Any(x => x.Type == (int)EnumMapType.Line) && par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
                                     {
                                         goWork = false;
                                         Priv.Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_240"), true);
@@ -819,7 +819,7 @@ namespace GalneLix
                                     if (goWork)
                                     {
                                         Models.MessageParameter par = Priv.Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.ABIL_PROTECT_CONF_OBD.ToString());
-                                        if (!Priv.Dispaccio.Instance.Maps.Any(x => x.Type == 7) && par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
+                                        if (!Priv.Dispaccio.Instance.Maps.Any(x => x.Type == (int)EnumMapType.Line) && par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
                                         {
                                             goWork = false;
                                             Priv.Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_240"), true);
