@@ -831,7 +831,7 @@ namespace GalneLix
                                 }
                                 break;
                             case "MapUseCalc":
-                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_500"), 1))
+                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_500"), (int)EnumButtonsType.SiNo))
                                 {
                                     Dispaccio.Instance.ViewModelOneInstance.Carburation.UseCalculatedValues();
                                 }
@@ -886,7 +886,7 @@ namespace GalneLix
                                 }
                                 break;
                             case "SwitchToLine":
-                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_488"), 1))
+                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_488"), (int)EnumButtonsType.SiNo))
                                 {
                                     // The current configuration is saved to file before
                                     // conversion, so RestoreSavedLine/RestoreSavedMap can bring it
@@ -909,7 +909,7 @@ namespace GalneLix
                                 }
                                 break;
                             case "RestoreSavedLine":
-                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_509"), 1))
+                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_509"), (int)EnumButtonsType.SiNo))
                                 {
                                     System.Windows.Application.Current.Dispatcher.Invoke(() =>
                                     {
@@ -1348,7 +1348,7 @@ namespace GalneLix
                                         Dispaccio.Instance.Plist.Add(ParametersNameList.ERRTIPODIAG18.ToString(), 1);
                                         // Answering yes to the prompt also enables ERRTIPODIAG19
                                         // for the test; answering no disables it.
-                                        if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_181"), 1))
+                                        if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_181"), (int)EnumButtonsType.SiNo))
                                         {
                                             Dispaccio.Instance.Plist.Add(ParametersNameList.ERRTIPODIAG19.ToString(), 1);
                                         }
@@ -2320,7 +2320,7 @@ namespace GalneLix
                                 break;
                             case "AdaptivityOBDResetErr":
                                 if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool
-                                    && SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value) != 0)
+                                    && SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value) != (int)EnumComStatus.OFFLINE)
                                 {
                                     Dispaccio.Instance.ViewModelOneInstance.ABIL_DIAG_MASK.ValueBool = true;
                                 }
@@ -2654,7 +2654,7 @@ namespace GalneLix
                                 Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEADATSELECT = 4;
                                 break;
                             case "LineClearGas":
-                                if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_382") + " ?", 1))
+                                if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_382") + " ?", (int)EnumButtonsType.SiNo))
                                 {
                                     this.UpdateMSGShow();
                                     Dispaccio.Instance.ViewModelOneInstance.LineCampGas.EraseMap();
@@ -2662,7 +2662,7 @@ namespace GalneLix
                                 }
                                 break;
                             case "LineClearBenz":
-                                if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_472") + " ?", 1))
+                                if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_472") + " ?", (int)EnumButtonsType.SiNo))
                                 {
                                     this.UpdateMSGShow();
                                     Dispaccio.Instance.ViewModelOneInstance.LineCampBenz.EraseMap();
@@ -2821,7 +2821,7 @@ namespace GalneLix
                                 break;
                             case "SwitchToMap":
                                 {
-                                    if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_489"), 1))
+                                    if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_489"), (int)EnumButtonsType.SiNo))
                                     {
                                         sh.WriteConfigurationToFile(Dispaccio.Instance.Folders.LineToMapSavingFile, false);
 
@@ -2841,7 +2841,7 @@ namespace GalneLix
                                 }
                             case "RestoreSavedMap":
                                 {
-                                    if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_508"), 1))
+                                    if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_508"), (int)EnumButtonsType.SiNo))
                                     {
                                         System.Windows.Application.Current.Dispatcher.Invoke(() =>
                                         {

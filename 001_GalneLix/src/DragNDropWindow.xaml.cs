@@ -59,7 +59,7 @@ namespace GalneLix
                         // The update opens only after the user confirms; the firmware data is
                         // handed over before the command runs, so the update screen finds it in
                         // place.
-                        if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(msg, 1) == true)
+                        if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(msg, (int)EnumButtonsType.SiNo) == true)
                         {
                             Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail.RawFile = fmw.RawFile;
                             Dispaccio.Instance.CommonUseIntance.ExecuteCommand("FUNC=#=OpenFirmwareUpdate");

@@ -39,7 +39,7 @@ namespace GalneLix
             UpdateProgress.Visibility = Visibility.Visible;
             // The update starts only after the user confirms; then the hardware safety checks may
             // still veto it.
-            retVal = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_610"), 1);
+            retVal = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_610"), (int)EnumButtonsType.SiNo);
             
             if (retVal && !Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareMissed)
             {

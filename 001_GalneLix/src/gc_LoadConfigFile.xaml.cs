@@ -413,7 +413,7 @@ namespace GalneLix
 
                             infoToPrint += Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_284");
 
-                            ok = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(infoToPrint, 1);
+                            ok = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(infoToPrint, (int)EnumButtonsType.SiNo);
 
                             if (ok)
                             {
@@ -634,7 +634,7 @@ namespace GalneLix
 
                                 infoToPrint += Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_284");
 
-                                ok = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(infoToPrint, 1);
+                                ok = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(infoToPrint, (int)EnumButtonsType.SiNo);
 
                                 if (ok)
                                 {

@@ -361,7 +361,7 @@ namespace GalneLix
                                 Msg = Msg + Dispaccio.Instance.GetTranslation("txt_524");
                             }
                             Msg = Msg + Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_284");
-                            askConfirm = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Msg, 1);
+                            askConfirm = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Msg, (int)EnumButtonsType.SiNo);
 
                             if (askConfirm)
                             {
@@ -608,7 +608,7 @@ namespace GalneLix
                                         Msg = Msg + Dispaccio.Instance.GetTranslation("txt_524");
                                     }
                                     Msg = Msg + Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_284");
-                                    askConfirm = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Msg, 1);
+                                    askConfirm = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Msg, (int)EnumButtonsType.SiNo);
 
                                     if (askConfirm)
                                     {

@@ -501,7 +501,7 @@ namespace GalneLix
                                 message += Priv.Dispaccio.Instance.GetTranslation("txt_524");
                             }
                             message += Environment.NewLine + Priv.Dispaccio.Instance.GetTranslation("txt_284");
-                            goLoad = Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(message, 1);
+                            goLoad = Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(message, (int)EnumButtonsType.SiNo);
                             if (goLoad)
                             {
                                 hFileName = lines.FirstOrDefault(x => x.StartsWith("HReadPassword="));
@@ -769,7 +769,7 @@ namespace GalneLix
                                     message += Priv.Dispaccio.Instance.GetTranslation("txt_524");
                                 }
                                 message += Environment.NewLine + Priv.Dispaccio.Instance.GetTranslation("txt_284");
-                                goLoad = Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(message, 1);
+                                goLoad = Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(message, (int)EnumButtonsType.SiNo);
                                 if (goLoad)
                                 {
                                     hFileName = lines.FirstOrDefault(x => x.StartsWith("HReadPassword="));
