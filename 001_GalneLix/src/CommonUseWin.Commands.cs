@@ -823,9 +823,7 @@ namespace GalneLix
                                     string maptype = parameters[0];
                                     TuneProfile tp = this.sh.GetTuneProfile(null, null, null);
                                     KeyValuePair<int, string> tp_MapType = this.sh.GetEnumAsDictionary<EnumMapType>().Where(y => y.Value == maptype).FirstOrDefault();
-                                    int MAPTYPE;
-                                    MAPTYPE = tp_MapType.Key;
-                                    Map mp = Dispaccio.Instance.Maps.Where(x => x.Type == MAPTYPE).FirstOrDefault();
+                                    Map mp = Dispaccio.Instance.Maps.Where(x => x.Type == tp_MapType.Key).FirstOrDefault();
 
                                     this.sh.LoadMapFromDefault(Dispaccio.Instance.ViewModelOneInstance.FirmManager.KitCodKit, mp, tp);
                                     this.sh.LoadMapAxisFromDefault(Dispaccio.Instance.ViewModelOneInstance.FirmManager.KitCodKit, mp);
@@ -833,7 +831,7 @@ namespace GalneLix
                                 }
                                 break;
                             case "MapUseCalc":
-                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_500"), 1))
+                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_500"), (int)EnumButtonsType.SiNo))
                                 {
                                     Dispaccio.Instance.ViewModelOneInstance.Carburation.UseCalculatedValues();
                                 }
@@ -888,7 +886,7 @@ namespace GalneLix
                                 }
                                 break;
                             case "SwitchToLine":
-                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_488"), 1))
+                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_488"), (int)EnumButtonsType.SiNo))
                                 {
                                     // The current configuration is saved to file before
                                     // conversion, so RestoreSavedLine/RestoreSavedMap can bring it
@@ -911,7 +909,7 @@ namespace GalneLix
                                 }
                                 break;
                             case "RestoreSavedLine":
-                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_509"), 1))
+                                if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_509"), (int)EnumButtonsType.SiNo))
                                 {
                                     System.Windows.Application.Current.Dispatcher.Invoke(() =>
                                     {
@@ -1350,7 +1348,7 @@ namespace GalneLix
                                         Dispaccio.Instance.Plist.Add(ParametersNameList.ERRTIPODIAG18.ToString(), 1);
                                         // Answering yes to the prompt also enables ERRTIPODIAG19
                                         // for the test; answering no disables it.
-                                        if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_181"), 1))
+                                        if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_181"), (int)EnumButtonsType.SiNo))
                                         {
                                             Dispaccio.Instance.Plist.Add(ParametersNameList.ERRTIPODIAG19.ToString(), 1);
                                         }
@@ -2322,7 +2320,7 @@ namespace GalneLix
                                 break;
                             case "AdaptivityOBDResetErr":
                                 if (Dispaccio.Instance.ViewModelOneInstance.VK_MASK.ValueBool
-                                    && SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value) != 0)
+                                    && SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.STATO_COM.Value) != (int)EnumComStatus.OFFLINE)
                                 {
                                     Dispaccio.Instance.ViewModelOneInstance.ABIL_DIAG_MASK.ValueBool = true;
                                 }
@@ -2656,7 +2654,7 @@ namespace GalneLix
                                 Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.TUNEADATSELECT = 4;
                                 break;
                             case "LineClearGas":
-                                if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_382") + " ?", 1))
+                                if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_382") + " ?", (int)EnumButtonsType.SiNo))
                                 {
                                     this.UpdateMSGShow();
                                     Dispaccio.Instance.ViewModelOneInstance.LineCampGas.EraseMap();
@@ -2664,7 +2662,7 @@ namespace GalneLix
                                 }
                                 break;
                             case "LineClearBenz":
-                                if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_472") + " ?", 1))
+                                if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_472") + " ?", (int)EnumButtonsType.SiNo))
                                 {
                                     this.UpdateMSGShow();
                                     Dispaccio.Instance.ViewModelOneInstance.LineCampBenz.EraseMap();
@@ -2823,7 +2821,7 @@ namespace GalneLix
                                 break;
                             case "SwitchToMap":
                                 {
-                                    if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_489"), 1))
+                                    if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_489"), (int)EnumButtonsType.SiNo))
                                     {
                                         sh.WriteConfigurationToFile(Dispaccio.Instance.Folders.LineToMapSavingFile, false);
 
@@ -2843,7 +2841,7 @@ namespace GalneLix
                                 }
                             case "RestoreSavedMap":
                                 {
-                                    if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_508"), 1))
+                                    if (RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_508"), (int)EnumButtonsType.SiNo))
                                     {
                                         System.Windows.Application.Current.Dispatcher.Invoke(() =>
                                         {

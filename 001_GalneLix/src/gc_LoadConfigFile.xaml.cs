@@ -276,8 +276,8 @@ namespace GalneLix
                             while (tmp.IndexOf(Environment.NewLine + Environment.NewLine) > -1)
                                 tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                             int old_hash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
-                            int new_hasg = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
-                            if (old_hash == new_hasg)
+                            int new_hash = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
+                            if (old_hash == new_hash)
                                 check = true;
                         }
                     }
@@ -400,8 +400,8 @@ namespace GalneLix
                                     while (tmp.IndexOf(Environment.NewLine + Environment.NewLine) > -1)
                                         tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                                     int old_hash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
-                                    int new_hasg = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
-                                    if (old_hash == new_hasg)
+                                    int new_hash = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
+                                    if (old_hash == new_hash)
                                         IsOriginal = true;
                                 }
                             }
@@ -413,7 +413,7 @@ namespace GalneLix
 
                             infoToPrint += Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_284");
 
-                            ok = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(infoToPrint, 1);
+                            ok = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(infoToPrint, (int)EnumButtonsType.SiNo);
 
                             if (ok)
                             {
@@ -456,8 +456,8 @@ namespace GalneLix
 
                                 if (check)
                                 {
-                                    var par = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ((ParametersNameList)ParametersNameList.TIPO_SENS_OSSIGENO_ATTIVO).ToString());
-                                    if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 7) is null)
+                                    var par = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.TIPO_SENS_OSSIGENO_ATTIVO.ToString());
+                                    if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.Line) is null)
                                         if (par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
                                         {
                                             check = false;
@@ -620,8 +620,8 @@ namespace GalneLix
                                         while (tmp.IndexOf(Environment.NewLine + Environment.NewLine) > -1)
                                             tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                                         int old_hash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
-                                        int new_hasg = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
-                                        if (old_hash == new_hasg)
+                                        int new_hash = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
+                                        if (old_hash == new_hash)
                                             IsOriginal = true;
                                     }
                                 }
@@ -634,7 +634,7 @@ namespace GalneLix
 
                                 infoToPrint += Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_284");
 
-                                ok = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(infoToPrint, 1);
+                                ok = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(infoToPrint, (int)EnumButtonsType.SiNo);
 
                                 if (ok)
                                 {
@@ -678,8 +678,8 @@ namespace GalneLix
 
                                     if (check)
                                     {
-                                        var par = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ((ParametersNameList)ParametersNameList.TIPO_SENS_OSSIGENO_ATTIVO).ToString());
-                                        if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == 7) is null)
+                                        var par = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.TIPO_SENS_OSSIGENO_ATTIVO.ToString());
+                                        if (Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)EnumMapType.Line) is null)
                                             if (par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
                                             {
                                                 check = false;

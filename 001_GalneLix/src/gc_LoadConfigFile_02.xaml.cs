@@ -361,21 +361,21 @@ namespace GalneLix
                                 Msg = Msg + Dispaccio.Instance.GetTranslation("txt_524");
                             }
                             Msg = Msg + Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_284");
-                            askConfirm = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Msg, 1);
+                            askConfirm = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Msg, (int)EnumButtonsType.SiNo);
 
                             if (askConfirm)
                             {
                                 Riga = Righe.FirstOrDefault(x => x.StartsWith("HReadPassword="));
                                 if (Riga != null)
                                 {
-                                    var bNeededPsw = Riga.Replace("HReadPassword=", string.Empty);
-                                    if (bNeededPsw != string.Empty)
+                                    var neededPsw = Riga.Replace("HReadPassword=", string.Empty);
+                                    if (neededPsw != string.Empty)
                                     {
                                         if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.ADVANCED)
                                         {
                                             var irg = new RequestConfigPassword();
                                             irg.ShowDialog();
-                                            if (irg.Password != bNeededPsw)
+                                            if (irg.Password != neededPsw)
                                             {
                                                 Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_013"), true);
                                                 askConfirm = false;
@@ -410,7 +410,7 @@ namespace GalneLix
                                         if (trovato)
                                         {
                                             var Prm = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.P_VK_EN_MASK.ToString());
-                                            if (Dispaccio.Instance.Maps.FirstOrDefault(z => z.Type == 7) == null)
+                                            if (Dispaccio.Instance.Maps.FirstOrDefault(z => z.Type == (int)EnumMapType.Line) == null)
                                             {
                                                 if (Prm != null)
                                                 {
@@ -608,21 +608,21 @@ namespace GalneLix
                                         Msg = Msg + Dispaccio.Instance.GetTranslation("txt_524");
                                     }
                                     Msg = Msg + Environment.NewLine + Dispaccio.Instance.GetTranslation("txt_284");
-                                    askConfirm = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Msg, 1);
+                                    askConfirm = Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Msg, (int)EnumButtonsType.SiNo);
 
                                     if (askConfirm)
                                     {
                                         Riga = Righe.FirstOrDefault(x => x.StartsWith("HReadPassword="));
                                         if (Riga != null)
                                         {
-                                            var bNeededPsw = Riga.Replace("HReadPassword=", string.Empty);
-                                            if (bNeededPsw != string.Empty)
+                                            var neededPsw = Riga.Replace("HReadPassword=", string.Empty);
+                                            if (neededPsw != string.Empty)
                                             {
                                                 if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.ADVANCED)
                                                 {
                                                     var irg = new RequestConfigPassword();
                                                     irg.ShowDialog();
-                                                    if (irg.Password != bNeededPsw)
+                                                    if (irg.Password != neededPsw)
                                                     {
                                                         Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_013"), true);
                                                         askConfirm = false;
@@ -657,7 +657,7 @@ namespace GalneLix
                                                 if (trovato)
                                                 {
                                                     var Prm = Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.P_VK_EN_MASK.ToString());
-                                                    if (Dispaccio.Instance.Maps.FirstOrDefault(z => z.Type == 7) == null)
+                                                    if (Dispaccio.Instance.Maps.FirstOrDefault(z => z.Type == (int)EnumMapType.Line) == null)
                                                     {
                                                         if (Prm != null)
                                                         {

@@ -381,14 +381,14 @@ namespace GalneLix
                     fileName = string.Join("_", fileName.Split(System.IO.Path.GetInvalidFileNameChars()));
 
                     //Nome completo del file di configurazione
-                    string completeFielName = Path.Combine(di.FullName, fileName);
-                    if (!completeFielName.EndsWith(SELTEFENFileExtension.ConfigurationExt))
+                    string completeFileName = Path.Combine(di.FullName, fileName);
+                    if (!completeFileName.EndsWith(SELTEFENFileExtension.ConfigurationExt))
                     {
-                        completeFielName += SELTEFENFileExtension.ConfigurationExt;
+                        completeFileName += SELTEFENFileExtension.ConfigurationExt;
                     }
                     
                     bool confirmCreate = true;
-                    if (File.Exists(completeFielName) && (!Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_238"))))
+                    if (File.Exists(completeFileName) && (!Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_238"))))
                     {
                         confirmCreate = false;
                     }
@@ -417,12 +417,12 @@ namespace GalneLix
                             Priv.Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyReadPassword = string.Empty;
                         }
 
-                        sh.WriteConfigurationToFile(completeFielName, isOriginal);
+                        sh.WriteConfigurationToFile(completeFileName, isOriginal);
 
                         cbFuel_SelectionChanged(null, null);
                         for (int i = 0; i < d.Rows.Count; i++)
                         {
-                            if (d.Rows[i][0].ToString() == Path.GetFileNameWithoutExtension(completeFielName))
+                            if (d.Rows[i][0].ToString() == Path.GetFileNameWithoutExtension(completeFileName))
                             {
                                 dataGrid.SelectedIndex = i;
                             }
@@ -501,7 +501,7 @@ namespace GalneLix
                                 message += Priv.Dispaccio.Instance.GetTranslation("txt_524");
                             }
                             message += Environment.NewLine + Priv.Dispaccio.Instance.GetTranslation("txt_284");
-                            goLoad = Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(message, 1);
+                            goLoad = Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(message, (int)EnumButtonsType.SiNo);
                             if (goLoad)
                             {
                                 hFileName = lines.FirstOrDefault(x => x.StartsWith("HReadPassword="));
@@ -552,7 +552,7 @@ namespace GalneLix
                                 if (goWork)
                                 {
                                     Models.MessageParameter par = Priv.Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.ABIL_PROTECT_CONF_OBD.ToString());
-                                    if (!Priv.Dispaccio.Instance.Maps.Any(x => x.Type == 7) && par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
+                                    if (!Priv.Dispaccio.Instance.Maps.Any(x => x.Type == (int)EnumMapType.Line) && par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
                                     {
                                         goWork = false;
                                         Priv.Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_240"), true);
@@ -769,7 +769,7 @@ namespace GalneLix
                                     message += Priv.Dispaccio.Instance.GetTranslation("txt_524");
                                 }
                                 message += Environment.NewLine + Priv.Dispaccio.Instance.GetTranslation("txt_284");
-                                goLoad = Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(message, 1);
+                                goLoad = Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(message, (int)EnumButtonsType.SiNo);
                                 if (goLoad)
                                 {
                                     hFileName = lines.FirstOrDefault(x => x.StartsWith("HReadPassword="));
@@ -819,7 +819,7 @@ namespace GalneLix
                                     if (goWork)
                                     {
                                         Models.MessageParameter par = Priv.Dispaccio.Instance.MessageParameterList.FirstOrDefault(x => x.Parameter.Name == ParametersNameList.ABIL_PROTECT_CONF_OBD.ToString());
-                                        if (!Priv.Dispaccio.Instance.Maps.Any(x => x.Type == 7) && par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
+                                        if (!Priv.Dispaccio.Instance.Maps.Any(x => x.Type == (int)EnumMapType.Line) && par != null && SELTEFENConvert.ToBoolean(par.ValoreFromLoadedFile))
                                         {
                                             goWork = false;
                                             Priv.Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Priv.Dispaccio.Instance.GetTranslation("txt_240"), true);
