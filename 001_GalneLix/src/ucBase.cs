@@ -439,8 +439,7 @@ namespace GalneLix
 
         #region Methods
 
-        //Contiene contenuti per issue #737
-        //Entrando nel dettaglio del contenuto della issue, viene richiesto:
+        //Ridimensionamento del font dei componenti di testo:
         //- Indicare la dimensione massima e minima del font per tutti i componenti di testo
         //- Se il testo occupa più linee imporre l'interruzione della riesecuzione del resize
         //- Regolare le proporzioni delle dimensioni del font all'altezza(o larghezza) del componente
@@ -534,8 +533,8 @@ namespace GalneLix
                             // Assumes the box's logical parent is a FrameworkElement; a null or
                             // other parent throws inside the dispatcher callback.
                             double parentHeight = ((FrameworkElement)Tx.Parent).ActualHeight;
-                            //Issue #2626: riscritto codice aggiungendo un controllo che riduca l'altezza del componente di una quantità infinitesimale per evitare crash
-                            parentHeight -= 0.001;// Issue #2626: modificato numeri random in costante
+                            //Riduce l'altezza del componente di una quantità infinitesimale per evitare crash
+                            parentHeight -= 0.001;
                             // Each pass removes one point until the text fits or the floor is
                             // reached. With the default 16 and 8, that is at most eight shrinks
                             // before the loop stops.
@@ -546,7 +545,7 @@ namespace GalneLix
                                 // wrapping.
                                 int numLines = Tx.LineCount;
 
-                                //task5387: forza la scrittura su una singola linea, riduci la grandezza finche non la raggiunge
+                                //Forza la scrittura su una singola linea, riduci la grandezza finche non la raggiunge
                                 if (ForceSingleLine && numLines > 1)
                                 {
                                     if (Tx.FontSize > _minFontSize)
@@ -570,7 +569,7 @@ namespace GalneLix
                                         len = Tx.GetLineLength(0);
                                     }
 
-                                    // Issue #3245: Correzione overflow con stringhe composte da parole "lunghe" (caso "Ordine HKV 750 lt. Bigio")
+                                    // Correzione overflow con stringhe composte da parole "lunghe" (caso "Ordine HKV 750 lt. Bigio")
                                     bool hasWordWithoutSplits = false;
                                     // With three or more lines, a second line holding no space or
                                     // newline is taken as one long word spread over several lines.
@@ -640,7 +639,7 @@ namespace GalneLix
                             {
                                 int numLines = Tx.LineCount;
 
-                                //task5387: forza la scrittura su una singola linea, riduci la grandezza finche non la raggiunge
+                                //Forza la scrittura su una singola linea, riduci la grandezza finche non la raggiunge
                                 if (ForceSingleLine && numLines > 1)
                                 {
                                     if (Tx.FontSize > _minFontSize)
@@ -696,7 +695,7 @@ namespace GalneLix
 
         //---------------------------------------------------------------------------
 
-        //Issue #2216: aggiunti livelli da info xml
+        //Livelli da info xml
         public enum ForeBack
         {
             Fore,
@@ -705,7 +704,7 @@ namespace GalneLix
         }
         //---------------------------------------------------
 
-        //Issue #2216: aggiunti livelli da info xml
+        //Livelli da info xml
         protected void SetLevelColor(object c, ForeBack fb)
         {
             EnumUserLevel userLevelX = UserLevel;
