@@ -712,7 +712,7 @@ namespace GalneLix
                 cfgFile.Directory.Create();
                 // An existing file is only overwritten after confirmation, unless
                 // bypassOverwriteCheck is set.
-                if ((!File.Exists(cfgFile.FullName)) || bypassOverwriteCheck || Seltefen.Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Seltefen.Priv.Dispaccio.Instance.GetTranslation("txt_238"), 1))
+                if ((!File.Exists(cfgFile.FullName)) || bypassOverwriteCheck || Seltefen.Priv.Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Seltefen.Priv.Dispaccio.Instance.GetTranslation("txt_238"), (int)Seltefen.EnumButtonsType.SiNo))
                 {
                     var strToWrite = new StringBuilder();
                     // The file layout is the name on the first line, then one 4-digit hex line per

@@ -135,7 +135,7 @@ namespace GalneLix
 				// se ho appena settato il comando di start
 				if (sender.ToString() != "Start")
 				{
-					if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), 1))
+					if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), (int)EnumButtonsType.SiNo))
 					{
 						this.ScopeHolder.RemoveEvents();
 						Dispaccio.Instance.ViewModelOneInstance.Scope.Clear();
@@ -194,7 +194,7 @@ namespace GalneLix
 				// se ho appena settato il comando di start
 				if (sender.ToString() != "Start")
 				{
-					if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), 1))
+					if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), (int)EnumButtonsType.SiNo))
 					{
 						this.ScopeHolder.RemoveEvents();
 
@@ -314,7 +314,7 @@ namespace GalneLix
 		{
 			if (!Dispaccio.Instance.ViewModelOneInstance.Scope.IsRunning)
 			{
-				if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_638"), 1))
+				if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_638"), (int)EnumButtonsType.SiNo))
 				{
 					ChildControls CC1 = new ChildControls();
 					foreach (var usc in CC1.GetChildren(this, 1).OfType<ucScopeControl>())

@@ -98,7 +98,7 @@ namespace GalneLix
                 // clears without asking, but only after a stop.
                 if (sender.ToString() != "Start")
                 {
-                    if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), 1))
+                    if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), (int)EnumButtonsType.SiNo))
                     {
                         ScopeHolder.RemoveEvents();
                         Dispaccio.Instance.ViewModelOneInstance.Scope.Clear();
@@ -141,7 +141,7 @@ namespace GalneLix
                 ResetZoom(null, null);
                 if (sender.ToString() != "Start")
                 {
-                    if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), 1))
+                    if (Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_284"), (int)EnumButtonsType.SiNo))
                     {
                         ScopeHolder.RemoveEvents();
                         ScopeHolder.Clear();
@@ -225,7 +225,7 @@ namespace GalneLix
         /// </summary>
         private void ucPulsanteLoad_OnBtnClick(object sender, EventArgs e)
         {
-            if (!Dispaccio.Instance.ViewModelOneInstance.Scope.IsRunning && Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_638"), 1))
+            if (!Dispaccio.Instance.ViewModelOneInstance.Scope.IsRunning && Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_638"), (int)EnumButtonsType.SiNo))
             {
                 ChildControls cChild = new ChildControls();
                 var Controls = cChild.GetChildren(this, 1).OfType<ucScopeControl>();

@@ -655,7 +655,7 @@ namespace GalneLix
                     {
                         // A BluetoothUsage of 1 always adds Bluetooth. A value of 0 asks the user.
                         // Any other value leaves it out.
-                        if (Dispaccio.Instance.UserProfileSettingsInUse.BluetoothUsage == 1 || (Dispaccio.Instance.UserProfileSettingsInUse.BluetoothUsage == 0 && Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_528"), 1)))
+                        if (Dispaccio.Instance.UserProfileSettingsInUse.BluetoothUsage == 1 || (Dispaccio.Instance.UserProfileSettingsInUse.BluetoothUsage == 0 && Dispaccio.Instance.CommonUseIntance.RequestConfirmMSGShow(Dispaccio.Instance.GetTranslation("txt_528"), (int)EnumButtonsType.SiNo)))
                         {
                             bluetooth = true;
                             this.listCom.Add(new KeyValuePair<string, string>("BT", "Bluetooth"));
