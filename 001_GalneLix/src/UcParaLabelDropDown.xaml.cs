@@ -188,8 +188,7 @@ namespace GalneLix
 
         void cbValue_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            bool _value = (bool)e.NewValue;
-            if (_value == true)
+            if ((bool)e.NewValue)
                 cbValue.Focus();
         }
 

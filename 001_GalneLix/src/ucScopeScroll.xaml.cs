@@ -380,8 +380,7 @@ namespace GalneLix
             w = AxisMax - (To2 - From2);
             // Maps window starts 0..AxisMax-width onto 0..AxisMax for the marker. Example: AxisMax
             // 600 s, width 60 s and From2 270 s give 600*270/540 = 300 s.
-            double res = (AxisMax * From2) / w;
-            PositionCrosshair = res;
+            PositionCrosshair = (AxisMax * From2) / w;
 
 
         }
