@@ -421,8 +421,8 @@ namespace GalneLix
 
 						// The bottom margin is whatever height remains below the tag's row. The
 						// right margin is whatever width remains after the tag's column.
-						double rightWidth = grid1.ActualHeight - topHeight - itemHeight;
-						double bottomWidth = grid1.ActualWidth - leftWidth - itemWidth;
+						double bottomHeight = grid1.ActualHeight - topHeight - itemHeight;
+						double rightWidth = grid1.ActualWidth - leftWidth - itemWidth;
 
 						int riduzioneLati = mpd.GetRiduzioneLati();
 
@@ -503,7 +503,7 @@ namespace GalneLix
 
 
 
-						curValBox.Margin = new Thickness(leftWidth * sT.ScaleX + riduzioneLati, topHeight * sT.ScaleY, bottomWidth * sT.ScaleX + riduzioneLati, rightWidth * sT.ScaleY);
+						curValBox.Margin = new Thickness(leftWidth * sT.ScaleX + riduzioneLati, topHeight * sT.ScaleY, rightWidth * sT.ScaleX + riduzioneLati, bottomHeight * sT.ScaleY);
 						curValBox.lblTitle.Content = mpd.GetCurrentPointerValue(iColIndex, iRowIndex);
 						curValBox.Visibility = Visibility.Visible;
 
@@ -824,8 +824,8 @@ namespace GalneLix
 		{
 			if (sender is DataGridColumnHeader && e.LeftButton == MouseButtonState.Pressed)
 			{
-				ChildControls childControlls = new ChildControls();
-				foreach (DataGridColumnHeader dgch in childControlls.GetChildren(grid1, 20).Where(x => x.GetType() == typeof(DataGridColumnHeader)))
+				ChildControls childControls = new ChildControls();
+				foreach (DataGridColumnHeader dgch in childControls.GetChildren(grid1, 20).Where(x => x.GetType() == typeof(DataGridColumnHeader)))
 				{
 					if (dgch.DisplayIndex != -1)
 					{
