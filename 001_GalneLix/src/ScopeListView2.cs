@@ -229,10 +229,10 @@ namespace GalneLix
 							}
 
 							BindingOperations.GetBindingExpressionBase(ItemList.ChartItemList, ItemsControl.ItemsSourceProperty).UpdateTarget();
-							var xx = ItemList.ChartItemList.GetBindingExpression(ItemsControl.ItemsSourceProperty);
-							if (xx != null)
+							var binding = ItemList.ChartItemList.GetBindingExpression(ItemsControl.ItemsSourceProperty);
+							if (binding != null)
 							{
-								xx.UpdateTarget();
+								binding.UpdateTarget();
 							}
 
 							this.cbMarker.Refresh();
@@ -283,10 +283,10 @@ namespace GalneLix
 						}
 
 						BindingOperations.GetBindingExpressionBase(ItemList.ChartItemList, ItemsControl.ItemsSourceProperty).UpdateTarget();
-						var xx = ItemList.ChartItemList.GetBindingExpression(ItemsControl.ItemsSourceProperty);
-						if (xx != null)
+						var binding = ItemList.ChartItemList.GetBindingExpression(ItemsControl.ItemsSourceProperty);
+						if (binding != null)
 						{
-							xx.UpdateTarget();
+							binding.UpdateTarget();
 						}
 
 						this.cbMarker.Refresh();

@@ -524,7 +524,7 @@ namespace GalneLix
             if (e.PropertyName == "Visible")
             {
                 ChildControls cChild = new ChildControls();
-                var Controll = cChild.GetChildren(this, 1).OfType<ucScopeControl>();
+                var scopeControls = cChild.GetChildren(this, 1).OfType<ucScopeControl>();
                 foreach (ChartSeriesData charPar in Dispaccio.Instance.ViewModelOneInstance.ChartSeriesDataList.Where(a => a.VisibleChange == true))
                 {
                     #region Visibility
@@ -537,7 +537,7 @@ namespace GalneLix
                     parName = parName.Remove(left, right - left + 1);
                     // Picks the first chart whose Campioni contains the key, so a key that is
                     // contained in another chart's key can match the wrong chart.
-                    ucScopeControl item2 = Controll.FirstOrDefault(y => y.Campioni.Contains(parName));
+                    ucScopeControl item2 = scopeControls.FirstOrDefault(y => y.Campioni.Contains(parName));
                     if (item2 != null)
                     {
                         ucLinea chrt = item2.Chart.Series.OfType<ucLinea>().FirstOrDefault(c => c.Name == "chart_" + charPar.ParameterName);
@@ -600,7 +600,7 @@ namespace GalneLix
                     #endregion
                     charPar.VisibleChange = false;
                 }
-                foreach (ucScopeControl item in Controll)
+                foreach (ucScopeControl item in scopeControls)
                 {
                     // A chart stays shown while any of its lines is visible. Otherwise it
                     // collapses and its row height drops to zero.
@@ -609,17 +609,17 @@ namespace GalneLix
                         if (item.Visibility != Visibility.Visible)
                         {
                             item.Visibility = Visibility.Visible;
-                            if (item.Equals(Controll.ToList().Where(y => y.Visibility == Visibility.Visible).LastOrDefault()))
+                            if (item.Equals(scopeControls.ToList().Where(y => y.Visibility == Visibility.Visible).LastOrDefault()))
                             {
                                 // When a chart appears at the bottom, labels move to it. The chart
                                 // losing them gets a 12-unit right margin, which aligns its plot
                                 // with charts that draw labels.
-                                Controll.ToList().Where(y => y.Visibility == Visibility.Visible).FirstOrDefault().Chart.AxisX.FirstOrDefault().ShowLabels = true;
+                                scopeControls.ToList().Where(y => y.Visibility == Visibility.Visible).FirstOrDefault().Chart.AxisX.FirstOrDefault().ShowLabels = true;
                                 item.Chart.Margin = new Thickness(0);
-                                if (!item.Equals(Controll.ToList().Where(y => y.Visibility == Visibility.Visible).FirstOrDefault(x => x.Chart.AxisX.FirstOrDefault().ShowLabels)))
+                                if (!item.Equals(scopeControls.ToList().Where(y => y.Visibility == Visibility.Visible).FirstOrDefault(x => x.Chart.AxisX.FirstOrDefault().ShowLabels)))
                                 {
-                                    Controll.ToList().Where(y => y.Visibility == Visibility.Visible).FirstOrDefault(y => y.Chart.AxisX.FirstOrDefault().ShowLabels).Chart.Margin = new Thickness(0, 0, 12, 0);
-                                    Controll.ToList().Where(y => y.Visibility == Visibility.Visible).FirstOrDefault(y => y.Chart.AxisX.FirstOrDefault().ShowLabels).Chart.AxisX.FirstOrDefault().ShowLabels = false;
+                                    scopeControls.ToList().Where(y => y.Visibility == Visibility.Visible).FirstOrDefault(y => y.Chart.AxisX.FirstOrDefault().ShowLabels).Chart.Margin = new Thickness(0, 0, 12, 0);
+                                    scopeControls.ToList().Where(y => y.Visibility == Visibility.Visible).FirstOrDefault(y => y.Chart.AxisX.FirstOrDefault().ShowLabels).Chart.AxisX.FirstOrDefault().ShowLabels = false;
                                 }
                             }
                             RowDefinition rdR = ScopeHolder.Griglia.RowDefinitions.FirstOrDefault(G => G.Name.Contains(item.Name));
@@ -634,13 +634,13 @@ namespace GalneLix
                     else
                     {
                         item.Visibility = Visibility.Collapsed;
-                        var iii = Controll.ToList().Where(y => y.Visibility == Visibility.Visible).LastOrDefault();
+                        var lastVisible = scopeControls.ToList().Where(y => y.Visibility == Visibility.Visible).LastOrDefault();
                         // After a chart is hidden, the last visible chart, if any is left, takes the
                         // labels.
-                        if (iii != null)
+                        if (lastVisible != null)
                         {
-                            iii.Chart.AxisX.FirstOrDefault().ShowLabels = true;
-                            iii.Chart.Margin = new Thickness(0);
+                            lastVisible.Chart.AxisX.FirstOrDefault().ShowLabels = true;
+                            lastVisible.Chart.Margin = new Thickness(0);
                         }
                         RowDefinition rdR = ScopeHolder.Griglia.RowDefinitions.FirstOrDefault(G => G.Name.Contains(item.Name));
                         rdR.Height = new GridLength(0, GridUnitType.Star);
@@ -857,25 +857,25 @@ namespace GalneLix
                     string sel = e.Value;
                     // Finds the marker whose text contains the selected value. If none matches,
                     // the default TimeSpan of zero is used.
-                    TimeSpan asd = ((System.Collections.Generic.Dictionary<object, ComboboxItemDefinition>)((ParametroEx)Dispaccio.Instance.ViewModelOneInstance.SCOPEMARKERS_EX).Options).Keys.OfType<TimeSpan>().FirstOrDefault(x => x.ToString().Contains(sel));
+                    TimeSpan markerTime = ((System.Collections.Generic.Dictionary<object, ComboboxItemDefinition>)((ParametroEx)Dispaccio.Instance.ViewModelOneInstance.SCOPEMARKERS_EX).Options).Keys.OfType<TimeSpan>().FirstOrDefault(x => x.ToString().Contains(sel));
                     // From2 and To2 are set to the marker minus half the current window, then a
                     // mouse-up is simulated so the scroll bar applies the move and the marker ends
                     // up centred.
                     var m = (ScopeScroll.To - ScopeScroll.From) / 2;
-                    ScopeScroll.From2 = asd.Ticks - m;
-                    ScopeScroll.To2 = asd.Ticks - m;
+                    ScopeScroll.From2 = markerTime.Ticks - m;
+                    ScopeScroll.To2 = markerTime.Ticks - m;
                     ScopeScroll.Chart1_PreviewMouseLeftButtonUp(null, null);
                     ScopeHolder.DeselectMarker();
-                    ScopeHolder.SelectMarker(asd.Ticks);
+                    ScopeHolder.SelectMarker(markerTime.Ticks);
                 }
                 else
                 {
                     string sel = e.Value;
-                    TimeSpan asd = ((System.Collections.Generic.Dictionary<object, ComboboxItemDefinition>)((ParametroEx)Dispaccio.Instance.ViewModelOneInstance.SCOPEMARKERS_EX).Options).Keys.OfType<TimeSpan>().FirstOrDefault(x => x.ToString().Contains(sel));
-                    TimeSpan asd2 = ((System.Collections.Generic.Dictionary<object, ComboboxItemDefinition>)((ParametroEx)Dispaccio.Instance.ViewModelOneInstance.SCOPEMARKERS_EX).Options).Keys.OfType<TimeSpan>().FirstOrDefault();
-                    TimeSpan asd3 = ((System.Collections.Generic.Dictionary<object, ComboboxItemDefinition>)((ParametroEx)Dispaccio.Instance.ViewModelOneInstance.SCOPEMARKERS_EX).Options).Keys.OfType<TimeSpan>().LastOrDefault();
-                    if (asd2 == asd || asd3 == asd) return;
-                    var mark = Dispaccio.Instance.ViewModelOneInstance.Scope.Markers.FirstOrDefault(x => x.Value == asd);
+                    TimeSpan markerTime = ((System.Collections.Generic.Dictionary<object, ComboboxItemDefinition>)((ParametroEx)Dispaccio.Instance.ViewModelOneInstance.SCOPEMARKERS_EX).Options).Keys.OfType<TimeSpan>().FirstOrDefault(x => x.ToString().Contains(sel));
+                    TimeSpan firstMarkerTime = ((System.Collections.Generic.Dictionary<object, ComboboxItemDefinition>)((ParametroEx)Dispaccio.Instance.ViewModelOneInstance.SCOPEMARKERS_EX).Options).Keys.OfType<TimeSpan>().FirstOrDefault();
+                    TimeSpan lastMarkerTime = ((System.Collections.Generic.Dictionary<object, ComboboxItemDefinition>)((ParametroEx)Dispaccio.Instance.ViewModelOneInstance.SCOPEMARKERS_EX).Options).Keys.OfType<TimeSpan>().LastOrDefault();
+                    if (firstMarkerTime == markerTime || lastMarkerTime == markerTime) return;
+                    var mark = Dispaccio.Instance.ViewModelOneInstance.Scope.Markers.FirstOrDefault(x => x.Value == markerTime);
                     string val = string.Empty;
                     if (mark.Value.TotalHours >= 1)
                     {
@@ -955,12 +955,12 @@ namespace GalneLix
             {
                 if (NavigationMode)
                 {
-                    var zz = ScopeHolder.SelectedMarkerInfo();
-                    if (zz != null)
+                    var selectedMarker = ScopeHolder.SelectedMarkerInfo();
+                    if (selectedMarker != null)
                     {
                         // The selected marker is matched by tick value. Left and Right then move
                         // one marker in the current order, and nothing happens past either end.
-                        var mark = Dispaccio.Instance.ViewModelOneInstance.Scope.Markers.FirstOrDefault(x => x.Value.Ticks == zz.Value);
+                        var mark = Dispaccio.Instance.ViewModelOneInstance.Scope.Markers.FirstOrDefault(x => x.Value.Ticks == selectedMarker.Value);
                         int index = Dispaccio.Instance.ViewModelOneInstance.Scope.Markers.ToArray().ToList().FindIndex(x => x.Value == mark.Value);
                         switch (e.Key)
                         {
@@ -973,26 +973,26 @@ namespace GalneLix
                         }
                         if (index < Dispaccio.Instance.ViewModelOneInstance.Scope.Markers.Count() && index >= 0)
                         {
-                            TimeSpan asd = Dispaccio.Instance.ViewModelOneInstance.Scope.Markers.ElementAt(index).Value;
+                            TimeSpan markerTime = Dispaccio.Instance.ViewModelOneInstance.Scope.Markers.ElementAt(index).Value;
                             var m = (ScopeScroll.To - ScopeScroll.From) / 2;
-                            ScopeScroll.From2 = asd.Ticks - m;
-                            ScopeScroll.To2 = asd.Ticks - m;
+                            ScopeScroll.From2 = markerTime.Ticks - m;
+                            ScopeScroll.To2 = markerTime.Ticks - m;
                             ScopeScroll.Chart1_PreviewMouseLeftButtonUp(null, null);
                             ScopeHolder.DeselectMarker();
-                            ScopeHolder.SelectMarker(asd.Ticks);
+                            ScopeHolder.SelectMarker(markerTime.Ticks);
                         }
                     }
                     else
                     {
                         // With no marker selected, the arrow keys jump to the first marker. An
                         // empty marker list yields time zero.
-                        TimeSpan asd = Dispaccio.Instance.ViewModelOneInstance.Scope.Markers.FirstOrDefault().Value;
+                        TimeSpan markerTime = Dispaccio.Instance.ViewModelOneInstance.Scope.Markers.FirstOrDefault().Value;
                         var m = (ScopeScroll.To - ScopeScroll.From) / 2;
-                        ScopeScroll.From2 = asd.Ticks - m;
-                        ScopeScroll.To2 = asd.Ticks - m;
+                        ScopeScroll.From2 = markerTime.Ticks - m;
+                        ScopeScroll.To2 = markerTime.Ticks - m;
                         ScopeScroll.Chart1_PreviewMouseLeftButtonUp(null, null);
                         ScopeHolder.DeselectMarker();
-                        ScopeHolder.SelectMarker(asd.Ticks);
+                        ScopeHolder.SelectMarker(markerTime.Ticks);
                     }
                 }
             }
