@@ -122,7 +122,7 @@ namespace GalneLix
             dataGrid.ItemsSource = d.DefaultView;
         }
 
-        string[] Scriptozzola(string presetFile)
+        string[] LeggiPreset(string presetFile)
         {
             string[] presetData = new string[0];
             if (File.Exists(Path.GetFullPath(presetFile)))
@@ -150,7 +150,7 @@ namespace GalneLix
                 
                 if (isCripted)
                 {
-                    presetData = Scriptozzola(presetFile);
+                    presetData = LeggiPreset(presetFile);
                 }
                 else
                 {

@@ -158,7 +158,7 @@ namespace GalneLix
         /// is recognised as encrypted, so plain-text presets also load. A missing file gives an
         /// empty array, not null.
         /// </summary>
-        private string[] Scriptozzola(string presetFile)
+        private string[] LeggiPreset(string presetFile)
         {
             string[] presetCon = new string[0];
 
@@ -190,7 +190,7 @@ namespace GalneLix
                     return;
 
                 if (isCripted)
-                    presetData = Scriptozzola(presetFile);
+                    presetData = LeggiPreset(presetFile);
                 else
                     presetData = File.ReadAllLines(presetFile);
             }
@@ -1697,7 +1697,7 @@ namespace GalneLix
 
         /// <summary>
         /// Restores the built-in preset and overwrites Default in the configuration folder with it.
-        /// The string is split the same way as in Scriptozzola, so trailing blank lines are
+        /// The string is split the same way as in LeggiPreset, so trailing blank lines are
         /// dropped.
         /// </summary>
         private void Giotto_Reset_Default()
