@@ -405,11 +405,11 @@ namespace GalneLix
         {
             if (viewID == 0)
             {
-                CheckPidParamterMonitored();
+                CheckPidParameterMonitored();
             }
         }
 
-        private void CheckPidParamterMonitored()
+        private void CheckPidParameterMonitored()
         {
             // With no selected cell nothing changes; the first selected cell decides the row.
             if (dataGrid1.SelectedCells.Count > 0)
