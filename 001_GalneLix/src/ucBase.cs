@@ -490,7 +490,7 @@ namespace GalneLix
             {
                 if (Tx.IsVisible)
                 {
-                    bool done = true;
+                    bool keepShrinking = true;
                     // Each pass starts from the largest size, so the text can grow again after its
                     // content or box changes.
                     Tx.FontSize = _maxFontSize;
@@ -538,7 +538,7 @@ namespace GalneLix
                             // Each pass removes one point until the text fits or the floor is
                             // reached. With the default 16 and 8, that is at most eight shrinks
                             // before the loop stops.
-                            while (done)
+                            while (keepShrinking)
                             {
                                 // LineCount and the line lengths are read again on each pass,
                                 // after the last FontSize change, so the loop sees the new
@@ -554,7 +554,7 @@ namespace GalneLix
                                     }
                                     else
                                     {
-                                        done = false;    
+                                        keepShrinking = false;    
                                     }
                                 }
                                 else
@@ -598,12 +598,12 @@ namespace GalneLix
                                         }
                                         else
                                         {
-                                            done = false;
+                                            keepShrinking = false;
                                         }
                                     }
                                     else
                                     {
-                                        done = false;
+                                        keepShrinking = false;
                                     }
                                 }
                             }                            
@@ -635,7 +635,7 @@ namespace GalneLix
                                 }
                             }
                             Double parentWidth = ((FrameworkElement)Tx.Parent).ActualWidth;
-                            while (done)
+                            while (keepShrinking)
                             {
                                 int numLines = Tx.LineCount;
 
@@ -648,7 +648,7 @@ namespace GalneLix
                                     }
                                     else
                                     {
-                                        done = false;
+                                        keepShrinking = false;
                                     }
                                 }
                                 else
@@ -666,12 +666,12 @@ namespace GalneLix
                                         }
                                         else
                                         {
-                                            done = false;
+                                            keepShrinking = false;
                                         }
                                     }
                                     else
                                     {
-                                        done = false;
+                                        keepShrinking = false;
                                     }
                                 }
                             }
