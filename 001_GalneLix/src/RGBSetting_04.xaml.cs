@@ -214,10 +214,10 @@ namespace GalneLix
             }
             // A blank default falls back to hex "1000" (0x1000) for the light sensor and "0400"
             // (0x0400) for the buzzer. The parsed value then goes through SwapBytes.
-            defaultCfgData[8] = Convert.ToUInt16(string.IsNullOrWhiteSpace(SwitchRound.Instance.DefaultLightSensor.Trim()) ? "1000" : SwitchRound.Instance.DefaultLightSensor.Trim(), 16).SwapBytes();
-            SldLightSensorGain.Value = cfgData[8];
-            defaultCfgData[9] = Convert.ToUInt16(string.IsNullOrWhiteSpace(SwitchRound.Instance.DefaultBuzzer.Trim()) ? "0400" : SwitchRound.Instance.DefaultBuzzer.Trim(), 16).SwapBytes();
-            SldBuzzerVolume.Value = cfgData[9];
+            defaultCfgData[(int)CfgDataPositions.LightSensor] = Convert.ToUInt16(string.IsNullOrWhiteSpace(SwitchRound.Instance.DefaultLightSensor.Trim()) ? "1000" : SwitchRound.Instance.DefaultLightSensor.Trim(), 16).SwapBytes();
+            SldLightSensorGain.Value = cfgData[(int)CfgDataPositions.LightSensor];
+            defaultCfgData[(int)CfgDataPositions.Buzzer] = Convert.ToUInt16(string.IsNullOrWhiteSpace(SwitchRound.Instance.DefaultBuzzer.Trim()) ? "0400" : SwitchRound.Instance.DefaultBuzzer.Trim(), 16).SwapBytes();
+            SldBuzzerVolume.Value = cfgData[(int)CfgDataPositions.Buzzer];
         }
 
         /// <summary>
@@ -230,10 +230,10 @@ namespace GalneLix
                 cfgData[i] = defaultCfgData[i];
                 SetSwitchPreviewColor((CfgDataPositions)i, defaultColors[i].Color);
             }
-            cfgData[8] = defaultCfgData[8];
-            SldLightSensorGain.Value = cfgData[8];
-            cfgData[9] = defaultCfgData[9];
-            SldBuzzerVolume.Value = cfgData[9];
+            cfgData[(int)CfgDataPositions.LightSensor] = defaultCfgData[(int)CfgDataPositions.LightSensor];
+            SldLightSensorGain.Value = cfgData[(int)CfgDataPositions.LightSensor];
+            cfgData[(int)CfgDataPositions.Buzzer] = defaultCfgData[(int)CfgDataPositions.Buzzer];
+            SldBuzzerVolume.Value = cfgData[(int)CfgDataPositions.Buzzer];
             StartingColors(defaultColors);
             // Default is written with bypassOverwriteCheck set, so it is replaced without asking
             // on every construction and every Reset, and the file list is refreshed.
@@ -337,7 +337,7 @@ namespace GalneLix
         private void Btn_SendDebug_Click(object sender, RoutedEventArgs e)
         {
             // Slot 11 stays at 1 after this, so later full sends and saved files carry it too.
-            cfgData[11] = 0x01;
+            cfgData[(int)CfgDataPositions.Debug] = 0x01;
             SendSingleCommandSwitch(CfgDataPositions.Debug);
         }
 
@@ -352,7 +352,7 @@ namespace GalneLix
             if (senderSldr != null && senderSldr.Value != oldLightSensorGain)
             {
                 oldLightSensorGain = Convert.ToInt32(senderSldr.Value);
-                cfgData[8] = (ushort)oldLightSensorGain;
+                cfgData[(int)CfgDataPositions.LightSensor] = (ushort)oldLightSensorGain;
                 SendSingleCommandSwitch(CfgDataPositions.LightSensor);
             }
         }
@@ -368,7 +368,7 @@ namespace GalneLix
             if (senderSldr != null && senderSldr.Value != oldBuzzerVolume)
             {
                 oldBuzzerVolume = Convert.ToInt32(senderSldr.Value);
-                cfgData[9] = (ushort)oldBuzzerVolume;
+                cfgData[(int)CfgDataPositions.Buzzer] = (ushort)oldBuzzerVolume;
                 SendSingleCommandSwitch(CfgDataPositions.Buzzer);
             }
         }
@@ -765,8 +765,8 @@ namespace GalneLix
                             SetSwitchPreviewColor((CfgDataPositions)i, tempColorList[i].Color);
                         }
                     }
-                    SldLightSensorGain.Value = cfgData[8];
-                    SldBuzzerVolume.Value = cfgData[9];
+                    SldLightSensorGain.Value = cfgData[(int)CfgDataPositions.LightSensor];
+                    SldBuzzerVolume.Value = cfgData[(int)CfgDataPositions.Buzzer];
                     // With fewer than eight colour lines, StartingColors falls back to its fixed
                     // colours for the buttons.
                     StartingColors(tempColorList);
