@@ -758,8 +758,8 @@ namespace GalneLix
             }
         }
         /// <summary>
-        /// Reacts only to the scroll bar's "To" change. newAxisMax holds the left edge and
-        /// newAxisMin the right edge, which is why they are assigned swapped to the charts below.
+        /// Reacts only to the scroll bar's "To" change. newAxisMin holds the left edge and
+        /// newAxisMax the right edge.
         /// </summary>
         private void ScopeScroll_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -771,54 +771,54 @@ namespace GalneLix
                 // First pass: a 60 s span around the crosshair, shifted to stay inside 0..axisMax.
                 // For example a crosshair at 10 s gives 0–70 s.
                 var mid = TimeSpan.FromSeconds(30).Ticks;
-                double newAxisMax = 0;
                 double newAxisMin = 0;
+                double newAxisMax = 0;
                 if (double.IsNaN(val1))
                 {
                     val1 = 0;
                 }
-                newAxisMax = val1 - mid;
-                newAxisMin = val1 + mid;
-                if (newAxisMax < 0)
+                newAxisMin = val1 - mid;
+                newAxisMax = val1 + mid;
+                if (newAxisMin < 0)
                 {
-                    var dif = -newAxisMax;
-                    newAxisMax = 0;
-                    newAxisMin += dif;
+                    var dif = -newAxisMin;
+                    newAxisMin = 0;
+                    newAxisMax += dif;
                 }
-                else if (newAxisMin > axisMax)
+                else if (newAxisMax > axisMax)
                 {
-                    var dif = newAxisMin - axisMax;
-                    newAxisMax -= dif;
-                    newAxisMin = axisMax;
+                    var dif = newAxisMax - axisMax;
+                    newAxisMin -= dif;
+                    newAxisMax = axisMax;
                 }
                 // Only recordings longer than 3 minutes are redrawn in segments, holding just the
                 // 60 s span around the crosshair.
                 if(axisMax > TimeSpan.FromMinutes(3).Ticks)
                 {
-                    ScopeHolder.DrowChartSegment(new DateTime((long)newAxisMax), new DateTime((long)newAxisMin));
+                    ScopeHolder.DrowChartSegment(new DateTime((long)newAxisMin), new DateTime((long)newAxisMax));
                 }
                 // Second pass: the visible window of 10 + zoom seconds, centred on the crosshair
                 // and clamped the same way. For example a crosshair at 20 s with zoom 0 gives
                 // 15–25 s.
                 mid = TimeSpan.FromSeconds(10 + zoom).Ticks/2;
-                newAxisMax = val1 - mid;
-                newAxisMin = val1 + mid;
-                if (newAxisMax < 0)
+                newAxisMin = val1 - mid;
+                newAxisMax = val1 + mid;
+                if (newAxisMin < 0)
                 {
-                    var dif = -newAxisMax;
-                    newAxisMax = 0;
-                    newAxisMin += dif;
+                    var dif = -newAxisMin;
+                    newAxisMin = 0;
+                    newAxisMax += dif;
                 }
-                else if (newAxisMin > axisMax)
+                else if (newAxisMax > axisMax)
                 {
-                    var dif = newAxisMin - axisMax;
-                    newAxisMax -= dif;
-                    newAxisMin = axisMax;
+                    var dif = newAxisMax - axisMax;
+                    newAxisMin -= dif;
+                    newAxisMax = axisMax;
                 }
                 foreach (ucScopeControl item2 in cChild.GetChildren(ScopeHolder, 1).OfType<ucScopeControl>())
                 {
-                    item2.AxisMax = newAxisMin;
-                    item2.AxisMin = newAxisMax;
+                    item2.AxisMax = newAxisMax;
+                    item2.AxisMin = newAxisMin;
                 }
                 foreach (ucLinea item in cChild.GetChildren(ScopeHolder, 1).OfType<ucLinea>())
                 {
