@@ -467,8 +467,8 @@ namespace GalneLix
 				// The window can widen up to zoom 50, which is a 60 s view. At that point
 				// CanZoomOut turns off.
 				zoom = zoom + 10;
-				int timeStep = 50;
-				if (zoom >= timeStep)
+				int maxZoom = 50;
+				if (zoom >= maxZoom)
 				{
 					CanZoomOut = false;
 				}
