@@ -439,8 +439,7 @@ namespace GalneLix
 
         #region Methods
 
-        //Contiene contenuti per issue #737
-        //Entrando nel dettaglio del contenuto della issue, viene richiesto:
+        //Ridimensionamento del font dei componenti di testo:
         //- Indicare la dimensione massima e minima del font per tutti i componenti di testo
         //- Se il testo occupa più linee imporre l'interruzione della riesecuzione del resize
         //- Regolare le proporzioni delle dimensioni del font all'altezza(o larghezza) del componente
@@ -491,7 +490,7 @@ namespace GalneLix
             {
                 if (Tx.IsVisible)
                 {
-                    bool done = true;
+                    bool keepShrinking = true;
                     // Each pass starts from the largest size, so the text can grow again after its
                     // content or box changes.
                     Tx.FontSize = _maxFontSize;
@@ -534,19 +533,19 @@ namespace GalneLix
                             // Assumes the box's logical parent is a FrameworkElement; a null or
                             // other parent throws inside the dispatcher callback.
                             double parentHeight = ((FrameworkElement)Tx.Parent).ActualHeight;
-                            //Issue #2626: riscritto codice aggiungendo un controllo che riduca l'altezza del componente di una quantità infinitesimale per evitare crash
-                            parentHeight -= 0.001;// Issue #2626: modificato numeri random in costante
+                            //Riduce l'altezza del componente di una quantità infinitesimale per evitare crash
+                            parentHeight -= 0.001;
                             // Each pass removes one point until the text fits or the floor is
                             // reached. With the default 16 and 8, that is at most eight shrinks
                             // before the loop stops.
-                            while (done)
+                            while (keepShrinking)
                             {
                                 // LineCount and the line lengths are read again on each pass,
                                 // after the last FontSize change, so the loop sees the new
                                 // wrapping.
                                 int numLines = Tx.LineCount;
 
-                                //task5387: forza la scrittura su una singola linea, riduci la grandezza finche non la raggiunge
+                                //Forza la scrittura su una singola linea, riduci la grandezza finche non la raggiunge
                                 if (ForceSingleLine && numLines > 1)
                                 {
                                     if (Tx.FontSize > _minFontSize)
@@ -555,7 +554,7 @@ namespace GalneLix
                                     }
                                     else
                                     {
-                                        done = false;    
+                                        keepShrinking = false;    
                                     }
                                 }
                                 else
@@ -570,7 +569,7 @@ namespace GalneLix
                                         len = Tx.GetLineLength(0);
                                     }
 
-                                    // Issue #3245: Correzione overflow con stringhe composte da parole "lunghe" (caso "Ordine HKV 750 lt. Bigio")
+                                    // Correzione overflow con stringhe composte da parole "lunghe" (caso "Ordine HKV 750 lt. Bigio")
                                     bool hasWordWithoutSplits = false;
                                     // With three or more lines, a second line holding no space or
                                     // newline is taken as one long word spread over several lines.
@@ -599,12 +598,12 @@ namespace GalneLix
                                         }
                                         else
                                         {
-                                            done = false;
+                                            keepShrinking = false;
                                         }
                                     }
                                     else
                                     {
-                                        done = false;
+                                        keepShrinking = false;
                                     }
                                 }
                             }                            
@@ -636,11 +635,11 @@ namespace GalneLix
                                 }
                             }
                             Double parentWidth = ((FrameworkElement)Tx.Parent).ActualWidth;
-                            while (done)
+                            while (keepShrinking)
                             {
                                 int numLines = Tx.LineCount;
 
-                                //task5387: forza la scrittura su una singola linea, riduci la grandezza finche non la raggiunge
+                                //Forza la scrittura su una singola linea, riduci la grandezza finche non la raggiunge
                                 if (ForceSingleLine && numLines > 1)
                                 {
                                     if (Tx.FontSize > _minFontSize)
@@ -649,7 +648,7 @@ namespace GalneLix
                                     }
                                     else
                                     {
-                                        done = false;
+                                        keepShrinking = false;
                                     }
                                 }
                                 else
@@ -667,12 +666,12 @@ namespace GalneLix
                                         }
                                         else
                                         {
-                                            done = false;
+                                            keepShrinking = false;
                                         }
                                     }
                                     else
                                     {
-                                        done = false;
+                                        keepShrinking = false;
                                     }
                                 }
                             }
@@ -696,7 +695,7 @@ namespace GalneLix
 
         //---------------------------------------------------------------------------
 
-        //Issue #2216: aggiunti livelli da info xml
+        //Livelli da info xml
         public enum ForeBack
         {
             Fore,
@@ -705,7 +704,7 @@ namespace GalneLix
         }
         //---------------------------------------------------
 
-        //Issue #2216: aggiunti livelli da info xml
+        //Livelli da info xml
         protected void SetLevelColor(object c, ForeBack fb)
         {
             EnumUserLevel userLevelX = UserLevel;
