@@ -275,7 +275,7 @@ namespace GalneLix
                             tmp = tmp.Replace(s1, string.Empty);
                             while (tmp.IndexOf(Environment.NewLine + Environment.NewLine) > -1)
                                 tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
-                            int old_hash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
+                            int old_hash = Shared.ConfigurationHash(tmp);
                             int new_hash = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
                             if (old_hash == new_hash)
                                 check = true;
@@ -399,7 +399,7 @@ namespace GalneLix
                                     tmp = tmp.Replace(s1, string.Empty);
                                     while (tmp.IndexOf(Environment.NewLine + Environment.NewLine) > -1)
                                         tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
-                                    int old_hash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
+                                    int old_hash = Shared.ConfigurationHash(tmp);
                                     int new_hash = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
                                     if (old_hash == new_hash)
                                         IsOriginal = true;
@@ -619,7 +619,7 @@ namespace GalneLix
                                         tmp = tmp.Replace(s1, string.Empty);
                                         while (tmp.IndexOf(Environment.NewLine + Environment.NewLine) > -1)
                                             tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
-                                        int old_hash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
+                                        int old_hash = Shared.ConfigurationHash(tmp);
                                         int new_hash = SELTEFENConvert.ToInt32(s1.Replace("HHASH=", string.Empty));
                                         if (old_hash == new_hash)
                                             IsOriginal = true;

@@ -205,7 +205,7 @@ namespace GalneLix
                                     {
                                         FullConfigString = FullConfigString.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                                     }
-                                    var actualHash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(FullConfigString)), 0);
+                                    var actualHash = Shared.ConfigurationHash(FullConfigString);
                                     var readHash = Riga.Replace("HHASH=", string.Empty).ToInt32();
                                     if (actualHash == readHash)
                                     {
@@ -342,7 +342,7 @@ namespace GalneLix
                                         {
                                             FullConfigString = FullConfigString.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                                         }
-                                        var actualHash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(FullConfigString)), 0);
+                                        var actualHash = Shared.ConfigurationHash(FullConfigString);
                                         var readHash = Riga.Replace("HHASH=", string.Empty).ToInt32();
                                         if (actualHash == readHash)
                                         {
@@ -589,7 +589,7 @@ namespace GalneLix
                                                 {
                                                     FullConfigString = FullConfigString.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                                                 }
-                                                var actualHash = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(FullConfigString)), 0);
+                                                var actualHash = Shared.ConfigurationHash(FullConfigString);
                                                 var readHash = Riga.Replace("HHASH=", string.Empty).ToInt32();
                                                 if (actualHash == readHash)
                                                 {

@@ -333,7 +333,7 @@ namespace GalneLix
                             {
                                 tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                             }
-                            int hashCode = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
+                            int hashCode = Shared.ConfigurationHash(tmp);
                             int curHash = SELTEFENConvert.ToInt32(hFileName.Replace("HHASH=", string.Empty));
                             if (hashCode == curHash)
                             {
@@ -482,7 +482,7 @@ namespace GalneLix
                                     {
                                         tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                                     }
-                                    int hashCode = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
+                                    int hashCode = Shared.ConfigurationHash(tmp);
                                     int curHash = SELTEFENConvert.ToInt32(hFileName.Replace("HHASH=", string.Empty));
                                     if (hashCode == curHash)
                                     {
@@ -750,7 +750,7 @@ namespace GalneLix
                                         {
                                             tmp = tmp.Replace(Environment.NewLine + Environment.NewLine, Environment.NewLine);
                                         }
-                                        int hashCode = BitConverter.ToInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(tmp)), 0);
+                                        int hashCode = Shared.ConfigurationHash(tmp);
                                         int curHash = SELTEFENConvert.ToInt32(hFileName.Replace("HHASH=", string.Empty));
                                         if (hashCode == curHash)
                                         {

@@ -92,6 +92,15 @@ namespace Seltefen.Common
             return new MemoryStream(Encoding.Default.GetBytes(GetConfiguration()));
         }
 
+        /// <summary>
+        /// The HHASH of an official configuration file: the first four bytes of the SHA-256 of its
+        /// text without the HHASH line.
+        /// </summary>
+        public static int ConfigurationHash(string text)
+        {
+            return BitConverter.ToInt32(SHA256.HashData(Encoding.UTF8.GetBytes(text)), 0);
+        }
+
         public void WriteConfigurationToFile(string filePath, bool IsOfficial)
         {
 
@@ -103,12 +112,7 @@ namespace Seltefen.Common
             result.AppendLine("HFileName=" + filePath.Replace(SELTEFENFileExtension.ConfigurationExt, string.Empty).Substring(filePath.LastIndexOf("\\") + 1));
             if (IsOfficial && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.KeyUserLevel >= 30)
             {
-                int hash;
-                using (SHA256 sha = SHA256.Create())
-                {
-                    hash = BitConverter.ToInt32(sha.ComputeHash(Encoding.UTF8.GetBytes(result.ToString())), 0);
-                }
-                result.AppendLine($"HHASH={hash}");
+                result.AppendLine($"HHASH={ConfigurationHash(result.ToString())}");
             }
             else
             {
