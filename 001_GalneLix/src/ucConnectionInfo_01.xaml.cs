@@ -48,8 +48,6 @@ namespace GalneLix
                             lblStatus.lblTitle.Text = Dispaccio.Instance.GetTranslation("txt_012");
                             ckConnetti.Content = Dispaccio.Instance.GetTranslation("txt_007");
                             ckConnetti.IsChecked = false;
-                            // Passes the literal txt_012 here, where the _02 control passes
-                            // tradCodeConnectionStatus.
                             ShowComboPort("txt_012");
                         }
 

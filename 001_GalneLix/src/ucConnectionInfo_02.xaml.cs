@@ -61,7 +61,7 @@ namespace GalneLix
                         lblStatus.Content = Dispaccio.Instance.GetTranslation("txt_012");
                         ckConnetti.Content = Dispaccio.Instance.GetTranslation("txt_007");
                         ckConnetti.IsChecked = false;
-                        ShowComboPort(tradCodeConnectionStatus);
+                        ShowComboPort("txt_012");
                     }
                 }
             }));
