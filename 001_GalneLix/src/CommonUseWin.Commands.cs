@@ -2068,9 +2068,10 @@ namespace GalneLix
                                             }
                                         }
 
-                                        // The write proceeds only after the firmware version
-                                        // request succeeds and CheckSameECU finds no discrepancy
-                                        // with the stored identity.
+                                        // For users below PRO the write proceeds only after the
+                                        // firmware version request succeeds and CheckSameECU finds
+                                        // no discrepancy with the stored identity; PRO and above
+                                        // skip the check.
                                         if (FlagWrite && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.PRO
                                             && Dispaccio.Instance.MotoreComunicazione.DirecSendToECU(Dispaccio.Instance.MotoreComunicazione.MsgRequestFWVers) == EnumErrEsitoCmd.NONE)
                                         {
@@ -2079,7 +2080,7 @@ namespace GalneLix
 
                                             FlagWrite = this.sh.CheckSameECU(true) == EnumECUDiscrepancy.NONE;
                                         }
-                                        else
+                                        else if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.PRO)
                                         {
                                             FlagWrite = false;
                                         }
