@@ -2713,6 +2713,17 @@ namespace GalneLix
                                                 lineCampCorreMap.SetValue(0, rowIndex + 1, dt.Rows[rowIndex][1], EnumMapChangeMode.NONE);
                                             }
                                         }
+                                        else
+                                        {
+                                            // Without the line sample correction map there is
+                                            // nothing to align: recalculation, polling and the
+                                            // message are given back as at the end of a run.
+                                            Dispaccio.Instance.ViewModelOneInstance.LineSampleData.SkipRecal = false;
+                                            Dispaccio.Instance.MotoreComunicazione.StartPollingProcess(true);
+                                            this.CanCloseUpdateMessage = true;
+                                            this.UpdateMSGClose();
+                                            break;
+                                        }
 
                                         int[] pivots = Dispaccio.Instance.ViewModelOneInstance.LineSampleData.NewPivot;
                                         Dispaccio.Instance.ViewModelOneInstance.PivotList.SetAllPivot(pivots, lineCampCorreMap.dataToUse);
