@@ -2068,9 +2068,10 @@ namespace GalneLix
                                             }
                                         }
 
-                                        // The write proceeds only after the firmware version
-                                        // request succeeds and CheckSameECU finds no discrepancy
-                                        // with the stored identity.
+                                        // For users below PRO the write proceeds only after the
+                                        // firmware version request succeeds and CheckSameECU finds
+                                        // no discrepancy with the stored identity; PRO and above
+                                        // skip the check.
                                         if (FlagWrite && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.PRO
                                             && Dispaccio.Instance.MotoreComunicazione.DirecSendToECU(Dispaccio.Instance.MotoreComunicazione.MsgRequestFWVers) == EnumErrEsitoCmd.NONE)
                                         {
@@ -2079,7 +2080,7 @@ namespace GalneLix
 
                                             FlagWrite = this.sh.CheckSameECU(true) == EnumECUDiscrepancy.NONE;
                                         }
-                                        else
+                                        else if (Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.PRO)
                                         {
                                             FlagWrite = false;
                                         }
@@ -2711,6 +2712,17 @@ namespace GalneLix
                                             {
                                                 lineCampCorreMap.SetValue(0, rowIndex + 1, dt.Rows[rowIndex][1], EnumMapChangeMode.NONE);
                                             }
+                                        }
+                                        else
+                                        {
+                                            // Without the line sample correction map there is
+                                            // nothing to align: recalculation, polling and the
+                                            // message are given back as at the end of a run.
+                                            Dispaccio.Instance.ViewModelOneInstance.LineSampleData.SkipRecal = false;
+                                            Dispaccio.Instance.MotoreComunicazione.StartPollingProcess(true);
+                                            this.CanCloseUpdateMessage = true;
+                                            this.UpdateMSGClose();
+                                            break;
                                         }
 
                                         int[] pivots = Dispaccio.Instance.ViewModelOneInstance.LineSampleData.NewPivot;
