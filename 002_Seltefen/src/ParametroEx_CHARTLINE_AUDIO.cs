@@ -43,10 +43,11 @@ namespace Seltefen
                     try
                     {
                         // A new loop starts only when the previous thread has ended, so turning on
-                        // repeatedly does not start a second beeping thread.
+                        // repeatedly does not start a second beeping thread. A loop still running
+                        // after a quick off and on keeps going.
+                        loopTh = true;
                         if (!CheckBeepTh.IsAlive)
                         {
-                            loopTh = true;
                             ThreadStart th = new ThreadStart(CheckBeep);
                             CheckBeepTh = new Thread(th);
                             CheckBeepTh.SetApartmentState(ApartmentState.STA);
@@ -62,7 +63,8 @@ namespace Seltefen
                 }
                 else
                 {
-                    // The loop stops at its next check, after the current sleep or beep.
+                    // The loop stops at its next check, after the current sleep or beep, unless
+                    // the audio is turned on again first.
                     loopTh = false;
                 }
             }
