@@ -214,9 +214,9 @@ namespace Seltefen
                     {
                         // A finished Thread cannot be restarted, so a new one is created whenever
                         // the previous one has ended.
+                        this.loopTh = true;
                         if (!this.CheckBeepTh.IsAlive)
                         {
-                            this.loopTh = true;
                             ThreadStart ts = new ThreadStart(CheckBeep);
                             this.CheckBeepTh = new Thread(ts);
                             this.CheckBeepTh.SetApartmentState(ApartmentState.STA);

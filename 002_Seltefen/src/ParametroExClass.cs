@@ -480,9 +480,9 @@ namespace Seltefen
 				{
 					// A Thread cannot be started twice, so a new one is built each time. The one
 					// made in the constructor only serves this first IsAlive check.
+					loopTh = true;
 					if (!CheckBeepTh.IsAlive)
 					{
-						loopTh = true;
 						System.Threading.ThreadStart ts = new System.Threading.ThreadStart(CheckBeep);
 						CheckBeepTh = new System.Threading.Thread(ts);
 						CheckBeepTh.SetApartmentState(System.Threading.ApartmentState.STA);
@@ -494,7 +494,7 @@ namespace Seltefen
 				else
 				{
 					// The loop sees this within about 50 ms and the thread ends. Setting true
-					// again starts a new thread.
+					// again before that keeps the loop, and after it starts a new thread.
 					loopTh = false;
 				}
 			}
@@ -700,9 +700,9 @@ namespace Seltefen
 				// returns Silver when it is false.
 				if (ValueBool)
 				{
+					loopTh = true;
 					if (!CheckOBD.IsAlive)
 					{
-						loopTh = true;
 						System.Threading.ThreadStart ts = new System.Threading.ThreadStart(CheckOBDCom);
 						CheckOBD = new System.Threading.Thread(ts);
 						CheckOBD.SetApartmentState(System.Threading.ApartmentState.STA);

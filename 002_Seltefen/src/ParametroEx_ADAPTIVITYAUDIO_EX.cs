@@ -34,9 +34,9 @@ namespace Seltefen
                 // stops the loop after its current pass.
                 if (flag)
                 {
+                    loopTh = true;
                     if (!CheckBeepTh.IsAlive)
                     {
-                        loopTh = true;
                         ThreadStart MethOnThread = new ThreadStart(CheckBeep);
                         CheckBeepTh = new Thread(MethOnThread);
                         CheckBeepTh.SetApartmentState(ApartmentState.STA);

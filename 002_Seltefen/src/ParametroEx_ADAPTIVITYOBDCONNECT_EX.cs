@@ -56,9 +56,9 @@ namespace Seltefen
                 {
                     // The monitor thread is started lazily whenever the brush is read with
                     // ValueBool true and no thread is alive.
+                    loopTh = true;
                     if (!CheckOBD.IsAlive)
                     {
-                        loopTh = true;
                         var threadStart = new ThreadStart(CheckOBDCom);
                         CheckOBD = new Thread(threadStart);
                         CheckOBD.SetApartmentState(ApartmentState.STA);
