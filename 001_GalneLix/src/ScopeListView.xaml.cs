@@ -841,9 +841,11 @@ namespace GalneLix
 
                                 var uCScope = children1.GetChildren(this, 1).OfType<ucScopeControl>().FirstOrDefault(y => y.Campioni.Contains(scopeTags));
 
-                                if (uCScope != null)
-                                    uCScope.Chart.Series.OfType<ucLinea>().FirstOrDefault(c => c.Name == "chart_" + x.ParameterName).Stroke = (SolidColorBrush)converter.Convert(x.ColorLine, null, null, null);
-                                if (x.ParameterName == "PERIOD_GM" && uCScope != null)
+                                // Nothing is recoloured if no chart matches the key or the line is missing.
+                                var linea = uCScope != null ? uCScope.Chart.Series.OfType<ucLinea>().FirstOrDefault(c => c.Name == "chart_" + x.ParameterName) : null;
+                                if (linea != null)
+                                    linea.Stroke = (SolidColorBrush)converter.Convert(x.ColorLine, null, null, null);
+                                if (x.ParameterName == "PERIOD_GM" && linea != null)
                                 {
                                     // The PERIOD_GM line is also filled with its colour at 50%
                                     // opacity.
