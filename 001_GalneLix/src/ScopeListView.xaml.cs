@@ -755,8 +755,9 @@ namespace GalneLix
                                             double diffOffset = 0;
                                             int annullamento = 0;
                                             // The offset limit is ±1 on the pressure chart and ±10
-                                            // elsewhere. Within the limit each change moves the
-                                            // points by one step, 0.1 or 1. Going back to 0
+                                            // elsewhere. Within the limit a change moves the
+                                            // points by 0.1 on the pressure chart and elsewhere by
+                                            // the difference from the stored offset. Going back to 0
                                             // removes the whole stored offset. For example, an
                                             // offset of 3 followed by 0 subtracts 3.
                                             if (uCScope.Campioni != "SCOPEPRESSURE")
@@ -768,8 +769,8 @@ namespace GalneLix
                                                 annullamento = 1;
                                             }
                                             // An offset outside the limit leaves diffOffset at 0,
-                                            // so the points do not move but the stored offset is
-                                            // still updated.
+                                            // so the points do not move and the stored offset
+                                            // keeps what they carry.
                                             if (charPar.Offset != 0 && charPar.Offset <= annullamento && charPar.Offset >= -annullamento)
                                             {
                                                 if (annullamento == 1)
@@ -778,7 +779,7 @@ namespace GalneLix
                                                 }
                                                 else
                                                 {
-                                                    diffOffset = 1;
+                                                    diffOffset = Math.Abs(charPar.Offset - campioneDato.Offset);
                                                 }
                                             }
                                             else if (charPar.Offset == 0)
@@ -805,7 +806,8 @@ namespace GalneLix
                                                 }
                                             }
 
-                                            campioneDato.Offset = charPar.Offset;
+                                            if (diffOffset != 0)
+                                                campioneDato.Offset = charPar.Offset;
 
                                             // Collapsing and then showing the line again forces
                                             // the chart to redraw the shifted values.

@@ -842,7 +842,7 @@ namespace GalneLix
 										}
 										else
 										{
-											offset = 1;
+											offset = Math.Abs(charPar.Offset - uls.Offset);
 										}
 									}
 									else if (charPar.Offset == 0)
@@ -857,8 +857,9 @@ namespace GalneLix
 										}
 									}
 
-									// Points move by one step each time, in the direction of the
-									// change. This relies on each change being exactly one step.
+									// Points move in the direction of the change. Outside the limit
+									// they stay, and so does the stored offset, which always holds
+									// what the points carry.
 									foreach (var MCV in uls.MChartValues.ChartValues)
 									{
 										if (charPar.Offset > uls.Offset)
@@ -871,7 +872,8 @@ namespace GalneLix
 										}
 									}
 
-									uls.Offset = charPar.Offset;
+									if (offset != 0)
+										uls.Offset = charPar.Offset;
 
 									// Hiding and then showing the line again forces the chart to
 									// redraw the moved points.

@@ -672,17 +672,18 @@ namespace GalneLix
                                     double tg = 0;
                                     int maxValue = 0;
                                     // Pressure offsets are limited to ±1 and move in steps of 0.1.
-                                    // Other charts allow ±10 in steps of 1.
+                                    // Other charts allow ±10 and move by the difference from the
+                                    // stored offset.
                                     if (item2.Campioni != "SCOPEPRESSURE")
                                     {
                                         maxValue = 10;
                                     }
                                     else
                                         maxValue = 1;
-                                    // A non-zero offset within range shifts every value by one
-                                    // step in the direction of the change. Offsets outside the
-                                    // range leave tg at 0, so values do not move but chrt.Offset
-                                    // is still updated.
+                                    // A non-zero offset within range shifts every value in the
+                                    // direction of the change. Offsets outside the range leave tg
+                                    // at 0, so values do not move and chrt.Offset keeps what they
+                                    // carry.
                                     if (charPar.Offset != 0 && charPar.Offset <= maxValue && charPar.Offset >= -maxValue)
                                     {
                                         if(maxValue == 1)
@@ -690,7 +691,7 @@ namespace GalneLix
                                             tg = 0.1;
                                         }
                                         else
-                                            tg = 1;
+                                            tg = Math.Abs(charPar.Offset - chrt.Offset);
                                     }
                                     else if (charPar.Offset == 0)
                                     {
@@ -713,9 +714,10 @@ namespace GalneLix
                                             x2.Value = x2.Value - tg;
                                         }
                                     }
-                                    // The new offset is stored so the next change compares against
-                                    // it.
-                                    chrt.Offset = charPar.Offset;
+                                    // The new offset is stored once the values carry it, so the
+                                    // next change compares against it.
+                                    if (tg != 0)
+                                        chrt.Offset = charPar.Offset;
                                     // Collapsing and re-showing the line forces the chart to
                                     // redraw the shifted values.
                                     chrt.Visibility = Visibility.Collapsed;
