@@ -755,8 +755,9 @@ namespace GalneLix
                                             double diffOffset = 0;
                                             int annullamento = 0;
                                             // The offset limit is ±1 on the pressure chart and ±10
-                                            // elsewhere. Within the limit each change moves the
-                                            // points by one step, 0.1 or 1. Going back to 0
+                                            // elsewhere. Within the limit a change moves the
+                                            // points by 0.1 on the pressure chart and elsewhere by
+                                            // the difference from the stored offset. Going back to 0
                                             // removes the whole stored offset. For example, an
                                             // offset of 3 followed by 0 subtracts 3.
                                             if (uCScope.Campioni != "SCOPEPRESSURE")
@@ -768,8 +769,8 @@ namespace GalneLix
                                                 annullamento = 1;
                                             }
                                             // An offset outside the limit leaves diffOffset at 0,
-                                            // so the points do not move but the stored offset is
-                                            // still updated.
+                                            // so the points do not move and the stored offset
+                                            // keeps what they carry.
                                             if (charPar.Offset != 0 && charPar.Offset <= annullamento && charPar.Offset >= -annullamento)
                                             {
                                                 if (annullamento == 1)
@@ -778,7 +779,7 @@ namespace GalneLix
                                                 }
                                                 else
                                                 {
-                                                    diffOffset = 1;
+                                                    diffOffset = Math.Abs(charPar.Offset - campioneDato.Offset);
                                                 }
                                             }
                                             else if (charPar.Offset == 0)
@@ -805,7 +806,8 @@ namespace GalneLix
                                                 }
                                             }
 
-                                            campioneDato.Offset = charPar.Offset;
+                                            if (diffOffset != 0)
+                                                campioneDato.Offset = charPar.Offset;
 
                                             // Collapsing and then showing the line again forces
                                             // the chart to redraw the shifted values.
@@ -841,9 +843,11 @@ namespace GalneLix
 
                                 var uCScope = children1.GetChildren(this, 1).OfType<ucScopeControl>().FirstOrDefault(y => y.Campioni.Contains(scopeTags));
 
-                                if (uCScope != null)
-                                    uCScope.Chart.Series.OfType<ucLinea>().FirstOrDefault(c => c.Name == "chart_" + x.ParameterName).Stroke = (SolidColorBrush)converter.Convert(x.ColorLine, null, null, null);
-                                if (x.ParameterName == "PERIOD_GM" && uCScope != null)
+                                // Nothing is recoloured if no chart matches the key or the line is missing.
+                                var linea = uCScope != null ? uCScope.Chart.Series.OfType<ucLinea>().FirstOrDefault(c => c.Name == "chart_" + x.ParameterName) : null;
+                                if (linea != null)
+                                    linea.Stroke = (SolidColorBrush)converter.Convert(x.ColorLine, null, null, null);
+                                if (x.ParameterName == "PERIOD_GM" && linea != null)
                                 {
                                     // The PERIOD_GM line is also filled with its colour at 50%
                                     // opacity.
