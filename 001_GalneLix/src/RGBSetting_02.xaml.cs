@@ -325,9 +325,14 @@ namespace GalneLix
             LastSMS = txtDirect;
 
             InviaSMS();
+            // A failed send leaves txtDirect non-empty: it is not remembered as sent and the
+            // change flags stay, so pressing Send again retries it.
+            bool inviato = txtDirect == string.Empty;
+            if (!inviato)
+                LastSMS = string.Empty;
             txtDirect = string.Empty;
 
-            if (!programming)
+            if (!programming && inviato)
             {
                 Reset_Bit();
                 ByteChangeSelector_1 = 0;

@@ -359,19 +359,25 @@ namespace GalneLix
             // The checksum is upper-cased and padded to two digits, so 0x6 is appended as "06".
             txtDirect += Convert.ToString(invClkCalc, 16).PadLeft(2, '0').ToUpper();
 
-            // An identical frame is not re-sent outside programming mode. In programming mode
-            // every key press resends, even if nothing changed.
+            // A frame identical to the last successful send is not re-sent outside programming
+            // mode. In programming mode every key press resends, even if nothing changed.
             if (LastSMS == txtDirect && !programming)
                 return;
 
             LastSMS = txtDirect;
 
             InviaSMS();
+            // InviaSMS leaves txtDirect non-empty when the send failed. A failed frame is then not
+            // remembered as sent, so pressing Send again retries it.
+            bool inviato = txtDirect == string.Empty;
+            if (!inviato)
+                LastSMS = string.Empty;
             txtDirect = string.Empty;
 
-            // Selector bits and checkboxes are cleared only outside programming mode, so in
-            // programming mode every field stays marked for the next key-driven send.
-            if (!programming)
+            // Selector bits and checkboxes are cleared only after a successful send outside
+            // programming mode, so in programming mode, or after a failure, every field stays
+            // marked for the next send.
+            if (!programming && inviato)
             {
                 Reset_Bit();
                 ByteChangeSelector_1 = 0x00;
