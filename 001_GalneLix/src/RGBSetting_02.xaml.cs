@@ -648,6 +648,7 @@ namespace GalneLix
                     else
                     {
                         txtDirect = "ERRORE : " + err;
+                        Dispaccio.Instance.CommonUseIntance.AlertMSGShow(txtDirect, true);
                     }
 
                     Dispaccio.Instance.MotoreComunicazione.StartPollingProcess(true);

@@ -794,13 +794,16 @@ namespace GalneLix
                     string recv = Common.SELTEFENConvert.ByteArrayToSingleLineString(Dispaccio.Instance.MotoreComunicazione.msgReceived);
 
                     // A timeout shows an alert and leaves txtDirect holding the frame. Other
-                    // failures overwrite it with "ERRORE : " plus the result code.
+                    // failures overwrite it with "ERRORE : " plus the result code and show that.
                     if (b == EnumErrEsitoCmd.NoError)
                         txtDirect = string.Empty;
                     else if (b == EnumErrEsitoCmd.TimeExpired)
                         Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_631"), true);
                     else
+                    {
                         txtDirect = "ERRORE : " + b.ToString();
+                        Dispaccio.Instance.CommonUseIntance.AlertMSGShow(txtDirect, true);
+                    }
 
                     Dispaccio.Instance.MotoreComunicazione.StartPollingProcess(true);
                 }
