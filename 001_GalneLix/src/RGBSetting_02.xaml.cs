@@ -1241,7 +1241,9 @@ namespace GalneLix
 
         private void Luce_Mod_Unchecked(object sender, RoutedEventArgs e)
         {
-            ByteChangeSelector_2 ^= 0x01;
+            // Luce_Mod and Luce_Mod2 share the bit: it is cleared only when neither is checked.
+            if (Luce_Mod.IsChecked != true && Luce_Mod2.IsChecked != true)
+                ByteChangeSelector_2 &= 0xFE;
         }
 
         private void Suono_Mod_Checked(object sender, RoutedEventArgs e)

@@ -1405,13 +1405,15 @@ namespace GalneLix
         private void Luce_Mod_Checked(object sender, RoutedEventArgs e)
         {
             // Bit 0 of the second selector byte marks the brightness field as changed. Luce_Mod
-            // and Luce_Mod2 share these handlers, so both drive the same bit.
+            // and Luce_Mod2 share these handlers and the bit, which stays set while either box
+            // is checked.
             ByteChangeSelector_2 |= 0x01;
         }
 
         private void Luce_Mod_Unchecked(object sender, RoutedEventArgs e)
         {
-            ByteChangeSelector_2 ^= 0x01;
+            if (Luce_Mod.IsChecked != true && Luce_Mod2.IsChecked != true)
+                ByteChangeSelector_2 &= 0xFE;
         }
 
         private void Suono_Mod_Checked(object sender, RoutedEventArgs e)
