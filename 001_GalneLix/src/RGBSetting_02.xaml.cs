@@ -325,9 +325,14 @@ namespace GalneLix
             LastSMS = txtDirect;
 
             InviaSMS();
+            // A failed send leaves txtDirect non-empty: it is not remembered as sent and the
+            // change flags stay, so pressing Send again retries it.
+            bool inviato = txtDirect == string.Empty;
+            if (!inviato)
+                LastSMS = string.Empty;
             txtDirect = string.Empty;
 
-            if (!programming)
+            if (!programming && inviato)
             {
                 Reset_Bit();
                 ByteChangeSelector_1 = 0;
@@ -643,6 +648,7 @@ namespace GalneLix
                     else
                     {
                         txtDirect = "ERRORE : " + err;
+                        Dispaccio.Instance.CommonUseIntance.AlertMSGShow(txtDirect, true);
                     }
 
                     Dispaccio.Instance.MotoreComunicazione.StartPollingProcess(true);
@@ -1235,7 +1241,9 @@ namespace GalneLix
 
         private void Luce_Mod_Unchecked(object sender, RoutedEventArgs e)
         {
-            ByteChangeSelector_2 ^= 0x01;
+            // Luce_Mod and Luce_Mod2 share the bit: it is cleared only when neither is checked.
+            if (Luce_Mod.IsChecked != true && Luce_Mod2.IsChecked != true)
+                ByteChangeSelector_2 &= 0xFE;
         }
 
         private void Suono_Mod_Checked(object sender, RoutedEventArgs e)

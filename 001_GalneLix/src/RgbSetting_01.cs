@@ -359,19 +359,25 @@ namespace GalneLix
             // The checksum is upper-cased and padded to two digits, so 0x6 is appended as "06".
             txtDirect += Convert.ToString(invClkCalc, 16).PadLeft(2, '0').ToUpper();
 
-            // An identical frame is not re-sent outside programming mode. In programming mode
-            // every key press resends, even if nothing changed.
+            // A frame identical to the last successful send is not re-sent outside programming
+            // mode. In programming mode every key press resends, even if nothing changed.
             if (LastSMS == txtDirect && !programming)
                 return;
 
             LastSMS = txtDirect;
 
             InviaSMS();
+            // InviaSMS leaves txtDirect non-empty when the send failed. A failed frame is then not
+            // remembered as sent, so pressing Send again retries it.
+            bool inviato = txtDirect == string.Empty;
+            if (!inviato)
+                LastSMS = string.Empty;
             txtDirect = string.Empty;
 
-            // Selector bits and checkboxes are cleared only outside programming mode, so in
-            // programming mode every field stays marked for the next key-driven send.
-            if (!programming)
+            // Selector bits and checkboxes are cleared only after a successful send outside
+            // programming mode, so in programming mode, or after a failure, every field stays
+            // marked for the next send.
+            if (!programming && inviato)
             {
                 Reset_Bit();
                 ByteChangeSelector_1 = 0x00;
@@ -788,13 +794,16 @@ namespace GalneLix
                     string recv = Common.SELTEFENConvert.ByteArrayToSingleLineString(Dispaccio.Instance.MotoreComunicazione.msgReceived);
 
                     // A timeout shows an alert and leaves txtDirect holding the frame. Other
-                    // failures overwrite it with "ERRORE : " plus the result code.
+                    // failures overwrite it with "ERRORE : " plus the result code and show that.
                     if (b == EnumErrEsitoCmd.NoError)
                         txtDirect = string.Empty;
                     else if (b == EnumErrEsitoCmd.TimeExpired)
                         Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_631"), true);
                     else
+                    {
                         txtDirect = "ERRORE : " + b.ToString();
+                        Dispaccio.Instance.CommonUseIntance.AlertMSGShow(txtDirect, true);
+                    }
 
                     Dispaccio.Instance.MotoreComunicazione.StartPollingProcess(true);
                 }
@@ -1396,13 +1405,15 @@ namespace GalneLix
         private void Luce_Mod_Checked(object sender, RoutedEventArgs e)
         {
             // Bit 0 of the second selector byte marks the brightness field as changed. Luce_Mod
-            // and Luce_Mod2 share these handlers, so both drive the same bit.
+            // and Luce_Mod2 share these handlers and the bit, which stays set while either box
+            // is checked.
             ByteChangeSelector_2 |= 0x01;
         }
 
         private void Luce_Mod_Unchecked(object sender, RoutedEventArgs e)
         {
-            ByteChangeSelector_2 ^= 0x01;
+            if (Luce_Mod.IsChecked != true && Luce_Mod2.IsChecked != true)
+                ByteChangeSelector_2 &= 0xFE;
         }
 
         private void Suono_Mod_Checked(object sender, RoutedEventArgs e)
