@@ -207,6 +207,42 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void AnImageNotAMultipleOf128IsFlashedWhole()
+        {
+            using (Line line = new Line())
+            {
+                Assert.Equal(EnumErrCom.OK, line.Engine.ComunicationStart());
+                Firmware newer = Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareLastAvail;
+                string rawFile = newer.RawFile;
+                try
+                {
+                    // The identity alone (firmware ident and mask text, 55 bytes): its only frame
+                    // is short of 128 bytes.
+                    newer.RawFile = rawFile.Substring(0, 110);
+                    // What the restore of the saved configuration reads of InitEx.
+                    ViewModelOne vm = Dispaccio.Instance.ViewModelOneInstance;
+                    vm.COMP_VBAT_Data = new CompData("COMP_VBAT");
+                    vm.COMP_TMORTO_Data = new CompData("COMP_TMORTO");
+                    vm.AUTOTUNESTEP = new ParametroEx_AUTOTUNESTEP();
+                    vm.LineCampGas = new MapsData(EnumMapType.LineCampGas);
+                    vm.LineCampBenz = new MapsData(EnumMapType.LineCampBenz);
+                    vm.CHARTLINE_SHOWCORRPOINTS = new ParametroEx_CHARTLINE_SHOWCORRPOINTS();
+                    vm.LineSampleData = new LineSampleData();
+                    new Shared().WriteFirmware();
+
+                    Assert.Same(newer, Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse);
+                    Assert.False(Dispaccio.Instance.ViewModelOneInstance.FirmManager.IsUpdatingFirmware);
+                    // The line's recalculation, which the restore starts 2 s later, runs on this model.
+                    Thread.Sleep(2500);
+                }
+                finally
+                {
+                    newer.RawFile = rawFile;
+                }
+            }
+        }
+
+        [Fact]
         public void TheKitChosenAfterAResetIsWhatTheUnitHolds()
         {
             using (Line line = new Line())

@@ -168,6 +168,9 @@ namespace Seltefen.Common
 
                         // writes fw sector by sector
                         byte[] fwBytes = SELTEFENConvert.StringHexToArrByte(NewFirmware.FileData);
+                        // The image is filled up to whole 128-byte sectors with 0xFF, the value the
+                        // erase leaves, so the last sector never reads past its end.
+                        fwBytes = fwBytes.Concat(Enumerable.Repeat((byte)0xFF, (128 - fwBytes.Length % 128) % 128)).ToArray();
                         // MemoryToWrite is read as a range such as "8000H-FFFFH". Only the part
                         // before the dash is used, with any "H" removed, and parsed as hex. A
                         // value without a dash makes IndexOf return -1, and Substring then throws.

@@ -137,6 +137,9 @@ namespace Seltefen.Common
                         Dispaccio.Instance.ViewModelOneInstance.FirmManager.PBValue = 100;
 
                         byte[] DatiSettore = SELTEFENConvert.StringHexToArrByte(resultTelemetry.NewFirmware.RawFile);
+                        // The image is filled up to whole 128-byte frames with 0xFF, the value the
+                        // erase leaves, so the last frame never reads past its end.
+                        DatiSettore = DatiSettore.Concat(Enumerable.Repeat((byte)0xFF, (128 - DatiSettore.Length % 128) % 128)).ToArray();
                         // MemoryToWrite is read as "<start>H-...". Only the text before the first
                         // "-" is kept, the "H" is removed, and the rest is parsed as hex. Example:
                         // "8000H-FFFFH" gives 32768. A value without "-" makes Substring throw.
@@ -146,9 +149,8 @@ namespace Seltefen.Common
                         // 135.
                         byte NumByteConStaMemSet = 132; /// 80 H = 128 (132 per pormaJA2 !)
                         Dispaccio.Instance.ViewModelOneInstance.FirmManager.ProgressTradCode = "txt_242";
-                        // The inner loop reads 128 bytes from every start offset, so the image
-                        // length must be a multiple of 128. Otherwise the last frame indexes past
-                        // the array.
+                        // The inner loop reads 128 bytes from every start offset, which the
+                        // filled image always holds.
                         for (int i = 0; i < DatiSettore.Length; i += NumByteConStaMemSet - 4/* 128 */)
                         {
                             // This is an integer percentage of bytes processed. Example: offset
