@@ -73,6 +73,20 @@ namespace Seltefen.Tests
             return SELTEFENConvert.ToInt32(Dispaccio.Instance.GetMessageParameter(parameterName).Valore);
         }
 
+        /// <summary>What a write to the unit reads of InitEx, which the view model without WPF skips.</summary>
+        private static ViewModelOne SetWhatTheWriteReadsOfInitEx()
+        {
+            ViewModelOne vm = Dispaccio.Instance.ViewModelOneInstance;
+            vm.COMP_VBAT_Data = new CompData("COMP_VBAT");
+            vm.COMP_TMORTO_Data = new CompData("COMP_TMORTO");
+            vm.AUTOTUNESTEP = new ParametroEx_AUTOTUNESTEP();
+            vm.LineCampGas = new MapsData(EnumMapType.LineCampGas);
+            vm.LineCampBenz = new MapsData(EnumMapType.LineCampBenz);
+            vm.CHARTLINE_SHOWCORRPOINTS = new ParametroEx_CHARTLINE_SHOWCORRPOINTS();
+            vm.LineSampleData = new LineSampleData();
+            return vm;
+        }
+
         private static void WaitOperations(ComunicationBase engine)
         {
             for (int i = 0; i < 500 && engine.OperationsToDo.Count > 0; i++)
@@ -220,14 +234,7 @@ namespace Seltefen.Tests
                     // is short of 128 bytes.
                     newer.RawFile = rawFile.Substring(0, 110);
                     // What the restore of the saved configuration reads of InitEx.
-                    ViewModelOne vm = Dispaccio.Instance.ViewModelOneInstance;
-                    vm.COMP_VBAT_Data = new CompData("COMP_VBAT");
-                    vm.COMP_TMORTO_Data = new CompData("COMP_TMORTO");
-                    vm.AUTOTUNESTEP = new ParametroEx_AUTOTUNESTEP();
-                    vm.LineCampGas = new MapsData(EnumMapType.LineCampGas);
-                    vm.LineCampBenz = new MapsData(EnumMapType.LineCampBenz);
-                    vm.CHARTLINE_SHOWCORRPOINTS = new ParametroEx_CHARTLINE_SHOWCORRPOINTS();
-                    vm.LineSampleData = new LineSampleData();
+                    SetWhatTheWriteReadsOfInitEx();
                     new Shared().WriteFirmware();
 
                     Assert.Same(newer, Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse);
@@ -257,15 +264,7 @@ namespace Seltefen.Tests
                 }
                 Assert.Equal(0, Value("ECU_VERGINE"));
 
-                // What the write reads of InitEx, which the view model without WPF skips.
-                ViewModelOne vm = Dispaccio.Instance.ViewModelOneInstance;
-                vm.COMP_VBAT_Data = new CompData("COMP_VBAT");
-                vm.COMP_TMORTO_Data = new CompData("COMP_TMORTO");
-                vm.AUTOTUNESTEP = new ParametroEx_AUTOTUNESTEP();
-                vm.LineCampGas = new MapsData(EnumMapType.LineCampGas);
-                vm.LineCampBenz = new MapsData(EnumMapType.LineCampBenz);
-                vm.CHARTLINE_SHOWCORRPOINTS = new ParametroEx_CHARTLINE_SHOWCORRPOINTS();
-                vm.LineSampleData = new LineSampleData();
+                ViewModelOne vm = SetWhatTheWriteReadsOfInitEx();
 
                 // RESETALL opens the kit dialog (FirmwareUpdateReqConfig). Its choice: the sensor
                 // of the button coded 3 (the data's one sensor, so picked at once) and the kit,
