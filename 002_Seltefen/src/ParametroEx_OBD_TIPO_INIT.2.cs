@@ -21,11 +21,11 @@ namespace Seltefen
             Dispaccio.Instance.ViewModelOneInstance.OBD_TIPO_INIT.SetOptions();
             Dictionary<object, ComboboxItemDefinition> newOpt = Dispaccio.Instance.ViewModelOneInstance.OBD_TIPO_INIT.Options;
             // Without LIN support, option keys below 4 are dropped and only keys 4 and up stay.
-            if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware?.HasObdLin == false)
+            if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse?.Hardware?.HasObdLin == false)
                 newOpt = newOpt.Where(x => Convert.ToInt32(x.Key) >= 4).ToDictionary(x => x.Key, x => x.Value);
             // Without CAN support, keys 4 to 9 are dropped; both filters can apply, leaving only
             // keys above 9.
-            if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse.Hardware?.HasObdCan == false)
+            if (Dispaccio.Instance.ViewModelOneInstance.FirmManager.FirmwareInUse?.Hardware?.HasObdCan == false)
                 newOpt = newOpt.Where(x => Convert.ToInt32(x.Key) < 4 || Convert.ToInt32(x.Key) > 9).ToDictionary(x => x.Key, x => x.Value);
             Options = newOpt;
         }
