@@ -29,9 +29,9 @@ namespace Seltefen
         {
             get
             {
-                // Shown when the mask is set, or, regardless of the mask, to Installer level and
-                // above.
-                return Dispaccio.Instance.ViewModelOneInstance.ABIL_MIN_TEMPER_MASK.ValueBool || !(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.Installer);
+                // Shown when the mask is set, or, regardless of the mask, to INSTALLER30 level
+                // and above.
+                return Dispaccio.Instance.ViewModelOneInstance.ABIL_MIN_TEMPER_MASK.ValueBool || !(Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.INSTALLER30);
             }
         }
 
@@ -42,9 +42,9 @@ namespace Seltefen
         {
             get
             {
-                // The edit level is fixed at Installer, unlike MINTEMPGAS, which uses
+                // The edit level is fixed at INSTALLER30, unlike MINTEMPGAS, which uses
                 // EnabledUserLevel.
-                return Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= EnumUserLevel.Installer;
+                return Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel >= EnumUserLevel.INSTALLER30;
             }
         }
     }

@@ -83,9 +83,9 @@ namespace Seltefen
         {
             TemperatureSensor candidate = Dispaccio.Instance.WaterTemperatureSensorList.FirstOrDefault(x => x.CodSensor == Key.ToString());
 
-            // Codes starting with "txt_" may be chosen only from Installer level up. Lower levels
+            // Codes starting with "txt_" may be chosen only from INSTALLER30 level up. Lower levels
             // get txt_493 and the combobox is put back.
-            if (candidate.CodSensor.StartsWith("txt_") && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.Installer)
+            if (candidate.CodSensor.StartsWith("txt_") && Dispaccio.Instance.ViewModelOneInstance.ApplicationStatus.UserLevel < EnumUserLevel.INSTALLER30)
             {
                 Dispaccio.Instance.CommonUseIntance.AlertMSGShow(Dispaccio.Instance.GetTranslation("txt_493"), true);
                 // The revert runs on its own STA background thread, so this call returns before

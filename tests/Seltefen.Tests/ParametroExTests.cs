@@ -96,6 +96,21 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void TheGasTemperatureDeltaIsForLevel30Only()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            var delta = new ParametroEx_DELTAMINTEMPGAS_EX();
+
+            vm.ApplicationStatus.UserLevel = EnumUserLevel.Expert;
+            Assert.False(delta.Visible);
+            Assert.False(delta.Enabled);
+
+            vm.ApplicationStatus.UserLevel = EnumUserLevel.SuperExpert;
+            Assert.True(delta.Visible);
+            Assert.True(delta.Enabled);
+        }
+
+        [Fact]
         public void TheWireSignalSpeedOfAStoppedEngineIsZero()
         {
             ViewModelOne vm = ViewModelOneWithoutWpf.Install();
