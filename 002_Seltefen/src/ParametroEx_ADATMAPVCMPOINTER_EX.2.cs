@@ -24,6 +24,7 @@ namespace Seltefen
 			ParaNameList.Add(ParametersNameList.PRESS_MAP.ToString());
 			ParaNameList.Add(ParametersNameList.PTRLOADVALVETR_MASK.ToString());
             ParaNameList.Add(ParametersNameList.OBD_MASK.ToString());
+            ParaNameList.Add(ParametersNameList.OBD_NUM_ECU.ToString());
             var map = Priv.Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == EnumMapType.Main);
             if (map != null)
             {

@@ -20,6 +20,7 @@ namespace Seltefen
             ParaNameList.Add("PRESS_MAP");
             ParaNameList.Add("PTRLOADVALVETR_MASK");
             ParaNameList.Add("OBD_MASK");
+            ParaNameList.Add("OBD_NUM_ECU");
 
             var mapRedu = Dispaccio.Instance.Maps.FirstOrDefault(x => x.Type == (int)MapsType.REDU);
             if (mapRedu != null)

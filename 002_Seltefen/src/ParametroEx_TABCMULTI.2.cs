@@ -24,7 +24,7 @@ namespace Seltefen
                 if (vm.CHKCOMPPRESSGAS_EX.ValueBool && vm.MULTIAIR_MASK.ValueBool)
                 {
                     // There is no null check on the looked-up parameter, unlike TABCPRE.
-                    var perc = Common.SELTEFENConvert.ToInt32(vm.GetParametroByName("COMP_MULTIAIR_PERC_" + Value?.ToString()).Value);
+                    var perc = Common.SELTEFENConvert.ToInt32(vm.GetParametroByName("COMP_MULTIAIR_PERC_" + Value?.ToString())?.Value);
                     value = perc.ToString();
                     if (perc > 0)
                     {

@@ -24,7 +24,7 @@ namespace Seltefen
                 // "---". Positive values get a leading "+".
                 if (Dispaccio.Instance.ViewModelOneInstance.CHKCOMPPRESSGAS_EX.ValueBool && Dispaccio.Instance.ViewModelOneInstance.MULTIAIR_MASK.ValueBool)
                 {
-                    int value = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("COMP_MULTIAIR_PERC_" + Value?.ToString()).Value);
+                    int value = SELTEFENConvert.ToInt32(Dispaccio.Instance.ViewModelOneInstance.GetParametroByName("COMP_MULTIAIR_PERC_" + Value?.ToString())?.Value);
                     retval = (value > 0 ? $"+{value}" : value.ToString());
                 }
 

@@ -111,6 +111,36 @@ namespace Seltefen.Tests
         }
 
         [Fact]
+        public void TheLoadRowFollowsAnOBDUnitFoundAfterTheMasks()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            vm.ADATMAPTOLLVCM_EX = new ParametroEx_ADATMAPTOLLVCM_EX();
+            var riga = new ParametroEx_ADATMAPVCMPOINTER_EX();
+            ParametroTests.DallaCentralina("OBD_PID00_ABIL", 4);
+            ParametroTests.DallaCentralina("OBD_PID00_VAL_A", 255);
+            ParametroTests.DallaCentralina("OBD_MASK", 1);
+            ParametroTests.DallaCentralina("PTRLOADVALVETR_MASK", 1);
+            Assert.Equal(0, riga.Value);
+
+            // Full load from the OBD unit: 255 is about 1000, 1000 / 64 - 1 is row 14.
+            ParametroTests.DallaCentralina("OBD_NUM_ECU", 1);
+            Assert.Equal(14, riga.Value);
+        }
+
+        [Fact]
+        public void TheMultiairCompensationOfARowNotYetReadIsZero()
+        {
+            ViewModelOne vm = ViewModelOneWithoutWpf.Install();
+            vm.CHKCOMPPRESSGAS_EX = new ParametroEx_CHKCOMPPRESSGAS();
+            var multi = new ParametroEx_TABCMULTI();
+            ParametroTests.DallaCentralina("COMP_PRESS_GAS_ACTIVE_0", 1);
+            ParametroTests.DallaCentralina("MULTIAIR_MASK", 1);
+
+            Assert.Null(vm.TAB_CPRE.Value);
+            Assert.Equal("0", multi.ValueMeasure);
+        }
+
+        [Fact]
         public void TheWireSignalSpeedOfAStoppedEngineIsZero()
         {
             ViewModelOne vm = ViewModelOneWithoutWpf.Install();
