@@ -23,7 +23,7 @@ namespace Seltefen
                 var vm = Dispaccio.Instance.ViewModelOneInstance;
                 if (vm.CHKCOMPPRESSGAS_EX.ValueBool && vm.MULTIAIR_MASK.ValueBool)
                 {
-                    // There is no null check on the looked-up parameter, unlike TABCPRE.
+                    // A row that is missing or not yet read shows 0, as in TABCPRE.
                     var perc = Common.SELTEFENConvert.ToInt32(vm.GetParametroByName("COMP_MULTIAIR_PERC_" + Value?.ToString())?.Value);
                     value = perc.ToString();
                     if (perc > 0)
